@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace com.adjust.sdk {
+    public enum AdjustEnvironment {
+        Sandbox,
+        Production
+    };
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// ステージ選択とクエスト選択のスクリーン
+/// </summary>
+public class UIScreenQuestSelect : SAUIScreenBase
+{
+}

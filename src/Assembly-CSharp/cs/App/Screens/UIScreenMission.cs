@@ -1,0 +1,5 @@
+using WeldaNex;
+
+public class UIScreenMission : SAUIScreenBase
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using WeldaNex;
+
+public class UIScreenElection : SAUIScreenBase
+{
+
+}

@@ -1,0 +1,10 @@
+namespace SkillCode0034
+{
+
+    public class ParsedEffectMaster : Skill.ParsedEffectMaster
+    {
+
+        public override global::System.Type GetEntityType { get { return typeof(Entity); } }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace SkillCode0045
+{
+
+    public class ParsedEffectMaster : Skill.ParsedEffectMaster
+    {
+        public override global::System.Type GetEntityType { get { return typeof(Entity); } }
+    }
+}

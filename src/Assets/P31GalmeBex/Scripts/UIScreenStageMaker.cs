@@ -1,0 +1,6 @@
+using WeldaNex;
+using UnityEngine;
+
+public class UIScreenStageMaker : SAUIScreenBase
+{
+}

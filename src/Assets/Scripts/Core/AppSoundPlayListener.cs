@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AppSoundPlayListener : MonoBehaviour 
+{
+	public void PlaySound( AppSound.SEID seID )
+	{
+		AppSound.PlaySE( seID );
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIObjectGem_ListView : MonoBehaviour
+{
+	[SerializeField]
+	public UITemplate_ScrollViewGenerator ScrollRoot;
+}

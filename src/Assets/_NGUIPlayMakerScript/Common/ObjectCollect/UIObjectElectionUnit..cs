@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// ドロップターゲット用オブジェクト
+/// </summary>
+public class UIObjElectionFloor : UICommonObjDropTargetBase<UIObjElectionSwipeUnit>
+{
+	public int floorId;
+	public UIObjElectionSwipeUnit mountSwipeUnit;
+}

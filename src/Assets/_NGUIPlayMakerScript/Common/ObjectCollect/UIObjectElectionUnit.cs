@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIObjElectionSwipeUnit : UICommonObjSwipeUnit
+{
+	public UIObjElectionUnitFrame frame;
+}

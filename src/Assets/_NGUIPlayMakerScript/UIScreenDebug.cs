@@ -1,0 +1,8 @@
+using WeldaNex;
+
+/// <summary>
+/// Debug画面
+/// </summary>
+public class UIScreenDebug : SAUIScreenBase
+{
+}

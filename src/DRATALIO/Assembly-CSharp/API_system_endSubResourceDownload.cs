@@ -1,0 +1,11 @@
+using LitJson;
+using UnityEngine;
+
+
+public class API_system_endSubResourceDownload : ApiParserBase
+{
+	public class result
+	{
+		public int errorCode;
+	}
+}

@@ -1,0 +1,14 @@
+using LitJson;
+using UnityEngine;
+
+
+public class API_takeover_registerCode : ApiParserBase
+{
+	public class result
+	{
+		public int USER_ID;
+		public string USER_NAME;
+		public string PASSWORD;
+		public string CTX;
+	}
+}

@@ -1,0 +1,11 @@
+using LitJson;
+using UnityEngine;
+
+
+public class API_user_checkPremium : ApiParserBase
+{
+	public class result
+	{
+		public int isPremium;
+	}
+}

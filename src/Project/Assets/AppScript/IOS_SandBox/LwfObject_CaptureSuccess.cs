@@ -1,0 +1,15 @@
+using WeldaNex;
+using UnityEngine;
+
+public class LwfObject_CaptureSuccess : SALWFObjectBase
+{
+    void Awake()
+    {
+        _isInitEnd = true;
+    }
+
+    protected override string LWFName
+    {
+        get { return "LWF_CAPTURESUCCESS"; }
+    }
+}

@@ -1,0 +1,9 @@
+using UniRx;
+using UnityEngine;
+
+/// <summary>
+/// ブラックリスト画面
+/// </summary>
+public class UIScreenBlackList : WeldaNex.SAUIScreenBase
+{
+}

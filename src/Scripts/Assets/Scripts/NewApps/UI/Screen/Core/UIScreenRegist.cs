@@ -1,0 +1,9 @@
+using UnityEngine;
+using WeldaNex;
+
+/// <summary>
+/// UIScreenRegist
+/// </summary>
+public class UIScreenRegist : SAUIScreenBase
+{
+}

@@ -1,0 +1,6 @@
+namespace WeldaNex
+{
+	public interface IDataBinder<T> {
+		T BindData(byte[] inData, System.Collections.Generic.Dictionary<string, string> bindOption=null);
+	}
+}

@@ -1,0 +1,8 @@
+namespace WeldaNex
+{
+	public interface IRecordable<T> where T : new()
+	{
+		string convert();
+		T revert(string data);
+	}
+}

@@ -1,0 +1,83 @@
+using MGDef;
+using MGDef.SKILL;
+using Skill;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using CommonLogic;
+using SkillCode0021;
+
+namespace SkillCode0066
+{
+	/// <summary>
+	/// デバフ耐性.
+	/// </summary>
+	public class ParsedEffectMaster : Skill.ParsedEffectMaster
+	{
+		public ParsedEffectMaster()
+		{
+		}
+
+		public override System.Type GetEntityType {
+			get {
+				return typeof(Entity);
+			}
+		}
+	}
+}
+namespace SkillCode0066
+{
+	/// <summary>
+	/// デバフ耐性.
+	/// </summary>
+	public class Entity : EntityBase
+	{		
+		public Entity(MGChrParam owner, API_common.skillEffectInfo effBase)
+			: base(owner, effBase)
+		{
+		}
+		
+		public Entity(Entity entity, MGChrParam affectOwner)
+			:base(entity, affectOwner)
+		{
+		}
+		
+		public override ENDTIMING_MODE EndMode { get { return ENDTIMING_MODE.CONTINUES; } }
+		
+		/// <summary>
+		/// 配布型スキルの詳細テキスト取得.
+		/// </summary>
+		/// <returns>The detail text delivered.</returns>
+		protected override string GetDetailTextDelivered()
+		{
+			string detailStr = "デバフ耐性";
+			return detailStr;
+		}
+		
+		/// <summary>付与者のアタック直前に発動するスキルエフェクト機能を実装します.付与者が効果対象</summary>
+		/// <param name="targetList">対象の敵または味方リスト</param>
+		/// <param name="uniqId">スキル効果保持キャラクターのユニークID</param>
+		public override IEnumerator ExecuteAction(List<MGChrParam> targetList ,int uniqId)
+		{
+			yield return 0;
+		}
+		
+		/// <summary>付与者のアタック直前に発動するスキルエフェクト機能を実装します.付与者が効果対象</summary>
+		/// <param name="targetList">対象の敵または味方リスト</param>
+		/// <param name="uniqId">スキル効果保持キャラクターのユニークID</param>
+		public override IEnumerator AffectAction(List<MGChrParam> targetList ,int uniqId)
+		{
+			List<MGChrParam> targets = MGManager.BattleInfo.GetTargetList(AttachTargetFilter, Owner, targetList);
+			
+			foreach(MGChrParam target in targets) {
+				target.playEffect("RES_ID_EF2020");
+				target.CreateText(DetailText.getSkillDetailStrWard(SkillEffectDiv));
+				MGManager.PlaySound("RES_ID_SE_BATTLE_ABILITY_RESISTANCE");
+				target.AddEntityCrone(new Entity(this, target));
+			}
+			
+			yield return new WaitForSeconds(0.4f);
+		}
+	}
+}

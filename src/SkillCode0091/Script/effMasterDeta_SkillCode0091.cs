@@ -1,0 +1,20 @@
+namespace SkillCode0091
+{
+	
+	
+	public class ParsedEffectMaster : Skill.ParsedEffectMaster
+	{
+		
+		public ParsedEffectMaster()
+		{
+		}
+		
+		public override System.Type GetEntityType
+		{
+			get
+			{
+				return typeof(Entity);
+			}
+		}
+	}
+}

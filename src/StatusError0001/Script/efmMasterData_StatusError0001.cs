@@ -1,0 +1,20 @@
+namespace StatusError0001
+{
+	
+	
+	public class EffectMaster : StatusError.StatusErrorEffectBase
+	{
+		
+		public EffectMaster()
+		{
+		}
+		
+		public override System.Type GetEntityType
+		{
+			get
+			{
+				return typeof(Entity);
+			}
+		}
+	}
+}

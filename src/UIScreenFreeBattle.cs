@@ -1,0 +1,4 @@
+using WeldaNex;
+
+public class UIScreenFreeBattle : SAUIScreenBase {
+}

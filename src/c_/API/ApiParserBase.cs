@@ -1,0 +1,6 @@
+/// <summary>
+/// APIレスポンス定義の基底
+/// </summary>
+public abstract class ApiParserBase
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using WeldaNex;
+
+public class UIScreenMypage : SAUIScreenBase {
+}
