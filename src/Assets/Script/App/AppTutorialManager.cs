@@ -438,7 +438,7 @@ public class AppTutorialManager : SAManagerBase<AppTutorialManager>
 		_apiRewardResult		= null;
 		_apiShopResult			= null;
 		_apiGachaResult			= null;
-		SAStackManager.set<Common.Battle.Competition_Data>(null);
+		SAStackManager.set<Competition_Data>(null);
 		#endregion
 
 		// API報告
@@ -549,7 +549,7 @@ public class AppTutorialManager : SAManagerBase<AppTutorialManager>
 					UIScreenResult.Sender sender = new UIScreenResult.Sender();
 					sender.stageID	= -1;
 					sender.resignFlg	= 0;
-					sender._battleType = Common.Battle.Competition_Data.BattleType.Tutorial;
+					sender._battleType = Competition_Data.BattleType.Tutorial;
 					sender.isWin		= true;
 					sender.isArenaBattle	= false;
 					SAUISystemManager.setScreenChange("RES_ID_UISCREENRESULT", sender);
@@ -737,7 +737,7 @@ public class AppTutorialManager : SAManagerBase<AppTutorialManager>
 					};
 
 					// バトル情報登録
-					Common.Battle.Competition_Data cdata = new Common.Battle.Competition_Data();
+					Competition_Data cdata = new Competition_Data();
 					if( _apiResultObject.stageList != null && _apiResultObject.stageList.Count > 0 ) {
 						cdata.StageInfo	= SelectStageInfoMapper.ToSelectStageInfo(_apiResultObject.stageList[0]);
 					}
@@ -764,9 +764,9 @@ public class AppTutorialManager : SAManagerBase<AppTutorialManager>
 					cdata.SetCharacter(characterDic, -1);
 
 					if (_currentStep == STEP.S0150_STRATEGIST_TRIAL) {
-						cdata.SetBattleType(Common.Battle.Competition_Data.BattleType.StrategistMastery);
+						cdata.SetBattleType(Competition_Data.BattleType.StrategistMastery);
 					} else {
-						cdata.SetBattleType(Common.Battle.Competition_Data.BattleType.Tutorial);
+						cdata.SetBattleType(Competition_Data.BattleType.Tutorial);
 					}
 					cdata.BattleInfo	= _bInfo;
 					cdata.SetBattleID(0);

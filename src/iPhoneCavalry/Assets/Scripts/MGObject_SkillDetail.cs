@@ -149,7 +149,7 @@ public class MGObject_SkillDetail : MonoBehaviour {
 		if(entityList.Count > 0){
 			foreach(var a in entityList){
 				SkillCode0061.Entity entity = (SkillCode0061.Entity)a;
-				if(entity.StatusErrorDiv == STATUS_ERROR_DIV.NONE){
+				if(entity.StatusErrorDiv == MGDef.SKILL.STATUSERROR_CODE.NONE){
 					strList.Add(MGDef.SKILL.DetailText.getSkillDetailStrWard(MGDef.SKILL.SKILL_EFFECT_DIV.CODE0061_REGIST_CONDITIONERROR));	
 				}else{
 					strList.Add(MGDef.SKILL.DetailText.getStatusErrorTypeWard(entity.StatusErrorDiv) + "耐性");

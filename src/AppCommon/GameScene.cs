@@ -1,0 +1,4 @@
+// The game's own namespace, missing from the first commit: UIPageArenaList opens it (using AppCommon.LocalResource.GameScene) and takes nothing from it.
+namespace AppCommon.LocalResource.GameScene
+{
+}

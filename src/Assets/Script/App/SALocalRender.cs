@@ -1,0 +1,4 @@
+// The game's own namespace, missing from the first commit: AppUIContentManager opens it (using SALocalRender) and takes nothing from it.
+namespace SALocalRender
+{
+}

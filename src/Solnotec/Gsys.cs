@@ -1,0 +1,4 @@
+// The game's own namespace, missing from the first commit: UIPageHeroesQuestSelectNew opens it (using Gsys) and takes nothing from it.
+namespace Gsys
+{
+}

@@ -1,0 +1,4 @@
+// The game's own namespace, missing from the first commit: UIPageArenaList opens it (using LocalResource) and takes nothing from it.
+namespace LocalResource
+{
+}
