@@ -1,4 +1,4 @@
-using API_common;
+using static API_common;
 using WeldaNex;
 using System;
 using System.Collections.Generic;
