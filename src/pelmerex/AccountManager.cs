@@ -331,6 +331,7 @@ public class AccountManager : ISAUserInfo
 	}
 
 
+	public enum TipsStatus { SHOWED = 1 }	// a tip's flag: "0" (as registered) until shown
 	/// <summary>
 	/// Tips表示済みフラグを登録する
 	/// </summary>

@@ -47,7 +47,7 @@ public class UIPageDebug_WatchingInputId : UIAnimatorPageAppBase
                 {
                     // 送付するパラメータ.
                     Dictionary<string, string> param = new Dictionary<string, string>();
-                    param.Add("battle_div", ((int)AppWWWManager.BATTLE_API_COMMON_BATTLE_DIV.WATCHING).ToString());
+                    param.Add("battle_div", ((int)Competition_Data.BattlePattern.Watching).ToString());
                     // バトルIDを送付する.
                     param.Add("battle_id", _battleIdInputLabel.value.ToString());
 

@@ -37,6 +37,8 @@ public static class AppSound
 	};
 	
 	
+	public static void Play(string resID, bool useFade, float fadeTime) { SAAudioManager.Play(resID, useFade, fadeTime); }
+
 	public static void PlaySE(SEID id)
 	{
 		string se_res_id = sePlayDic[id];

@@ -21,6 +21,13 @@ public class AppManager : SASystemManager
 
 	/// <summary>スリープまでの秒数 - - - - - - - - -</summary>
 	public const int SLEEP_TIMEOUT_SEC = 180;	// 60 * 3
+	public const string RESOURCE_ID_UIPAGEGEM = "RES_ID_UIPAGEGEM";
+	public const string RESOURCE_ID_UIPAGEGEM_PREMIUM = "RES_ID_UIPAGEGEM_PREMIUM";
+	public const string RESOURCE_ID_UIPAGESHOP_MAIN = "RES_ID_UIPAGESHOP_MAIN";
+	public const string RESOURCE_ID_UIPAGEOTHER_SKINLIST = "RES_ID_UIPAGEOTHER_SKINLIST";
+	public const string RESOURCE_ID_UIPAGEGACHA_RESULT = "RES_ID_UIPAGEGACHA_RESULT";
+	public const string RESOURCE_ID_UIPAGEGACHA_RESULTLIST = "RES_ID_UIPAGEGACHA_RESULTLIST";
+	public const string RESOURCE_ID_UIPAGECOMMON_CHARAMIX = "RES_ID_UIPAGECOMMON_CHARAMIX";
 	
 
 	/// <summary>._.::.　全レイヤに張り付いているUIのルート .::._.</summary>

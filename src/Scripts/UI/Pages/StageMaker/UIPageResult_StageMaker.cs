@@ -267,7 +267,7 @@ public class UIPageResult_StageMaker : UIPageAppBase
 				break;
 			case "ToFavoriteButton":
 				SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_maker_setFavorite.result>(
-					AppWWWManager.API.STAGEMAKER_SETFAVORITE,
+					AppWWWManager.API.MAKER_SETFAVORITE,
 					new Dictionary<string, string>()
 					{		
 						{ "stage_code", _resultData.stage_code.ToString() },
@@ -297,7 +297,7 @@ public class UIPageResult_StageMaker : UIPageAppBase
 				break;
 			case "ToGoodButton":
 				SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_maker_setGood.result>(
-					AppWWWManager.API.STAGEMAKER_SETGOOD,
+					AppWWWManager.API.MAKER_SETGOOD,
 					new Dictionary<string, string>()
 					{		
 						{ "stage_code", _resultData.stage_code.ToString() },
