@@ -1,0 +1,50 @@
+// Stands in for UnityEngine.Debug: log lines go to the console (errors to stderr) and to Application.logMessageReceived.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return true; } }
+
+        /// <summary>When false (the default is true), Log and LogWarning lines are not printed; they still reach the log event.</summary>
+        public static bool PrintLogs = Environment.GetEnvironmentVariable("UNITY_QUIET_LOG") == null;
+
+        static void Write(LogType type, object message, string stack)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Console.Error.WriteLine("[" + type + "] " + text);
+            else if (PrintLogs) Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
+            Application.RaiseLog(text, stack ?? "", type);
+        }
+
+        public static void Log(object message) { Write(LogType.Log, message, null); }
+        public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
+        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
+        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
+        public static void LogError(object message) { Write(LogType.Error, message, null); }
+        public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
+        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
+        public static void LogException(Exception exception) { Write(LogType.Exception, exception, exception == null ? null : exception.StackTrace); }
+        public static void LogException(Exception exception, Object context) { LogException(exception); }
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
+        public static void Break() { }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+}

@@ -1,0 +1,64 @@
+// Part of the engine stand-in: finds the game's message methods (Awake, Update, SendMessage targets) by name, as Unity does.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Messages
+    {
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+
+        // The method named so on the class or its bases (nearest first), with no parameter or one.
+        internal static MethodInfo Find(Type type, string name)
+        {
+            string key = type.AssemblyQualifiedName + "|" + name;
+            MethodInfo found;
+            if (cache.TryGetValue(key, out found)) return found;
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var m in t.GetMethods(Flags | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != name || m.IsGenericMethodDefinition) continue;
+                    if (m.GetParameters().Length > 1) continue;
+                    if (found == null || (found.GetParameters().Length == 1 && m.GetParameters().Length == 0)) found = m;
+                }
+                if (found != null) break;
+            }
+            cache[key] = found;
+            return found;
+        }
+
+        internal static object Invoke(Object target, MethodInfo m, object arg)
+        {
+            try
+            {
+                var ps = m.GetParameters();
+                return m.Invoke(target, ps.Length == 0 ? null : new[] { arg });
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        // Calls the named method on every MonoBehaviour of the object; true if one had it.
+        internal static bool Send(GameObject go, string name, object arg)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            bool got = false;
+            foreach (var c in go.components.ToArray())
+            {
+                var mb = c as MonoBehaviour;
+                if (mb == null || mb.destroyed) continue;
+                var m = Find(mb.GetType(), name);
+                if (m == null) continue;
+                got = true;
+                Invoke(mb, m, arg);
+            }
+            return got;
+        }
+    }
+}
