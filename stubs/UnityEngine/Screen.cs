@@ -6,7 +6,7 @@ namespace UnityEngine
         public static int width { get; set; } = 640;
         public static int height { get; set; } = 1136;
         public static float dpi { get; set; } = 326f;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; } = -2;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static bool fullScreen { get; set; } = true;
         public static bool autorotateToPortrait { get; set; } = true;
@@ -23,12 +23,6 @@ namespace UnityEngine
         public int width { get; set; }
         public int height { get; set; }
         public int refreshRate { get; set; }
-    }
-
-    public sealed class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum ScreenOrientation
