@@ -38,7 +38,7 @@ public class UIObject_WatchingUserInfoView : AppCustomBehaviour
 	}
 
 	private UniRx.Subject<CharacterThumbnailInfo> _onClickThumbnailSubject = new UniRx.Subject<CharacterThumbnailInfo>();
-	public UniRx.IObservable<CharacterThumbnailInfo> OnClickThumbnailObservable { get { return _onClickThumbnailSubject; } }
+	public IObservable<CharacterThumbnailInfo> OnClickThumbnailObservable { get { return _onClickThumbnailSubject; } }
 
 	//-------------------------------------------------------------------------------
 	void Start()

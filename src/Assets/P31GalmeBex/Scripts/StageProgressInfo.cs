@@ -38,7 +38,7 @@ public class StageProgressInfo
 
 	}
 
-	public UniRx.IObservable<Texture2D> GetCacheBackgroundTextureObservable()
+	public IObservable<Texture2D> GetCacheBackgroundTextureObservable()
 	{
 		return SAUtility.waitConditionsCompleteObservable(() => _loader.IsLoaded(BackgroundResID))
 			.Select(_ => _loader.Get<Texture2D>(BackgroundResID));
@@ -63,7 +63,7 @@ public class StageProgressInfo
 			}
 		}
 
-		public UniRx.IObservable<SAResourceManager.SpritePair> GetCacheCaptureTargetSpritePairObservable()
+		public IObservable<SAResourceManager.SpritePair> GetCacheCaptureTargetSpritePairObservable()
 		{
 			return SAUtility.waitConditionsCompleteObservable(() => _loader.IsLoaded(CaptureTargetResID))
 				.Select(_ => _loader.Get<SAResourceManager.SpritePair>(CaptureTargetResID));

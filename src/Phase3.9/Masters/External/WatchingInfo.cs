@@ -15,7 +15,7 @@ public class WatchingInfo
     }
 
     private BoolReactiveProperty _isWatchedProperty = new BoolReactiveProperty();
-    public UniRx.IObservable<bool> OnChangeIsWatchedObservable { get { return _isWatchedProperty; } }
+    public IObservable<bool> OnChangeIsWatchedObservable { get { return _isWatchedProperty; } }
     public bool IsWatched { get { return _isWatchedProperty.Value; } set { _isWatchedProperty.Value = value; } }
 
     public class BattlePlayerInfo

@@ -68,7 +68,7 @@ public class UIObject_SkinThumbnail : WeldaNex.SACustomBehaviour, IScrollableCel
     /// <summary>
     /// サムネイルを押した時に通知する
     /// </summary>
-    public UniRx.IObservable<SkinShopInfo> OnClickThumbnailObservable { get { return _onClickThumbnailSubject; } }
+    public IObservable<SkinShopInfo> OnClickThumbnailObservable { get { return _onClickThumbnailSubject; } }
 
 
     void Awake()

@@ -187,7 +187,7 @@ public class UIPageOther_Library : UIPageAppBase
 		yield return settingStream.ToAwaitableEnumerator();
 	}
 
-	private static UniRx.IObservable<API_library_getList.result> CreateGetUnitListObservable(int lib_div, Action<API_library_getListSetting.result> callback)
+	private static IObservable<API_library_getList.result> CreateGetUnitListObservable(int lib_div, Action<API_library_getListSetting.result> callback)
 	{
 		return AppWWWManager.Instance.callWebAPIAsObservable<API_library_getListSetting.result>(new Dictionary<string, string>()
 		{

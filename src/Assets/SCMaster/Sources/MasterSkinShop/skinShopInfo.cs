@@ -119,19 +119,19 @@ public class SkinShopInfo {
 		}
 	}
 
-	public UniRx.IObservable<SAResourceManager.SpritePair> GetCacheThumbnailSpritePairObservable() {
+	public IObservable<SAResourceManager.SpritePair> GetCacheThumbnailSpritePairObservable() {
 		return SAUtility.waitConditionsCompleteObservable(() => _loader.IsLoaded(ThumbnailResID))
 			.Select(_ => _loader.Get<SAResourceManager.SpritePair>(ThumbnailResID))
 			;
 	}
 
-	public UniRx.IObservable<Texture2D> GetCacheFullImageTextureObservable() {
+	public IObservable<Texture2D> GetCacheFullImageTextureObservable() {
 		return SAUtility.waitConditionsCompleteObservable(() => _loader.IsLoaded(FullImageResID))
 			.Select(_ => _loader.Get<Texture2D>(FullImageResID))
 			;
 	}
 
-	public UniRx.IObservable<SAResourceManager.SpritePair> GetCacheTicketSpritePairObservable() {
+	public IObservable<SAResourceManager.SpritePair> GetCacheTicketSpritePairObservable() {
 		return SAUtility.waitConditionsCompleteObservable(() => _loader.IsLoaded(TicketResID))
 			.Select(_ => _loader.Get<SAResourceManager.SpritePair>(TicketResID))
 			;

@@ -1,5 +1,6 @@
 namespace WeldaNex
 {
+    using System;
     using UniRx;
     using UnityEngine;
 

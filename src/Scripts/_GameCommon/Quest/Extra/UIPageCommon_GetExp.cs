@@ -1,3 +1,4 @@
+using System;
 using WeldaNex;
 using WeldaNex.SAResourceManager;
 using System.Collections;

@@ -1,3 +1,4 @@
+using System;
 using LWF;
 using UnityEngine;
 using UniRx;

@@ -72,7 +72,7 @@ public class UIObjectCommon_SkinCell : SACustomBehaviour {
 
 	#region Observable Event
 	private UniRx.Subject<UIObjectCommon_SkinCell> _onClickButtonSubject = new UniRx.Subject<UIObjectCommon_SkinCell>();
-	public UniRx.IObservable<UIObjectCommon_SkinCell> OnClickButtonObservable { get { return this._onClickButtonSubject; } }
+	public IObservable<UIObjectCommon_SkinCell> OnClickButtonObservable { get { return this._onClickButtonSubject; } }
 	#endregion
 	
 	void Awake()

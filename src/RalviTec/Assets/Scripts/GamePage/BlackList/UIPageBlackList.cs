@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using WeldaNex;
 using System.Collections;

@@ -391,7 +391,7 @@ namespace WeldaNex
 			}
 		}
 
-		protected UniRx.IObservable<Header> callAPICore<TAPIResult>( string apiPath, Dictionary<string, string> apiParam = null )
+		protected IObservable<Header> callAPICore<TAPIResult>( string apiPath, Dictionary<string, string> apiParam = null )
 		{
 			if( SceneManager.GetActiveScene().name == "maintenance" )
 			{
@@ -400,7 +400,7 @@ namespace WeldaNex
 			}
 			string url = createWwwUrl( apiPath );
 
-			Func<UniRx.IObserver<Header>, IDisposable> OnSubscribe = ( observer ) =>
+			Func<IObserver<Header>, IDisposable> OnSubscribe = ( observer ) =>
 			{
 				Dictionary<string, string> header = new Dictionary<string, string>();
 				header[ "Accept" ] = "application/x-sa_proto_v1";

@@ -51,11 +51,11 @@ public class UIObject_FreeBattlePlayerCell : SACustomBehaviour, IScrollableCell<
         }
     }
 
-    public UniRx.IObservable<FreeBattleUserInfo> OnClickChallengeButtonObservable
+    public IObservable<FreeBattleUserInfo> OnClickChallengeButtonObservable
     {
         get
         {
-            return (UniRx.IObservable<FreeBattleUserInfo>)this._onClickChallengeButtonSubject;
+            return (IObservable<FreeBattleUserInfo>)this._onClickChallengeButtonSubject;
         }
     }
 

@@ -56,7 +56,7 @@ public class UICommonObject_TabView : SACustomBehaviour {
         /// <summary>
         /// タブの開閉の変更通知用プロパティ.
         /// </summary>
-        public UniRx.IObservable<bool> OnChangeActiveTab {
+        public IObservable<bool> OnChangeActiveTab {
             get {
                 return this.isActiveTab;
             }

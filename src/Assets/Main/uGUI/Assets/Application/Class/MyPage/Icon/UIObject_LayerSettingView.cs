@@ -1,3 +1,4 @@
+using System;
 using WeldaNex;
 using System.Collections.Generic;
 using System.Linq;
