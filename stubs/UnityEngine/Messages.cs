@@ -42,6 +42,11 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException ?? e);
                 return null;
             }
+            catch (ArgumentException e)
+            {
+                Debug.LogError("Failed to call function " + m.Name + " of class " + m.DeclaringType.Name + ": " + e.Message);
+                return null;
+            }
         }
 
         // Calls the named method on every MonoBehaviour of the object; true if one had it.
@@ -56,7 +61,8 @@ namespace UnityEngine
                 var m = Find(mb.GetType(), name);
                 if (m == null) continue;
                 got = true;
-                Invoke(mb, m, arg);
+                var routine = Invoke(mb, m, arg) as System.Collections.IEnumerator;
+                if (routine != null && !mb.destroyed && go.activeInHierarchy) Coroutines.Start(mb, routine, null);
             }
             return got;
         }
