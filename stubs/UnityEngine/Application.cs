@@ -22,8 +22,15 @@ namespace UnityEngine
 
         [Obsolete] public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
 
-        /// <summary>The platform the game believes it runs on; the Player or a test may change it. Default Android.</summary>
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        /// <summary>The platform the game believes it runs on: UNITY_PLATFORM (a RuntimePlatform name), else Android; the Player or a test may change it.</summary>
+        public static RuntimePlatform platform { get; set; } = DefaultPlatform();
+
+        static RuntimePlatform DefaultPlatform()
+        {
+            RuntimePlatform p;
+            string v = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+            return v != null && Enum.TryParse(v, out p) ? p : RuntimePlatform.Android;
+        }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
