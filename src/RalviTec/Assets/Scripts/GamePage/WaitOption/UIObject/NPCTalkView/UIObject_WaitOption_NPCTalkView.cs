@@ -144,18 +144,18 @@ public class UIObject_WaitOption_NPCTalkView : UIObject_WaitOption_Base<WaitOpti
 
             yield return new WaitForSeconds(1);
 
-            foreach (var waitseconds in info.WaitCountElapsed)
+            foreach (var waitseconds in new[] { info.WaitTime })
             {
                 yield return new WaitForSeconds(waitseconds);
 
             }
 
             //選択肢の文章があるなら表示
-            if (info.isAnswerQuestion)
+            if (info.IsQuestion)
             {
                 _selectrRootWidget.cachedGameObject.SetActive(true);
-                _yesButtonLabel.text = info.ButtonYesText;
-                _noButtonLabel.text = info.ButtonNoText;
+                _yesButtonLabel.text = info.YesButtonText;
+                _noButtonLabel.text = info.NoButtonText;
 
                 //返答待ち
                 bool isWate = true;
