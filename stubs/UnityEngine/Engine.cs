@@ -208,7 +208,7 @@ namespace UnityEngine
                     if (b.started || !b.awoken || !b.isActiveAndEnabled) continue;
                     b.started = true;
                     any = true;
-                    var m = Messages.Find(b.GetType(), "Start");
+                    var m = Messages.FindNoArg(b.GetType(), "Start");
                     if (m == null) continue;
                     var r = Messages.Invoke(b, m, null) as IEnumerator;
                     if (r != null && !b.destroyed && b.gameObject.activeInHierarchy) Coroutines.Start(b, r, "Start");
@@ -220,7 +220,7 @@ namespace UnityEngine
 
         internal static void Call(MonoBehaviour b, string method, object arg)
         {
-            var m = Messages.Find(b.GetType(), method);
+            var m = arg == null ? Messages.FindNoArg(b.GetType(), method) : Messages.Find(b.GetType(), method);
             if (m != null) Messages.Invoke(b, m, arg);
         }
 

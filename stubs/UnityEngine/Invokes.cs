@@ -40,7 +40,7 @@ namespace UnityEngine
                 if (e.owner.destroyed) { entries.Remove(e); continue; }
                 if (e.repeat > 0f) e.due += e.repeat;
                 else entries.Remove(e);
-                var m = Messages.Find(e.owner.GetType(), e.method);
+                var m = Messages.FindNoArg(e.owner.GetType(), e.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
                 else Messages.Invoke(e.owner, m, null);
             }

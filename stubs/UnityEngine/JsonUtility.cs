@@ -33,7 +33,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0)) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0)) continue;
                     if (!first) sb.Append(',');
                     first = false;
                     NewLine(sb, pretty, depth + 1);

@@ -8,25 +8,32 @@ namespace UnityEngine
     internal static class Messages
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> cache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> cacheNoArg = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         // The method named so on the class or its bases (nearest first), with no parameter or one.
-        internal static MethodInfo Find(Type type, string name)
+        internal static MethodInfo Find(Type type, string name) { return Lookup(cache, type, name, 1); }
+
+        // The same, with no parameter only (the life-cycle messages).
+        internal static MethodInfo FindNoArg(Type type, string name) { return Lookup(cacheNoArg, type, name, 0); }
+
+        static MethodInfo Lookup(Dictionary<Type, Dictionary<string, MethodInfo>> c, Type type, string name, int maxParams)
         {
-            string key = type.AssemblyQualifiedName + "|" + name;
+            Dictionary<string, MethodInfo> byName;
+            if (!c.TryGetValue(type, out byName)) c[type] = byName = new Dictionary<string, MethodInfo>();
             MethodInfo found;
-            if (cache.TryGetValue(key, out found)) return found;
+            if (byName.TryGetValue(name, out found)) return found;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {
                 foreach (var m in t.GetMethods(Flags | BindingFlags.DeclaredOnly))
                 {
                     if (m.Name != name || m.IsGenericMethodDefinition) continue;
-                    if (m.GetParameters().Length > 1) continue;
+                    if (m.GetParameters().Length > maxParams) continue;
                     if (found == null || (found.GetParameters().Length == 1 && m.GetParameters().Length == 0)) found = m;
                 }
                 if (found != null) break;
             }
-            cache[key] = found;
+            byName[name] = found;
             return found;
         }
 
