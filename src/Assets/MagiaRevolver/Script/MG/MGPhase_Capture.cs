@@ -3,7 +3,7 @@ using System.Collections;
 
 using WeldaNex;
 
-using MGNetWork;
+using static MGNetWork;
 
 /// <summary>
 /// 捕獲
