@@ -212,7 +212,7 @@ public class AppTutorialManager : SAManagerBase<AppTutorialManager>
 			if (_mode != BATTLE_INPUT_MODE.UNIT_MOVE) {
 				return false;
 			}
-			int checkID = MGManager.StageInfo.getCharaID(_movePlayerChrPanelID);
+			int checkID = MGManager.StageInfo.getCharaID(_movePlayerChrPanelID, false);
 			if (checkID == unitID && _movePlayerTargetPanelID == targetPanel) {
 				MGManager.TurnInputData.SetData(unitID, targetPanel);
 				return true;
@@ -331,7 +331,7 @@ public class AppTutorialManager : SAManagerBase<AppTutorialManager>
 				GameObject frame = SACustomBehaviour.CreateWork(_prefab, root);
 				_btnPickupFrame = frame.GetComponent<UIMaskObject_WidgetPickupFrame>();
 			}
-			_btnPickupFrame.SetTargetPosition(pos, size, isInput);
+			_btnPickupFrame.SetTargetPosition(pos, size, isInput, false);
 		}
 
 		///登録解除

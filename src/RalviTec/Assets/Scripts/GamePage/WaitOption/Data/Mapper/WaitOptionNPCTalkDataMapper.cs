@@ -13,7 +13,7 @@ public static class WaitOptionNPCTalkDataMapper
     public static WaitOptionNPCTalkData ToWaitOptionNPCTalkData(this API_pvp_getOpponentList.tipsInfo source, WeldaNex.SAResourceLoadHelper loader = null)
     {
         return new WaitOptionNPCTalkData(
-            resID: "RES_ID_I" + source.NAVI_FILE_PATH + "_TALK",
+            characterResID: "RES_ID_I" + source.NAVI_FILE_PATH + "_TALK",
             characterName: source.NAVI_NAME,
             matchingSuccessText: source.MATCHING_SUCCESS_TEXT,
             talkDataList: source.TALK_DATA_LIST.Select(info => info.ToTalkData()).ToList(),
@@ -32,8 +32,8 @@ public static class WaitOptionNPCTalkDataMapper
             answerNoText: source.NO_ANSWER_TEXT,
             yesButtonText: source.YES_BUTTON_TEXT,
             noButtonText: source.NO_BUTTON_TEXT,
-            waitCountElapsed: source.WAITING_TIME_ELAPSED,
-            isAnswerQuestion: (!SAUtility.IsNullOrEmpty(source.YES_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.YES_BUTTON_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_BUTTON_TEXT)),
+            waitTime: source.WAITING_TIME_ELAPSED,
+            isQuestion: (!SAUtility.IsNullOrEmpty(source.YES_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.YES_BUTTON_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_BUTTON_TEXT)),
             tipsCode: 0
         );
     }
@@ -44,7 +44,7 @@ public static class WaitOptionNPCTalkDataMapper
     public static WaitOptionNPCTalkData ToWaitOptionNPCTalkData(this API_system_startSubResourceDownload.tipsInfo source, WeldaNex.SAResourceLoadHelper loader = null)
     {
         return new WaitOptionNPCTalkData(
-            resID: "RES_ID_I" + source.NAVI_FILE_PATH + "_TALK",
+            characterResID: "RES_ID_I" + source.NAVI_FILE_PATH + "_TALK",
             characterName: source.NAVI_NAME,
             matchingSuccessText: string.Empty,
             talkDataList: source.TALK_DATA_LIST.Select(info => info.ToTalkData()).ToList(),
@@ -63,8 +63,8 @@ public static class WaitOptionNPCTalkDataMapper
             answerNoText: source.NO_ANSWER_TEXT,
             yesButtonText: source.YES_BUTTON_TEXT,
             noButtonText: source.NO_BUTTON_TEXT,
-            waitCountElapsed: source.WAITING_TIME_ELAPSED,
-            isAnswerQuestion: (!SAUtility.IsNullOrEmpty(source.YES_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.YES_BUTTON_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_BUTTON_TEXT)),
+            waitTime: source.WAITING_TIME_ELAPSED,
+            isQuestion: (!SAUtility.IsNullOrEmpty(source.YES_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_ANSWER_TEXT) || !SAUtility.IsNullOrEmpty(source.YES_BUTTON_TEXT) || !SAUtility.IsNullOrEmpty(source.NO_BUTTON_TEXT)),
             tipsCode: source.TIPS_CODE
         );
     }
