@@ -68,6 +68,11 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (componentType == typeof(Transform)) return trans;
+            if (componentType == null || componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType))
+            {
+                Debug.LogError("AddComponent: can't add a component of type " + componentType + " to '" + name + "'.");
+                return null;
+            }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
