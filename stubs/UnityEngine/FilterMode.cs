@@ -1,0 +1,5 @@
+// Stands in for UnityEngine.FilterMode.
+namespace UnityEngine
+{
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+}
