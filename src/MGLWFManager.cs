@@ -1,4 +1,3 @@
-using System;
 using WeldaNex;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UniRx;
 using WeldaNex;

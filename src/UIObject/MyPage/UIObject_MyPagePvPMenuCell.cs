@@ -1,4 +1,3 @@
-using System;
 using WeldaNex;
 using UniRx;
 using UniRx.Triggers;

@@ -1,4 +1,3 @@
-using System;
 using WeldaNex;
 using WeldaNex.SAResourceManager;
 using System.Collections;

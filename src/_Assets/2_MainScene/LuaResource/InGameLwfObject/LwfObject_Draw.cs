@@ -1,4 +1,3 @@
-using System;
 using LWF;
 using UnityEngine;
 using UniRx;
