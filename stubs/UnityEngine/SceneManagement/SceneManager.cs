@@ -21,9 +21,6 @@ namespace UnityEngine.SceneManagement
         internal static void Clear() { active = default(Scene); }
 
         public static int sceneCount { get { return active.IsValid() ? 1 : 0; } }
-        // Engine.Reset: no scene is loaded any more (the builders stay registered)
-        internal static void Clear() { active = default(Scene); }
-
         public static int sceneCountInBuildSettings { get { return builders.Count; } }
 
         public static Scene GetActiveScene() { return active; }
