@@ -13,6 +13,7 @@ using WeldaNex;
 /// </summary>
 public class AppManager : SASystemManager
 {
+	static new AppManager Instance { get { return (AppManager)SASystemManager.Instance; } }
 	/// <summary>ダウンロード完了済みのキー</summary>
 	public const string DOWNLOAD_COMPLETE = "DOWNLOAD_COMPLETED";
 

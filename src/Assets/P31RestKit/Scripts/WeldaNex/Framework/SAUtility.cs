@@ -1,0 +1,205 @@
+// The game's own framework (WeldaNex): general helpers - waiting on conditions, late calls, chaining, components, encryption, files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using UniRx;
+using UnityEngine;
+
+namespace WeldaNex
+{
+	/// <summary>
+	/// WeldaNexの汎用ユーティリティ
+	/// </summary>
+	public static class SAUtility
+	{
+		#region 文字列
+		/// <summary>nullまたは空文字ならtrue</summary>
+		public static bool IsNullOrEmpty(string str)
+		{
+			return string.IsNullOrEmpty(str);
+		}
+		#endregion
+
+		#region 条件待ち・遅延呼び出し
+		/// <summary>
+		/// 条件が満たされたら（今すぐ、またはその後のフレームで）一度だけ通知する
+		/// </summary>
+		public static IObservable<Unit> waitConditionsCompleteObservable(Func<bool> condition)
+		{
+			return Observable.Defer(() =>
+			{
+				if (condition())
+				{
+					return Observable.Return(Unit.Default);
+				}
+				return Observable.EveryUpdate()
+					.Where(_ => condition())
+					.Take(1)
+					.AsUnitObservable();
+			});
+		}
+
+		/// <summary>
+		/// 条件が満たされたらactionを一度だけ実行する
+		/// </summary>
+		public static IDisposable waitConditionsComplete(Func<bool> condition, Action action)
+		{
+			return waitConditionsCompleteObservable(condition).Subscribe(_ => action());
+		}
+
+		/// <summary>次のフレームでactionを実行する</summary>
+		public static IDisposable callLateNextFlame(Action action)
+		{
+			return Observable.NextFrame().Subscribe(_ => action());
+		}
+
+		/// <summary>second秒後にactionを実行する</summary>
+		public static IDisposable callLateAfterSecond(float second, Action action)
+		{
+			return Observable.Timer(TimeSpan.FromSeconds(second)).Subscribe(_ => action());
+		}
+		#endregion
+
+		#region チェーン
+		/// <summary>
+		/// 対象に処理を施してそのまま返す
+		/// </summary>
+		public static T chain<T>(this T target, Action<T> action)
+		{
+			action(target);
+			return target;
+		}
+		#endregion
+
+		#region コンポーネント
+		/// <summary>コンポーネントを取得し、なければ追加する</summary>
+		public static T GetOrAddComponent<T>(this GameObject obj) where T : Component
+		{
+			var comp = obj.GetComponent<T>();
+			if (comp == null)
+			{
+				comp = obj.AddComponent<T>();
+			}
+			return comp;
+		}
+
+		/// <summary>コンポーネントを取得し、なければ追加する</summary>
+		public static T GetOrAddComponent<T>(this Component target) where T : Component
+		{
+			return GetOrAddComponent<T>(target.gameObject);
+		}
+
+		#endregion
+
+		#region 乱数
+		static int _randomSeed = Environment.TickCount;
+
+		/// <summary>スレッドごとに別の種で初期化した乱数</summary>
+		public static System.Random GetThreadSafeRandom()
+		{
+			return new System.Random(System.Threading.Interlocked.Increment(ref _randomSeed));
+		}
+		#endregion
+
+		#region 暗号化
+		/// <summary>
+		/// 文字列をAES-256で暗号化しBase64にする（鍵と初期ベクトルはSAGameSettingsから）
+		/// </summary>
+		public static string EncryptRJ256(string plainText)
+		{
+			using (var aes = CreateCipher())
+			using (var encryptor = aes.CreateEncryptor())
+			{
+				var plain = Encoding.UTF8.GetBytes(plainText ?? string.Empty);
+				return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
+			}
+		}
+
+		/// <summary>
+		/// EncryptRJ256で暗号化したBase64文字列を戻す
+		/// </summary>
+		public static string DecryptRJ256(string cipherText)
+		{
+			if (string.IsNullOrEmpty(cipherText))
+			{
+				return string.Empty;
+			}
+			return Encoding.UTF8.GetString(DecryptRJ256(Convert.FromBase64String(cipherText)));
+		}
+
+		/// <summary>
+		/// EncryptRJ256と同じ鍵でバイト列を復号する
+		/// </summary>
+		public static byte[] DecryptRJ256(byte[] cipher)
+		{
+			using (var aes = CreateCipher())
+			using (var decryptor = aes.CreateDecryptor())
+			{
+				return decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
+			}
+		}
+
+		static Aes CreateCipher()
+		{
+			var aes = Aes.Create();
+			aes.Mode = CipherMode.CBC;
+			aes.Padding = PaddingMode.PKCS7;
+			aes.Key = FitKey(SAGameSettings.Instance.encryptKey, 32);
+			aes.IV = FitKey(SAGameSettings.Instance.encryptIV, 16);
+			return aes;
+		}
+
+		static byte[] FitKey(string key, int length)
+		{
+			var result = new byte[length];
+			var bytes = Encoding.UTF8.GetBytes(key ?? string.Empty);
+			Array.Copy(bytes, result, Math.Min(bytes.Length, length));
+			return result;
+		}
+		#endregion
+
+		#region JSON
+		/// <summary>
+		/// JSONのオブジェクトを文字列のディクショナリにする（値は文字列に変換）
+		/// </summary>
+		public static Dictionary<string, string> ParseJSONtoDictionary(string json)
+		{
+			var result = new Dictionary<string, string>();
+			var data = LitJson.JsonMapper.ToObject(json);
+			if (data == null || !data.IsObject)
+			{
+				return result;
+			}
+			foreach (var key in data.Keys)
+			{
+				var value = data[key];
+				result[key] = value == null ? null : (value.IsString ? (string)value : value.ToJson());
+			}
+			return result;
+		}
+		#endregion
+
+		#region パス・ファイル
+		/// <summary>ローカルファイルをWWWで読むときのスキーム</summary>
+		public static string LocalURLScheme
+		{
+			get { return "file://"; }
+		}
+
+		/// <summary>StreamingAssetsのURL（末尾に/）</summary>
+		public static string StreamingAssetsURL
+		{
+			get { return LocalURLScheme + Application.streamingAssetsPath + "/"; }
+		}
+
+		/// <summary>端末の機種名</summary>
+		public static string DeviceModelName
+		{
+			get { return SystemInfo.deviceModel; }
+		}
+
+		#endregion
+	}
+}
