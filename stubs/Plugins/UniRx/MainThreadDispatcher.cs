@@ -97,10 +97,10 @@ namespace UniRx
                 posted.Clear();
                 foreach (var a in actions) a();
             }
+            DestroyWatch.Sweep();
             RunTimers();
             RunFrameTimers();
             update.OnNext(Unit.Default);
-            DestroyWatch.Sweep();
         }
 
         void LateUpdate()
