@@ -44,6 +44,7 @@ namespace UnityEngine
         public Object LoadAsset(string name, Type type)
         {
             if (type == typeof(AssetBundleManifest)) return new AssetBundleManifest { name = name };
+            if (name != null && Path.HasExtension(name)) name = name.Substring(0, name.Length - Path.GetExtension(name).Length);
             return Resources.Load(name, type);
         }
 

@@ -29,14 +29,14 @@ namespace UnityEngine
             {
                 // a data asset (ScriptableObject, material, ...): a copy of its fields
                 var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Serialization.CopyFields(original, copy, new Dictionary<object, object> { { original, copy } });
+                Serialization.CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { { original, copy } });
                 copy.name = original.name + "(Clone)";
                 var so = copy as ScriptableObject;
                 if (so != null) so.Wake();
                 return copy;
             }
 
-            var map = new Dictionary<object, object>();
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = CloneObjects(sourceGo, null, map);
             root.name = sourceGo.name + "(Clone)";

@@ -130,7 +130,7 @@ namespace UnityEngine
             if (e.TryGetProperty("position", out v)) go.transform.localPosition = (Vector3)JsonValues.Convert(v, typeof(Vector3), null);
             if (e.TryGetProperty("rotation", out v)) go.transform.localEulerAngles = (Vector3)JsonValues.Convert(v, typeof(Vector3), null);
             if (e.TryGetProperty("scale", out v)) go.transform.localScale = (Vector3)JsonValues.Convert(v, typeof(Vector3), null);
-            var claimed = new HashSet<Component>();
+            var claimed = new HashSet<object>(ReferenceEqualityComparer.Instance);
             if (e.TryGetProperty("components", out v))
                 foreach (var ce in v.EnumerateArray())
                 {

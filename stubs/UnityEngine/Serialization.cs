@@ -106,7 +106,7 @@ namespace UnityEngine
                 return null;
             }
             var obj = value as Object;
-            if (obj != null)
+            if (!ReferenceEquals(obj, null))
             {
                 object mapped;
                 return map != null && map.TryGetValue(obj, out mapped) ? mapped : obj;
