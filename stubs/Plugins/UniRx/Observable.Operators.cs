@@ -15,11 +15,6 @@ namespace UniRx
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, int, bool> predicate) { return Rx.Where(source, predicate); }
 
-        public static IObservable<T> WhereNotNull<T>(this IObservable<T> source) where T : class
-        {
-            return Rx.Where(source, x => x != null);
-        }
-
         public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IObservable<TR>> selector) { return Rx.SelectMany(source, selector); }
 
         public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, IObservable<TR> other) { return Rx.SelectMany(source, other); }
