@@ -1,5 +1,6 @@
 // Replaces the SQLite wrapper plug-in (SQLiteDB) for this game: one database file, handed on to Microsoft.Data.Sqlite.
 using System;
+using System.IO;
 using Microsoft.Data.Sqlite;
 
 public class SQLiteDB
@@ -12,11 +13,14 @@ public class SQLiteDB
 		return _connection;
 	}
 
-	/// <summary>Opens (creating if need be) the database file at path.</summary>
+	/// <summary>Opens (creating it and its folder if need be) the database file at path.</summary>
 	public void Open(string path)
 	{
 		Close();
-		var builder = new SqliteConnectionStringBuilder { DataSource = path };
+		string dir = Path.GetDirectoryName(Path.GetFullPath(path));
+		if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
+		// No pooling: Close lets go of the file, so that the game may delete or replace it.
+		var builder = new SqliteConnectionStringBuilder { DataSource = path, Pooling = false };
 		_connection = new SqliteConnection(builder.ToString());
 		_connection.Open();
 	}
