@@ -4,19 +4,30 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+// Serializable as in Unity: a clone keeps the target (mapped into the clone) and method name, not a delegate.
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
-    MonoBehaviour mTarget;
-    string mMethodName;
-    Callback mCallback;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    [NonSerialized] Callback mCallback;
 
     public bool oneShot;
 
     public EventDelegate() { }
 
-    public EventDelegate(Callback call) { mCallback = call; }
+    public EventDelegate(Callback call)
+    {
+        mCallback = call;
+        MonoBehaviour mb = call != null ? call.Target as MonoBehaviour : null;
+        if (mb != null && call.Method.GetParameters().Length == 0)
+        {
+            mTarget = mb;
+            mMethodName = call.Method.Name;
+        }
+    }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {

@@ -14,7 +14,7 @@ public class UIButton : UIButtonColor
     public string pressedSprite;
     public string disabledSprite;
 
-    [System.NonSerialized] bool mEnabled = true;
+    bool mEnabled = true;
 
     // Whether the button takes clicks: the component is enabled, and so is its collider if it has one.
     public bool isEnabled

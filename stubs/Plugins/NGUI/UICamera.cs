@@ -9,8 +9,18 @@ public class UICamera : MonoBehaviour
 
     // The UICamera sending the current event.
     public static UICamera current;
-    // The camera of the UI that the current event goes through.
-    public static Camera currentCamera;
+    static Camera mCamera;
+
+    // The camera of the UI that events go through: the UICamera's own, else the main camera.
+    public static Camera currentCamera
+    {
+        get
+        {
+            if (mCamera == null && list.Count > 0) mCamera = list[0].GetComponent<Camera>();
+            return mCamera != null ? mCamera : Camera.main;
+        }
+        set { mCamera = value; }
+    }
     // What the last touch struck (nothing is cast here, so an empty hit).
     public static RaycastHit lastHit;
     // Screen position of the last touch.
@@ -76,7 +86,6 @@ public class UICamera : MonoBehaviour
     {
         if (!IsTouchable(go)) return false;
         current = list.Count > 0 ? list[0] : null;
-        if (current != null && currentCamera == null) currentCamera = current.GetComponent<Camera>();
         hoveredObject = go;
         lastHit = default(RaycastHit);
         return true;
