@@ -1,9 +1,9 @@
-// Stands in for UnityEngine.JsonUtility: writes an object's serialized fields (public or [SerializeField]) as JSON.
+// Stands in for UnityEngine.JsonUtility: an object's serialized fields (public or [SerializeField]) to and from JSON.
 using System;
 using System.Collections;
-using System.Globalization;
-using System.Reflection;
+using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -14,84 +14,79 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";
-            var sb = new StringBuilder();
-            WriteObject(sb, obj, prettyPrint, 0);
-            return sb.ToString();
+            var ms = new MemoryStream();
+            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, IndentSize = 4, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
+                WriteObject(w, obj);
+            return Encoding.UTF8.GetString(ms.ToArray());
         }
 
-        static void NewLine(StringBuilder sb, bool pretty, int depth)
+        static void WriteObject(Utf8JsonWriter w, object obj)
         {
-            if (!pretty) return;
-            sb.Append('\n').Append(' ', depth * 4);
-        }
-
-        static void WriteObject(StringBuilder sb, object obj, bool pretty, int depth)
-        {
-            sb.Append('{');
-            bool first = true;
-            for (var t = obj.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            w.WriteStartObject();
+            foreach (var f in Serialization.SerializedFields(obj.GetType()))
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0)) continue;
-                    if (!first) sb.Append(',');
-                    first = false;
-                    NewLine(sb, pretty, depth + 1);
-                    WriteString(sb, f.Name);
-                    sb.Append(pretty ? ": " : ":");
-                    WriteValue(sb, f.GetValue(obj), pretty, depth + 1);
-                }
+                w.WritePropertyName(f.Name);
+                WriteValue(w, f.GetValue(obj), f.FieldType);
             }
-            if (!first) NewLine(sb, pretty, depth);
-            sb.Append('}');
+            w.WriteEndObject();
         }
 
-        static void WriteValue(StringBuilder sb, object v, bool pretty, int depth)
+        static void WriteValue(Utf8JsonWriter w, object v, Type t)
         {
-            if (v == null) { sb.Append("null"); return; }
-            if (v is string) { WriteString(sb, (string)v); return; }
-            if (v is bool) { sb.Append((bool)v ? "true" : "false"); return; }
-            if (v is Enum) { sb.Append(Convert.ToInt64(v).ToString(CultureInfo.InvariantCulture)); return; }
-            if (v is float) { sb.Append(((float)v).ToString("R", CultureInfo.InvariantCulture)); return; }
-            if (v is double) { sb.Append(((double)v).ToString("R", CultureInfo.InvariantCulture)); return; }
-            if (v is IConvertible && v.GetType().IsPrimitive) { sb.Append(Convert.ToString(v, CultureInfo.InvariantCulture)); return; }
-            if (v is Object) { sb.Append("{\"instanceID\":").Append(((Object)v).GetInstanceID()).Append('}'); return; }
-            var list = v as IList;
-            if (list != null)
+            if (typeof(Object).IsAssignableFrom(t))
             {
-                sb.Append('[');
-                for (int i = 0; i < list.Count; i++)
-                {
-                    if (i > 0) sb.Append(',');
-                    NewLine(sb, pretty, depth + 1);
-                    WriteValue(sb, list[i], pretty, depth + 1);
-                }
-                if (list.Count > 0) NewLine(sb, pretty, depth);
-                sb.Append(']');
+                w.WriteStartObject();
+                w.WriteNumber("instanceID", v == null ? 0 : ((Object)v).GetInstanceID());
+                w.WriteEndObject();
                 return;
             }
-            WriteObject(sb, v, pretty, depth);
+            if (v == null)
+            {
+                if (t == typeof(string)) w.WriteStringValue("");
+                else if (t.IsArray || Serialization.IsList(t)) { w.WriteStartArray(); w.WriteEndArray(); }
+                else { w.WriteStartObject(); w.WriteEndObject(); }
+                return;
+            }
+            if (v is string) w.WriteStringValue((string)v);
+            else if (v is bool) w.WriteBooleanValue((bool)v);
+            else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(v));
+            else if (v is float) w.WriteNumberValue((float)v);
+            else if (v is double) w.WriteNumberValue((double)v);
+            else if (t.IsPrimitive || v is decimal) w.WriteRawValue(Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture));
+            else if (v is IList)
+            {
+                Type el = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                w.WriteStartArray();
+                foreach (var item in (IList)v) WriteValue(w, item, el);
+                w.WriteEndArray();
+            }
+            else if (t.Assembly == typeof(Object).Assembly && t.IsValueType)
+            {
+                w.WriteStartObject();
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                {
+                    w.WritePropertyName(f.Name);
+                    WriteValue(w, f.GetValue(v), f.FieldType);
+                }
+                w.WriteEndObject();
+            }
+            else WriteObject(w, v);
         }
 
-        static void WriteString(StringBuilder sb, string s)
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+
+        public static object FromJson(string json, Type type)
         {
-            sb.Append('"');
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        else sb.Append(c);
-                        break;
-                }
-            }
-            sb.Append('"');
+            if (string.IsNullOrEmpty(json)) return null;
+            object obj = type.IsValueType ? Activator.CreateInstance(type) : Serialization.NewSerializable(type);
+            FromJsonOverwrite(json, obj);
+            return obj;
+        }
+
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            using (var doc = JsonValues.Parse(json))
+                JsonValues.Fill(objectToOverwrite, doc.RootElement, null);
         }
     }
 }
