@@ -95,6 +95,7 @@ namespace UnityEngine
             phase = Phase.Idle;
             Input.ResetState();
             Random.InitState(0);
+            SceneManagement.SceneManager.Clear();
         }
 
         /// <summary>Sends OnApplicationPause(paused) to every active behaviour.</summary>
