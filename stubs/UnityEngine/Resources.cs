@@ -94,6 +94,7 @@ namespace UnityEngine
                 if (json != null)
                     using (var doc = JsonValues.Parse(File.ReadAllText(json)))
                         JsonValues.Fill(so, doc.RootElement, (p, t) => Load(p, t));
+                Serialization.CopyFields(so, so, null); // what the file leaves out is empty, not null, as Unity loads it
                 so.name = name;
                 so.Wake();
                 made = so;
