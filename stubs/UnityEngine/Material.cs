@@ -32,8 +32,8 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = new Vector2(1, 1);
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         T Get<T>(string key, T fallback)
         {
@@ -51,6 +51,10 @@ namespace UnityEngine
         public int GetInt(string propertyName) { return Get(propertyName, 0); }
         public void SetTexture(string propertyName, Texture value) { props[propertyName] = value; }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
+        public void SetTextureOffset(string propertyName, Vector2 value) { props[propertyName + "_ST.offset"] = value; }
+        public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST.offset", Vector2.zero); }
+        public void SetTextureScale(string propertyName, Vector2 value) { props[propertyName + "_ST.scale"] = value; }
+        public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST.scale", new Vector2(1, 1)); }
         public void SetVector(string propertyName, Vector4 value) { props[propertyName] = value; }
         public Vector4 GetVector(string propertyName) { return Get(propertyName, default(Vector4)); }
     }
