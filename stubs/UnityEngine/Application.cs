@@ -60,6 +60,12 @@ namespace UnityEngine
         /// <summary>Raised when the game calls Quit; the Player ends its loop.</summary>
         public static event Action quitting;
 
+        internal static void ResetState()
+        {
+            OpenedURLs.Clear();
+            isQuitting = false;
+        }
+
         public static void Quit()
         {
             isQuitting = true;

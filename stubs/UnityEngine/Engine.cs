@@ -80,10 +80,14 @@ namespace UnityEngine
         /// <summary>Destroys every object at once and sets the clock back to 0 (for tests).</summary>
         public static void Reset()
         {
-            foreach (var go in gameObjects.ToArray())
-                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
-            foreach (var go in gameObjects.ToArray())
-                if (!go.destroyed) DestroyNow(go);
+            // OnDestroy may make new objects (a singleton's getter): destroy until none is left.
+            for (int guard = 0; guard < 10 && gameObjects.Exists(g => !g.destroyed); guard++)
+            {
+                foreach (var go in gameObjects.ToArray())
+                    if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
+                foreach (var go in gameObjects.ToArray())
+                    if (!go.destroyed) DestroyNow(go);
+            }
             gameObjects.Clear();
             behaviours.Clear();
             destroys.Clear();
@@ -94,6 +98,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             phase = Phase.Idle;
             Input.ResetState();
+            Application.ResetState();
             Random.InitState(0);
             SceneManagement.SceneManager.Clear();
         }
