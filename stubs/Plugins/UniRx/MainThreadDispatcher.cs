@@ -22,7 +22,6 @@ namespace UniRx
         }
 
         readonly List<Timer> timers = new List<Timer>();
-        readonly List<Action> posted = new List<Action>();
         readonly List<KeyValuePair<int, Action>> frameTimers = new List<KeyValuePair<int, Action>>();
         long timerOrder;
 
@@ -44,12 +43,6 @@ namespace UniRx
                 }
                 return instance;
             }
-        }
-
-        // Runs the action in the dispatcher's next Update.
-        public static void Post(Action<object> action, object state)
-        {
-            Instance.posted.Add(() => action(state));
         }
 
         public static new Coroutine StartCoroutine(IEnumerator routine)
@@ -91,12 +84,6 @@ namespace UniRx
 
         void Update()
         {
-            if (posted.Count > 0)
-            {
-                var actions = posted.ToArray();
-                posted.Clear();
-                foreach (var a in actions) a();
-            }
             DestroyWatch.Sweep();
             RunTimers();
             RunFrameTimers();

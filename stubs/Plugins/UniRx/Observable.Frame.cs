@@ -38,7 +38,7 @@ namespace UniRx
         }
 
         // 0, 1, 2, … every intervalFrameCount frames.
-        public static IObservable<long> IntervalFrame(int intervalFrameCount, FrameCountType frameCountType = FrameCountType.Update)
+        static IObservable<long> IntervalFrame(int intervalFrameCount, FrameCountType frameCountType = FrameCountType.Update)
         {
             return Rx.Create<long>(observer =>
             {
@@ -70,16 +70,6 @@ namespace UniRx
         }
 
         // Subscribes to the source frameCount frames later.
-        public static IObservable<T> DelayFrameSubscription<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update)
-        {
-            return Rx.Create<T>(observer =>
-            {
-                var subscription = new SingleAssignmentDisposable();
-                var timer = MainThreadDispatcher.AddFrameTimer(frameCount, () => subscription.Disposable = source.Subscribe(observer));
-                return new CompositeDisposable(timer, subscription);
-            });
-        }
-
         // Every frameCount frames, the latest value if one came since the last sample.
         public static IObservable<T> SampleFrame<T>(this IObservable<T> source, int frameCount, FrameCountType frameCountType = FrameCountType.Update)
         {

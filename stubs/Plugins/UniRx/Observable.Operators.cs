@@ -9,11 +9,7 @@ namespace UniRx
     {
         public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) { return Rx.Select(source, selector); }
 
-        public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, int, TR> selector) { return Rx.Select(source, selector); }
-
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.Where(source, predicate); }
-
-        public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, int, bool> predicate) { return Rx.Where(source, predicate); }
 
         public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IObservable<TR>> selector) { return Rx.SelectMany(source, selector); }
 
@@ -24,29 +20,11 @@ namespace UniRx
             return Rx.SelectMany(source, collectionSelector, resultSelector);
         }
 
-        public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IEnumerable<TR>> selector) { return Rx.SelectMany(source, selector); }
-
         public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) { return Rx.Do(source, onNext); }
-
-        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) { return Rx.Do(source, onNext, onError); }
-
-        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) { return Rx.Do(source, onNext, onCompleted); }
-
-        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return Rx.Do(source, onNext, onError, onCompleted);
-        }
-
-        public static IObservable<T> Do<T>(this IObservable<T> source, IObserver<T> observer) { return Rx.Do(source, observer); }
 
         public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) { return Rx.Do(source, _ => { }, onError); }
 
         public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted) { return Rx.Do(source, _ => { }, onCompleted); }
-
-        public static IObservable<T> DoOnTerminate<T>(this IObservable<T> source, Action onTerminate)
-        {
-            return Rx.Do(source, _ => { }, _ => onTerminate(), onTerminate);
-        }
 
         // Runs the action as each observer subscribes, before the source is subscribed.
         public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe)
@@ -80,15 +58,11 @@ namespace UniRx
 
         public static IObservable<T> Take<T>(this IObservable<T> source, int count) { return Rx.Take(source, count); }
 
+        public static IObservable<T> Skip<T>(this IObservable<T> source, int count) { return Rx.Skip(source, count); }
+
         public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.TakeWhile(source, predicate); }
 
         public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) { return Rx.TakeUntil(source, other); }
-
-        public static IObservable<T> Skip<T>(this IObservable<T> source, int count) { return Rx.Skip(source, count); }
-
-        public static IObservable<T> SkipWhile<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.SkipWhile(source, predicate); }
-
-        public static IObservable<T> SkipUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) { return Rx.SkipUntil(source, other); }
 
         // UniRx's First/Last are operators (Rx's *Async), not blocking calls.
         public static IObservable<T> First<T>(this IObservable<T> source) { return Rx.FirstAsync(source); }
@@ -101,15 +75,9 @@ namespace UniRx
 
         public static IObservable<T> Last<T>(this IObservable<T> source) { return Rx.LastAsync(source); }
 
-        public static IObservable<T> Last<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.LastAsync(source, predicate); }
-
         public static IObservable<T> LastOrDefault<T>(this IObservable<T> source) { return Rx.LastOrDefaultAsync(source); }
 
-        public static IObservable<T> LastOrDefault<T>(this IObservable<T> source, Func<T, bool> predicate) { return Rx.LastOrDefaultAsync(source, predicate); }
-
         public static IObservable<T> DefaultIfEmpty<T>(this IObservable<T> source) { return Rx.DefaultIfEmpty(source); }
-
-        public static IObservable<T> DefaultIfEmpty<T>(this IObservable<T> source, T defaultValue) { return Rx.DefaultIfEmpty(source, defaultValue); }
 
         public static IObservable<T> Catch<T, TException>(this IObservable<T> source, Func<TException, IObservable<T>> errorHandler)
             where TException : Exception
@@ -117,45 +85,15 @@ namespace UniRx
             return Rx.Catch(source, errorHandler);
         }
 
-        public static IObservable<T> Catch<T>(this IObservable<T> source, IObservable<T> second) { return Rx.Catch(source, second); }
-
-        public static IObservable<T> Retry<T>(this IObservable<T> source) { return Rx.Retry(source); }
-
-        public static IObservable<T> Retry<T>(this IObservable<T> source, int retryCount) { return Rx.Retry(source, retryCount); }
-
         public static IObservable<T> Repeat<T>(this IObservable<T> source) { return Rx.Repeat(source); }
 
-        public static IObservable<T> Repeat<T>(this IObservable<T> source, int repeatCount) { return Rx.Repeat(source, repeatCount); }
-
-        public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) { return Rx.DistinctUntilChanged(source); }
-
-        public static IObservable<T> Distinct<T>(this IObservable<T> source) { return Rx.Distinct(source); }
-
-        public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, int count) { return Rx.Buffer(source, count); }
-
-        public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, int count, int skip) { return Rx.Buffer(source, count, skip); }
-
         public static IObservable<T> Scan<T>(this IObservable<T> source, Func<T, T, T> accumulator) { return Rx.Scan(source, accumulator); }
-
-        public static IObservable<TA> Scan<T, TA>(this IObservable<T> source, TA seed, Func<TA, T, TA> accumulator) { return Rx.Scan(source, seed, accumulator); }
-
-        public static IObservable<T> Aggregate<T>(this IObservable<T> source, Func<T, T, T> accumulator) { return Rx.Aggregate(source, accumulator); }
-
-        public static IObservable<TA> Aggregate<T, TA>(this IObservable<T> source, TA seed, Func<TA, T, TA> accumulator) { return Rx.Aggregate(source, seed, accumulator); }
-
-        public static IObservable<T> StartWith<T>(this IObservable<T> source, T value) { return Rx.StartWith(source, value); }
-
-        public static IObservable<T> StartWith<T>(this IObservable<T> source, params T[] values) { return Rx.StartWith(source, values); }
-
-        public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources) { return Rx.Switch(sources); }
 
         public static IObservable<T> AsObservable<T>(this IObservable<T> source) { return Rx.AsObservable(source); }
 
         public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) { return Rx.Select(source, _ => Unit.Default); }
 
         public static IObservable<T[]> ToArray<T>(this IObservable<T> source) { return Rx.ToArray(source); }
-
-        public static IObservable<IList<T>> ToList<T>(this IObservable<T> source) { return Rx.ToList(source); }
 
         public static IObservable<T> ToObservable<T>(this IEnumerable<T> source) { return Rx.ToObservable(source); }
 
@@ -183,8 +121,6 @@ namespace UniRx
         }
 
         public static IConnectableObservable<T> Publish<T>(this IObservable<T> source) { return new ConnectableObservable<T>(Rx.Publish(source)); }
-
-        public static IConnectableObservable<T> Publish<T>(this IObservable<T> source, T initialValue) { return new ConnectableObservable<T>(Rx.Publish(source, initialValue)); }
 
         public static IConnectableObservable<T> Multicast<T>(this IObservable<T> source, ISubject<T> subject) { return new ConnectableObservable<T>(Rx.Multicast(source, subject)); }
 

@@ -9,10 +9,6 @@ namespace UniRx
         // 0 once dueTime of game time has passed.
         public static IObservable<long> Timer(TimeSpan dueTime) { return Rx.Timer(dueTime, MainThreadScheduler.Scaled); }
 
-        public static IObservable<long> Timer(TimeSpan dueTime, TimeSpan period) { return Rx.Timer(dueTime, period, MainThreadScheduler.Scaled); }
-
-        public static IObservable<long> Interval(TimeSpan period) { return Rx.Interval(period, MainThreadScheduler.Scaled); }
-
         public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) { return Rx.Delay(source, dueTime, MainThreadScheduler.Scaled); }
 
         public static IObservable<T> DelaySubscription<T>(this IObservable<T> source, TimeSpan dueTime)
@@ -26,10 +22,6 @@ namespace UniRx
         }
 
         // The last value of each quiet spell of dueTime.
-        public static IObservable<T> Throttle<T>(this IObservable<T> source, TimeSpan dueTime) { return Rx.Throttle(source, dueTime, MainThreadScheduler.Scaled); }
-
-        public static IObservable<T> Sample<T>(this IObservable<T> source, TimeSpan interval) { return Rx.Sample(source, interval, MainThreadScheduler.Scaled); }
-
         // The first value, then nothing until dueTime has passed.
         public static IObservable<T> ThrottleFirst<T>(this IObservable<T> source, TimeSpan dueTime)
         {
@@ -53,6 +45,9 @@ namespace UniRx
             return Rx.Select(Rx.TimeInterval(source, MainThreadScheduler.Scaled), x => new TimeInterval<T>(x.Value, x.Interval));
         }
 
+        // Subscribes again after any error, without end.
+        public static IObservable<T> OnErrorRetry<T>(this IObservable<T> source) { return Rx.Retry(source); }
+
         // On an error of type TException: onError, then subscribe again after delay, retryCount tries in all; then the error goes on.
         public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError, int retryCount, TimeSpan delay)
             where TException : Exception
@@ -71,22 +66,10 @@ namespace UniRx
             });
         }
 
-        public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError, int retryCount)
-            where TException : Exception
-        {
-            return OnErrorRetry(source, onError, retryCount, TimeSpan.Zero);
-        }
-
         public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError, TimeSpan delay)
             where TException : Exception
         {
             return OnErrorRetry(source, onError, int.MaxValue, delay);
-        }
-
-        public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError)
-            where TException : Exception
-        {
-            return OnErrorRetry(source, onError, int.MaxValue, TimeSpan.Zero);
         }
     }
 }

@@ -21,10 +21,6 @@ namespace UniRx
 
         public static IObservable<T> Throw<T>(Exception error) { return Rx.Throw<T>(error); }
 
-        public static IObservable<T> Never<T>() { return Rx.Never<T>(); }
-
-        public static IObservable<int> Range(int start, int count) { return Rx.Range(start, count); }
-
         public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) { return Rx.Defer(observableFactory); }
 
         // The game's fork writes Observable.If(condition, then, else) and condition.If(then, else).
@@ -37,8 +33,6 @@ namespace UniRx
 
         public static IObservable<T> Merge<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Merge(sources); }
 
-        public static IObservable<T> Merge<T>(this IObservable<IObservable<T>> sources) { return Rx.Merge(sources); }
-
         public static IObservable<T> Merge<T>(this IObservable<T> first, params IObservable<T>[] seconds)
         {
             return Rx.Merge(new[] { first }.Concat(seconds));
@@ -47,8 +41,6 @@ namespace UniRx
         public static IObservable<T> Concat<T>(params IObservable<T>[] sources) { return Rx.Concat(sources); }
 
         public static IObservable<T> Concat<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Concat(sources); }
-
-        public static IObservable<T> Concat<T>(this IObservable<IObservable<T>> sources) { return Rx.Concat(sources); }
 
         public static IObservable<T> Concat<T>(this IObservable<T> first, params IObservable<T>[] seconds)
         {
@@ -63,16 +55,10 @@ namespace UniRx
 
         public static IObservable<IList<T>> Zip<T>(params IObservable<T>[] sources) { return Rx.Zip(sources); }
 
-        public static IObservable<IList<T>> Zip<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Zip(sources); }
-
         public static IObservable<TR> Zip<T1, T2, TR>(this IObservable<T1> first, IObservable<T2> second, Func<T1, T2, TR> resultSelector)
         {
             return Rx.Zip(first, second, resultSelector);
         }
-
-        public static IObservable<IList<T>> CombineLatest<T>(params IObservable<T>[] sources) { return Rx.CombineLatest(sources); }
-
-        public static IObservable<IList<T>> CombineLatest<T>(this IEnumerable<IObservable<T>> sources) { return Rx.CombineLatest(sources); }
 
         public static IObservable<TR> CombineLatest<T1, T2, TR>(this IObservable<T1> first, IObservable<T2> second, Func<T1, T2, TR> resultSelector)
         {

@@ -1,9 +1,9 @@
-// Replaces UniRx for this game: a disposable set once, disposed at once if set after Dispose.
+// Replaces UniRx for this game: a disposable set once, disposed at once if set after Dispose (used inside the replacement).
 using System;
 
 namespace UniRx
 {
-    public sealed class SingleAssignmentDisposable : IDisposable
+    sealed class SingleAssignmentDisposable : IDisposable
     {
         IDisposable current;
         bool assigned;

@@ -23,8 +23,14 @@ namespace UniRx.Triggers
         public static IObservable<Unit> UpdateAsObservable(this Component component)
         {
             if (component == null) return Observable.Empty<Unit>();
-            var trigger = component.GetComponent<ObservableUpdateTrigger>();
-            if (trigger == null) trigger = component.gameObject.AddComponent<ObservableUpdateTrigger>();
+            return UpdateAsObservable(component.gameObject);
+        }
+
+        public static IObservable<Unit> UpdateAsObservable(this GameObject gameObject)
+        {
+            if (gameObject == null) return Observable.Empty<Unit>();
+            var trigger = gameObject.GetComponent<ObservableUpdateTrigger>();
+            if (trigger == null) trigger = gameObject.AddComponent<ObservableUpdateTrigger>();
             return trigger.UpdateAsObservable();
         }
     }
