@@ -9,6 +9,7 @@ namespace UnityEngine
     internal static class GameTree
     {
         static List<string> resourceFolders;
+        static string scannedRoot;
 
         internal static string Root
         {
@@ -26,9 +27,10 @@ namespace UnityEngine
         {
             get
             {
-                if (resourceFolders != null) return resourceFolders;
-                var list = new List<string>();
                 string root = Root;
+                if (resourceFolders != null && root == scannedRoot) return resourceFolders;
+                scannedRoot = root;
+                var list = new List<string>();
                 if (root != null && Directory.Exists(root)) Collect(new DirectoryInfo(root), list);
                 list.Sort(StringComparer.Ordinal);
                 return resourceFolders = list;
