@@ -21,11 +21,6 @@ namespace LitJson
 
 		public bool IsObject { get { return _type == JsonType.Object; } }
 		public bool IsArray { get { return _type == JsonType.Array; } }
-		public bool IsString { get { return _type == JsonType.String; } }
-		public bool IsInt { get { return _type == JsonType.Int; } }
-		public bool IsLong { get { return _type == JsonType.Long; } }
-		public bool IsDouble { get { return _type == JsonType.Double; } }
-		public bool IsBoolean { get { return _type == JsonType.Boolean; } }
 
 		public JsonType GetJsonType() { return _type; }
 
@@ -51,11 +46,6 @@ namespace LitJson
 		public ICollection<string> Keys
 		{
 			get { AsObject(); return _object.Keys; }
-		}
-
-		public bool ContainsKey(string key)
-		{
-			return _type == JsonType.Object && _object.ContainsKey(key);
 		}
 
 		public JsonData this[string key]
