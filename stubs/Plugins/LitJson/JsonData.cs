@@ -21,6 +21,7 @@ namespace LitJson
 
 		public bool IsObject { get { return _type == JsonType.Object; } }
 		public bool IsArray { get { return _type == JsonType.Array; } }
+		public bool IsString { get { return _type == JsonType.String; } }
 
 		public JsonType GetJsonType() { return _type; }
 
