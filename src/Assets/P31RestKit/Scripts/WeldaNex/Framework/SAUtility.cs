@@ -200,6 +200,23 @@ namespace WeldaNex
 			get { return SystemInfo.deviceModel; }
 		}
 
+		/// <summary>
+		/// urlの内容を取得しsavePathに保存する。保存後のWWWを通知する
+		/// </summary>
+		public static IObservable<WWW> copyByteDataAsObservable(string url, string savePath, Dictionary<string, string> headers, IProgress<float> progress)
+		{
+			return ObservableWWW.GetWWW(url, headers, progress)
+				.Select(www =>
+				{
+					var dir = Path.GetDirectoryName(savePath);
+					if (!string.IsNullOrEmpty(dir))
+					{
+						Directory.CreateDirectory(dir);
+					}
+					File.WriteAllBytes(savePath, www.bytes);
+					return www;
+				});
+		}
 		#endregion
 	}
 }
