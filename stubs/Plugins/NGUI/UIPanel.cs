@@ -17,6 +17,8 @@ public class UIPanel : UIRect
     [SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
 
+    // The mask of TextureMask clipping.
+    public Texture2D clipTexture;
     public RenderQueue renderQueue = RenderQueue.Automatic;
     public int startingRenderQueue = 3000;
 
@@ -57,6 +59,11 @@ public class UIPanel : UIRect
         get { return mClipRange; }
         set { mClipRange = value; }
     }
+
+    // Size of the clip region.
+    public float width { get { return mClipRange.z; } }
+
+    public float height { get { return mClipRange.w; } }
 
     public void SetRect(float x, float y, float width, float height)
     {
