@@ -128,6 +128,7 @@ public class AccountManager : ISAUserInfo
         set { Instance._greetingText.Value = value; }
     }
 
+    public static class MigrationVersion { public const int Zero = 0; public const int Update = 1; }	// values of MigrationVesionCode ("1" from 2.0.0 on)
     /// <summary>移行したバージョン</summary>
     public static int MigrationVesionCode
     {
