@@ -21,7 +21,7 @@ namespace UniRx
             var gone = watched.FindAll(w => w.Key == null);
             if (gone.Count == 0) return;
             watched.RemoveAll(w => w.Key == null);
-            foreach (var w in gone) w.Value();
+            foreach (var w in gone) MainThreadDispatcher.Run(w.Value);
         }
     }
 }

@@ -114,7 +114,7 @@ namespace UniRx
             foreach (var t in due) timers.Remove(t);
             due.Sort((a, b) => a.due != b.due ? a.due.CompareTo(b.due) : a.order.CompareTo(b.order));
             foreach (var t in due)
-                if (!t.cancelled) t.action();
+                if (!t.cancelled) Run(t.action);
         }
 
         void RunFrameTimers()
@@ -124,7 +124,20 @@ namespace UniRx
             var due = frameTimers.FindAll(t => t.Key <= now);
             if (due.Count == 0) return;
             frameTimers.RemoveAll(t => t.Key <= now);
-            foreach (var t in due) t.Value();
+            foreach (var t in due) Run(t.Value);
+        }
+
+        // An exception thrown by one piece of work is logged, as Unity logs one thrown by Update, and the rest still runs.
+        internal static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         void OnDestroy()

@@ -17,7 +17,7 @@ namespace UniRx
                 int start = UnityEngine.Time.frameCount;
                 return dispatcher.update.Subscribe(_ =>
                 {
-                    if (UnityEngine.Time.frameCount > start) observer.OnNext(count++);
+                    if (UnityEngine.Time.frameCount > start) MainThreadDispatcher.Run(() => observer.OnNext(count++));
                 });
             });
         }
