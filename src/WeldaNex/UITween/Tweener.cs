@@ -45,6 +45,15 @@ public class Tweener : MonoBehaviour
 		}
 	}
 
+	/// <summary>すべてのシーケンスを止める（その時点の値のまま）</summary>
+	public void Stop()
+	{
+		foreach (var key in new List<string>(_playing.Keys))
+		{
+			Stop(key);
+		}
+	}
+
 	/// <summary>シーケンスを止める（その時点の値のまま）</summary>
 	public void Stop(string sequenceName)
 	{

@@ -364,7 +364,7 @@ public abstract class SALWFObjectBase : LWFObject
 
 					// UpdateフレームでLWは常時タッチのチェックを行う.
 					// SampleFrameで5フレームごとに通知を受け取れる（毎フレームだとタッチの差が出すぎてチープになる）
-					this.UpdateAsObservable().Subscribe(_ => {
+					this.UpdateAsObservable().Subscribe(__ => {
 
 						if (isTouchStart())
 						{

@@ -51,6 +51,7 @@ namespace WeldaNex
 		/// <param name="key">Key.</param>
 		/// <param name="data">Data.</param>
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
+		public static T loadClassData<T>(string key) where T : IRecordable<T>, new() { var data = loadStringData(key); return string.IsNullOrEmpty(data) ? new T() : new T().revert(data); }
 		public static void saveClassData<T>(string key, T data) where T : IRecordable<T>, new()
 		{
 			saveStringData(key, data.convert());

@@ -48,6 +48,14 @@ namespace WeldaNex
 			}
 		}
 
+		/// <summary>列を最後まで評価する（途中のSelectなどの処理を実行させる）</summary>
+		public static void ForEach<T>(this IEnumerable<T> source)
+		{
+			foreach (var item in source)
+			{
+			}
+		}
+
 		/// <summary>各要素に添字を付ける</summary>
 		public static IEnumerable<IndexedItem<T>> Indexed<T>(this IEnumerable<T> source)
 		{

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-
+using UnityEngine.U2D;
 using UniRx;
 using WeldaNex.InternalSystem;
 

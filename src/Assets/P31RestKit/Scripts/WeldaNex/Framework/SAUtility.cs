@@ -91,6 +91,17 @@ namespace WeldaNex
 			return GetOrAddComponent<T>(target.gameObject);
 		}
 
+		/// <summary>NGUIのイベント（OnClick、OnPress…）をObservableで受け取るリスナーを取得する</summary>
+		public static SAUtil_NGUIEventListener NGUIEventListener(this Component target)
+		{
+			return GetOrAddComponent<SAUtil_NGUIEventListener>(target.gameObject);
+		}
+
+		/// <summary>NGUIのイベント（OnClick、OnPress…）をObservableで受け取るリスナーを取得する</summary>
+		public static SAUtil_NGUIEventListener NGUIEventListener(this GameObject target)
+		{
+			return GetOrAddComponent<SAUtil_NGUIEventListener>(target);
+		}
 		#endregion
 
 		#region 乱数
