@@ -4,8 +4,8 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using WeldaNex;
-using WeldaNex.SAResourceManager;
-using WeldaNex.SAUIContentBase;
+using static WeldaNex.SAResourceManager;
+using static WeldaNex.SAUIContentBase;
 using WeldaNex.UITween;
 
 public class UIPageMessageDialog_SelectTarget : UIAnimatorPageAppBase

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
 using WeldaNex;
-using WeldaNex.SAUIContentBase;
+using static WeldaNex.SAUIContentBase;
 using WeldaNex.UITween;
 
 public class UIPageMessageDialog_ShowDetail : UIAnimatorPageAppBase

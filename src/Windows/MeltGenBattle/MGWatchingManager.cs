@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AppDebug = SADebug;
+using AppDebug = WeldaNex.SADebug;
 
 public class MGWatchingManager{
     public class WatchingInputData{

@@ -14,6 +14,7 @@ public abstract class SAUtil_RecordPropertyBase<T> : ReactiveProperty<T> {
 	saveDataDelegate saveData;
 
 	public string Key { private set; get; }
+	public IObservable<T> FirstAsObservable() { return SAUtility.waitConditionsCompleteObservable(() => SAUtil_DataRecorder.IsInit).Select(_ => Value); }
 
 
 	protected abstract loadDataDelegate setupLoadDataDelegate();

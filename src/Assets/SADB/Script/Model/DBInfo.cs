@@ -148,6 +148,7 @@ namespace WeldaNex
                             try
                             {
                                 SADebug.Log( "Copy DB : " + www.url );
+                                Directory.CreateDirectory( Path.GetDirectoryName( copyedDBPath ) ); File.WriteAllBytes( copyedDBPath, www.bytes );
                                 OpenDB( copyedDBPath );
 
                                 //ファイルが壊れていたりしていると、ここでExceptionが発生する

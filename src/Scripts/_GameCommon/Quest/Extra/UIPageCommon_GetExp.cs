@@ -1,5 +1,5 @@
 using WeldaNex;
-using WeldaNex.SAResourceManager;
+using static WeldaNex.SAResourceManager;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

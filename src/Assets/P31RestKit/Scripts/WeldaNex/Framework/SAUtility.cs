@@ -229,5 +229,36 @@ namespace WeldaNex
 				});
 		}
 		#endregion
+			#region テクスチャ
+		/// <summary>
+		/// 画面を次のフレームで撮影しTexture2Dにする
+		/// </summary>
+		public static IObservable<Texture2D> CaptureScreenshot()
+		{
+			return Observable.NextFrame().Select(_ =>
+			{
+				var texture = new Texture2D(Screen.width, Screen.height);
+				texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+				texture.Apply();
+				return texture;
+			});
+		}
+
+		/// <summary>
+		/// 背景の上に前景を重ねた一枚のテクスチャを、背景の大きさのレンダーテクスチャから作る
+		/// </summary>
+		public static Texture2D combineTextureFromRenderTexture(Texture2D background, Texture2D foreground)
+		{
+			var renderTexture = new RenderTexture(background.width, background.height, 24);
+			var previous = RenderTexture.active;
+			RenderTexture.active = renderTexture;
+			var result = new Texture2D(background.width, background.height);
+			result.ReadPixels(new Rect(0, 0, background.width, background.height), 0, 0);
+			result.Apply();
+			RenderTexture.active = previous;
+			renderTexture.Release();
+			return result;
+		}
+		#endregion
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UniRx;
+using WeldaNex;
 
 /// <summary>
 /// WaitOptionのデータの基底クラス

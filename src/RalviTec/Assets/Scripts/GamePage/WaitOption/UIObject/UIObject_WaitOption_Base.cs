@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UniRx;
+using WeldaNex;
 
 /// <summary>
 /// 待ち時間オプション要素のUIの共通処理や参照の保持

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UniRx;
+using WeldaNex;
 
 /// <summary>
 /// ロード画面の「TIPS」のセルのUI
