@@ -4,6 +4,7 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using WeldaNex;
+using SpritePair = WeldaNex.SAResourceManager.SpritePair;
 
 public class UIObject_PartsListView : SACustomBehaviour
 {
