@@ -50,24 +50,20 @@ namespace WeldaNex
         public void Skip()
         {
             ReGenerateCompositeDisposable();
-            CurrentState = STATE.WAIT;
         }
 
         /// <summary>
-        /// 演出を破棄して置き場を作り直す。破棄したらExecuteDisposeで最終状態にする
+        /// 演出を破棄して置き場を作り直す。再生中だったならExecuteDisposeで最終状態にして待機に戻す
         /// </summary>
         protected void ReGenerateCompositeDisposable()
         {
-            var old = _compositeDisposable;
+            var wasPlaying = CurrentState == STATE.PLAYING;
+            _compositeDisposable.Dispose();
             _compositeDisposable = new CompositeDisposable();
-            if (old.Count > 0)
+            if (wasPlaying)
             {
-                old.Dispose();
                 ExecuteDispose();
-            }
-            else
-            {
-                old.Dispose();
+                CurrentState = STATE.WAIT;
             }
         }
 
