@@ -64,6 +64,9 @@ namespace UnityEngine
             {
                 string s = e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
                 if (t == typeof(char)) return s.Length > 0 ? s[0] : '\0';
+                decimal exact;
+                if (decimal.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out exact))
+                    return System.Convert.ChangeType(exact, t, CultureInfo.InvariantCulture);
                 return System.Convert.ChangeType(double.Parse(s, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
             }
             if (typeof(Object).IsAssignableFrom(t))
