@@ -30,14 +30,6 @@ namespace WeldaNex
 		}
 
 		/// <summary>
-		/// 進み具合t（0～1）の時の値（startからendへ）
-		/// </summary>
-		public static float Calculate(EaseType type, float start, float end, float t)
-		{
-			return start + (end - start) * Ease(type, Mathf.Clamp01(t));
-		}
-
-		/// <summary>
 		/// 進み具合t（0～1）に対する進捗率（0で0、1で1）
 		/// </summary>
 		public static float Ease(EaseType type, float t)
@@ -93,19 +85,6 @@ namespace WeldaNex
 		{
 			var e = Ease(type, Mathf.Clamp01(t));
 			return start + (end - start) * e;
-		}
-
-		/// <summary>
-		/// Colorの補間
-		/// </summary>
-		public static Color Calculate(EaseType type, Color start, Color end, float t)
-		{
-			var e = Ease(type, Mathf.Clamp01(t));
-			return new Color(
-				start.r + (end.r - start.r) * e,
-				start.g + (end.g - start.g) * e,
-				start.b + (end.b - start.b) * e,
-				start.a + (end.a - start.a) * e);
 		}
 	}
 }

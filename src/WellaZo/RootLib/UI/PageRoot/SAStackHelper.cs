@@ -52,17 +52,5 @@ namespace WeldaNex
 		{
 			return get<T>(TypeKey<T>());
 		}
-
-		/// <summary>キーの値があるか</summary>
-		public bool has(string key)
-		{
-			return _values.ContainsKey(key);
-		}
-
-		/// <summary>すべて消す</summary>
-		public void clear()
-		{
-			_values.Clear();
-		}
 	}
 }

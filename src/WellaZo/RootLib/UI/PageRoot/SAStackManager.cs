@@ -26,12 +26,6 @@ namespace WeldaNex
 			return _stack.get(key);
 		}
 
-		/// <summary>キーで型付きの値を取り出す</summary>
-		public static T get<T>(string key)
-		{
-			return _stack.get<T>(key);
-		}
-
 		/// <summary>型をキーに値を取り出す</summary>
 		public static T get<T>()
 		{

@@ -38,9 +38,6 @@ namespace WeldaNex
 			get { return SAFolderManager.GetResFolderPath(DIRECTORY_ENUM.SETTINGS) + "/" + FileName; }
 		}
 
-		/// <summary>接続先の環境</summary>
-		public ENVIRONMENT_KIND environment = ENVIRONMENT_KIND.LOCAL;
-
 		/// <summary>アプリのバージョン</summary>
 		[SerializeField]
 		string bundleVersion = "1.0.0";

@@ -30,14 +30,6 @@ namespace WeldaNex
 			}
 		}
 
-		/// <summary>
-		/// インスタンスが存在するかどうか（作らずに調べる）
-		/// </summary>
-		public static bool IsExist
-		{
-			get { return _instance != null || FindObjectOfType<T>() != null; }
-		}
-
 		protected virtual void Awake()
 		{
 			if (_instance == null)

@@ -40,11 +40,6 @@ namespace WeldaNex
 		}
 
 		/// <summary>
-		/// 最後に取得したバージョン情報
-		/// </summary>
-		public VersionInfo CurrentVersionInfo { get; private set; }
-
-		/// <summary>
 		/// バージョン情報をサーバーから取得する（SAGameSettingsのバージョン情報URLをGETし、JSONをVersionInfoにする）
 		/// </summary>
 		public IObservable<VersionInfo> GetVersionInfoObservable()
@@ -60,9 +55,7 @@ namespace WeldaNex
 						{
 							throw new SASystemException("バージョン情報の取得に失敗しました : " + www.error, (int)SASystemException.ERROR_CODE.GET_VERSION_INFO);
 						}
-						var info = LitJson.JsonMapper.ToObject<VersionInfo>(www.text);
-						CurrentVersionInfo = info;
-						return info;
+						return LitJson.JsonMapper.ToObject<VersionInfo>(www.text);
 					});
 			});
 		}
