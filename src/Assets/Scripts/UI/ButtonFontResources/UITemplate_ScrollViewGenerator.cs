@@ -74,7 +74,7 @@ public class UITemplate_ScrollViewGenerator : WeldaNex.SACustomBehaviour {
 	/// <param name="cellInfoList">セルの情報リスト</param>
 	/// <param name="barThumbSpritePair">スクロールバー前景のスプライト</param>
 	/// <param name="barBackSpritePair">スクロールバー背景のスプライト</param>
-	public void SetUp(GameObject cellPrefab, List<object> cellInfoList, WeldaNex.SAResourceManager.SpritePair barThumbSpritePair , WeldaNex.SAResourceManager.SpritePair barBackSpritePair)
+	public void SetUp(GameObject cellPrefab, List<object> cellInfoList, WeldaNex.SAResourceManager.SpritePair barThumbSpritePair = null, WeldaNex.SAResourceManager.SpritePair barBackSpritePair = null)
 	{
 		//UIWidgetのキャッシュ
 		if (_rootWidget == null) {
