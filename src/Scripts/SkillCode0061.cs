@@ -68,7 +68,7 @@ namespace SkillCode0061
 			foreach(MGChrParam target in targets){
 				string detailStr = string.Empty;
 				
-				if(_statusErrorDiv == STATUSERROR_CODE.el_All){
+				if(_statusErrorDiv == STATUSERROR_CODE.ALL){
 					target.CreateText(detailStr);
 					MGManager.LogManager.AddBattleLog(Owner, target, detailStr, MGBattleLogManager.LOG_TYPE.ABILITY);
 				} else {

@@ -78,7 +78,7 @@ namespace SkillCode0062
 			foreach(MGChrParam target in targets){
 				string detailStr = string.Empty;
 				
-				if(_statusErrorDiv == STATUSERROR_CODE.el_All){
+				if(_statusErrorDiv == STATUSERROR_CODE.ALL){
 					detailStr = DetailText.getSkillDetailStrWard(SkillEffectDiv);
 					MGManager.LogManager.AddBattleLog(Owner, target, detailStr, MGBattleLogManager.LOG_TYPE.ABILITY);
 				} else {

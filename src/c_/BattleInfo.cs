@@ -1394,9 +1394,9 @@ public class MGBattleInfo
 			targetParamList.RemoveAll(a => !targetFilter.isTriveCodeMatch(a));
 		if(targetFilter.AttributeCode != MGDef.ATTRIBUTE_IMPACT.NONE)
 			targetParamList.RemoveAll(a => !targetFilter.isAttributeCodeMatch(a));	
-		if(targetFilter.StatusErrorCode != MGDef.STATUS_CLASS.NONE)
+		if(targetFilter.StatusErrorCode != MGDef.SKILL.STATUSERROR_CODE.NONE)
 			targetParamList.RemoveAll(a => !targetFilter.isStatusErrorCodeMatch(a));
-		if(targetFilter.ExtentionDIV != MGDef.SKILL.SKILL_EXTENSION.NONE)
+		if(targetFilter.ExtentionDIV != MGDef.SKILL.EXTENTION_VALUE.NONE)
 			targetParamList.RemoveAll(a => !targetFilter.isExtentionValueMatch(a));
         //人数制限
         if(targetFilter.TargetCount > 0 && targetParamList.Count > targetFilter.TargetCount)

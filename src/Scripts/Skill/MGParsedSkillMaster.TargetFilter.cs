@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MGDef;
+using MGDef; using SKILL = MGDef.SKILL;
 
 namespace Skill
 {

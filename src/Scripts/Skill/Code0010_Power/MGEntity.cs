@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MGDef;
+using MGDef; using SKILL = MGDef.SKILL;
 
 namespace SkillCode0010
 {
