@@ -23,8 +23,9 @@ namespace UniRx
 
         public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) { return Rx.Defer(observableFactory); }
 
-        // The game's fork writes Observable.If(condition, then, else) and condition.If(then, else).
-        public static IObservable<T> If<T>(this bool condition, IObservable<T> thenSource, IObservable<T> elseSource)
+        // Called as Observable.If(condition, then, else). Where the game's own bool.If (WeldaNex) is in scope too, that one
+        // is taken for condition.If(then, else): the unused optional parameter makes this the worse match.
+        public static IObservable<T> If<T>(this bool condition, IObservable<T> thenSource, IObservable<T> elseSource, ObservableExtensions.Unused unused = null)
         {
             return condition ? thenSource : elseSource;
         }
