@@ -1,8 +1,115 @@
-// The start: stands in for the Unity player, the game's host (see README, "Start").
+// The start: stands in for the Unity player, the game's host (see README, "Start"). Boots the game and runs its frame loop,
+// printing the UI whenever it settles; reads commands from standard input: tap, type, run, print, quit.
+using System;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
 public static class Program
 {
+    const int Settle = 15;      // frames the UI stays the same before it is printed
+    const int Idle = 300;       // frames the UI stays the same before commands are read
+    const int MaxFrames = 6000; // frames run at most before commands are read
+
+    static string printed = "";
+
     public static int Main(string[] args)
     {
+        StartServerIfNone();
+        bool quit = false;
+        Application.quitting += () => quit = true;
+        Scenes.Register();
+        try { SceneManager.LoadScene("boot"); }
+        catch (InvalidOperationException ex)
+        {
+            Console.Error.WriteLine("Player: " + ex.Message);
+            return 1;
+        }
+        RunUntilIdle();
+        string line;
+        while (!quit && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            switch (command)
+            {
+                case "":
+                    break;
+                case "tap":
+                    var target = Find(rest);
+                    if (target == null) break;
+                    if (!UICamera.Tap(target)) Console.WriteLine("(" + rest + " cannot be touched)");
+                    RunUntilIdle();
+                    break;
+                case "type":
+                    int cut = rest.IndexOf(' ');
+                    var inputObject = Find(cut < 0 ? rest : rest.Substring(0, cut));
+                    var input = inputObject == null ? null : inputObject.GetComponent<UIInput>();
+                    if (input == null) { if (inputObject != null) Console.WriteLine("(no UIInput there)"); break; }
+                    input.value = cut < 0 ? "" : rest.Substring(cut + 1);
+                    input.Submit();
+                    RunUntilIdle();
+                    break;
+                case "run":
+                    int n;
+                    Engine.RunFrames(int.TryParse(rest, out n) ? n : 1);
+                    Print(TextScreen.Snapshot());
+                    break;
+                case "print":
+                    Print(TextScreen.Snapshot());
+                    break;
+                case "quit":
+                    quit = true;
+                    break;
+                default:
+                    Console.WriteLine("commands: tap <path> | type <path> <text> | run <frames> | print | quit");
+                    break;
+            }
+        }
         return 0;
+    }
+
+    static GameObject Find(string path)
+    {
+        var go = TextScreen.Find(path);
+        if (go == null) Console.WriteLine("(no active object " + path + ")");
+        return go;
+    }
+
+    // Runs frames, printing the UI each time it settles, until it stays the same for a while.
+    static void RunUntilIdle()
+    {
+        string last = TextScreen.Snapshot();
+        int same = 0;
+        for (int i = 0; i < MaxFrames && same < Idle && !Application.isQuitting; i++)
+        {
+            Engine.Step();
+            string now = TextScreen.Snapshot();
+            if (now != last) { last = now; same = 0; continue; }
+            if (++same == Settle && now != printed) Print(now);
+        }
+        if (last != printed) Print(last);
+    }
+
+    static void Print(string snapshot)
+    {
+        printed = snapshot;
+        Console.WriteLine("---- frame " + Engine.FrameCount + " ----");
+        Console.Write(snapshot.Length == 0 ? "(no UI)\n" : snapshot);
+    }
+
+    // The server the game's settings point at: started here unless one answers already.
+    static void StartServerIfNone()
+    {
+        var url = new Uri(WeldaNex.SAGameSettings.Instance.GetCurrentApiBaseURL());
+        try
+        {
+            using (var client = new TcpClient()) client.Connect(url.Host, url.Port);
+            return;
+        }
+        catch (SocketException) { }
+        Server.Start(url.Port, Server.DefaultData);
     }
 }

@@ -1,0 +1,98 @@
+// The start: the two scenes of the game, built as Unity would load them from the scene files (which are not to be had).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Scenes
+{
+    /// <summary>The boot screen's resource ID, the AppManager's _ReleaseBootSceneName in the boot scene.</summary>
+    public const string BootScreen = "RES_ID_UISCREENTITLE";
+
+    public static void Register()
+    {
+        SceneManager.Register("boot", BuildBoot);
+        SceneManager.Register("maintenance", BuildMaintenance);
+    }
+
+    // boot: the UI root with its camera, the root the pages go under (GUIRootMain) and the fader (MaskObject); the AppManager wired to them.
+    static void BuildBoot()
+    {
+        var uiRoot = new GameObject("UI Root");
+        uiRoot.AddComponent<UIRoot>();
+        var camera = Child(uiRoot, "Camera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+        var guiRootMain = Child(uiRoot, "GUIRootMain");
+        var mask = Child(uiRoot, "MaskObject");
+        var fader = FindSubclass("WeldaNex.SAUIFaderObjectBase");
+        Component maskObject = fader == null ? null : mask.AddComponent(fader);
+        if (fader == null) Console.Error.WriteLine("Player: the game has no fader class (a SAUIFaderObjectBase that is not abstract)");
+
+        var app = new GameObject("AppManager");
+        app.SetActive(false);
+        var appManager = app.AddComponent(GameType("AppManager"));
+        Set(appManager, "GUIRootMain", guiRootMain.transform);
+        Set(appManager, "MaskObject", maskObject);
+        Set(appManager, "_ReleaseBootSceneName", BootScreen);
+        app.SetActive(true);
+    }
+
+    // maintenance: the error screen, its labels and its button.
+    static void BuildMaintenance()
+    {
+        var root = new GameObject("UIScreenMaintenance");
+        root.SetActive(false);
+        var screen = root.AddComponent(GameType("UIScreenMaintenance"));
+        Set(screen, "_labelTitle", Label(root, "Title"));
+        Set(screen, "_labelMessage", Label(root, "Message"));
+        Set(screen, "_labelUserID", Label(root, "UserID"));
+        Set(screen, "_labelUserName", Label(root, "UserName"));
+        var ok = Child(root, "btOk");
+        ok.AddComponent<UIButton>();
+        Set(screen, "_labelButtonText", Label(ok, "Label"));
+        root.SetActive(true);
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static UILabel Label(GameObject parent, string name)
+    {
+        return Child(parent, name).AddComponent<UILabel>();
+    }
+
+    // The game's class of that name (the scene file names its scripts).
+    static Type GameType(string name)
+    {
+        var t = GameAssembly.GetType(name);
+        if (t == null) throw new InvalidOperationException("The game has no class " + name + " in its build yet.");
+        return t;
+    }
+
+    static Assembly GameAssembly { get { return typeof(WeldaNex.SAGameSettings).Assembly; } }
+
+    static Type FindSubclass(string baseName)
+    {
+        var b = GameAssembly.GetType(baseName);
+        if (b == null) return null;
+        foreach (var t in GameAssembly.GetTypes())
+            if (!t.IsAbstract && b.IsAssignableFrom(t)) return t;
+        return null;
+    }
+
+    // A serialized field as the scene file sets it.
+    static void Set(object target, string field, object value)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+}
