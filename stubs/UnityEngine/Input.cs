@@ -1,4 +1,5 @@
 // Stands in for UnityEngine.Input: no touch or key unless the Player or a test presses one (PressMouse/ReleaseMouse/PressKey).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -28,11 +29,11 @@ namespace UnityEngine
         /// <summary>Moves the finger (or the mouse) to a screen position.</summary>
         public static void MoveMouse(Vector3 position) { mousePos = position; }
 
-        /// <summary>Lifts the finger (mouse button 0).</summary>
+        /// <summary>Lifts the finger (mouse button 0). Lifted in the frame it went down, it comes up the frame after (a tap: Began, then Ended).</summary>
         public static void ReleaseMouse()
         {
             held = false;
-            releaseFrame = EventFrame;
+            releaseFrame = Math.Max(EventFrame, pressFrame + 1);
         }
 
         public static void PressKey(KeyCode key) { keysHeld.Add(key); keyDownFrame[key] = EventFrame; }
@@ -57,7 +58,7 @@ namespace UnityEngine
         public static bool anyKeyDown { get { return pressFrame == Engine.frameCount || keyDownFrame.ContainsValue(Engine.frameCount); } }
         public static string inputString { get { return ""; } }
 
-        public static bool GetMouseButton(int button) { return button == 0 && (held || pressFrame == Engine.frameCount); }
+        public static bool GetMouseButton(int button) { return button == 0 && (held || (pressFrame <= Engine.frameCount && releaseFrame > Engine.frameCount)); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressFrame == Engine.frameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && releaseFrame == Engine.frameCount; }
 
@@ -80,7 +81,7 @@ namespace UnityEngine
                 TouchPhase phase;
                 if (pressFrame == f) phase = TouchPhase.Began;
                 else if (releaseFrame == f) phase = TouchPhase.Ended;
-                else if (held) phase = mousePos == lastTouchPos ? TouchPhase.Stationary : TouchPhase.Moved;
+                else if (held || (pressFrame < f && releaseFrame > f)) phase = mousePos == lastTouchPos ? TouchPhase.Stationary : TouchPhase.Moved;
                 else return new Touch[0];
                 var t = new Touch { fingerId = 0, position = mousePos, deltaPosition = mousePos - lastTouchPos, phase = phase, tapCount = 1 };
                 return new[] { t };
