@@ -1392,7 +1392,7 @@ public class MGBattleInfo
 		//特性絞り込み
 		if(targetFilter.TriveCodeList.Count>0)
 			targetParamList.RemoveAll(a => !targetFilter.isTriveCodeMatch(a));
-		if(targetFilter.AttributeCode != MGDef.ATTRIBUTE_IMPACT.NONE)
+		if(targetFilter.AttributeCode != MGDef.ATTRIBUTE.NONE)
 			targetParamList.RemoveAll(a => !targetFilter.isAttributeCodeMatch(a));	
 		if(targetFilter.StatusErrorCode != MGDef.SKILL.STATUSERROR_CODE.NONE)
 			targetParamList.RemoveAll(a => !targetFilter.isStatusErrorCodeMatch(a));
