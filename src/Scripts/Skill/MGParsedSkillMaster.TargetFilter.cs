@@ -161,7 +161,7 @@ namespace Skill
 			}
 			else
 			{
-				List<StatusErrorEntity> sym = prm.getHaveStatusError(_statusErrorCode);
+				List<EntityBase> sym = prm.getHaveStatusError(_statusErrorCode);
 				return sym.Count > 0;
 			}
 		}

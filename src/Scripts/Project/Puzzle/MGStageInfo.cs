@@ -251,7 +251,7 @@ public class MGStageInfo
 		List<RangePanel> panelList = MGManager.BattleInfo.GetRangePanelList(range,2,isEnemy);
 		foreach(RangePanel panel in panelList)
 		{
-			field3dWork.deleteItem(panel.Index);
+			field3dWork.deleteItem(panel.Index, isEnemy);
 		}
 	}
 
