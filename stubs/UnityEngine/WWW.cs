@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.WWW: a real HTTP request through HttpClient, or a file:// read; the answer arrives within the frame that asks.
+// Stands in for UnityEngine.WWW: a real HTTP request through HttpClient, or a file:// read. As in Unity a request is never done
+// in the frame it starts; from the next frame on it is done (the stand-in waits for the answer then), so runs repeat exactly.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ namespace UnityEngine
 
         readonly string requestUrl;
         readonly Task fetch;
+        readonly int startFrame = Engine.frameCount;
         byte[] data = new byte[0];
         string err;
         Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -96,7 +98,15 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return !isDone; } }
 
-        public bool isDone { get { Wait(); return true; } }
+        public bool isDone
+        {
+            get
+            {
+                if (Engine.frameCount == startFrame) return false;
+                Wait();
+                return true;
+            }
+        }
         public float progress { get { return isDone ? 1f : 0f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public int bytesDownloaded { get { return bytes.Length; } }
