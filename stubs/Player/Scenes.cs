@@ -15,7 +15,7 @@ public static class Scenes
         SceneManager.Register("maintenance", BuildMaintenance);
     }
 
-    // boot: the UI root with its camera, the root the pages go under (GUIRootMain) and the fader (MaskObject); the AppManager wired to them.
+    // boot: the UI root with its cameras (NGUI's, and the one SALWFObjectBase finds by name), the root the pages go under (GUIRootMain) and the fader (MaskObject); the AppManager wired to them.
     static void BuildBoot()
     {
         var uiRoot = new GameObject("UI Root");
@@ -23,6 +23,7 @@ public static class Scenes
         var camera = Child(uiRoot, "Camera");
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
+        Child(uiRoot, "Camera(LWF)").AddComponent<Camera>();
         var guiRootMain = Child(uiRoot, "GUIRootMain");
         var mask = Child(uiRoot, "MaskObject");
         var fader = FindSubclass("WeldaNex.SAUIFaderObjectBase");
