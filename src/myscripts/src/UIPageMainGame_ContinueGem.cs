@@ -37,7 +37,7 @@ public class UIPageMainGame_ContinueGem : UIAnimatorPageAppBase
 			case "btRight":
 				if (_isGemChanged)
 				{
-					var loader = new LoadSequenceHandler(this.MGManager.Page.ContentRoot,
+					var loader = new LoadSequenceHandler(MGManager.Page.ContentRoot,
 															new WebAPICallHandler<API_quest_continue.result>(
 																new Dictionary<string, string>(){{"continue_div", "1"}},
 																(API_quest_continue.result resultContinue)=>
@@ -58,7 +58,7 @@ public class UIPageMainGame_ContinueGem : UIAnimatorPageAppBase
 																		_isGemChanged = false;
 																		OnResumeStart();
 																	}
-																}, this.MGManager.Page.ContentRoot)
+																}, MGManager.Page.ContentRoot)
 															);
 					loader.StartSequence();
 				}

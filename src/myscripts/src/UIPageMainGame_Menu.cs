@@ -93,7 +93,7 @@ public class UIPageMainGame_Menu : UIAnimatorPageAppBase
 	/// </summary>
 	private IEnumerator watchingEnd()
 	{
-		this.MGManager.WatchManager.SetListApplause();
+		MGManager.WatchManager.SetListApplause();
 
 		// 拍手リストを送る
 		MGManager.NetworkManager.SendDataRequest( MGNetWork.API_SEND.END_WATCH );

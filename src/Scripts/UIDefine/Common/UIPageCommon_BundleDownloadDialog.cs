@@ -107,7 +107,7 @@ public class UIPageCommon_BundleDownloadDialog : UIAnimatorPageAppBase
 	#region Static methods
 	public static bool openDialog( SAUIContentManager contentManager
 		, List<SAParsedInfo_BundleInfo> loadTargetBundleInfoList
-		, Action loadFinishEvent, bool dlAll )
+		, Action loadFinishEvent = null, bool dlAll = false )
     {
 		SAUIOverFrameManager overFrameMng = contentManager as SAUIOverFrameManager;
 		bool ret = false;

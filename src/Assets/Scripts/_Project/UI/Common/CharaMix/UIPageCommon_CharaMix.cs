@@ -191,7 +191,7 @@ public class UIPageCommon_CharaMix : SAUIPageBase
 	/// <summary>
 	/// 開く処理.
 	/// </summary>
-	public static void OpenLWF(SAUIContentManager cMng, LwfObject_CharaMix.SCREEN_PATTERN pattern, bool isStack)
+	public static void OpenLWF(SAUIContentManager cMng, LwfObject_CharaMix.SCREEN_PATTERN pattern, bool isStack = true)
 	{
 		Sender sender = new Sender();
 		sender.Pattern = pattern;
