@@ -16,7 +16,7 @@ namespace WeldaNex
 	{
 		#region 文字列
 		/// <summary>nullまたは空文字ならtrue</summary>
-		public static bool IsNullOrEmpty(string str)
+		public static bool IsNullOrEmpty(this string str)
 		{
 			return string.IsNullOrEmpty(str);
 		}
