@@ -15,11 +15,9 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        StartServerIfNone();
         bool quit = false;
         Application.quitting += () => quit = true;
-        Scenes.Register();
-        try { SceneManager.LoadScene("boot"); }
+        try { Boot(); }
         catch (InvalidOperationException ex)
         {
             Console.Error.WriteLine("Player: " + ex.Message);
@@ -69,6 +67,14 @@ public static class Program
             }
         }
         return 0;
+    }
+
+    /// <summary>What the host does at launch: the server if none answers, the scenes registered, "boot" loaded (also for tests).</summary>
+    public static void Boot()
+    {
+        StartServerIfNone();
+        Scenes.Register();
+        SceneManager.LoadScene("boot");
     }
 
     static GameObject Find(string path)
