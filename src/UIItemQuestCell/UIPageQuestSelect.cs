@@ -284,7 +284,7 @@ public class UIPageQuestSelect : UIPageAppBase
 				{
 					if( _questCell.QuestInfo.QuestID == 9003 )
 					{
-						SAManagerBase<AppTutorialManager>.Instance.Focus.Set( null, _questCell.GetComponent<UIWidget>() );
+						SAManagerBase<AppTutorialManager>.Instance.Focus.Set( null, _questCell.GetComponent<UIWidget>(), true );
 					}
 
 				}

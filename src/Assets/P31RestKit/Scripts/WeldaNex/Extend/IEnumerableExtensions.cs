@@ -1,4 +1,4 @@
-// The game's own framework (WeldaNex): extension methods on sequences - ForEach, Indexed, WrapedZip, Buffer.
+// The game's own framework (WeldaNex): extension methods on sequences - ForEach (also with a completion action), Indexed, WrapedZip, Buffer.
 using System;
 using System.Collections.Generic;
 
@@ -46,6 +46,13 @@ namespace WeldaNex
 			{
 				action(item);
 			}
+		}
+
+		/// <summary>各要素にactionを実行し、終わったらonCompletedを実行する</summary>
+		public static void ForEach<T>(this IEnumerable<T> source, Action<T> action, Action onCompleted)
+		{
+			source.ForEach(action);
+			onCompleted();
 		}
 
 		/// <summary>列を最後まで評価する（途中のSelectなどの処理を実行させる）</summary>

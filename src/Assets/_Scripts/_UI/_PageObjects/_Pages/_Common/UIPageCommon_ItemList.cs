@@ -23,6 +23,7 @@ public class UIPageCommon_ItemList : UIAnimatorPageAppBase
 		ExpeditionOnly = 1,
 		PvPOnly = 2,
 		Herose = 3,
+		QuestOnly = ExpeditionOnly,	// 遠征（クエスト）のチケットのみ
 	}
 
 	public class TabLinkInfo
