@@ -180,9 +180,9 @@ public class UIPageStageMaker_CreateUnitSelect : UIPageStageMaker_CreateBase
 			null,
 			bossSelectCallback,
 			null,
-			isSetting:false,
-			disableFixButton:true,
-			showUpgradeButton:false
+			false,
+			true,
+			false
 			);
 	}
 	

@@ -137,12 +137,12 @@ namespace WeldaNex
 		/// </summary>
 		/// <param name="flag">有効ならばtrue、無効ならばfalse</param>
 		/// <param name="names">ボタンの名称</param>
-		protected virtual void setButtonActive(bool flag, string[] names = null)
+		protected virtual void setButtonActive(bool flag, params string[] names)
 		{
 
 			var btList = GetComponentsInChildren<UIButton>(true);
 
-			if (names == null)
+			if (names == null || names.Length == 0)
 			{
 				btList.ForEach(btn =>
 				{

@@ -25,7 +25,7 @@ public static class NGUIEventlistenerGestureExtentions
     }
 
     public static IObservable<Unit> LongTapObservable(
-        this SAUtil_NGUIEventListener eventListener, float decisionTime, float dragCancelLength = 5)
+        this SAUtil_NGUIEventListener eventListener, float decisionTime = 0.5f, float dragCancelLength = 5)
     {
         if (eventListener == null)
             return null;

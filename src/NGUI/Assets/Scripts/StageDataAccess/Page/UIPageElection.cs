@@ -503,7 +503,7 @@ public class UIPageElection : UIPageAppBase
 
 	public IEnumerator TutorialInputSequence()
 	{
-		setButtonActive("CompleatButton", b: false);
+		setButtonActive("CompleatButton", flag: false);
 		GameObject go = ((Component)CacheTransform.FindChild("UITouchProtectionPanel")).gameObject;
 		Collider collider = go.GetComponentInChildren<Collider>();
 		collider.enabled = false;
@@ -512,6 +512,6 @@ public class UIPageElection : UIPageAppBase
 			yield return 0;
 		}
 		collider.enabled = true;
-		setButtonActive("CompleatButton", b: true);
+		setButtonActive("CompleatButton", flag: true);
 	}
 }

@@ -151,7 +151,7 @@ public class UIObjectFormation_HeroSetCell : SACustomBehaviour {
 
     public void OnClickDetail() {
         SAAudioManager.Play("RES_ID_SE_UI_Button_Main", false, 2.0f);
-        UIPageCommon_ServantDetail.openServantDetail (_contentManager, TargetHeroData, parentPageNameOnDismiss: string.Empty, doneTriggerClass: null, onDissmissAct: null, onDissmissActArgument: null, showEvolvedButton: false, showAlreadyOpenDetail: true, doOnFriend: true );
+        UIPageCommon_ServantDetail.openServantDetail (_contentManager, TargetHeroData, string.Empty, null, null, null, false, true, true );
     }
 
     public void OnClickFormation() {
