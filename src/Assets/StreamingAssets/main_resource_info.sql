@@ -21,6 +21,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGETUTORIAL_OPENING', 'UIPageTutorial_Opening', 'Release/120_Regist/UIPageTutorial_Opening', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_BOOTTIPS', 'UIPageCommon_BootTips', 'Release/120_Regist/UIPageCommon_BootTips', '', '0', '', '0'),
 ('RES_ID_UIMASKOBJECT_WIDGETPICKUPFRAME', 'UIMaskObject_WidgetPickupFrame', 'Release/130_Tutorial/UIMaskObject_WidgetPickupFrame', '', '0', '', '0'),
+-- the first-time tips table AppTipsManager reads at boot (page object name -> talk ID; none)
+('RES_ID_TALK_TIPS_FIRST_INFO', 'TALK_TIPS_FIRST_INFO', 'Release/Talk/TALK_TIPS_FIRST_INFO', '', '0', '', '0'),
 -- dialogs boot and the title may open
 ('RES_ID_UIPAGECOMMON_OKDIALOG', 'UIPageCommon_OkDialog', 'Release/100_Common/UIPageCommon_OkDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOG', 'UIPageCommon_YesNoDialog', 'Release/100_Common/UIPageCommon_YesNoDialog', '', '0', '', '0'),
