@@ -1,4 +1,4 @@
-// The start: the screen in text. Lists the active UI (object paths, label texts, sprite names, buttons) and finds objects by path.
+// The start: the screen in text. Lists the active UI (object paths, label texts, sprite names, inputs, toggles, buttons) and finds objects by path.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -31,6 +31,8 @@ public static class TextScreen
         if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite " + sprite.spriteName);
         var input = go.GetComponent<UIInput>();
         if (input != null) parts.Add("input \"" + input.value + "\"");
+        var toggle = go.GetComponent<UIToggle>();
+        if (toggle != null) parts.Add(toggle.value ? "toggle on" : "toggle off");
         var button = go.GetComponent<UIButton>();
         if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
         if (parts.Count > 0) sb.Append(path).Append(": ").Append(string.Join(", ", parts)).Append('\n');
