@@ -7,7 +7,7 @@ using UnityEngine;
 public class MGObject_DamageDisp : WeldaNex.SACustomBehaviour
 {
 	[SerializeField]
-	private GameObject _MGObjDamageNum;
+	private MGObject_BattleNum _MGObjDamageNum;
 
 	private float NUM_WIDTH = 40.0f;
 
@@ -23,7 +23,7 @@ public class MGObject_DamageDisp : WeldaNex.SACustomBehaviour
 
 		foreach (char s in damage)
 		{
-			MGObject_BattleNum num = CreateWork(_MGObjDamageNum, this.gameObject.transform, pos).GetComponent<MGObject_BattleNum>();
+			MGObject_BattleNum num = CreateWork(_MGObjDamageNum.gameObject, this.gameObject.transform, pos).GetComponent<MGObject_BattleNum>();
 			num.SetParam(s.ToString(), 1.0f);
 			pos.x += NUM_WIDTH;
 		}
