@@ -81,14 +81,10 @@ public class UIObject_SkinThumbnail : WeldaNex.SACustomBehaviour, IScrollableCel
             {
                 _thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail
                         (
-                            thumbnailPrefab: thumbnailPrefab,
-                            parent: _thumbnailRoot,
-                            defaultHasLevel: true,
-                            defaultHasLock: true,
-                            defaultHasTreasure: false,
-                            isShowDetailOpen: false,
-                            isInteractable: false,
-                            isFullName: true
+                            prefab: thumbnailPrefab,
+                            rootWidget: _thumbnailRoot,
+                            isShowData: true,
+                            buttonEnabled: false
                         );
                 _thumbnail.OnClick = info =>
                 {

@@ -98,14 +98,10 @@ public class UIObjectLibraryCell : WeldaNex.SACustomBehaviour, IScrollableCell<o
                 {
                     _thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail
                             (
-                                thumbnailPrefab: thumbnailPrefab,
-                                parent: _undiscoverPanel,
-                                defaultHasLevel: true,
-                                defaultHasLock: true,
-                                defaultHasTreasure: false,
-                                isShowDetailOpen: false,
-                                isInteractable: false,
-                                isFullName: true
+                                prefab: thumbnailPrefab,
+                                rootWidget: _undiscoverPanel,
+                                isShowData: true,
+                                buttonEnabled: false
                             );
                 })
                 .SelectMany(_ => WeldaNex.IObservableExtensions.WhereNotNull(_libInfo))

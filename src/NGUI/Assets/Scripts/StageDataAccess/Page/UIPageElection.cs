@@ -103,13 +103,13 @@ public class UIPageElection : UIPageAppBase
 			obj.SetActive(false);
 		});
 		_panelObjectPrefab.SetActive(false);
-		_swipeUnitCell = UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, _swipeUnitCellRootWidget, hideDetailButton: false, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true);
+		_swipeUnitCell = UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, _swipeUnitCellRootWidget, buttonEnabled: true, isShowData: true);
 		_electedUnitCellList = (from rootWidget in _electedUnitCellRootWidgetList
-			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, hideDetailButton: true, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true)).ToList();
+			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, buttonEnabled: false, isShowData: true)).ToList();
 		_substituteUnitCellList = (from rootWidget in _substituteUnitCellRootWidgetList
-			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, hideDetailButton: true, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true)).ToList();
+			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, buttonEnabled: false, isShowData: true)).ToList();
 		_enemyUnitCellList = (from rootWidget in _enemyUnitCellRootWidgetList
-			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, hideDetailButton: true, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true)).ToList();
+			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, buttonEnabled: false, isShowData: true)).ToList();
 		_swipeUnitCell.ChangeCharacterColorFunction = ChangeCharacterColorFunction;
 		_electedUnitCellList.ForEach(delegate(UICommonObject_CharacterThumbnail thumbnail)
 		{

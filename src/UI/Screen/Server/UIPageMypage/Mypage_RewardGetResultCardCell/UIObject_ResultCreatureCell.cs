@@ -75,7 +75,7 @@ public class UIObject_ResultCreatureCell : SACustomBehaviour, IScrollableCell<ob
 		this._cell.WhereNotNull().CombineLatest(this._servantProperty.WhereNotNull(), (x, y) => new { thumbnailPrefab = x, getResult = y }).Subscribe(zipedValue => {
 			if(this._thumbnail == null) {
 				var widget = this._objThumbRoot.GetComponent<UIWidget>();
-				this._thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(zipedValue.thumbnailPrefab, widget, isSetCommonWindowEvent: false, isUseTween: false, isUseSkeletonForUI: false);
+				this._thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(zipedValue.thumbnailPrefab, widget, buttonEnabled: false);
 			}
 
 			this.SetUp(zipedValue.getResult);
@@ -136,7 +136,7 @@ public class UIObject_ResultCreatureCell : SACustomBehaviour, IScrollableCell<ob
 				{
 					GameObject prefab = this._loader.Get<GameObject>(RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL);
 					UIWidget widget = this._objSkinThumbRoot.GetComponent<UIWidget>();
-					UICommonObject_CharacterThumbnail thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(prefab, widget, isSetCommonWindowEvent: false, isUseTween: false, isUseSkeletonForUI: false);
+					UICommonObject_CharacterThumbnail thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(prefab, widget, buttonEnabled: false);
 
 					thumbnail.CharacterInfo = CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(skinInfo);
 					thumbnail.CharacterInfo.OverrideFrameSpritePair = this._loader.Get<SAResourceManager.SpritePair>(RES_ID_COMMONUI_THUMB_FRAME_SKIN);
