@@ -103,13 +103,13 @@ public class UIPageElection : UIPageAppBase
 			obj.SetActive(false);
 		});
 		_panelObjectPrefab.SetActive(false);
-		_swipeUnitCell = UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, _swipeUnitCellRootWidget, hideDetailButton: false, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true);
+		_swipeUnitCell = UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, _swipeUnitCellRootWidget, buttonEnabled: true, isShowData: true);
 		_electedUnitCellList = (from rootWidget in _electedUnitCellRootWidgetList
-			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, hideDetailButton: true, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true)).ToList();
+			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, buttonEnabled: false, isShowData: true)).ToList();
 		_substituteUnitCellList = (from rootWidget in _substituteUnitCellRootWidgetList
-			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, hideDetailButton: true, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true)).ToList();
+			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, buttonEnabled: false, isShowData: true)).ToList();
 		_enemyUnitCellList = (from rootWidget in _enemyUnitCellRootWidgetList
-			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, hideDetailButton: true, hideStar: false, isGray: true, useNumberCosume: false, useRarePre: false, showHp: true)).ToList();
+			select UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, rootWidget, buttonEnabled: false, isShowData: true)).ToList();
 		_swipeUnitCell.ChangeCharacterColorFunction = ChangeCharacterColorFunction;
 		_electedUnitCellList.ForEach(delegate(UICommonObject_CharacterThumbnail thumbnail)
 		{
@@ -503,7 +503,7 @@ public class UIPageElection : UIPageAppBase
 
 	public IEnumerator TutorialInputSequence()
 	{
-		setButtonActive("CompleatButton", b: false);
+		setButtonActive("CompleatButton", flag: false);
 		GameObject go = ((Component)CacheTransform.FindChild("UITouchProtectionPanel")).gameObject;
 		Collider collider = go.GetComponentInChildren<Collider>();
 		collider.enabled = false;
@@ -512,6 +512,6 @@ public class UIPageElection : UIPageAppBase
 			yield return 0;
 		}
 		collider.enabled = true;
-		setButtonActive("CompleatButton", b: true);
+		setButtonActive("CompleatButton", flag: true);
 	}
 }
