@@ -1,6 +1,7 @@
 // The start: stands in for the Unity player, the game's host (see README, "Start"). Boots the game and runs its frame loop,
-// printing the UI whenever it settles; reads commands from standard input: tap, type, run, print, quit.
+// printing the UI whenever it settles; reads commands from standard input: tap, type, run, print, quit. --log shows the game's log.
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,6 +16,10 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        // the game's log and the server's requests only with --log (errors always, on standard error)
+        bool log = Array.IndexOf(args, "--log") >= 0;
+        Debug.PrintLogs = log;
+        if (!log) Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
         bool quit = false;
         Application.quitting += () => quit = true;
         try { Boot(); }
@@ -84,7 +89,8 @@ public static class Program
         return go;
     }
 
-    // Runs frames, printing the UI each time it settles, until it stays the same for a while.
+    // Runs frames, printing the UI each time it settles, until it stays the same for a while. A state that passes
+    // before it settles shows only its lines that are new, marked "~".
     static void RunUntilIdle()
     {
         string last = TextScreen.Snapshot();
@@ -93,7 +99,13 @@ public static class Program
         {
             Engine.Step();
             string now = TextScreen.Snapshot();
-            if (now != last) { last = now; same = 0; continue; }
+            if (now != last)
+            {
+                if (same < Settle && last != printed) PrintPassing(last);
+                last = now;
+                same = 0;
+                continue;
+            }
             if (++same == Settle && now != printed) Print(now);
         }
         if (last != printed) Print(last);
@@ -102,8 +114,17 @@ public static class Program
     static void Print(string snapshot)
     {
         printed = snapshot;
+        passing = new HashSet<string>(snapshot.Split('\n'));
         Console.WriteLine("---- frame " + Engine.FrameCount + " ----");
         Console.Write(snapshot.Length == 0 ? "(no UI)\n" : snapshot);
+    }
+
+    static HashSet<string> passing = new HashSet<string>();
+
+    static void PrintPassing(string snapshot)
+    {
+        foreach (var line in snapshot.Split('\n'))
+            if (line.Length > 0 && passing.Add(line)) Console.WriteLine("~ " + line);
     }
 
     // The server the game's settings point at: started here unless one answers already.
