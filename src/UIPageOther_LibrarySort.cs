@@ -201,12 +201,12 @@ public class UIPageOther_LibrarySort : UIAnimatorPageAppBase
 				var button = _sortTypeButtonList.First(i => i.name == btn.name);
 				if (button.isOn)
 				{
-					SAAudioManager.Play("RES_ID_SE_UI_Button_Back_or_Close", loop: false, priority: 2f);
+					SAAudioManager.Play("RES_ID_SE_UI_Button_Back_or_Close", false, 2f);
 					_selectedSortTypeProperty.Value = SortType.None;
 				}
 				else
 				{
-					SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", loop: false, priority: 2f);
+					SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", false, 2f);
 					_selectedSortTypeProperty.Value =
 						SortTypeFunctionsDictionary.First(
 							setting => setting.Value.Item2 == btn.name).Key;
@@ -242,7 +242,7 @@ public class UIPageOther_LibrarySort : UIAnimatorPageAppBase
 		case "btSortAscend":
 			if (this._selectedSortModeProperty.Value != SortMode.Ascending)
 			{
-				SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", loop: false, priority: 2f);
+				SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", false, 2f);
 				this._selectedSortModeProperty.Value = SortMode.Ascending;
 			}
 			break;
@@ -250,7 +250,7 @@ public class UIPageOther_LibrarySort : UIAnimatorPageAppBase
 		case "btSortDescend":
 			if (this._selectedSortModeProperty.Value != SortMode.Descending)
 			{
-				SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", loop: false, priority: 2f);
+				SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", false, 2f);
 				this._selectedSortModeProperty.Value = SortMode.Descending;
 			}
 			break;

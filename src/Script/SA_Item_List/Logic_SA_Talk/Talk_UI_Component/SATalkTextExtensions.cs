@@ -10,6 +10,14 @@ namespace WeldaNex
     public static class SATalkTextExtensions
     {
         /// <summary>
+        /// 1フレームに1文字ずつonNextに渡す
+        /// </summary>
+        public static IDisposable ForEachAsync(this string text, Action<char> onNext)
+        {
+            return text.ForEachAsync(onNext, () => { });
+        }
+
+        /// <summary>
         /// 1フレームに1文字ずつonNextに渡し、最後にonCompletedを呼ぶ
         /// </summary>
         public static IDisposable ForEachAsync(this string text, Action<char> onNext, Action onCompleted)

@@ -831,7 +831,7 @@ public class LwfObject_CharaMix : WeldaNex.SALWFObjectBase
             })
             .Subscribe(tweetTexture =>
             {
-                UIPageMessageDialog_Write.OpenDialog(_contentManager, new UIPageMessageDialog_Write.Sender(bbsTitle,tweetTexture));        
+                UIPageMessageDialog_Write.OpenDialog(_contentManager, new UIPageMessageDialog_Write.Sender(bbsTitle,tweetTexture, new MessageTargetInfo(MessageTargetCodeDiv.World, 0, "ワールド板")));        
             
             });
     }

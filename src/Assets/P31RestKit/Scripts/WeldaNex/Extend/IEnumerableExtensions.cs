@@ -1,4 +1,4 @@
-// The game's own framework (WeldaNex): extension methods on sequences - ForEach (also with a completion action), Indexed, WrapedZip, Buffer.
+// The game's own framework (WeldaNex): extension methods on sequences - ForEach (also with a completion action), Concat of a sequence of sequences, Do, Indexed, WrapedZip, Buffer.
 using System;
 using System.Collections.Generic;
 
@@ -60,6 +60,28 @@ namespace WeldaNex
 		{
 			foreach (var item in source)
 			{
+			}
+		}
+
+		/// <summary>列の列を一つの列につなげる</summary>
+		public static IEnumerable<T> Concat<T>(this IEnumerable<IEnumerable<T>> sources)
+		{
+			foreach (var source in sources)
+			{
+				foreach (var item in source)
+				{
+					yield return item;
+				}
+			}
+		}
+
+		/// <summary>要素が取り出されるたびにactionを実行する（列はそのまま流す）</summary>
+		public static IEnumerable<T> Do<T>(this IEnumerable<T> source, Action<T> action)
+		{
+			foreach (var item in source)
+			{
+				action(item);
+				yield return item;
 			}
 		}
 

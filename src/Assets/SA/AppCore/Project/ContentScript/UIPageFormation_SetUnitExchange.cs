@@ -264,7 +264,7 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
                 break;
             case "btRemove":
             case "NullFrame":
-                SAAudioManager.Play("RES_ID_SE_UI_Remove", isForcePlay: false, volume: 2.0f);
+                SAAudioManager.Play("RES_ID_SE_UI_Remove", false, 2.0f);
 
                 this._heroData.RemoveServantData(this._sender._servant);
                 gotoPartyConstruction(isPageChange: true);
@@ -296,16 +296,16 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
             case "btSpeed":
             case "btCost":
             case "btInfoSelector":
-                SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", isForcePlay: false, volume: 2.0f);
+                SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", false, 2.0f);
                 break;
             case "btSort":
             case "objThumbnail":
             case "btRemove":
             case "NullFrame":
-                SAAudioManager.Play("RES_ID_SE_UI_Button_Main", isForcePlay: false, volume: 2.0f);
+                SAAudioManager.Play("RES_ID_SE_UI_Button_Main", false, 2.0f);
                 break;
             case "btCancel":
-                SAAudioManager.Play("RES_ID_SE_UI_Button_Back_or_Close", isForcePlay: false, volume: 2.0f);
+                SAAudioManager.Play("RES_ID_SE_UI_Button_Back_or_Close", false, 2.0f);
                 break;
         }
     }
@@ -372,7 +372,7 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
 
     private void openServantDetail(UIObjectCommon_ServantIcon servantIcon)
     {
-        SAAudioManager.Play("RES_ID_SE_UI_TextCursor", isForcePlay: false, volume: 2.0f);
+        SAAudioManager.Play("RES_ID_SE_UI_TextCursor", false, 2.0f);
 
         var servantUniq = servantIcon.ServantUniq;
 
@@ -385,7 +385,7 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
             // 与えられたコスト内に収まる時
             UIPageCommon_ServantDetail.openServantDetail(ContentRoot, servantUniq, "編成", () =>
             {
-                SAAudioManager.Play("RES_ID_SE_UI_Attach", isForcePlay: false, volume: 2.0f);
+                SAAudioManager.Play("RES_ID_SE_UI_Attach", false, 2.0f);
 
                 exchangeServant(servantIcon, formationInfo);
             }, () =>
@@ -402,7 +402,7 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
                     {
                         var thumbnailSp = Loader.Get<SAResourceManager.SpritePair>(thumbID);
                         servantUniq.ThumbnailInfo.OverrideThumbnailSpritePair = thumbnailSp;
-                        servantIcon.SetUpServant(servantUniq, true, isAlwaysSetUp: true);
+                        servantIcon.SetUpServant(servantUniq, true, true);
                     });
             }, null, false, true, true);
         }
@@ -423,7 +423,7 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
                     {
                         var thumbnailSp = Loader.Get<SAResourceManager.SpritePair>(thumbID);
                         servantUniq.ThumbnailInfo.OverrideThumbnailSpritePair = thumbnailSp;
-                        servantIcon.SetUpServant(servantUniq, true, isAlwaysSetUp: true);
+                        servantIcon.SetUpServant(servantUniq, true, true);
                     });
             }, null, false, true, true);
         }
@@ -455,12 +455,12 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
                 return this.ContentRoot.IsStateIdle;
             }, () =>
             {
-                this.ContentRoot.PageOpen(RES_ID_BACK_PAGE_TARGET, senderPageParty, isBackButtonSelfPage: false);
+                this.ContentRoot.PageOpen(RES_ID_BACK_PAGE_TARGET, senderPageParty, false);
             });
         }
         else
         {
-            this.ContentRoot.PageOpen(RES_ID_BACK_PAGE_TARGET, senderPageParty, isBackButtonSelfPage: false);
+            this.ContentRoot.PageOpen(RES_ID_BACK_PAGE_TARGET, senderPageParty, false);
         }
     }
 

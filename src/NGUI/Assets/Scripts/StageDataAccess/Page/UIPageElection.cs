@@ -251,7 +251,7 @@ public class UIPageElection : UIPageAppBase
 				where isPress && !isPressd && unitCell.CharacterInfo != null && unitCell.CharacterInfo.HP > 0
 				select isPress).Do(delegate
 			{
-				SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", loop: false, 2f);
+				SAAudioManager.Play("RES_ID_SE_UI_Button_Selecting", false, 2f);
 			}).SelectMany(eventListener.OnDragAsObservable()
 				.Take(1))
 				.Do(delegate
