@@ -1,0 +1,52 @@
+// The game's own code, missing from the first commit, written from its callers: the battle's store of loaded resources
+// (prefabs, sprites, sprite pairs). get<T>(resID) loads a resource by its resource ID through SAResourceManager the
+// first time, synchronously, and hands out the same object afterwards. setRequest<T> asks for a resource ahead
+// (MG3dStageWork, the floor models); it is ready (IsComplete) once it has started and loaded what was asked.
+using System.Collections.Generic;
+using WeldaNex;
+
+public class MGPrefabManager : SACustomBehaviour
+{
+	private readonly Dictionary<string, object> _cache = new Dictionary<string, object>();
+
+	private readonly List<System.Action> _requests = new List<System.Action>();
+	private bool _isStarted;
+
+	public bool IsComplete { get { return _isStarted && _requests.Count == 0; } }
+
+	private void Start()
+	{
+		_isStarted = true;
+	}
+
+	private void Update()
+	{
+		foreach (System.Action request in _requests.ToArray())
+		{
+			request();
+		}
+		_requests.Clear();
+	}
+
+	public void setRequest<T>(string resID) where T : class
+	{
+		_requests.Add(() => get<T>(resID));
+	}
+
+	public T get<T>(string resID) where T : class
+	{
+		object cached;
+		if (_cache.TryGetValue(resID, out cached) && cached is T)
+		{
+			return (T)cached;
+		}
+
+		T loaded = null;
+		SAResourceManager.LoadResourceObject<T>(resID, res => loaded = res, false);
+		if (loaded != null)
+		{
+			_cache[resID] = loaded;
+		}
+		return loaded;
+	}
+}
