@@ -40,6 +40,12 @@ public static class IObservableExtensions
             .SelectMany(_ => SAUtility.waitConditionsCompleteObservable(() => contentRoot.IsStateIdle));
     }
 
+    /// <summary>通信エラー（CallAPIException）のリトライダイアログ（例外の型を省いた呼び出し）</summary>
+    public static IObservable<T> DoOnErrorRetryDialog<T>(this IObservable<T> source, SAUIContentManager contentRoot, string errorMessage = "エラーが発生しました。リトライしますか？")
+    {
+        return DoOnErrorRetryDialog<T, SAWWWManagerBase<AppWWWManager>.CallAPIException>(source, contentRoot, errorMessage);
+    }
+
     /// <summary>
     /// エラーが発生したらリトライダイアログを開き、
     /// Yesなら組み込んだスタックを再度呼んで、
