@@ -33,6 +33,19 @@ namespace WeldaNex
 		}
 
 		/// <summary>
+		/// 表示開始時：ページの表示をKPIマネージャに伝える
+		/// </summary>
+		protected override void OnShowStart()
+		{
+			base.OnShowStart();
+			var kpi = SAManagerBase<SAKpiManagerBase>.Instance;
+			if (kpi != null)
+			{
+				kpi.TrackingUiPage(name);
+			}
+		}
+
+		/// <summary>
 		/// ボタンの共通コールバック。タッチ可能な時だけUIButtonClickedに押されたボタンを渡す
 		/// </summary>
 		protected override void ButtonClickedBase()
