@@ -163,6 +163,7 @@ namespace WeldaNex
                                     onUpdateDB();
                                 }
                                 observer.OnNext( DB );
+                                observer.OnCompleted();
                             }
                             catch ( Exception ex )
                             {
