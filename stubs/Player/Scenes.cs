@@ -15,7 +15,8 @@ public static class Scenes
         SceneManager.Register("maintenance", BuildMaintenance);
     }
 
-    // boot: the UI root with its cameras (NGUI's, and the one SALWFObjectBase finds by name), the root the pages go under (GUIRootMain) and the fader (MaskObject); the AppManager wired to them.
+    // boot: the UI root with its cameras (NGUI's, and the one SALWFObjectBase finds by name), the root the pages go under
+    // (GUIRootMain) and the fader (MaskObject, its mask widget on itself); the AppManager wired to them.
     static void BuildBoot()
     {
         var uiRoot = new GameObject("UI Root");
@@ -26,9 +27,8 @@ public static class Scenes
         Child(uiRoot, "Camera(LWF)").AddComponent<Camera>();
         var guiRootMain = Child(uiRoot, "GUIRootMain");
         var mask = Child(uiRoot, "MaskObject");
-        var fader = FindSubclass("WeldaNex.SAUIFaderObjectBase");
-        Component maskObject = fader == null ? null : mask.AddComponent(fader);
-        if (fader == null) Console.Error.WriteLine("Player: the game has no fader class (a SAUIFaderObjectBase that is not abstract)");
+        var maskObject = mask.AddComponent<WeldaNex.UIMaskFader>();
+        Set(maskObject, "_mask", mask.AddComponent<UIWidget>());
 
         var app = new GameObject("AppManager");
         app.SetActive(false);
@@ -76,15 +76,6 @@ public static class Scenes
     }
 
     static Assembly GameAssembly { get { return typeof(WeldaNex.SAGameSettings).Assembly; } }
-
-    static Type FindSubclass(string baseName)
-    {
-        var b = GameAssembly.GetType(baseName);
-        if (b == null) return null;
-        foreach (var t in GameAssembly.GetTypes())
-            if (!t.IsAbstract && b.IsAssignableFrom(t)) return t;
-        return null;
-    }
 
     // A serialized field as the scene file sets it.
     static void Set(object target, string field, object value)
