@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.SceneManagement.SceneManager: a scene is built by the builder that the host (the Player, a test)
-// registered under its name; loading one (Single) destroys, at the end of the frame, every object not marked DontDestroyOnLoad.
+// registered under its name. Loading one (Single) destroys every object not marked DontDestroyOnLoad and then builds the new
+// scene: at the end of the frame when asked during a frame (as Unity loads it before the next), at once between frames.
 using System;
 using System.Collections.Generic;
 
@@ -47,14 +48,34 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been registered.");
                 return;
             }
+            bool inFrame = Engine.phase != Engine.Phase.Idle;
             if (mode == LoadSceneMode.Single)
-            {
                 foreach (var go in new List<GameObject>(Engine.AllGameObjects()))
-                    if (go.transform.parent == null && !go.dontDestroyOnLoad) Object.Destroy(go);
-                active = new Scene(builders[index].Key, index);
-                Engine.levelLoadTime = Engine.time;
-            }
-            builders[index].Value();
+                    if (go.transform.parent == null && !go.dontDestroyOnLoad)
+                    {
+                        if (inFrame) Object.Destroy(go);
+                        else Object.DestroyImmediate(go);
+                    }
+            var build = builders[index];
+            Action load = () =>
+            {
+                if (mode == LoadSceneMode.Single)
+                {
+                    active = new Scene(build.Key, index);
+                    Engine.levelLoadTime = Engine.time;
+                }
+                build.Value();
+            };
+            // the frame's destroys run in order, so this one comes after the old scene's objects are gone
+            if (inFrame) Object.Destroy(new PendingLoad { run = load });
+            else load();
+        }
+
+        class PendingLoad : Object
+        {
+            public Action run;
+
+            internal override void OnDestroyInternal() { run(); }
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
