@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 
-public class API_pvp_formationWait : ApiParserBase
+public partial class API_pvp_formationWait : ApiParserBase
 {
     public API_pvp_formationWait()
 	{
