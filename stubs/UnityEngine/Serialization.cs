@@ -15,7 +15,8 @@ namespace UnityEngine
         static readonly Assembly engine = typeof(Object).Assembly;
 
         // The game's own classes (Assembly-CSharp) carry what Unity serializes: public or [SerializeField] fields.
-        // The engine's and plug-ins' stand-ins keep their state in plain fields and properties, so all their fields are carried.
+        // The engine's and plug-ins' stand-ins keep their state in plain fields and properties, so all their fields of a type
+        // Unity can serialize are carried, private ones too (not runtime objects such as subjects, which a clone must not share).
         internal static bool IsGameType(Type t) { return t.Assembly.GetName().Name == "Assembly-CSharp"; }
 
         static bool IsBookkeeping(Type t)
@@ -60,7 +61,7 @@ namespace UnityEngine
                 {
                     if (f.IsStatic || f.IsInitOnly || f.IsLiteral) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (game ? IsSerialized(f) : !f.IsNotSerialized || t.Assembly == engine) list.Add(f);
+                    if (game ? IsSerialized(f) : !f.IsNotSerialized && IsSerializableType(f.FieldType, false)) list.Add(f);
                 }
             }
             fieldCache[type] = list;
