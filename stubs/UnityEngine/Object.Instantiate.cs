@@ -28,6 +28,7 @@ namespace UnityEngine
             if (sourceGo == null)
             {
                 // a data asset (ScriptableObject, material, ...): a copy of its fields
+                if (original is Material) return new Material((Material)original) { name = original.name + "(Clone)" };
                 var copy = (Object)Activator.CreateInstance(original.GetType(), true);
                 Serialization.CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { { original, copy } });
                 copy.name = original.name + "(Clone)";
