@@ -1,0 +1,87 @@
+// The game's own code, missing from the first commit, written from its callers: the battle's talk with the game
+// server (MGManager.NetworkManager). SendDataRequest posts one of the battle's APIs through AppWWWManager and keeps
+// the answer where the battle waits for it: the battle info (resuming a saved battle), the PvP end check and the
+// report (MGBattleInfo.SetPvPComplete / SetReportComplete), the end of the game for its kind of battle
+// (v_div 1 win, 2 lose, 3 draw; UIPageTitle_Main ends a given-up quest with v_div 2) and the end of watching.
+using System.Collections.Generic;
+using UniRx;
+using WeldaNex;
+
+public class MGNetWork : SACustomBehaviour
+{
+	public enum API_SEND
+	{
+		GET_BATTLEINFO,
+		CHECK_END_BATTLE,
+		REPORT_BATTLE,
+		END,
+		END_WATCH,
+	}
+
+	public bool IsInit { get; private set; }
+
+	public API_pvp_endGame.result PVPEndGameResult { get; private set; }
+	public API_quest_endGame.result QuestEndGameResult { get; private set; }
+	public API_maker_endGame.result StageMakerEndResult { get; private set; }
+	public API_pvp_endWatch.result EndWatchResult { get; private set; }
+
+	private void Start()
+	{
+		IsInit = true;
+	}
+
+	public void SendDataRequest(API_SEND send)
+	{
+		Competition_Data data = MGManager.BattleData;
+		Dictionary<string, string> param = new Dictionary<string, string>() { { "battle_id", data.BTID.ToString() } };
+
+		switch (send)
+		{
+			case API_SEND.GET_BATTLEINFO:
+				param.Add("battle_div", ((int)data.BTType).ToString());
+				Call<API_battle_getBattleInfo.result>(AppWWWManager.API.BATTLE_GETBATTLEINFO, param, result => data.BattleInfo = result);
+				break;
+			case API_SEND.CHECK_END_BATTLE:
+				Call<API_pvp_checkEndGame.result>(AppWWWManager.API.PVP_CHECK_END_GAME, param, result => MGManager.BattleInfo.SetPvPComplete());
+				break;
+			case API_SEND.REPORT_BATTLE:
+				Call<API_pvp_reportBattle.result>(AppWWWManager.API.PVP_REPORT_BATTLE, param, result => MGManager.BattleInfo.SetReportComplete());
+				break;
+			case API_SEND.END:
+				param.Add("v_div", VictoryDiv().ToString());
+				switch (data.BTType)
+				{
+					case Competition_Data.BattleType.PvP:
+						Call<API_pvp_endGame.result>(AppWWWManager.API.PVP_ENDGAME, param, result => PVPEndGameResult = result);
+						break;
+					case Competition_Data.BattleType.StageMaker:
+						Call<API_maker_endGame.result>(AppWWWManager.API.MAKER_ENDGAME, param, result => StageMakerEndResult = result);
+						break;
+					default:
+						Call<API_quest_endGame.result>(AppWWWManager.API.QUEST_END_GAME, param, result => QuestEndGameResult = result);
+						break;
+				}
+				break;
+			case API_SEND.END_WATCH:
+				Call<API_pvp_endWatch.result>(AppWWWManager.API.PVP_END_WATCH, param, result => EndWatchResult = result);
+				break;
+		}
+	}
+
+	private static int VictoryDiv()
+	{
+		switch (MGManager.BattleInfo.GetResult())
+		{
+			case MGDef.RESULT.WIN: return 1;
+			case MGDef.RESULT.LOSE: return 2;
+		}
+		return 3;
+	}
+
+	private void Call<T>(AppWWWManager.API api, Dictionary<string, string> param, System.Action<T> onResult)
+	{
+		AppWWWManager.Instance.callWebAPIAsObservable<T>(api, param)
+			.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
+			.Subscribe(onResult);
+	}
+}
