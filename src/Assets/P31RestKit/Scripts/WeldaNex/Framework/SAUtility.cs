@@ -24,21 +24,14 @@ namespace WeldaNex
 
 		#region 条件待ち・遅延呼び出し
 		/// <summary>
-		/// 条件が満たされたら（今すぐ、またはその後のフレームで）一度だけ通知する
+		/// 次のフレームから毎フレーム条件を調べ、満たされたら一度だけ通知する
 		/// </summary>
 		public static IObservable<Unit> waitConditionsCompleteObservable(Func<bool> condition)
 		{
-			return Observable.Defer(() =>
-			{
-				if (condition())
-				{
-					return Observable.Return(Unit.Default);
-				}
-				return Observable.EveryUpdate()
-					.Where(_ => condition())
-					.Take(1)
-					.AsUnitObservable();
-			});
+			return Observable.EveryUpdate()
+				.Where(_ => condition())
+				.Take(1)
+				.AsUnitObservable();
 		}
 
 		/// <summary>
