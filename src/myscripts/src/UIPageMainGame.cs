@@ -73,13 +73,20 @@ public class UIPageMainGame : UIPageAppBase
 		switch (btn.name)
 		{
 			case "btCrossFire":
-				if (P_TensionGauge.IsAvailable)
+				// クロスファイア: 狙う敵パネルを選ぶ間、ダイアログ（取り消し）を出す
+				if (P_TensionGauge.IsAvailable && !MGManager.BattleInfo.CrossFireInputFlag)
 				{
 					MGManager.BattleInfo.SwitchCrossfireFlg();
+					ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_CROSSFIREDIALOG", null, true);
 				}
 				break;
 			case "btHunt":
-				MGManager.BattleInfo.SwitchHuntFlg();
+				// 捕獲: アイテムを選ぶダイアログを出し、狙う敵パネルを選ぶ
+				if (MGManager.BattleInfo.GetHaveItem() && !MGManager.BattleInfo.HuntInputFlag)
+				{
+					MGManager.BattleInfo.SwitchHuntFlg();
+					ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_HUNTDIALOG", null, true);
+				}
 				break;
 			case "btAuto":
 				StartCoroutine(changeAuto());
@@ -124,35 +131,38 @@ public class UIPageMainGame : UIPageAppBase
 		{
 			return;
 		}
-		int startPanel = MGManager.StageInfo.getTouchStartPanelIndex(false);
 		int endPanel = MGManager.StageInfo.getTouchEndPanelIndex();
-		if (startPanel < 0 || endPanel < 0)
+		if (endPanel < 0)
 		{
 			return;
 		}
-		int deckId = MGManager.StageInfo.getCharaID(startPanel, false);
-		if (deckId == -1 || !MGManager.BattleInfo.isCanMove(deckId, false))
+		int startPanel = MGManager.StageInfo.getTouchStartPanelIndex(false);
+		int deckId = startPanel < 0 ? -1 : MGManager.StageInfo.getCharaID(startPanel, false);
+
+		if (MGManager.StageInfo.Field3DWork.dragEndFieldIsEnemy)
 		{
-			return;
-		}
-		bool isEnemyBoard = MGManager.StageInfo.Field3DWork.dragEndFieldIsEnemy;
-		if (!isEnemyBoard)
-		{
-			if (endPanel != startPanel)
+			// 敵盤のパネル: クロスファイアか捕獲の狙い
+			if (MGManager.BattleInfo.CrossFireInputFlag)
 			{
-				input.SetData(deckId, endPanel);
+				input.SetCrossFirePanel(endPanel);
+				MGManager.BattleInfo.SwitchCrossfireFlg();
+				ContentRoot.BackPage();
+			}
+			else if (MGManager.BattleInfo.HuntInputFlag)
+			{
+				if (deckId != -1)
+				{
+					input.SetHuntCharacter(deckId);
+				}
+				input.SetHuntPanel(endPanel);
+				MGManager.BattleInfo.SwitchHuntFlg();
+				ContentRoot.BackPage();
 			}
 		}
-		else if (MGManager.BattleInfo.CrossFireInputFlag)
+		else if (deckId != -1 && endPanel != startPanel && MGManager.BattleInfo.isCanMove(deckId, false))
 		{
-			input.SetCrossFirePanel(endPanel);
-			MGManager.BattleInfo.SwitchCrossfireFlg();
-		}
-		else if (MGManager.BattleInfo.HuntInputFlag)
-		{
-			input.SetHuntCharacter(deckId);
-			input.SetHuntPanel(endPanel);
-			MGManager.BattleInfo.SwitchHuntFlg();
+			// 自盤: 駒を別のパネルへ動かす
+			input.SetData(deckId, endPanel);
 		}
 	}
 

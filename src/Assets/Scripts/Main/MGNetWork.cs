@@ -3,8 +3,11 @@
 // the answer where the battle waits for it: the battle info (resuming a saved battle), the PvP end check and the
 // report (MGBattleInfo.SetPvPComplete / SetReportComplete), the end of the game for its kind of battle
 // (v_div 1 win, 2 lose, 3 draw; UIPageTitle_Main ends a given-up quest with v_div 2) and the end of watching.
+// In a match against a person it trades each turn's input with the opponent (turnWait, then the battle log).
+using System.Collections;
 using System.Collections.Generic;
 using UniRx;
+using UnityEngine;
 using WeldaNex;
 
 public class MGNetWork : SACustomBehaviour
@@ -65,6 +68,80 @@ public class MGNetWork : SACustomBehaviour
 			case API_SEND.END_WATCH:
 				Call<API_pvp_endWatch.result>(AppWWWManager.API.PVP_END_WATCH, param, result => EndWatchResult = result);
 				break;
+		}
+	}
+
+	/// <summary>
+	/// 対人戦のターン: 自分の入力を送って相手を待ち（turnWait、polling秒ごと）、相手のこのターンの記録
+	/// （getBattleLog の enemyBattleLog）を相手の入力にする。相手が降参したら強制勝利
+	/// </summary>
+	public IEnumerator ExchangeTurnInput(MGManager.InputData input)
+	{
+		int turn = MGManager.BattleInfo.TurnCount + 1;
+		Dictionary<string, string> param = new Dictionary<string, string>()
+		{
+			{ "battle_id", MGManager.BattleData.BTID.ToString() },
+			{ "turn", turn.ToString() },
+			{ "deck_order", input._playerId.ToString() },
+			{ "position_code", input._playerPanelID.ToString() },
+			{ "forecast_flg", input._cfPlayerToEnemyPanelID != -1 ? "1" : "0" },
+			{ "f_position_code", input._cfPlayerToEnemyPanelID.ToString() },
+			{ "skip_flg", input._noMove ? "1" : "0" },
+			{ "think_seconds", input.PlayerThinkTime.ToString() },
+		};
+
+		while (true)
+		{
+			API_pvp_turnWait.result wait = null;
+			Call<API_pvp_turnWait.result>(AppWWWManager.API.PVP_TURN_WAIT, param, result => wait = result);
+			while (wait == null)
+			{
+				yield return null;
+			}
+			if (wait.give_up > 0)
+			{
+				input.SetForceResult(1);
+				yield break;
+			}
+			if (wait.polling <= 0)
+			{
+				break;
+			}
+			yield return new WaitForSeconds(wait.polling);
+		}
+
+		API_pvp_getBattleLog.result log = null;
+		Call<API_pvp_getBattleLog.result>(AppWWWManager.API.PVP_GET_BATTLE_LOG,
+			new Dictionary<string, string>() { { "battle_id", MGManager.BattleData.BTID.ToString() } }, result => log = result);
+		while (log == null)
+		{
+			yield return null;
+		}
+		API_common.battleLog enemyLog = log.enemyBattleLog.Find(l => l.TURN == turn);
+		if (enemyLog == null)
+		{
+			input.setEnemyNoMove();
+			yield break;
+		}
+		if (enemyLog.FORECAST_FLG != 0)
+		{
+			input.SetEnemyCrossFirePanel(enemyLog.F_POSITION_CODE);
+			yield break;
+		}
+		int[] positions =
+		{
+			enemyLog.POSITION_CODE_0, enemyLog.POSITION_CODE_1, enemyLog.POSITION_CODE_2,
+			enemyLog.POSITION_CODE_3, enemyLog.POSITION_CODE_4, enemyLog.POSITION_CODE_5,
+			enemyLog.POSITION_CODE_6, enemyLog.POSITION_CODE_7, enemyLog.POSITION_CODE_8,
+		};
+		int panel = System.Array.IndexOf(positions, enemyLog.DECK_ORDER);
+		if (enemyLog.DECK_ORDER == 0 || enemyLog.SKIP_FLG > 0 || panel < 0)
+		{
+			input.setEnemyNoMove();
+		}
+		else
+		{
+			input.SetEnemyData(enemyLog.DECK_ORDER, panel);
 		}
 	}
 

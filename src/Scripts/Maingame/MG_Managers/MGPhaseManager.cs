@@ -3,7 +3,9 @@
 // its queue (skills to fire at a timing, skill effects to execute, awakenings, entries, items, guardian, hunt, cross
 // fire), one after the other; the requests a request makes run right after it. ActionFlg holds while requests wait
 // or run, and the phases wait for it (MGPhaseBase.CheckActionEnd). Where the enemy is not a person (quests and the
-// like, NPC matches) the AI (MGAIManager) gives the enemy's input of each turn.
+// like, NPC matches) the AI (MGAIManager) gives the enemy's input of each turn; a watched battle plays both sides
+// from their battle logs (MGWatchingManager), fetched anew while the next turn's are missing. Each turn's input is
+// kept for the quest save (MGSaveManager), and a saved battle is replayed from it before the player plays on.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,25 +73,55 @@ public class MGPhaseManager : SACustomBehaviour
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_TURN_START);
 			yield return StartCoroutine(WaitAction());
 
-			// 入力待ち
+			// 入力待ち（セーブからの再開中は保存した入力を順に使う）
 			NowPhase = MGDef.PHASE.INPUT;
-			MGManager.InputData input = new MGManager.InputData();
-			MGManager.TurnInputData = input;
-			MGManager.BattleInfo.TimerReset();
-			if (IsEnemyAI())
+			MGManager.InputData input;
+			if (MGManager.SaveManager.IsSaveLoading)
 			{
-				SetEnemyAIInput(input);
+				MGManager.SaveManager.UpdateSaveLoadingGauge();
+				input = MGManager.SaveManager.GetInputData();
+				MGManager.SaveManager.RemoveInputData();
+				MGManager.TurnInputData = input;
 			}
-			while (!(input.IsPlayerInputEnd && input.IsEnemyInputEnd) && !MGManager.BattleInfo.IsBattleEnd())
+			else
 			{
-				MGManager.BattleInfo.UpdateTimerCount();
-				yield return null;
-			}
-			if (MGManager.BattleInfo.IsBattleEnd())
-			{
-				break;
+				input = new MGManager.InputData();
+				MGManager.TurnInputData = input;
+				MGManager.BattleInfo.TimerReset();
+				if (MGManager.WatchManager != null)
+				{
+					yield return StartCoroutine(WatchingInput(input));
+				}
+				else if (IsEnemyAI())
+				{
+					SetEnemyAIInput(input);
+				}
+				while (!input.IsPlayerInputEnd && !MGManager.BattleInfo.IsBattleEnd())
+				{
+					MGManager.BattleInfo.UpdateTimerCount();
+					if (!MGManager.BattleInfo.timeIsInfinity && MGManager.BattleInfo.getTimerCount <= 0f)
+					{
+						// 時間切れは指さずに進む
+						input.setNoMove();
+						break;
+					}
+					yield return null;
+				}
+				if (IsEnemyPerson() && !MGManager.BattleInfo.IsBattleEnd())
+				{
+					yield return StartCoroutine(MGManager.NetworkManager.ExchangeTurnInput(input));
+				}
+				while (!input.IsEnemyInputEnd && !MGManager.BattleInfo.IsBattleEnd())
+				{
+					yield return null;
+				}
+				if (MGManager.BattleInfo.IsBattleEnd())
+				{
+					break;
+				}
 			}
 			MGManager.AddInputList(input);
+			MGManager.AddReserveList(MGManager.BattleInfo.ReservePlayers);
 
 			// 移動
 			NowPhase = MGDef.PHASE.MOVE;
@@ -115,6 +147,7 @@ public class MGPhaseManager : SACustomBehaviour
 			yield return StartCoroutine(WaitAction());
 			TurnEnd();
 			yield return StartCoroutine(WaitAction());
+			MGManager.SaveManager.Save();
 		}
 
 		IsBattleFinished = true;
@@ -154,6 +187,12 @@ public class MGPhaseManager : SACustomBehaviour
 		return true;
 	}
 
+	// 相手が人の対人戦（入力は通信で受け取る）
+	private static bool IsEnemyPerson()
+	{
+		return MGManager.BattleData.BTType == Competition_Data.BattleType.PvP && !MGManager.BattleInfo.IsNPCBattle;
+	}
+
 	private static void SetEnemyAIInput(MGManager.InputData input)
 	{
 		MGAIManager.ChrMovePoint move = MGManager.AIManager.MoveCalculation(true);
@@ -169,6 +208,59 @@ public class MGPhaseManager : SACustomBehaviour
 		{
 			input.SetEnemyData(move.DeckID, move.PanelIndex);
 		}
+	}
+
+	// 観戦: 両者のこのターンの記録を、考えた時間だけ待ってから入力にする（記録がまだなければ取り寄せる）
+	private IEnumerator WatchingInput(MGManager.InputData input)
+	{
+		MGWatchingManager watch = MGManager.WatchManager;
+		while (!watch.IsCount && !MGManager.BattleInfo.IsBattleEnd())
+		{
+			yield return StartCoroutine(FetchWatchingLog(watch));
+		}
+		if (!watch.IsCount)
+		{
+			yield break;
+		}
+
+		int turn = MGManager.BattleInfo.TurnCount;
+		MGWatchingManager.WatchingInputData player = watch.getData(turn, false);
+		MGWatchingManager.WatchingInputData enemy = watch.getData(turn, true);
+		float thinkTime = Mathf.Max(player._thinkTime, enemy._thinkTime);
+		for (float time = 0f; time < thinkTime && !watch.IsTimeSkip; time += Time.deltaTime)
+		{
+			yield return null;
+		}
+		player.applytData(input, false);
+		enemy.applytData(input, true);
+	}
+
+	private int _watchedPlayerLogCount = -1;
+	private int _watchedEnemyLogCount = -1;
+
+	private IEnumerator FetchWatchingLog(MGWatchingManager watch)
+	{
+		Competition_Data data = MGManager.BattleData;
+		if (_watchedPlayerLogCount < 0)
+		{
+			_watchedPlayerLogCount = data.BattleInfo.myBattleLog.Count;
+			_watchedEnemyLogCount = data.BattleInfo.enemyBattleLog.Count;
+		}
+		yield return MGManager.WaitTime(3f);
+
+		API_battle_getBattleInfo.result before = data.BattleInfo;
+		MGManager.NetworkManager.SendDataRequest(MGNetWork.API_SEND.GET_BATTLEINFO);
+		while (data.BattleInfo == before)
+		{
+			yield return null;
+		}
+
+		List<API_common.battleLog> playerLog = data.BattleInfo.myBattleLog;
+		List<API_common.battleLog> enemyLog = data.BattleInfo.enemyBattleLog;
+		watch.ParseBattleLogData(playerLog.GetRange(_watchedPlayerLogCount, Mathf.Max(0, playerLog.Count - _watchedPlayerLogCount)), false);
+		watch.ParseBattleLogData(enemyLog.GetRange(_watchedEnemyLogCount, Mathf.Max(0, enemyLog.Count - _watchedEnemyLogCount)), true);
+		_watchedPlayerLogCount = Mathf.Max(_watchedPlayerLogCount, playerLog.Count);
+		_watchedEnemyLogCount = Mathf.Max(_watchedEnemyLogCount, enemyLog.Count);
 	}
 
 	private void MoveUnit(int deckId, bool isEnemy, int panelId, bool isNoMove)
