@@ -43,6 +43,8 @@ namespace UniRx
 
         public static IObservable<T> Concat<T>(this IEnumerable<IObservable<T>> sources) { return Rx.Concat(sources); }
 
+        public static IObservable<T> Concat<T>(this IObservable<IObservable<T>> sources) { return Rx.Concat(sources); }
+
         public static IObservable<T> Concat<T>(this IObservable<T> first, params IObservable<T>[] seconds)
         {
             return Rx.Concat(new[] { first }.Concat(seconds));

@@ -162,7 +162,7 @@ namespace WeldaNex
                 }
 
                 return this._manifestInfoList
-                    .AsEnumerable()
+                    .ToObservable()
                     .Where(manifestInfo => manifestInfo.ManifestID > 0)
                     .Select(manifestInfo => this.LoadManifestObservable(manifestInfo)
                                         .Do(manifest => manifestInfo.Manifest = manifest))
