@@ -11,14 +11,18 @@ public static class GameBoot
 {
     public const string TitlePage = "UI Root/GUIRootMain/UIScreenTitle/Pages/UIPageTitle_Main";
 
+    static string data;
+
     /// <summary>Resets the engine, boots the game with empty saved data and runs until the title page is up.</summary>
     public static void ToTitle()
     {
-        string data = Path.Combine(Path.GetTempPath(), "act-" + Guid.NewGuid().ToString("N"));
+        Engine.Reset();
+        if (data == null) AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(data, true);
+        else Directory.Delete(data, true);
+        data = Path.Combine(Path.GetTempPath(), "act-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(data, "persistent"));
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(data, "cache"));
         Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
-        Engine.Reset();
         Program.Boot();
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
     }
