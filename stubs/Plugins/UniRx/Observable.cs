@@ -23,9 +23,8 @@ namespace UniRx
 
         public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) { return Rx.Defer(observableFactory); }
 
-        // Called as Observable.If(condition, then, else). Where the game's own bool.If (WeldaNex) is in scope too, that one
-        // is taken for condition.If(then, else): the unused optional parameter makes this the worse match.
-        public static IObservable<T> If<T>(this bool condition, IObservable<T> thenSource, IObservable<T> elseSource, ObservableExtensions.Unused unused = null)
+        // Called as Observable.If(condition, then, else) and as condition.If(then, else).
+        public static IObservable<T> If<T>(this bool condition, IObservable<T> thenSource, IObservable<T> elseSource)
         {
             return condition ? thenSource : elseSource;
         }
