@@ -1,4 +1,4 @@
-// The start: boot through the real AppManager and the server stand-in reaches the title page; its start button goes on to registration.
+// The start: boot through the real AppManager and the server stand-in reaches the title page; its start button goes on to registration, whose download dialog closes on OK.
 using UnityEngine;
 using Xunit;
 
@@ -17,5 +17,13 @@ public class BootTests
 
         Assert.True(UICamera.Tap(start));
         Assert.True(Engine.RunUntil(() => GameObject.Find("UI Root/GUIRootMain/UIScreenRegist") != null, 1200), TextScreen.Snapshot());
+
+        // registration first asks to confirm the download: its OK button belongs to the dialog, which closes
+        const string ok = "UI Root/GUIRootMain/UIScreenRegist/Pages/UIPageCommon_OkDialog/btOk";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(ok) != null, 1200), TextScreen.Snapshot());
+        var dialog = TextScreen.Find(ok).transform.parent.gameObject;
+        Engine.RunFrames(30);
+        Assert.True(UICamera.Tap(TextScreen.Find(ok)));
+        Assert.True(Engine.RunUntil(() => dialog == null, 600), "the download dialog stayed open");
     }
 }

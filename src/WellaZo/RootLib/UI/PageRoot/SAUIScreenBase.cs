@@ -44,7 +44,7 @@ namespace WeldaNex
 		}
 
 		/// <summary>
-		/// 初期化：最初のページを開き、表示できるまで待つ
+		/// 初期化：最初のページを開く（ページのボタンはページ自身が結ぶので、その初期化は待たない）
 		/// </summary>
 		protected override IEnumerator UIInit()
 		{
@@ -57,10 +57,6 @@ namespace WeldaNex
 			// マネージャのStartを待つ
 			yield return 0;
 			manager.PageOpen(pageResID, GetSenderObject<SenderBase>());
-			while (!manager.IsStateIdle)
-			{
-				yield return 0;
-			}
 		}
 
 		/// <summary>
