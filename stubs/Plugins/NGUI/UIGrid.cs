@@ -2,10 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+public class UIGrid : UILayoutContainer
 {
-    public delegate void OnReposition();
-
     public enum Arrangement
     {
         Horizontal,
@@ -19,32 +17,6 @@ public class UIGrid : MonoBehaviour
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-    public bool hideInactive = true;
-    // Set to lay out again at the next Update.
-    public bool repositionNow = false;
-    public OnReposition onReposition;
-
-    void Start() { Reposition(); }
-
-    void Update()
-    {
-        if (!repositionNow) return;
-        repositionNow = false;
-        Reposition();
-    }
-
-    // The children the grid lays out, in order.
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Transform child = t.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
-        }
-        return list;
-    }
 
     public void AddChild(Transform trans)
     {
@@ -53,7 +25,7 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    public void Reposition()
+    public override void Reposition()
     {
         List<Transform> list = GetChildList();
         if (arrangement == Arrangement.CellSnap)

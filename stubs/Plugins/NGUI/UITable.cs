@@ -2,10 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UITable : MonoBehaviour
+public class UITable : UILayoutContainer
 {
-    public delegate void OnReposition();
-
     public enum Direction
     {
         Down,
@@ -16,33 +14,8 @@ public class UITable : MonoBehaviour
     public int columns = 0;
     public Direction direction = Direction.Down;
     public Vector2 padding = Vector2.zero;
-    public bool hideInactive = true;
-    // Set to lay out again at the next Update.
-    public bool repositionNow = false;
-    public OnReposition onReposition;
 
-    void Start() { Reposition(); }
-
-    void Update()
-    {
-        if (!repositionNow) return;
-        repositionNow = false;
-        Reposition();
-    }
-
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Transform child = t.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
-        }
-        return list;
-    }
-
-    public void Reposition()
+    public override void Reposition()
     {
         List<Transform> list = GetChildList();
         int cols = columns > 0 ? columns : Mathf.Max(1, list.Count);
