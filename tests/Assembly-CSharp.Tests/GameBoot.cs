@@ -9,7 +9,7 @@ public class EngineCollection { }
 
 public static class GameBoot
 {
-    public const string TitlePage = "UI Root/GUIRootMain/UIScreenTitle/Pages/UIPageTitle_Main";
+    public const string TitlePage = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTitle/Pages/UIPageTitle_Main";
 
     static string data;
 

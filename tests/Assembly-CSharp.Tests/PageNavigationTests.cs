@@ -12,7 +12,7 @@ public class PageNavigationTests
     public void PagesOpenByResourceIdAndBackAndSwapDeleteTheOnesTheyReplace()
     {
         GameBoot.ToTitle();
-        var pages = GameObject.Find("UI Root/GUIRootMain/UIScreenTitle/Pages").GetComponent<AppUIContentManager>();
+        var pages = GameObject.Find("WeldaNexUIRoot_UI/GUIRootMain/UIScreenTitle/Pages").GetComponent<AppUIContentManager>();
         Assert.True(Engine.RunUntil(() => pages.IsStateIdle, 600));
         var title = GameObject.Find(GameBoot.TitlePage).GetComponent<SAUIContentBase>();
 

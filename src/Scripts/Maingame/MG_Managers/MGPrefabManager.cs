@@ -1,7 +1,8 @@
 // The game's own code, missing from the first commit, written from its callers: the battle's store of loaded resources
-// (prefabs, sprites, sprite pairs). get<T>(resID) loads a resource by its resource ID through SAResourceManager the
-// first time, synchronously, and hands out the same object afterwards. setRequest<T> asks for a resource ahead
-// (MG3dStageWork, the floor models); it is ready (IsComplete) once it has started and loaded what was asked.
+// (prefabs, sprites, sprite pairs). get<T>(resID) loads a resource by its resource ID (its path from SAResourceManager's
+// table) the first time, synchronously, and hands out the same object afterwards; an ID without a row gives null.
+// setRequest<T> asks for a resource ahead (MG3dStageWork, the floor models); it is ready (IsComplete) once it has
+// started and loaded what was asked.
 using System.Collections.Generic;
 using WeldaNex;
 
@@ -41,8 +42,8 @@ public class MGPrefabManager : SACustomBehaviour
 			return (T)cached;
 		}
 
-		T loaded = null;
-		SAResourceManager.LoadResourceObject<T>(resID, res => loaded = res, false);
+		SAParsedInfo_ResIDInfo info = SAResourceManager.makeLoadInfo(resID);
+		T loaded = info == null ? null : UnityEngine.Resources.Load(info._resourcePath, typeof(T)) as T;
 		if (loaded != null)
 		{
 			_cache[resID] = loaded;

@@ -1,0 +1,38 @@
+// The battle: the server's battle info (units with their skill master data) goes into the battle screen as the
+// pre-battle page hands it on, and the battle's own phases fire the skills.
+using System.Collections.Generic;
+using System.Linq;
+using UniRx;
+using UnityEngine;
+using WeldaNex;
+using Xunit;
+
+[Collection("Engine")]
+public class BattleTests
+{
+    static void StartBattle()
+    {
+        GameBoot.ToTitle();
+        var data = new Competition_Data();
+        data.SetBattleType(Competition_Data.BattleType.Quest);
+        bool done = false;
+        AppWWWManager.Instance.callWebAPIAsObservable<API_battle_getBattleInfo.result>(AppWWWManager.API.BATTLE_GETBATTLEINFO,
+            new Dictionary<string, string> { { "battle_div", "1" }, { "stage_id", "1" } })
+            .Subscribe(result => { data.BattleInfo = result; data.SetBattleID(result.battleId); done = true; });
+        Assert.True(Engine.RunUntil(() => done, 600), "no battle info");
+        data.SetCharacter(data.BattleInfo.deckInfo.ToDictionary(d => d.DECK_ORDER, d => d.POSITION_CODE));
+        data.Save("BATTLEINFO");
+        SAUISystemManager.setScreenChange("RES_ID_UISCREENMAINGAME");
+        Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
+    }
+
+    [Fact]
+    public void AnEntrySkillFromTheMasterDataRaisesItsOwnersAttack()
+    {
+        StartBattle();
+        MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single();
+        // charaInfo TOTAL_ATTACK 6; its ability (on placement, SKILL_EFFECT_DIV 20, self) gives ATK+5 (PARAM_2)
+        Assert.Equal(11, hero.ATK);
+        Assert.Equal(4, MGManager.BattleInfo.FieldEnemies.Single().ATK);
+    }
+}
