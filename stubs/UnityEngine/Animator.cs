@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Animator: keeps its parameters, layer weights and the state each layer was told to play.
-// No clip runs, so a state has played out (normalizedTime 1) as soon as it starts.
+// No clip runs, so a state has played out (normalizedTime 1) as soon as it starts, and the animation events of its clip
+// (from the controller's description) fire then, in order.
 using System;
 using System.Collections.Generic;
 
@@ -45,6 +46,31 @@ namespace UnityEngine
             states[l] = info;
             if (had) foreach (var b in behaviours.ToArray()) b.OnStateExit(this, old, l);
             foreach (var b in behaviours.ToArray()) b.OnStateEnter(this, info, l);
+            List<AnimationEvent> events;
+            if (runtimeAnimatorController != null && runtimeAnimatorController.events.TryGetValue(stateNameHash, out events))
+                foreach (var e in events) Fire(e);
+        }
+
+        // An animation event calls the method of that name on the object's scripts, with the parameter of its type.
+        void Fire(AnimationEvent e)
+        {
+            foreach (var c in gameObject.GetComponents<MonoBehaviour>())
+            {
+                var m = Messages.Find(c.GetType(), e.functionName);
+                if (m == null) continue;
+                var ps = m.GetParameters();
+                object arg = null;
+                if (ps.Length == 1)
+                {
+                    Type t = ps[0].ParameterType;
+                    if (t.IsEnum) arg = Enum.ToObject(t, e.intParameter);
+                    else if (t == typeof(int)) arg = e.intParameter;
+                    else if (t == typeof(float)) arg = e.floatParameter;
+                    else if (t == typeof(string)) arg = e.stringParameter;
+                    else arg = e;
+                }
+                Messages.Invoke(c, m, arg);
+            }
         }
 
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Resources: loads assets by path from the folders named Resources in the game's tree.
 // Settings (ScriptableObject) from <path>.json, fields filled by name; text (TextAsset) from <path>.txt, .json or .bytes;
-// images from <path>.png or .jpg; a GameObject from <path>.json describing it, else a blank prefab (see Prefabs);
+// images from <path>.png or .jpg; an animator controller's clip events from <path>.json; a GameObject from <path>.json describing it, else a blank prefab (see Prefabs);
 // any other asset (art, clips, materials) is an empty object of its type. The same path gives the same object.
 using System;
 using System.Collections.Generic;
@@ -106,6 +106,22 @@ namespace UnityEngine
                 if (file != null) tex.LoadImage(File.ReadAllBytes(file));
                 tex.name = name;
                 made = type == typeof(Sprite) ? (Object)Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+            }
+            else if (type == typeof(RuntimeAnimatorController))
+            {
+                var controller = new RuntimeAnimatorController();
+                string json = GameTree.Find(path, ".json");
+                JsonElement states;
+                if (json != null)
+                    using (var doc = JsonValues.Parse(File.ReadAllText(json)))
+                        if (doc.RootElement.TryGetProperty("states", out states))
+                            foreach (var state in states.EnumerateObject())
+                            {
+                                var list = controller.events[Animator.StringToHash(state.Name)] = new List<AnimationEvent>();
+                                foreach (var e in state.Value.EnumerateArray())
+                                    list.Add(JsonSerializer.Deserialize<AnimationEvent>(e.GetRawText()));
+                            }
+                made = controller;
             }
             else if (type == typeof(Material)) made = new Material(Shader.Find("Standard"));
             else if (type == typeof(Shader)) made = Shader.Find(name);

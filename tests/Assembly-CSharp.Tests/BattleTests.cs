@@ -35,4 +35,19 @@ public class BattleTests
         Assert.Equal(11, hero.ATK);
         Assert.Equal(4, MGManager.BattleInfo.FieldEnemies.Single().ATK);
     }
+
+    [Fact]
+    public void InATurnEachUnitHitsTheOneInItsColumnForItsAttackPlusOrMinusOneByAttribute()
+    {
+        StartBattle();
+        MGManager.InputData turn = MGManager.TurnInputData;
+        // as a drag on the board does: the hero (deck 1) goes from panel 4 to 5, the column the enemy's AI moves to (its panel 3)
+        turn.SetData(1, 5);
+        Assert.True(Engine.RunUntil(() => MGManager.TurnInputData != turn && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
+        MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single(), rival = MGManager.BattleInfo.FieldEnemies.Single();
+        Assert.Equal(new[] { 5, 3 }, new[] { hero.FieldNumber, rival.FieldNumber });
+        // red (1) is strong against green (2): 11 + 1; green against red is weak: 4 - 1
+        Assert.Equal(20 - 12, rival.HpNow);
+        Assert.Equal(20 - 3, hero.HpNow);
+    }
 }

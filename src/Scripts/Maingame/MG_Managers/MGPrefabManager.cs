@@ -1,9 +1,11 @@
 // The game's own code, missing from the first commit, written from its callers: the battle's store of loaded resources
 // (prefabs, sprites, sprite pairs). get<T>(resID) loads a resource by its resource ID (its path from SAResourceManager's
-// table) the first time, synchronously, and hands out the same object afterwards; an ID without a row gives null.
+// table; a sprite pair from its NGUI atlas) the first time, synchronously, and hands out the same object afterwards;
+// an ID without a row gives null.
 // setRequest<T> asks for a resource ahead (MG3dStageWork, the floor models); it is ready (IsComplete) once it has
 // started and loaded what was asked.
 using System.Collections.Generic;
+using UnityEngine;
 using WeldaNex;
 
 public class MGPrefabManager : SACustomBehaviour
@@ -43,7 +45,21 @@ public class MGPrefabManager : SACustomBehaviour
 		}
 
 		SAParsedInfo_ResIDInfo info = SAResourceManager.makeLoadInfo(resID);
-		T loaded = info == null ? null : UnityEngine.Resources.Load(info._resourcePath, typeof(T)) as T;
+		T loaded = null;
+		if (info != null && typeof(T) == typeof(SAResourceManager.SpritePair))
+		{
+			// NGUIアトラスのスプライト: アトラス（PACK_NAMEのリソース）とスプライト名の組
+			SAParsedInfo_ResIDInfo atlasInfo = SAResourceManager.makeLoadInfo("RES_ID_" + info._packName);
+			GameObject atlas = atlasInfo == null ? null : Resources.Load<GameObject>(atlasInfo._resourcePath);
+			if (atlas != null && atlas.GetComponent<UIAtlas>() != null)
+			{
+				loaded = new SAResourceManager.SpritePair(atlas.GetComponent<UIAtlas>(), info._resourceName) as T;
+			}
+		}
+		else if (info != null)
+		{
+			loaded = Resources.Load(info._resourcePath, typeof(T)) as T;
+		}
 		if (loaded != null)
 		{
 			_cache[resID] = loaded;
