@@ -1,5 +1,5 @@
 // The game's own class, missing from the first commit, written from its callers: a row of the status error master
-// (DataParser_ErrorStatusMaster); StatusErrorEntityBase reads each flag (0: the unit may not).
+// (DataParser_ErrorStatusMaster); StatusErrorEntityBase reads each flag (0: the unit may, else it may not).
 using System;
 using System.Collections.Generic;
 using WeldaNex;

@@ -10,7 +10,7 @@ using Xunit;
 [Collection("Engine")]
 public class BattleTests
 {
-    static void StartBattle()
+    static void StartBattle(System.Action<API_battle_getBattleInfo.result> edit = null)
     {
         GameBoot.ToTitle();
         var data = new Competition_Data();
@@ -18,7 +18,7 @@ public class BattleTests
         bool done = false;
         AppWWWManager.Instance.callWebAPIAsObservable<API_battle_getBattleInfo.result>(AppWWWManager.API.BATTLE_GETBATTLEINFO,
             new Dictionary<string, string> { { "battle_div", "1" }, { "stage_id", "1" } })
-            .Subscribe(result => { data.BattleInfo = result; data.SetBattleID(result.battleId); done = true; });
+            .Subscribe(result => { if (edit != null) edit(result); data.BattleInfo = result; data.SetBattleID(result.battleId); done = true; });
         Assert.True(Engine.RunUntil(() => done, 600), "no battle info");
         data.SetCharacter(data.BattleInfo.deckInfo.ToDictionary(d => d.DECK_ORDER, d => d.POSITION_CODE));
         data.Save("BATTLEINFO");
@@ -49,5 +49,29 @@ public class BattleTests
         // red (1) is strong against green (2): 11 + 1; green against red is weak: 4 - 1
         Assert.Equal(20 - 12, rival.HpNow);
         Assert.Equal(20 - 3, hero.HpNow);
+    }
+
+    [Fact]
+    public void APoisonGivenOnEntryTakesItsMasterDamageAtEachTurnEnd()
+    {
+        // the rival's ability on placement: poison (status error 1) on the player's units; the giving effect runs at once
+        // and counts that run, so its END_COUNT 3 leaves the poison 2 turn ends
+        StartBattle(info => info.enemyDeckInfo[0].charaInfo.SKILL_INFO.Add(new API_common.skillInfo
+        {
+            SKILL_DIV = 3, START_TIMING_DIV = 10, START_COUNT = 1,
+            SKILL_EFFECT_INFO = { new API_common.skillEffectInfo { SKILL_EFFECT_DIV = 60, END_COUNT = 3, PARAM_1 = 1,
+                SKILL_TARGET_INFO = new API_common.skillTargetInfo { TARGET_DIV = 20 } } }
+        }));
+        MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single();
+        Assert.Single(hero.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.POISON));
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            MGManager.InputData input = MGManager.TurnInputData;
+            input.setNoMove();
+            Assert.True(Engine.RunUntil(() => MGManager.TurnInputData != input && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
+            // applidata TEST_SKILL_EFFECT_MST 20001: 2 damage a turn end
+            Assert.Equal(20 - 2 * System.Math.Min(turn, 2), hero.HpNow);
+        }
+        Assert.Empty(hero.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.POISON));
     }
 }
