@@ -36,14 +36,20 @@ public class BattleTests
         Assert.Equal(4, MGManager.BattleInfo.FieldEnemies.Single().ATK);
     }
 
+    // Plays a turn in which the hero (deck 1) goes to the panel, as a drag on the board does.
+    static void PlayTurn(int panel)
+    {
+        MGManager.TurnInputData.SetData(1, panel);
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase != MGDef.PHASE.INPUT, 300), "the turn never began");
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
+    }
+
     [Fact]
     public void InATurnEachUnitHitsTheOneInItsColumnForItsAttackPlusOrMinusOneByAttribute()
     {
         StartBattle();
-        MGManager.InputData turn = MGManager.TurnInputData;
-        // as a drag on the board does: the hero (deck 1) goes from panel 4 to 5, the column the enemy's AI moves to (its panel 3)
-        turn.SetData(1, 5);
-        Assert.True(Engine.RunUntil(() => MGManager.TurnInputData != turn && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
+        // the hero goes from panel 4 to 5, the column the enemy's AI moves to (its panel 3)
+        PlayTurn(5);
         MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single(), rival = MGManager.BattleInfo.FieldEnemies.Single();
         Assert.Equal(new[] { 5, 3 }, new[] { hero.FieldNumber, rival.FieldNumber });
         // red (1) is strong against green (2): 11 + 1; green against red is weak: 4 - 1
@@ -73,5 +79,17 @@ public class BattleTests
             Assert.Equal(20 - 2 * System.Math.Min(turn, 2), hero.HpNow);
         }
         Assert.Empty(hero.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.POISON));
+    }
+
+    [Fact]
+    public void AQuestBattleWonTellsTheServerAndGoesOnToTheStageProgress()
+    {
+        StartBattle();
+        PlayTurn(5);
+        PlayTurn(3); // the rival (8 left) moves to its panel 5, facing panel 3
+        Assert.True(MGManager.PhaseManager.IsBattleFinished);
+        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+        // quest/endGame answers quest_status 21 (the area cleared)
+        Assert.True(Engine.RunUntil(() => SAUISystemManager.Instance.CurrentSceneName == "RES_ID_UISCREENSTAGEPROGRESS", 3000), "the battle never left");
     }
 }

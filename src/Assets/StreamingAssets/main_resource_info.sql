@@ -172,4 +172,12 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_SE_EFATK_I0002', 'SE_EFATK_I0002', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
 ('RES_ID_UIOBJECTMAINGAME_DAMAGEDISP', 'UIObjectMainGame_DamageDisp', 'Release/200_MainGame/MGObject_DamageDisp', '', '0', '', '0'),
 ('RES_ID_UIOBJECTMAINGAME_WEAKDAMAGEDISP', 'UIObjectMainGame_WeakDamageDisp', 'Release/200_MainGame/MGObject_DamageDisp', '', '0', '', '0'),
-('RES_ID_UIOBJECTMAINGAME_RESISTDAMAGEDISP', 'UIObjectMainGame_ResistDamageDisp', 'Release/200_MainGame/MGObject_DamageDisp', '', '0', '', '0');
+('RES_ID_UIOBJECTMAINGAME_RESISTDAMAGEDISP', 'UIObjectMainGame_ResistDamageDisp', 'Release/200_MainGame/MGObject_DamageDisp', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOSE', 'UIPageCommon_Lose', 'Release/200_MainGame/UIPageCommon_Lose', '', '0', '', '0'),
+('RES_ID_LWF_LOSE', 'LWF_LOSE', 'Release/200_MainGame/lwf_Lose', '', '0', '', '0'),
+('RES_ID_BGM_RESULT_WIN', 'BGM_RESULT_WIN', 'Release/Sound/BGM_BATTLE', '', '0', '', '0'),
+('RES_ID_BGM_RESULT_LOSS', 'BGM_RESULT_LOSS', 'Release/Sound/BGM_BATTLE', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
+('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
