@@ -15,8 +15,9 @@ public static class Scenes
         SceneManager.Register("maintenance", BuildMaintenance);
     }
 
-    // boot: the UI root (named as MGManager and MGChrParam find it) with its cameras (NGUI's, and the one SALWFObjectBase finds by name), the root the pages go under
-    // (GUIRootMain) and the fader (MaskObject, its mask widget on itself); the AppManager wired to them.
+    // boot: the UI root (named as MGManager and MGChrParam find it) with its cameras (NGUI's, and the one SALWFObjectBase
+    // finds by name), the root the pages go under (GUIRootMain) and the fader (MaskObject, its mask widget on itself); the
+    // AppManager wired to them.
     static void BuildBoot()
     {
         var uiRoot = new GameObject("WeldaNexUIRoot_UI");

@@ -48,29 +48,20 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray()) b.OnStateEnter(this, info, l);
             List<AnimationEvent> events;
             if (runtimeAnimatorController != null && runtimeAnimatorController.events.TryGetValue(stateNameHash, out events))
-                foreach (var e in events) Fire(e);
+                foreach (var e in events) Messages.Send(gameObject, e.functionName, m => EventArgument(m, e));
         }
 
-        // An animation event calls the method of that name on the object's scripts, with the parameter of its type.
-        void Fire(AnimationEvent e)
+        // An animation event hands the method it calls the parameter of that method's type.
+        static object EventArgument(System.Reflection.MethodInfo m, AnimationEvent e)
         {
-            foreach (var c in gameObject.GetComponents<MonoBehaviour>())
-            {
-                var m = Messages.Find(c.GetType(), e.functionName);
-                if (m == null) continue;
-                var ps = m.GetParameters();
-                object arg = null;
-                if (ps.Length == 1)
-                {
-                    Type t = ps[0].ParameterType;
-                    if (t.IsEnum) arg = Enum.ToObject(t, e.intParameter);
-                    else if (t == typeof(int)) arg = e.intParameter;
-                    else if (t == typeof(float)) arg = e.floatParameter;
-                    else if (t == typeof(string)) arg = e.stringParameter;
-                    else arg = e;
-                }
-                Messages.Invoke(c, m, arg);
-            }
+            var ps = m.GetParameters();
+            if (ps.Length == 0) return null;
+            Type t = ps[0].ParameterType;
+            if (t.IsEnum) return Enum.ToObject(t, e.intParameter);
+            if (t == typeof(int)) return e.intParameter;
+            if (t == typeof(float)) return e.floatParameter;
+            if (t == typeof(string)) return e.stringParameter;
+            return e;
         }
 
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }

@@ -57,7 +57,10 @@ namespace UnityEngine
         }
 
         // Calls the named method on every MonoBehaviour of the object; true if one had it.
-        internal static bool Send(GameObject go, string name, object arg)
+        internal static bool Send(GameObject go, string name, object arg) { return Send(go, name, m => arg); }
+
+        // The same, with the argument each method is to get.
+        internal static bool Send(GameObject go, string name, Func<MethodInfo, object> argFor)
         {
             if (go == null || !go.activeInHierarchy) return false;
             bool got = false;
@@ -68,7 +71,7 @@ namespace UnityEngine
                 var m = Find(mb.GetType(), name);
                 if (m == null) continue;
                 got = true;
-                var routine = Invoke(mb, m, arg) as System.Collections.IEnumerator;
+                var routine = Invoke(mb, m, argFor(m)) as System.Collections.IEnumerator;
                 if (routine != null && !mb.destroyed && go.activeInHierarchy) Coroutines.Start(mb, routine, null);
             }
             return got;

@@ -1,7 +1,8 @@
 // Stands in for UnityEngine.Resources: loads assets by path from the folders named Resources in the game's tree.
 // Settings (ScriptableObject) from <path>.json, fields filled by name; text (TextAsset) from <path>.txt, .json or .bytes;
-// images from <path>.png or .jpg; an animator controller's clip events from <path>.json; a GameObject from <path>.json describing it, else a blank prefab (see Prefabs);
-// any other asset (art, clips, materials) is an empty object of its type. The same path gives the same object.
+// images from <path>.png or .jpg; an animator controller's clip events from <path>.json (see RuntimeAnimatorController);
+// a GameObject from <path>.json describing it, else a blank prefab (see Prefabs); any other asset (art, clips, materials)
+// is an empty object of its type. The same path gives the same object.
 using System;
 using System.Collections.Generic;
 using System.IO;

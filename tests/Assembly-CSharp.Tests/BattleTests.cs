@@ -39,7 +39,12 @@ public class BattleTests
     // Plays a turn in which the hero (deck 1) goes to the panel, as a drag on the board does.
     static void PlayTurn(int panel)
     {
-        MGManager.TurnInputData.SetData(1, panel);
+        PlayTurn(input => input.SetData(1, panel));
+    }
+
+    static void PlayTurn(System.Action<MGManager.InputData> give)
+    {
+        give(MGManager.TurnInputData);
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase != MGDef.PHASE.INPUT, 300), "the turn never began");
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
     }
@@ -72,9 +77,7 @@ public class BattleTests
         Assert.Single(hero.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.POISON));
         for (int turn = 1; turn <= 3; turn++)
         {
-            MGManager.InputData input = MGManager.TurnInputData;
-            input.setNoMove();
-            Assert.True(Engine.RunUntil(() => MGManager.TurnInputData != input && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
+            PlayTurn(input => input.setNoMove());
             // applidata TEST_SKILL_EFFECT_MST 20001: 2 damage a turn end
             Assert.Equal(20 - 2 * System.Math.Min(turn, 2), hero.HpNow);
         }

@@ -50,10 +50,11 @@ public class MGPrefabManager : SACustomBehaviour
 		{
 			// NGUIアトラスのスプライト: アトラス（PACK_NAMEのリソース）とスプライト名の組
 			SAParsedInfo_ResIDInfo atlasInfo = SAResourceManager.makeLoadInfo("RES_ID_" + info._packName);
-			GameObject atlas = atlasInfo == null ? null : Resources.Load<GameObject>(atlasInfo._resourcePath);
-			if (atlas != null && atlas.GetComponent<UIAtlas>() != null)
+			GameObject atlasObject = atlasInfo == null ? null : Resources.Load<GameObject>(atlasInfo._resourcePath);
+			UIAtlas atlas = atlasObject == null ? null : atlasObject.GetComponent<UIAtlas>();
+			if (atlas != null)
 			{
-				loaded = new SAResourceManager.SpritePair(atlas.GetComponent<UIAtlas>(), info._resourceName) as T;
+				loaded = new SAResourceManager.SpritePair(atlas, info._resourceName) as T;
 			}
 		}
 		else if (info != null)
