@@ -1,5 +1,6 @@
 // Stand-in for the game's server: answers the game's API calls and serves its downloads from the files of a data folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -9,6 +10,9 @@ public static class Server
 {
     // The header that SAWWWManagerBase reads: authorised, no error.
     const string Header = "{\"hasSystemError\":0,\"hasError\":0,\"errorCode\":0,\"authFlg\":1,\"isMaintenance\":\"0\"}";
+
+    /// <summary>Each request served, "path body" (the posted form, decoded), oldest first.</summary>
+    public static readonly List<string> Requests = new List<string>();
 
     /// <summary>The data folder: GAME_SERVER_DATA, else data/ beside the program.</summary>
     public static string DefaultData
@@ -56,6 +60,11 @@ public static class Server
             return;
         }
         Log(context.Request.HttpMethod + " " + path);
+        using (var reader = new StreamReader(context.Request.InputStream))
+        {
+            string request = path + " " + Uri.UnescapeDataString(reader.ReadToEnd().Replace('+', ' '));
+            lock (Requests) Requests.Add(request);
+        }
         byte[] body;
         if (path.StartsWith("appli/") && path.EndsWith(".json"))
         {

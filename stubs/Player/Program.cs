@@ -127,9 +127,14 @@ public static class Program
             if (line.Length > 0 && passing.Add(line)) Console.WriteLine("~ " + line);
     }
 
-    // The server the game's settings point at: started here unless one answers already.
+    // The server the game's settings point at (GAME_SERVER_PORT moves it to another port of this machine): started here
+    // unless one answers already.
     static void StartServerIfNone()
     {
+        string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        if (!string.IsNullOrEmpty(port))
+            typeof(WeldaNex.SAGameSettings).GetField("apiBaseURL", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+                .SetValue(WeldaNex.SAGameSettings.Instance, "http://127.0.0.1:" + port + "/");
         var url = new Uri(WeldaNex.SAGameSettings.Instance.GetCurrentApiBaseURL());
         try
         {

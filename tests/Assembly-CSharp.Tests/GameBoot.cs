@@ -1,7 +1,13 @@
-// Test helper: boots the game as the Player does (server stand-in, scenes, "boot") into fresh data folders, driving the frame loop.
+// Test helper: boots the game as the Player does (scenes, "boot") into fresh data folders, against a server stand-in of
+// its own on a free port, driving the frame loop.
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
+using WeldaNex;
 using Xunit;
 
 [CollectionDefinition("Engine", DisableParallelization = true)]
@@ -12,9 +18,11 @@ public static class GameBoot
     public const string TitlePage = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTitle/Pages/UIPageTitle_Main";
 
     static string data;
+    static HttpListener server;
 
-    /// <summary>Resets the engine, boots the game with empty saved data and runs until the title page is up.</summary>
-    public static void ToTitle()
+    /// <summary>Resets the engine, boots the game with empty saved data against a server serving serverData (else the
+    /// stand-in's own data) and runs until the title page is up.</summary>
+    public static void ToTitle(string serverData = null)
     {
         Engine.Reset();
         if (data == null) AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(data, true);
@@ -23,7 +31,35 @@ public static class GameBoot
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(data, "persistent"));
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(data, "cache"));
         Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
+        StartServer(serverData ?? Server.DefaultData);
         Program.Boot();
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
+    }
+
+    /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>
+    public static string[] Sent(string api)
+    {
+        string prefix = "appli/" + api + ".json ";
+        lock (Server.Requests) return Server.Requests.Where(r => r.StartsWith(prefix)).Select(r => r.Substring(prefix.Length)).ToArray();
+    }
+
+    // A server of the test's own on a free port; the game's settings point at it.
+    static void StartServer(string serverData)
+    {
+        if (server != null) server.Close();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = Server.Start(port, serverData);
+        lock (Server.Requests) Server.Requests.Clear();
+        Setting("apiBaseURL", "http://127.0.0.1:" + port + "/");
+        Setting("longPollingApiBaseURL", "");
+    }
+
+    /// <summary>Sets one of the game's settings (SAGameSettings) as its settings file would.</summary>
+    public static void Setting(string name, string value)
+    {
+        typeof(SAGameSettings).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(SAGameSettings.Instance, value);
     }
 }

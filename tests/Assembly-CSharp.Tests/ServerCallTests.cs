@@ -2,9 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using UniRx;
 using UnityEngine;
 using WeldaNex;
@@ -17,36 +14,15 @@ public class ServerCallTests
     // header), long-polling APIs under envelopes/ (files served whole, so that they carry a header of their own).
     static T Call<T>(Action<Exception> onError = null)
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        var server = Server.Start(port, Path.Combine(AppContext.BaseDirectory, "ServerData"));
-        var settings = SAGameSettings.Instance;
-        string api = (string)Field("apiBaseURL").GetValue(settings), longPolling = (string)Field("longPollingApiBaseURL").GetValue(settings);
-        try
-        {
-            Field("apiBaseURL").SetValue(settings, "http://127.0.0.1:" + port + "/");
-            Field("longPollingApiBaseURL").SetValue(settings, "http://127.0.0.1:" + port + "/envelopes/");
-            GameBoot.ToTitle();
-            T result = default(T);
-            bool done = false;
-            AppWWWManager.Instance.callWebAPIAsObservable<T>(new Dictionary<string, string> { { "k", "v" } })
-                .Subscribe(r => { result = r; done = true; }, ex => { done = true; if (onError != null) onError(ex); else throw ex; });
-            Assert.True(Engine.RunUntil(() => done, 600), "no answer");
-            return result;
-        }
-        finally
-        {
-            Field("apiBaseURL").SetValue(settings, api);
-            Field("longPollingApiBaseURL").SetValue(settings, longPolling);
-            server.Close();
-        }
-    }
-
-    static FieldInfo Field(string name)
-    {
-        return typeof(SAGameSettings).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        GameBoot.ToTitle(Path.Combine(AppContext.BaseDirectory, "ServerData"));
+        string api = SAGameSettings.Instance.GetCurrentApiBaseURL();
+        GameBoot.Setting("longPollingApiBaseURL", api + "envelopes/");
+        T result = default(T);
+        bool done = false;
+        AppWWWManager.Instance.callWebAPIAsObservable<T>(new Dictionary<string, string> { { "k", "v" } })
+            .Subscribe(r => { result = r; done = true; }, ex => { done = true; if (onError != null) onError(ex); else throw ex; });
+        Assert.True(Engine.RunUntil(() => done, 600), "no answer");
+        return result;
     }
 
     [Fact]
