@@ -52,6 +52,8 @@ public static class Server
         string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
         string root = Path.GetFullPath(data);
         string file = Path.GetFullPath(Path.Combine(root, path));
+        // a download that is also the folder of others (an asset bundle manifest beside its bundles) is that folder's index
+        if (Directory.Exists(file)) file = Path.Combine(file, "index");
         var response = context.Response;
         if (!file.StartsWith(root) || !File.Exists(file))
         {

@@ -111,6 +111,12 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
             if (type == typeof(Transform)) return t;
+            if (type == typeof(MonoBehaviour))
+            {
+                // a script of any type (an event's target): the one added last, the view's own rather than those it requires
+                var scripts = t.GetComponents<MonoBehaviour>();
+                return scripts.Length == 0 ? null : scripts[scripts.Length - 1];
+            }
             return t.GetComponent(type);
         }
 

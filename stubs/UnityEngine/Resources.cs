@@ -85,8 +85,7 @@ namespace UnityEngine
             else if (type == typeof(TextAsset))
             {
                 string file = GameTree.Find(path, TextFiles);
-                if (file == null) return null;
-                made = new TextAsset(File.ReadAllBytes(file));
+                made = new TextAsset(file == null ? new byte[0] : File.ReadAllBytes(file)); // none: a blank placeholder
             }
             else if (typeof(ScriptableObject).IsAssignableFrom(type))
             {

@@ -20,6 +20,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGETITLE_REGIST', 'UIPageTitle_Regist', 'Release/120_Regist/UIPageTitle_Regist', '', '0', '', '0'),
 ('RES_ID_UIPAGETUTORIAL_OPENING', 'UIPageTutorial_Opening', 'Release/120_Regist/UIPageTutorial_Opening', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_BOOTTIPS', 'UIPageCommon_BootTips', 'Release/120_Regist/UIPageCommon_BootTips', '', '0', '', '0'),
+('RES_ID_LWF_TUTORIAL', 'lwf_Tutorial', 'Release/120_Regist/lwf_Tutorial', '', '0', '', '0'),
+-- the boot tips' guide (system/startSubResourceDownload's NAVI_FILE_PATH; art not to be had: a blank placeholder)
+('RES_ID_I0001_TALK', 'I0001_TALK', 'Release/Chara/I0001_TALK', '', '0', '', '0'),
 ('RES_ID_UIMASKOBJECT_WIDGETPICKUPFRAME', 'UIMaskObject_WidgetPickupFrame', 'Release/130_Tutorial/UIMaskObject_WidgetPickupFrame', '', '0', '', '0'),
 -- the first-time tips table AppTipsManager reads at boot (page object name -> talk ID; none)
 ('RES_ID_TALK_TIPS_FIRST_INFO', 'TALK_TIPS_FIRST_INFO', 'Release/Talk/TALK_TIPS_FIRST_INFO', '', '0', '', '0'),
@@ -181,3 +184,10 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+-- the resource project's bundles (PARENT_BUNDLE 2, ResourceBuildSettings' sub bundle "res"), fetched from the server at
+-- registration: the preload ones before the opening, the rest while the name is entered (LOAD_MODE 2: download only)
+INSERT INTO BUNDLE_INFO_MST VALUES
+('common_ui', '1', '2', '', '1', '2'),
+('common_sound', '2', '2', '', '1', '2'),
+('chara_0001', '3', '2', '', '0', '2'),
+('chara_0002', '4', '2', '', '0', '2');

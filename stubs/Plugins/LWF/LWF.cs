@@ -1,6 +1,8 @@
 // Stands in for the LWF renderer (LWF.LWF, one loaded animation): draws nothing; keeps its movies by instance
 // path and their playheads, runs the handlers the code registers, and fires "End" when the root movie has
-// played its length in frame time.
+// played its length in frame time. The animation's own data is not to be had: where the code needs its root
+// timeline (its length, labels, and the events its frames fire), the asset holds that in its plainest form, JSON:
+// {"frames": 90, "labels": {"skip_1": 30}, "events": {"90": ["EndWait"]}}.
 using System;
 using System.Collections.Generic;
 
@@ -22,9 +24,33 @@ namespace LWF
 		readonly List<string> _movieHandlersToLoad = new List<string>();
 		int _handlerId;
 
-		public LWF()
+		readonly Dictionary<string, int> _labels = new Dictionary<string, int>();
+		readonly Dictionary<int, List<string>> _frameEvents = new Dictionary<int, List<string>>();
+
+		public LWF() : this(null)
 		{
-			rootMovie = this[RootName];
+		}
+
+		/// <summary>An animation with the root timeline that its data describes (none: the default length).</summary>
+		public LWF(byte[] data)
+		{
+			var timeline = data == null || data.Length == 0 ? null
+				: MiniJSON.Json.Deserialize(System.Text.Encoding.UTF8.GetString(data)) as Dictionary<string, object>;
+			object value;
+			if (timeline != null && timeline.TryGetValue("labels", out value))
+				foreach (KeyValuePair<string, object> label in (Dictionary<string, object>)value) _labels[label.Key] = Convert.ToInt32(label.Value);
+			if (timeline != null && timeline.TryGetValue("events", out value))
+				foreach (KeyValuePair<string, object> frame in (Dictionary<string, object>)value)
+					_frameEvents[int.Parse(frame.Key)] = ((List<object>)frame.Value).ConvertAll(e => (string)e);
+			rootMovie = new Movie(this, RootName, timeline != null && timeline.TryGetValue("frames", out value) ? Convert.ToInt32(value) : DefaultTotalFrames);
+			_movies[RootName] = rootMovie;
+		}
+
+		/// <summary>The root timeline's frame of a label, or -1.</summary>
+		internal int LabelFrame(Movie movie, string label)
+		{
+			int frame;
+			return movie == rootMovie && _labels.TryGetValue(label, out frame) ? frame : -1;
 		}
 
 		public Movie rootMovie { get; private set; }
@@ -39,7 +65,7 @@ namespace LWF
 				Movie movie;
 				if (!_movies.TryGetValue(path, out movie))
 				{
-					movie = new Movie(this, path);
+					movie = new Movie(this, path, DefaultTotalFrames);
 					_movies[path] = movie;
 				}
 				return movie;
@@ -101,7 +127,14 @@ namespace LWF
 
 			foreach (Movie movie in new List<Movie>(_movies.Values))
 			{
+				int before = movie.currentFrame;
 				bool entered = movie.Advance(deltaTime * FrameRate);
+				if (entered && movie == rootMovie)
+					for (int frame = before + 1; frame <= movie.currentFrame; frame++)
+					{
+						List<string> names;
+						if (_frameEvents.TryGetValue(frame, out names)) foreach (string name in names) DispatchEvent(name, movie);
+					}
 				if (entered) CallMovieHandler(movie.InstanceName, 3);
 				CallMovieHandler(movie.InstanceName, 4);
 				if (entered && movie == rootMovie && movie.currentFrame >= movie.totalFrames)

@@ -31,14 +31,14 @@ public class LWFObject : MonoBehaviour
 	{
 	}
 
-	/// <summary>Loads the animation at path. Its data is not read (nothing is drawn); a fresh LWF with a playing
-	/// root movie takes the handlers set so far.</summary>
+	/// <summary>Loads the animation at path: a fresh LWF with a playing root movie, whose timeline the data loader's
+	/// bytes describe (nothing is drawn), takes the handlers set so far.</summary>
 	public bool Load(string path, string texturePrefix, string fontPrefix, float zOffset, float zRate,
 		int renderQueueOffset, Camera camera, bool autoUpdate, bool useAdditionalColor)
 	{
 		lwfName = path;
 		_camera = camera;
-		lwf = new LWF.LWF();
+		lwf = new LWF.LWF(_dataLoader == null ? null : _dataLoader(path));
 		foreach (KeyValuePair<string, Action<LWF.Movie>[]> h in _pendingMovieHandlers)
 			lwf.AddMovieEventHandler(h.Key, h.Value[0], h.Value[1], h.Value[2], h.Value[3], h.Value[4], h.Value[5]);
 		_pendingMovieHandlers.Clear();

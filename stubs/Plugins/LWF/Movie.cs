@@ -1,6 +1,6 @@
 // Stands in for the LWF renderer (LWF.Movie, one movie clip of an animation): a playhead over its frames,
-// moved by the code and by frame time. The animation's labels are not to be had here, so a label names no
-// frame: going to one starts the movie from its first frame.
+// moved by the code and by frame time. Labels are the root timeline's, where the asset describes them; a label
+// that names no frame starts the movie from its first frame.
 using System;
 
 namespace LWF
@@ -9,11 +9,11 @@ namespace LWF
 	{
 		float _frame = 1f;
 
-		internal Movie(LWF owner, string instanceName)
+		internal Movie(LWF owner, string instanceName, int frames)
 		{
 			lwf = owner;
 			InstanceName = instanceName;
-			totalFrames = LWF.DefaultTotalFrames;
+			totalFrames = frames;
 			playing = true;
 		}
 
@@ -27,7 +27,7 @@ namespace LWF
 		/// <summary>The frame of a label, or -1 when the movie has no such label.</summary>
 		public int SearchFrame(string label)
 		{
-			return -1;
+			return lwf.LabelFrame(this, label);
 		}
 
 		public void Play() { playing = true; }

@@ -1,6 +1,9 @@
 // The game's own class, missing from the first commit, written from its callers: checks of the names and texts that
 // users type (name entry, deck names, messages, passwords) and the text of talk scenes.
 using System;
+using System.Collections.Generic;
+using UniRx;
+using WeldaNex;
 
 public static class StringManager
 {
@@ -14,9 +17,20 @@ public static class StringManager
 		CONTAIN_NGWORD_ERROR,
 	}
 
-	/// <summary>Checks a typed name and hands the result and the name to the callback.</summary>
+	/// <summary>Checks a typed name and hands the result and the name to the callback, once the NG word list is here
+	/// (fetched through ngword/nGWord the first time).</summary>
 	public static void checkNameString(string name, Action<CHECK_RESULT, string> callback)
 	{
+		if (NGWordVersion == 0)
+		{
+			SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_ngword_nGWord.result>(new Dictionary<string, string>())
+				.Subscribe(list =>
+				{
+					SetNGWords(list.version, list.listNGword);
+					checkNameString(name, callback);
+				});
+			return;
+		}
 		CHECK_RESULT result = CHECK_RESULT.NONE;
 		if (string.IsNullOrEmpty(name))
 		{
@@ -33,13 +47,28 @@ public static class StringManager
 		callback(result, name);
 	}
 
-	/// <summary>The text cut to maxLength characters. No file of the game loads an NG word list
-	/// (API_ngword_nGWord is not among AppWWWManager's APIs), so no word is masked.</summary>
+	/// <summary>The version of the NG word list held (0: none yet).</summary>
+	public static int NGWordVersion { get; private set; }
+
+	private static string[] _ngWords = new string[0];
+
+	/// <summary>Holds the NG word list that ngword/nGWord gave (its words separated by commas or line breaks).</summary>
+	public static void SetNGWords(int version, string list)
+	{
+		NGWordVersion = version;
+		_ngWords = (list ?? string.Empty).Split(new[] { ',', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+	}
+
+	/// <summary>The text cut to maxLength characters, each NG word in it masked with "*".</summary>
 	public static string CheckNGWord(string text, int maxLength)
 	{
 		if (text == null)
 		{
 			return string.Empty;
+		}
+		foreach (string word in _ngWords)
+		{
+			text = text.Replace(word, new string('*', word.Length));
 		}
 		return text.Length > maxLength ? text.Substring(0, maxLength) : text;
 	}

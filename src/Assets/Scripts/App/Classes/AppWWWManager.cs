@@ -149,6 +149,8 @@ public class AppWWWManager : SAWWWManagerBase<AppWWWManager>
 	    ,SESSION_UPDATE
 	    ,SESSION_EXTEND
 
+	    ,NGWORD_NGWORD
+
 	    ,CHARA_SETLOCK
 	    ,CHARA_GETLOCKLIST
 
@@ -317,6 +319,8 @@ public class AppWWWManager : SAWWWManagerBase<AppWWWManager>
 	    ,new APIInfo( API.SESSION_CHECK,	        "appli/session/check.json",				typeof( API_session_check.result      ) )
 	    ,new APIInfo( API.SESSION_UPDATE,	        "appli/session/update.json",			typeof( API_session_update.result      ) )
 	    ,new APIInfo( API.SESSION_EXTEND,	        "appli/session/extend.json",			typeof( API_session_extend.result      ) )
+
+	    ,new APIInfo( API.NGWORD_NGWORD,	        "appli/ngword/nGWord.json",				typeof( API_ngword_nGWord.result      ) )
 
 	    ,new APIInfo( API.CHARA_SETLOCK,	        "appli/chara/setLock.json",				typeof( API_chara_setLock.result      ) )
 	    ,new APIInfo( API.CHARA_GETLOCKLIST,	    "appli/chara/getLockList.json",			typeof( API_chara_getLockList.result      ) )

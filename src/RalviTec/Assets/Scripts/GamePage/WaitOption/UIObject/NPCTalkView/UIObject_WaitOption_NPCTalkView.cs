@@ -131,7 +131,7 @@ public class UIObject_WaitOption_NPCTalkView : UIObject_WaitOption_Base<WaitOpti
             .Subscribe(tweenValue =>
             {
                 _rootWidget.alpha = tweenValue;
-            }, this.OnClose);
+            }, () => { if (OnClose != null) OnClose(); });
         });
     }
 
@@ -179,6 +179,6 @@ public class UIObject_WaitOption_NPCTalkView : UIObject_WaitOption_Base<WaitOpti
         .Subscribe(tweenValue =>
         {
             _rootWidget.alpha = tweenValue;
-        }, this.OnClose);
+        }, () => { if (OnClose != null) OnClose(); });
     }
 }
