@@ -11,6 +11,17 @@ public static class Server
     // The header that SAWWWManagerBase reads: authorised, no error.
     const string Header = "{\"hasSystemError\":0,\"hasError\":0,\"errorCode\":0,\"authFlg\":1,\"isMaintenance\":\"0\"}";
 
+    /// <summary>The header of the API answers: the file that GAME_SERVER_HEADER names while it exists (maintenance, an
+    /// error code), else authorised with no error.</summary>
+    static string CurrentHeader
+    {
+        get
+        {
+            string file = Environment.GetEnvironmentVariable("GAME_SERVER_HEADER");
+            return !string.IsNullOrEmpty(file) && File.Exists(file) ? File.ReadAllText(file) : Header;
+        }
+    }
+
     /// <summary>Each request served, "path body" (the posted form, decoded), oldest first.</summary>
     public static readonly List<string> Requests = new List<string>();
 
@@ -69,7 +80,7 @@ public static class Server
         if (path.StartsWith("appli/") && path.EndsWith(".json"))
         {
             // an API: its data file holds the result
-            body = Encoding.UTF8.GetBytes("{\"header\":" + Header + ",\"result\":" + File.ReadAllText(file) + "}");
+            body = Encoding.UTF8.GetBytes("{\"header\":" + CurrentHeader + ",\"result\":" + File.ReadAllText(file) + "}");
             response.ContentType = "application/json";
         }
         else

@@ -30,6 +30,11 @@ public static class Scenes
         var mask = Child(uiRoot, "MaskObject");
         var maskObject = mask.AddComponent<WeldaNex.UIMaskFader>();
         Set(maskObject, "_mask", mask.AddComponent<UIWidget>());
+        // the API manager, its dialogs (retry, errors) opened by a content manager of their own on the UI root
+        var www = new GameObject("AppWWWManager");
+        www.SetActive(false);
+        Set(www.AddComponent(GameType("AppWWWManager")), "_mng", Child(uiRoot, "GUIRootDialog").AddComponent(GameType("AppUIContentManager")));
+        www.SetActive(true);
 
         var app = new GameObject("AppManager");
         app.SetActive(false);

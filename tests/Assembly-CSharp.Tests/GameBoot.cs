@@ -21,8 +21,8 @@ public static class GameBoot
     static HttpListener server;
 
     /// <summary>Resets the engine, boots the game with empty saved data against a server serving serverData (else the
-    /// stand-in's own data) and runs until the title page is up.</summary>
-    public static void ToTitle(string serverData = null)
+    /// stand-in's own data) with the header serverHeader (see ServerHeader) and runs until the title page is up.</summary>
+    public static void ToTitle(string serverData = null, string serverHeader = null)
     {
         Engine.Reset();
         if (data == null) AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(data, true);
@@ -31,9 +31,20 @@ public static class GameBoot
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(data, "persistent"));
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(data, "cache"));
         Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
+        Environment.SetEnvironmentVariable("GAME_SERVER_HEADER", Path.Combine(data, "header.json"));
+        ServerHeader(serverHeader);
         StartServer(serverData ?? Server.DefaultData);
         Program.Boot();
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
+    }
+
+    /// <summary>The header (JSON) that the server answers the APIs with from now on; null: authorised, no error.</summary>
+    public static void ServerHeader(string json)
+    {
+        string file = Environment.GetEnvironmentVariable("GAME_SERVER_HEADER");
+        Directory.CreateDirectory(data);
+        if (json == null) File.Delete(file);
+        else File.WriteAllText(file, json);
     }
 
     /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>
