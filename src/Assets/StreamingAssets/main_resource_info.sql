@@ -180,4 +180,23 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+-- the debug screen (UIObjectTalk's end command RES_ID_UISCREENDEBUG) and its pages
+('RES_ID_UISCREENDEBUG', 'UIScreenDebug', 'Release/990_Debug/UIScreenDebug', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_TITLE', 'UIPageDebug_Title', 'Release/990_Debug/UIPageDebug_Title', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_GUARDIANTEST', 'UIPageDebug_GuardianTest', 'Release/990_Debug/UIPageDebug_GuardianTest', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GUARDIANCUTIN', 'UIPageCommon_GuardianCutin', 'Release/990_Debug/UIPageCommon_GuardianCutin', '', '0', '', '0'),
+-- the guardian cut-in (the guardian test's list: the guardians' IDs)
+('RES_ID_LWF_GUARDIANCUTIN', 'LWF_GUARDIANCUTIN', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201001', 'LWF_GUARDIANCUTIN_I50201001', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201002', 'LWF_GUARDIANCUTIN_I50201002', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201003', 'LWF_GUARDIANCUTIN_I50201003', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201004', 'LWF_GUARDIANCUTIN_I50201004', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201005', 'LWF_GUARDIANCUTIN_I50201005', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201006', 'LWF_GUARDIANCUTIN_I50201006', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201007', 'LWF_GUARDIANCUTIN_I50201007', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201008', 'LWF_GUARDIANCUTIN_I50201008', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201009', 'LWF_GUARDIANCUTIN_I50201009', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201010', 'LWF_GUARDIANCUTIN_I50201010', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201012', 'LWF_GUARDIANCUTIN_I50201012', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50202001', 'LWF_GUARDIANCUTIN_I50202001', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0');
