@@ -1,4 +1,4 @@
-// The start: the screen in text. Lists the active UI (object paths, label texts, sprite names, inputs, toggles, buttons) and finds objects by path.
+// The start: the screen in text. Lists the active UI (object paths, label texts, sprite and texture names, inputs, toggles, buttons) and finds objects by path.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -29,6 +29,8 @@ public static class TextScreen
         if (label != null && label.enabled) parts.Add("label \"" + (label.text ?? "").Replace("\n", "\\n") + "\"");
         var sprite = go.GetComponent<UISprite>();
         if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) parts.Add("sprite " + sprite.spriteName);
+        var texture = go.GetComponent<UITexture>();
+        if (texture != null && texture.enabled && texture.mainTexture != null) parts.Add("texture " + texture.mainTexture.name);
         var input = go.GetComponent<UIInput>();
         if (input != null) parts.Add("input \"" + input.value + "\"");
         var toggle = go.GetComponent<UIToggle>();

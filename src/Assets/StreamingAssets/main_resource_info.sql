@@ -210,3 +210,15 @@ INSERT INTO BUNDLE_INFO_MST VALUES
 ('common_sound', '2', '2', '', '1', '2'),
 ('chara_0001', '3', '2', '', '0', '2'),
 ('chara_0002', '4', '2', '', '0', '2');
+-- the talk scenes (UIScreenTalkStory, its talk page with the LWF background, the talk character), their scenarios
+-- (RES_ID_<step>_JSON, Release/Talk) and what those name: backgrounds, characters (art not to be had: blank placeholders)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENTALKSTORY', 'UIScreenTalkStory', 'Release/140_Talk/UIScreenTalkStory', '', '0', '', '0'),
+('RES_ID_UIPAGETALK_STORYLWFBACK', 'UIPageTalk_StoryLWFBack', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0'),
+('RES_ID_UIOBJECTTALK_TALKCHARACTER', 'UIObjectTalk_TalkCharacter', 'Release/140_Talk/UIObjectTalk_TalkCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTTUTORIAL_FOCUSBOARD', 'UIObjectTutorial_focusBoard', 'Release/130_Tutorial/UIObjectTutorial_focusBoard', '', '0', '', '0'),
+('RES_ID_LWF_STORYBACK', 'lwf_StoryBack', 'Release/140_Talk/lwf_StoryBack', '', '0', '', '0'),
+('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_TEXTCURSOR', '', '0', '', '0'),
+('RES_ID_S0030_TALK_JSON', 'S0030_TALK', 'Release/Talk/S0030_TALK', '', '0', '', '0'),
+('RES_ID_BG_STORY_01', 'BG_STORY_01', 'Release/Talk/BG_STORY_01', '', '0', '', '0'),
+('RES_ID_I0002_TALK', 'I0002_TALK', 'Release/Chara/I0002_TALK', '', '0', '', '0');

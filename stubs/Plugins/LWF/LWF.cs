@@ -2,7 +2,8 @@
 // path and their playheads, runs the handlers the code registers, and fires "End" when the root movie has
 // played its length in frame time. The animation's own data is not to be had: where the code needs its root
 // timeline (its length, labels, and the events its frames fire), the asset holds that in its plainest form, JSON:
-// {"frames": 90, "labels": {"skip_1": 30}, "events": {"90": ["EndWait"]}}.
+// {"frames": 90, "labels": {"skip_1": 30}, "events": {"90": ["EndWait"]}, "textures": ["a_Rep"]} (the textures it draws
+// with, which the code may swap).
 using System;
 using System.Collections.Generic;
 
@@ -42,6 +43,8 @@ namespace LWF
 			if (timeline != null && timeline.TryGetValue("events", out value))
 				foreach (KeyValuePair<string, object> frame in (Dictionary<string, object>)value)
 					_frameEvents[int.Parse(frame.Key)] = ((List<object>)frame.Value).ConvertAll(e => (string)e);
+			if (timeline != null && timeline.TryGetValue("textures", out value))
+				Textures = ((List<object>)value).ConvertAll(t => (string)t);
 			rootMovie = new Movie(this, RootName, timeline != null && timeline.TryGetValue("frames", out value) ? Convert.ToInt32(value) : DefaultTotalFrames);
 			_movies[RootName] = rootMovie;
 		}
@@ -54,6 +57,9 @@ namespace LWF
 		}
 
 		public Movie rootMovie { get; private set; }
+
+		/// <summary>The names of the textures the animation draws with.</summary>
+		internal List<string> Textures { get; private set; } = new List<string>();
 
 		/// <summary>The movie at an instance path ("_root.a.b"; a path not starting with "_root" is taken under it).</summary>
 		public Movie this[string instanceName]

@@ -39,6 +39,9 @@ public class LWFObject : MonoBehaviour
 		lwfName = path;
 		_camera = camera;
 		lwf = new LWF.LWF(_dataLoader == null ? null : _dataLoader(path));
+		foreach (string texture in lwf.Textures) // the renderer caches them by "<animation>/<texture>"; none is drawn
+			LWF.UnityRenderer.ResourceCache.SharedInstance().textureCache[path + "/" + texture] =
+				new LWF.UnityRenderer.CacheItem<LWF.UnityRenderer.TextureContext>(new LWF.UnityRenderer.TextureContext { material = new Material(Shader.Find("Standard")) });
 		foreach (KeyValuePair<string, Action<LWF.Movie>[]> h in _pendingMovieHandlers)
 			lwf.AddMovieEventHandler(h.Key, h.Value[0], h.Value[1], h.Value[2], h.Value[3], h.Value[4], h.Value[5]);
 		_pendingMovieHandlers.Clear();

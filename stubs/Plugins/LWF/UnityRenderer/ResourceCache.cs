@@ -1,5 +1,5 @@
-// Stands in for the LWF renderer's Unity resource cache (LWF.UnityRenderer.ResourceCache): nothing is drawn, so
-// no texture is ever cached.
+// Stands in for the LWF renderer's Unity resource cache (LWF.UnityRenderer.ResourceCache): nothing is drawn; a loaded
+// animation caches the textures its data names (LWFObject.Load), each with a blank material.
 using System.Collections.Generic;
 
 namespace LWF.UnityRenderer

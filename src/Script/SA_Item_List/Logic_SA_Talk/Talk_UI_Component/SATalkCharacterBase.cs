@@ -1,4 +1,4 @@
-// The game's own framework (WeldaNex): the base of a character shown in a talk: its ID, place and the command of each step.
+// The game's own framework (WeldaNex): the base of a character shown in a talk: its ID, image, place and the command of each step.
 namespace WeldaNex
 {
     using System;
@@ -10,15 +10,22 @@ namespace WeldaNex
     /// </summary>
     public abstract class SATalkCharacterBase : SATalkSystemObjectBase
     {
+        [SerializeField, Tooltip("キャラクター表示用UITexture")]
+        protected UITexture _charaTexture;
+
         /// <summary>キャラクターID</summary>
         public int CharaID { get; private set; }
 
         /// <summary>
-        /// ステップのキャラクター情報を反映する（位置とコマンド）
+        /// ステップのキャラクター情報を反映する（画像、位置とコマンド）
         /// </summary>
         public IObservable<Unit> ApplyCharaInfo(SATalkData.SATalkChara chara)
         {
             CharaID = chara.CharaID;
+            if (!string.IsNullOrEmpty(chara.Image))
+            {
+                SAResourceManager.SetTextureAsObservable("RES_ID_" + chara.Image.ToUpper(), _charaTexture).Subscribe();
+            }
             float x;
             if (float.TryParse(chara.Position, out x))
             {

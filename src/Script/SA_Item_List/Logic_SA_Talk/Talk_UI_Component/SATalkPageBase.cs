@@ -199,6 +199,7 @@ namespace WeldaNex
             }
             if (_textField != null)
             {
+                _textField.CharaName = data.CharaName;
                 _textField.TalkText = data.Text;
             }
             foreach (var command in data.Command)
@@ -223,6 +224,7 @@ namespace WeldaNex
                 return null;
             }
             var obj = CreateWork(prefab, _characterRoot != null ? _characterRoot : CacheTransform);
+            obj.name = "chara" + charaID;
             character = obj.GetComponent<SATalkCharacterBase>();
             _characters[charaID] = character;
             return character;
