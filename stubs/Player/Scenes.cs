@@ -35,6 +35,8 @@ public static class Scenes
         www.SetActive(false);
         Set(www.AddComponent(GameType("AppWWWManager")), "_mng", Child(uiRoot, "GUIRootDialog").AddComponent(GameType("AppUIContentManager")));
         www.SetActive(true);
+        // the push plug-in's object (LocalPush finds it)
+        new GameObject("FelloPush").AddComponent<FelloPush>();
 
         var app = new GameObject("AppManager");
         app.SetActive(false);

@@ -47,6 +47,26 @@ public static class GameBoot
         else File.WriteAllText(file, json);
     }
 
+    /// <summary>Waits for the active object at that path (its button enabled), taps it as a touch would, and lets the
+    /// game answer.</summary>
+    public static void Tap(string path)
+    {
+        Assert.True(Engine.RunUntil(() => { var go = TextScreen.Find(path); return go != null && (go.GetComponent<UIButton>() == null || go.GetComponent<UIButton>().isEnabled); }, 3000), "no " + path + "\n" + TextScreen.Snapshot());
+        Engine.RunFrames(30);
+        Assert.True(UICamera.Tap(TextScreen.Find(path)), path + " cannot be touched");
+        Engine.RunFrames(30);
+    }
+
+    /// <summary>Types the text into the input at that path and submits it.</summary>
+    public static void Type(string path, string text)
+    {
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(path) != null, 3000), "no " + path);
+        var input = TextScreen.Find(path).GetComponent<UIInput>();
+        input.value = text;
+        input.Submit();
+        Engine.RunFrames(30);
+    }
+
     /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>
     public static string[] Sent(string api)
     {
