@@ -68,8 +68,11 @@ public static class Server
         byte[] body;
         if (path.StartsWith("appli/") && path.EndsWith(".json"))
         {
-            // an API: its data file holds the result
-            body = Encoding.UTF8.GetBytes("{\"header\":" + Header + ",\"result\":" + File.ReadAllText(file) + "}");
+            // an API: its data file holds the result; the header carries the user's base values (baseParam.json), if any
+            string header = Header, baseParam = Path.Combine(root, "baseParam.json");
+            if (File.Exists(baseParam))
+                header = header.TrimEnd('}') + ",\"baseParam\":" + System.Text.Json.JsonSerializer.Serialize(File.ReadAllText(baseParam).Trim()) + "}";
+            body = Encoding.UTF8.GetBytes("{\"header\":" + header + ",\"result\":" + File.ReadAllText(file) + "}");
             response.ContentType = "application/json";
         }
         else

@@ -16,6 +16,8 @@ public class EngineCollection { }
 public static class GameBoot
 {
     public const string TitlePage = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTitle/Pages/UIPageTitle_Main";
+    public const string MyPage = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIPageMypage_Main";
+    public const string UserID = "1";
 
     static string data;
     static HttpListener server;
@@ -23,6 +25,45 @@ public static class GameBoot
     /// <summary>Resets the engine, boots the game with empty saved data against a server serving serverData (else the
     /// stand-in's own data) and runs until the title page is up.</summary>
     public static void ToTitle(string serverData = null)
+    {
+        Boot(serverData, null);
+    }
+
+    /// <summary>Boots as a registered user whose tutorial has ended (the saved data that registration, the download and
+    /// the tutorial write), taps the title's start button and runs until my page is up and idle.</summary>
+    public static void ToMyPage(string serverData = null)
+    {
+        Boot(serverData, () =>
+        {
+            // as AccountManager's recorded properties (SAUtil_DataRecorder) and the bundle download save them
+            Save("USER_ID", UserID);
+            Save("PASSWORD", "local");
+            Save("USER_NAME", "Player");
+            Save("TUTORIAL_STEP", ((int)AppTutorialManager.STEP.S0990_FINISHED).ToString());
+            Save("FIRST_MIGRATION", "0"); // my page's one-time migration notice seen
+            PlayerPrefs.SetInt(AppManager.DOWNLOAD_COMPLETE, 1);
+            PlayerPrefs.SetString(AppManager.LATEST_VERSION_NUMBER, SAGameSettings.Instance.BundleVersion);
+            PlayerPrefs.Save();
+        });
+        Assert.True(Engine.RunUntil(() => Idle(TitlePage), 600));
+        Assert.True(UICamera.Tap(TextScreen.Find(TitlePage + "/Buttons/btNext")));
+        Assert.True(Engine.RunUntil(() => Idle(MyPage), 6000), "my page never came up\n" + TextScreen.Snapshot());
+    }
+
+    /// <summary>Whether the page at that path is up, its content manager idle and the page not busy.</summary>
+    public static bool Idle(string path)
+    {
+        var go = GameObject.Find(path);
+        var page = go == null ? null : go.GetComponent<SAUIContentBase>();
+        return page != null && page.ContentRoot.IsStateIdle && !page.IsBusy;
+    }
+
+    static void Save(string key, string value)
+    {
+        PlayerPrefs.SetString(key, SAUtility.EncryptRJ256(value));
+    }
+
+    static void Boot(string serverData, Action saved)
     {
         Engine.Reset();
         if (data == null) AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(data, true);
@@ -32,6 +73,10 @@ public static class GameBoot
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(data, "cache"));
         Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
         StartServer(serverData ?? Server.DefaultData);
+        if (saved != null) saved();
+        // a new process: AccountManager reads the saved data afresh
+        typeof(AccountManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic)
+            .SetValue(null, Activator.CreateInstance(typeof(AccountManager), true));
         Program.Boot();
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
     }

@@ -14,6 +14,11 @@ namespace WeldaNex
                 return ContentRoot as SAUIOverFrameManager;
             }
         }
+        protected override void UIInit_LibSealed()
+        {
+            base.UIInit_LibSealed();
+            CreateTouchProtectionPanel();
+        }
         public void setTouchProtection(bool flag)
         {
             _protectionColliderObject.SetActive(flag);
