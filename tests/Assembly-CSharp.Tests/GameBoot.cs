@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using WeldaNex;
 using Xunit;
@@ -30,7 +31,8 @@ public static class GameBoot
     }
 
     /// <summary>Boots as a registered user whose tutorial has ended (the saved data that registration, the download and
-    /// the tutorial write), taps the title's start button and runs until my page is up and idle.</summary>
+    /// the tutorial write), taps the title's start button and runs until my page is up and idle (or has opened what
+    /// user/mainPage asks for over itself).</summary>
     public static void ToMyPage(string serverData = null)
     {
         Boot(serverData, () =>
@@ -47,7 +49,13 @@ public static class GameBoot
         });
         Assert.True(Engine.RunUntil(() => Idle(TitlePage), 600));
         Assert.True(UICamera.Tap(TextScreen.Find(TitlePage + "/Buttons/btNext")));
-        Assert.True(Engine.RunUntil(() => Idle(MyPage), 6000), "my page never came up\n" + TextScreen.Snapshot());
+        Assert.True(Engine.RunUntil(() =>
+        {
+            // up and idle, or idle under a page that it opened over itself
+            var go = GameObject.Find(MyPage);
+            var page = go == null ? null : go.GetComponent<SAUIContentBase>();
+            return page != null && page.IsInitComplete && page.ContentRoot.IsStateIdle && (!page.IsBusy || !page.ContentRoot.IsCurrent(page));
+        }, 6000), "my page never came up\n" + TextScreen.Snapshot());
     }
 
     /// <summary>Whether the page at that path is up, its content manager idle and the page not busy.</summary>
@@ -79,6 +87,28 @@ public static class GameBoot
             .SetValue(null, Activator.CreateInstance(typeof(AccountManager), true));
         Program.Boot();
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
+    }
+
+    /// <summary>A copy of the stand-in's data in which the answer of each API ("group/api") has the given top-level fields
+    /// (a JSON object) replaced: for a test whose server answers differ from the stand-in's.</summary>
+    public static string ServerDataWith(params (string api, string fields)[] answers)
+    {
+        string copy = Path.Combine(Path.GetTempPath(), "act-server-" + Guid.NewGuid().ToString("N"));
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(copy, true);
+        foreach (var file in Directory.GetFiles(Server.DefaultData, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(copy, Path.GetRelativePath(Server.DefaultData, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        foreach (var answer in answers)
+        {
+            string file = Path.Combine(copy, "appli", answer.api + ".json");
+            var result = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+            foreach (var field in JsonNode.Parse(answer.fields).AsObject().ToList()) result[field.Key] = field.Value == null ? null : field.Value.DeepClone();
+            File.WriteAllText(file, result.ToJsonString());
+        }
+        return copy;
     }
 
     /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>

@@ -5,16 +5,45 @@ using Xunit;
 [Collection("Engine")]
 public class MyPageTests
 {
-    static string Label(string path) { return TextScreen.Find(GameBoot.MyPage + "/" + path).GetComponent<UILabel>().text; }
+    const string Pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/";
+    const string Bonus = Pages + "UIPageMypage_LoginBonusDialog";
+
+    const string LoginCampaigns = @"{ ""loginCampList"": [
+        { ""CAMP_NAME"": ""Welcome week"", ""CHARA_IMG"": ""LOGINBONUS_CHARA01"", ""TEXT_MESSAGE_1"": ""Day 2!"", ""START_DATE"": ""2026-12-09"", ""END_DATE"": ""2026-12-16"",
+          ""itemList"": [ { ""LOGIN_CNT"": 1, ""GET_FLG"": 1, ""CURRENT_FLG"": 0, ""itemInfo"": { ""ITEM_CODE"": 1, ""ITEM_NAME"": ""Gem"", ""FILE_PATH"": ""0101"", ""AMOUNT"": 5 } },
+                          { ""LOGIN_CNT"": 2, ""GET_FLG"": 1, ""CURRENT_FLG"": 1, ""itemInfo"": { ""ITEM_CODE"": 2, ""ITEM_NAME"": ""Gold"", ""FILE_PATH"": ""0102"", ""AMOUNT"": 300 } } ] },
+        { ""CAMP_NAME"": ""Winter event"", ""CHARA_IMG"": ""LOGINBONUS_CHARA01"", ""TEXT_MESSAGE_1"": ""Day 1!"", ""START_DATE"": ""2026-12-10"", ""END_DATE"": ""2026-12-31"",
+          ""itemList"": [ { ""LOGIN_CNT"": 1, ""GET_FLG"": 1, ""CURRENT_FLG"": 1, ""itemInfo"": { ""ITEM_CODE"": 1, ""ITEM_NAME"": ""Gem"", ""FILE_PATH"": ""0101"", ""AMOUNT"": 10 } },
+                          { ""LOGIN_CNT"": 2, ""GET_FLG"": 0, ""CURRENT_FLG"": 0, ""itemInfo"": { ""ITEM_CODE"": 2, ""ITEM_NAME"": ""Gold"", ""FILE_PATH"": ""0102"", ""AMOUNT"": 500 } } ] } ] }";
+
+    static string Label(string path) { return TextScreen.Find(path).GetComponent<UILabel>().text; }
+
+    static void CloseBonus(string title, string secondDay)
+    {
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Bonus), 600), TextScreen.Snapshot());
+        Assert.Equal(title, Label(Bonus + "/labelTitle"));
+        Assert.Equal(secondDay, Label(Bonus + "/Cells/Day2/itemCell/labelCount"));
+        var dialog = GameObject.Find(Bonus);
+        Assert.True(UICamera.Tap(TextScreen.Find(Bonus + "/btOK")));
+        Assert.True(Engine.RunUntil(() => dialog == null, 600), "the login bonus dialog stayed open");
+    }
 
     [Fact]
-    public void ARegisteredUsersStartReachesMyPageWithItsStatusAndMenu()
+    public void MyPageShowsTheUserAndTheLoginBonusesOfMainPageAndItsFreeBattleCellOpensThatScreen()
     {
-        GameBoot.ToMyPage();
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("user/mainPage", LoginCampaigns)));
         Assert.Single(GameBoot.Sent("user/mainPage"));
-        Assert.Equal("NAME:Player", Label("labelUserName"));
-        Assert.Equal("BRONZE", Label("GradeView/labelGrade"));
-        Assert.Equal("Quests", Label("MenuView/Scroll/Cells/ExpeditionCell/labelSubText"));
-        Assert.False(TextScreen.Find(GameBoot.MyPage + "/MenuView/Scroll/Cells/StageMakerCell").GetComponent<UIButton>().isEnabled);
+        Assert.Equal("NAME:Player", Label(GameBoot.MyPage + "/labelUserName"));
+        Assert.Equal("BRONZE", Label(GameBoot.MyPage + "/GradeView/labelGrade"));
+        Assert.Equal("Quests", Label(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell/labelSubText"));
+
+        // each campaign of the day in turn, over my page, until its OK
+        CloseBonus("Welcome week", "×300");
+        CloseBonus("Winter event", "×500");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(GameBoot.MyPage), 600));
+        Assert.Null(TextScreen.Find(Bonus));
+
+        Assert.True(UICamera.Tap(TextScreen.Find(GameBoot.MyPage + "/MenuView/Scroll/Cells/IntrasquadGameCell")));
+        Assert.True(Engine.RunUntil(() => GameObject.Find("WeldaNexUIRoot_UI/GUIRootMain/UIScreenFreeBattle") != null, 1200), TextScreen.Snapshot());
     }
 }

@@ -207,4 +207,19 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_COMMONUI_ICO_ATTRIBUTE_01', 'COMMONUI_ICO_ATTRIBUTE_01', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_COMMONUI_ICO_ATTRIBUTE_02', 'COMMONUI_ICO_ATTRIBUTE_02', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_COMMONUI_ICO_ATTRIBUTE_03', 'COMMONUI_ICO_ATTRIBUTE_03', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_ICO_MASTERY_05_S', 'COMMONUI_ICO_MASTERY_05_S', '', '', '0', 'COMMONUIATLAS', '1');
+('RES_ID_COMMONUI_ICO_MASTERY_05_S', 'COMMONUI_ICO_MASTERY_05_S', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGEMYPAGE_LOGINBONUSDIALOG', 'UIPageMypage_LoginBonusDialog', 'Release/300_MyPage/UIPageMypage_LoginBonusDialog', '', '0', '', '0'),
+('RES_ID_LOGINBONUS_CHARA01', 'LOGINBONUS_CHARA01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0101_ICON', 'I0101_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0102_ICON', 'I0102_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- the screens that my page's cells and the global navigation go to (the plainest: the screen and the navigation over it)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSHOP', 'UIScreenShop', 'Release/Screens/UIScreenShop', '', '0', '', '0'),
+('RES_ID_UISCREENFREEBATTLE', 'UIScreenFreeBattle', 'Release/Screens/UIScreenFreeBattle', '', '0', '', '0'),
+('RES_ID_UISCREENWATCHING', 'UIScreenWatching', 'Release/Screens/UIScreenWatching', '', '0', '', '0'),
+('RES_ID_UISCREENSTAGEMAKER', 'UIScreenStageMaker', 'Release/Screens/UIScreenStageMaker', '', '0', '', '0'),
+('RES_ID_UISCREENFORMATION', 'UIScreenFormation', 'Release/Screens/UIScreenFormation', '', '0', '', '0'),
+('RES_ID_UISCREENEMBLEMEDITOR', 'UIScreenEmblemEditor', 'Release/Screens/UIScreenEmblemEditor', '', '0', '', '0'),
+('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
+('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
+('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
