@@ -24,10 +24,10 @@ public static class GameBoot
     static HttpListener server;
 
     /// <summary>Resets the engine, boots the game with empty saved data against a server serving serverData (else the
-    /// stand-in's own data) and runs until the title page is up.</summary>
-    public static void ToTitle(string serverData = null)
+    /// stand-in's own data) with the header serverHeader (see ServerHeader) and runs until the title page is up.</summary>
+    public static void ToTitle(string serverData = null, string serverHeader = null)
     {
-        Boot(serverData, null);
+        Boot(serverData, serverHeader, null);
     }
 
     /// <summary>Boots as a registered user whose tutorial has ended (the saved data that registration, the download and
@@ -35,7 +35,7 @@ public static class GameBoot
     /// user/mainPage asks for over itself).</summary>
     public static void ToMyPage(string serverData = null)
     {
-        Boot(serverData, () =>
+        Boot(serverData, null, () =>
         {
             // as AccountManager's recorded properties (SAUtil_DataRecorder) and the bundle download save them
             Save("USER_ID", UserID);
@@ -71,7 +71,7 @@ public static class GameBoot
         PlayerPrefs.SetString(key, SAUtility.EncryptRJ256(value));
     }
 
-    static void Boot(string serverData, Action saved)
+    static void Boot(string serverData, string serverHeader, Action saved)
     {
         Engine.Reset();
         if (data == null) AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(data, true);
@@ -80,6 +80,8 @@ public static class GameBoot
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(data, "persistent"));
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(data, "cache"));
         Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
+        Environment.SetEnvironmentVariable("GAME_SERVER_HEADER", Path.Combine(data, "header.json"));
+        ServerHeader(serverHeader);
         StartServer(serverData ?? Server.DefaultData);
         if (saved != null) saved();
         // a new process: AccountManager reads the saved data afresh
@@ -109,6 +111,35 @@ public static class GameBoot
             File.WriteAllText(file, result.ToJsonString());
         }
         return copy;
+    }
+
+    /// <summary>The header (JSON) that the server answers the APIs with from now on; null: authorised, no error.</summary>
+    public static void ServerHeader(string json)
+    {
+        string file = Environment.GetEnvironmentVariable("GAME_SERVER_HEADER");
+        Directory.CreateDirectory(data);
+        if (json == null) File.Delete(file);
+        else File.WriteAllText(file, json);
+    }
+
+    /// <summary>Waits for the active object at that path (its button enabled), taps it as a touch would, and lets the
+    /// game answer.</summary>
+    public static void Tap(string path)
+    {
+        Assert.True(Engine.RunUntil(() => { var go = TextScreen.Find(path); return go != null && (go.GetComponent<UIButton>() == null || go.GetComponent<UIButton>().isEnabled); }, 3000), "no " + path + "\n" + TextScreen.Snapshot());
+        Engine.RunFrames(30);
+        Assert.True(UICamera.Tap(TextScreen.Find(path)), path + " cannot be touched");
+        Engine.RunFrames(30);
+    }
+
+    /// <summary>Types the text into the input at that path and submits it.</summary>
+    public static void Type(string path, string text)
+    {
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(path) != null, 3000), "no " + path);
+        var input = TextScreen.Find(path).GetComponent<UIInput>();
+        input.value = text;
+        input.Submit();
+        Engine.RunFrames(30);
     }
 
     /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>

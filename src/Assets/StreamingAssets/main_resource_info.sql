@@ -20,6 +20,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGETITLE_REGIST', 'UIPageTitle_Regist', 'Release/120_Regist/UIPageTitle_Regist', '', '0', '', '0'),
 ('RES_ID_UIPAGETUTORIAL_OPENING', 'UIPageTutorial_Opening', 'Release/120_Regist/UIPageTutorial_Opening', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_BOOTTIPS', 'UIPageCommon_BootTips', 'Release/120_Regist/UIPageCommon_BootTips', '', '0', '', '0'),
+('RES_ID_LWF_TUTORIAL', 'lwf_Tutorial', 'Release/120_Regist/lwf_Tutorial', '', '0', '', '0'),
+-- the boot tips' guide (system/startSubResourceDownload's NAVI_FILE_PATH; art not to be had: a blank placeholder)
+('RES_ID_I0001_TALK', 'I0001_TALK', 'Release/Chara/I0001_TALK', '', '0', '', '0'),
 ('RES_ID_UIMASKOBJECT_WIDGETPICKUPFRAME', 'UIMaskObject_WidgetPickupFrame', 'Release/130_Tutorial/UIMaskObject_WidgetPickupFrame', '', '0', '', '0'),
 -- the first-time tips table AppTipsManager reads at boot (page object name -> talk ID; none)
 ('RES_ID_TALK_TIPS_FIRST_INFO', 'TALK_TIPS_FIRST_INFO', 'Release/Talk/TALK_TIPS_FIRST_INFO', '', '0', '', '0'),
@@ -180,7 +183,33 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+-- the debug screen (UIObjectTalk's end command RES_ID_UISCREENDEBUG) and its pages
+('RES_ID_UISCREENDEBUG', 'UIScreenDebug', 'Release/990_Debug/UIScreenDebug', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_TITLE', 'UIPageDebug_Title', 'Release/990_Debug/UIPageDebug_Title', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_GUARDIANTEST', 'UIPageDebug_GuardianTest', 'Release/990_Debug/UIPageDebug_GuardianTest', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GUARDIANCUTIN', 'UIPageCommon_GuardianCutin', 'Release/990_Debug/UIPageCommon_GuardianCutin', '', '0', '', '0'),
+-- the guardian cut-in (the guardian test's list: the guardians' IDs)
+('RES_ID_LWF_GUARDIANCUTIN', 'LWF_GUARDIANCUTIN', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201001', 'LWF_GUARDIANCUTIN_I50201001', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201002', 'LWF_GUARDIANCUTIN_I50201002', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201003', 'LWF_GUARDIANCUTIN_I50201003', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201004', 'LWF_GUARDIANCUTIN_I50201004', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201005', 'LWF_GUARDIANCUTIN_I50201005', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201006', 'LWF_GUARDIANCUTIN_I50201006', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201007', 'LWF_GUARDIANCUTIN_I50201007', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201008', 'LWF_GUARDIANCUTIN_I50201008', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201009', 'LWF_GUARDIANCUTIN_I50201009', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201010', 'LWF_GUARDIANCUTIN_I50201010', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201012', 'LWF_GUARDIANCUTIN_I50201012', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50202001', 'LWF_GUARDIANCUTIN_I50202001', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0');
+-- the resource project's bundles (PARENT_BUNDLE 2, ResourceBuildSettings' sub bundle "res"), fetched from the server at
+-- registration: the preload ones before the opening, the rest while the name is entered (LOAD_MODE 2: download only)
+INSERT INTO BUNDLE_INFO_MST VALUES
+('common_ui', '1', '2', '', '1', '2'),
+('common_sound', '2', '2', '', '1', '2'),
+('chara_0001', '3', '2', '', '0', '2'),
+('chara_0002', '4', '2', '', '0', '2');
 -- my page (the registered user's start) and the global navigation over its screens
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENMYPAGE', 'UIScreenMypage', 'Release/300_MyPage/UIScreenMypage', '', '0', '', '0'),
