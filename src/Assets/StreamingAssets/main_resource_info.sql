@@ -210,6 +210,48 @@ INSERT INTO BUNDLE_INFO_MST VALUES
 ('common_sound', '2', '2', '', '1', '2'),
 ('chara_0001', '3', '2', '', '0', '2'),
 ('chara_0002', '4', '2', '', '0', '2');
+-- my page (the registered user's start) and the global navigation over its screens
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENMYPAGE', 'UIScreenMypage', 'Release/300_MyPage/UIScreenMypage', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_MAIN', 'UIPageMypage_Main', 'Release/300_MyPage/UIPageMypage_Main', '', '0', '', '0'),
+('RES_ID_UIOVERPAGEGNAVI_MAIN', 'UIOverPageGNavi_Main', 'Release/100_Common/UIOverPageGNavi_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_CREATECELL', 'UIObjectMypage_CreateCell', 'Release/300_MyPage/UIObjectMypage_CreateCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MYPAGEBANNERCELL', 'UIObject_MypageBannerCell', 'Release/300_MyPage/UIObject_MypageBannerCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_CELLDISABLEOBJECT', 'UIObjectMypage_CellDisableObject', 'Release/300_MyPage/UIObjectMypage_CellDisableObject', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL', 'UICommonObject_CharacterThumbnail', 'Release/100_Common/UICommonObject_CharacterThumbnail', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_02', 'COMMONUI_DECO_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_DECO_03', 'COMMONUI_DECO_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER001_MYROOM', 'BANNER001_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER002_MYROOM', 'BANNER002_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER003_GNAVI', 'BANNER003_GNAVI', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_ICON', 'I0001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0002_ICON', 'I0002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_00', 'COMMONUI_THUMB_FRAME_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_01', 'COMMONUI_THUMB_FRAME_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_02', 'COMMONUI_THUMB_FRAME_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_01', 'COMMONUI_THUMB_BG_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_02', 'COMMONUI_THUMB_BG_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_03', 'COMMONUI_THUMB_BG_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_04', 'COMMONUI_THUMB_BG_04', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_01', 'COMMONUI_ICO_ATTRIBUTE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_02', 'COMMONUI_ICO_ATTRIBUTE_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_03', 'COMMONUI_ICO_ATTRIBUTE_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_05_S', 'COMMONUI_ICO_MASTERY_05_S', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGEMYPAGE_LOGINBONUSDIALOG', 'UIPageMypage_LoginBonusDialog', 'Release/300_MyPage/UIPageMypage_LoginBonusDialog', '', '0', '', '0'),
+('RES_ID_LOGINBONUS_CHARA01', 'LOGINBONUS_CHARA01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0101_ICON', 'I0101_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0102_ICON', 'I0102_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- the screens that my page's cells and the global navigation go to (the plainest: the screen and the navigation over it)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSHOP', 'UIScreenShop', 'Release/Screens/UIScreenShop', '', '0', '', '0'),
+('RES_ID_UISCREENFREEBATTLE', 'UIScreenFreeBattle', 'Release/Screens/UIScreenFreeBattle', '', '0', '', '0'),
+('RES_ID_UISCREENWATCHING', 'UIScreenWatching', 'Release/Screens/UIScreenWatching', '', '0', '', '0'),
+('RES_ID_UISCREENSTAGEMAKER', 'UIScreenStageMaker', 'Release/Screens/UIScreenStageMaker', '', '0', '', '0'),
+('RES_ID_UISCREENFORMATION', 'UIScreenFormation', 'Release/Screens/UIScreenFormation', '', '0', '', '0'),
+('RES_ID_UISCREENEMBLEMEDITOR', 'UIScreenEmblemEditor', 'Release/Screens/UIScreenEmblemEditor', '', '0', '', '0'),
+('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
+('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
+('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
 -- the talk scenes (UIScreenTalkStory, its talk page with the LWF background, the talk character), their scenarios
 -- (RES_ID_<step>_JSON, Release/Talk) and what those name: backgrounds, characters (art not to be had: blank placeholders)
 INSERT INTO RES_ID_INFO_MST VALUES
