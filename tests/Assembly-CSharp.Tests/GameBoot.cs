@@ -58,6 +58,22 @@ public static class GameBoot
         }, 6000), "my page never came up\n" + TextScreen.Snapshot());
     }
 
+    /// <summary>Boots with no user and registers one by taps, as a new player does: the title's start button, the download
+    /// dialog, the agreement, the name, its confirmation, no Twitter, the boot tips' start; the tutorial's first step follows.</summary>
+    public static void Register(string name)
+    {
+        const string pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenRegist/Pages/";
+        ToTitle();
+        Tap(TitlePage + "/Buttons/btNext");
+        Tap(pages + "UIPageCommon_OkDialog/btOk");
+        Tap(pages + "UIPageTitle_Regist/tgAgreement");
+        Type(pages + "UIPageTitle_Regist/inputName", name);
+        Tap(pages + "UIPageTitle_Regist/btConfirm");
+        Tap(pages + "UIPageCommon_YesNoDialog/btYes");
+        Tap(pages + "UIPageCommon_YesNoDialog/btNo");
+        Tap(pages + "UIPageCommon_BootTips/NextButton");
+    }
+
     /// <summary>Whether the page at that path is up, its content manager idle and the page not busy.</summary>
     public static bool Idle(string path)
     {
