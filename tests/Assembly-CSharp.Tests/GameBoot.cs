@@ -35,6 +35,20 @@ public static class GameBoot
     /// user/mainPage asks for over itself).</summary>
     public static void ToMyPage(string serverData = null)
     {
+        ToTitleAsUser(serverData);
+        Assert.True(UICamera.Tap(TextScreen.Find(TitlePage + "/Buttons/btNext")));
+        Assert.True(Engine.RunUntil(() =>
+        {
+            // up and idle, or idle under a page that it opened over itself
+            var go = GameObject.Find(MyPage);
+            var page = go == null ? null : go.GetComponent<SAUIContentBase>();
+            return page != null && page.IsInitComplete && page.ContentRoot.IsStateIdle && (!page.IsBusy || !page.ContentRoot.IsCurrent(page));
+        }, 6000), "my page never came up\n" + TextScreen.Snapshot());
+    }
+
+    /// <summary>Boots as a registered user whose tutorial has ended and runs until the title page is idle.</summary>
+    public static void ToTitleAsUser(string serverData = null)
+    {
         Boot(serverData, null, () =>
         {
             // as AccountManager's recorded properties (SAUtil_DataRecorder) and the bundle download save them
@@ -48,14 +62,6 @@ public static class GameBoot
             PlayerPrefs.Save();
         });
         Assert.True(Engine.RunUntil(() => Idle(TitlePage), 600));
-        Assert.True(UICamera.Tap(TextScreen.Find(TitlePage + "/Buttons/btNext")));
-        Assert.True(Engine.RunUntil(() =>
-        {
-            // up and idle, or idle under a page that it opened over itself
-            var go = GameObject.Find(MyPage);
-            var page = go == null ? null : go.GetComponent<SAUIContentBase>();
-            return page != null && page.IsInitComplete && page.ContentRoot.IsStateIdle && (!page.IsBusy || !page.ContentRoot.IsCurrent(page));
-        }, 6000), "my page never came up\n" + TextScreen.Snapshot());
     }
 
     /// <summary>Boots with no user and registers one by taps, as a new player does: the title's start button, the download

@@ -262,5 +262,22 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_LWF_STORYBACK', 'lwf_StoryBack', 'Release/140_Talk/lwf_StoryBack', '', '0', '', '0'),
 ('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_TEXTCURSOR', '', '0', '', '0'),
 ('RES_ID_S0030_TALK_JSON', 'S0030_TALK', 'Release/Talk/S0030_TALK', '', '0', '', '0'),
+('RES_ID_STORY10101_OP_JSON', 'STORY10101_OP', 'Release/Talk/STORY10101_OP', '', '0', '', '0'),
 ('RES_ID_BG_STORY_01', 'BG_STORY_01', 'Release/Talk/BG_STORY_01', '', '0', '', '0'),
 ('RES_ID_I0002_TALK', 'I0002_TALK', 'Release/Chara/I0002_TALK', '', '0', '', '0');
+-- the story progress (UIScreenStageProgress: the stage's waves, turn and party between a quest's battles) and its parts;
+-- the stage's background (I<BACKGROUND_FILE_PATH>_STEP; art not to be had: a blank placeholder)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/150_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEPROGRESS', 'UIPageStageProgress', 'Release/150_StageProgress/UIPageStageProgress', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PROGRESSCURSOR', 'UIObject_ProgressCursor', 'Release/150_StageProgress/UIObject_ProgressCursor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEPROGRESSLINE', 'UIObj_LineObj', 'Release/150_StageProgress/UIObj_LineObj', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WAVEPOINTER', 'UIObject_WavePointer', 'Release/150_StageProgress/UIObject_WavePointer', '', '0', '', '0'),
+('RES_ID_I0101_STEP', 'I0101_STEP', 'Release/150_StageProgress/I0101_STEP', '', '0', '', '0'),
+-- where the stage progress goes on to: the next battle's formation (the plainest screen)
+('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/Screens/UIScreenElection', '', '0', '', '0');
+-- the quest screens' sprites a stage's info loads (SelectStageInfo; also the quest select's: kept if already there)
+INSERT OR IGNORE INTO RES_ID_INFO_MST VALUES
+('RES_ID_QUESTSCREEN_BG_LIST_01', 'QUESTSCREEN_BG_LIST_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_01', 'QUESTSCREEN_BTN_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_03', 'QUESTSCREEN_BOR_03', '', '', '0', 'COMMONUIATLAS', '1');

@@ -187,7 +187,7 @@ namespace WeldaNex
             }
             if (_background != null && !string.IsNullOrEmpty(data.BGImage))
             {
-                SAResourceManager.LoadResourceObject<Texture2D>("RES_ID_" + data.BGImage.ToUpper(), texture => _background.Texture = texture);
+                SAResourceManager.LoadResource<Texture2D>("RES_ID_" + data.BGImage.ToUpper(), texture => _background.Texture = texture);
             }
             foreach (var chara in data.TalkCharaInfoList)
             {
