@@ -17,7 +17,7 @@ public static class Scenes
 
     // boot: the UI root (named as MGManager and MGChrParam find it) with its cameras (NGUI's, and the one SALWFObjectBase
     // finds by name), the root the pages go under (GUIRootMain) and the fader (MaskObject, its mask widget on itself); the
-    // AppManager wired to them.
+    // AppManager wired to them; the push plug-in's object (FelloPush), which LocalPush finds in the scene.
     static void BuildBoot()
     {
         var uiRoot = new GameObject("WeldaNexUIRoot_UI");
@@ -30,6 +30,7 @@ public static class Scenes
         var mask = Child(uiRoot, "MaskObject");
         var maskObject = mask.AddComponent<WeldaNex.UIMaskFader>();
         Set(maskObject, "_mask", mask.AddComponent<UIWidget>());
+        new GameObject("FelloPush").AddComponent<FelloPush>();
 
         var app = new GameObject("AppManager");
         app.SetActive(false);

@@ -6,7 +6,8 @@
 //     "components": [ "UIButton", { "type": "UILabel", "fields": { "text": "OK", "enabled": true, "target": "Path/In/Prefab" } } ],
 //     "children": [ { same shape } ] }
 // A string given to an engine-object field is a path from the prefab's root ("" is the root itself); the field gets that object,
-// or its component of the field's type. Fields the description leaves out are then filled as in a blank prefab.
+// or its component of the field's type (of several that fit, such as an EventDelegate's MonoBehaviour target, the first that
+// the description names there, as the designer picked it, before those that [RequireComponent] added). Fields the description leaves out are then filled as in a blank prefab.
 // Prefabs live under one inactive object kept across scenes, so they never wake up, update or show; Instantiate makes live copies.
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,8 @@ namespace UnityEngine
     internal static class Prefabs
     {
         static GameObject holder;
+        // the components each object's description names, in its order, while a description is built
+        static readonly Dictionary<GameObject, List<Component>> named = new Dictionary<GameObject, List<Component>>();
 
         internal static Transform Holder
         {
@@ -98,6 +101,7 @@ namespace UnityEngine
                 if (kv.Value.ValueKind == JsonValueKind.Object) set = JsonValues.Fill(kv.Key, kv.Value, resolve);
                 FillBlanks(kv.Key, set, 0);
             }
+            named.Clear();
             return go;
         }
 
@@ -111,6 +115,9 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
             if (type == typeof(Transform)) return t;
+            List<Component> listed;
+            if (named.TryGetValue(t.gameObject, out listed))
+                foreach (var c in listed) if (type.IsInstanceOfType(c)) return c;
             return t.GetComponent(type);
         }
 
@@ -146,6 +153,8 @@ namespace UnityEngine
                     foreach (var have in go.GetComponents(t)) if (!claimed.Contains(have)) { c = have; break; }
                     if (c == null) c = go.AddComponent(t);
                     claimed.Add(c);
+                    if (!named.ContainsKey(go)) named[go] = new List<Component>();
+                    named[go].Add(c);
                     JsonElement fields = default(JsonElement);
                     if (ce.ValueKind == JsonValueKind.Object) ce.TryGetProperty("fields", out fields);
                     pending.Add(new KeyValuePair<Component, JsonElement>(c, fields));

@@ -7,13 +7,20 @@ using WeldaNex;
 
 public class LocalPush : SAManagerBase<LocalPush>
 {
-	/// <summary>The kinds of notification the user can switch; the files name none.</summary>
+	/// <summary>The kinds of notification the user can switch (the settings page shows a switch for each); the files
+	/// name none by itself: the rival's challenge (the my page's rival battle notice) and the AP recovered.</summary>
 	public enum NOTIFICATION_OPTION_TYPE
 	{
+		RIVAL_BATTLE,
+		AP_RECOVERY,
 	}
 
 	/// <summary>Each kind of notification with the text the settings page shows for it.</summary>
-	public static readonly Dictionary<NOTIFICATION_OPTION_TYPE, string> NOTIFICATION_OPTION_TYPES = new Dictionary<NOTIFICATION_OPTION_TYPE, string>();
+	public static readonly Dictionary<NOTIFICATION_OPTION_TYPE, string> NOTIFICATION_OPTION_TYPES = new Dictionary<NOTIFICATION_OPTION_TYPE, string>
+	{
+		{ NOTIFICATION_OPTION_TYPE.RIVAL_BATTLE, "ライバルからの挑戦" },
+		{ NOTIFICATION_OPTION_TYPE.AP_RECOVERY, "AP全回復" },
+	};
 
 	private FelloPush _pushObject;
 
