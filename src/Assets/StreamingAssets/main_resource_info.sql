@@ -194,4 +194,19 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEBLACKLIST', 'UIPageBlackList', 'Release/400_Other/UIPageBlackList', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_RIVALCELL', 'UIObjectRivalCell', 'Release/400_Other/UIObjectRivalCell', '', '0', '', '0'),
 ('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_TEXTCURSOR', '', '0', '', '0'),
-('RES_ID_SE_UI_ATTACH', 'SE_UI_ATTACH', 'Release/Sound/SE_UI_ATTACH', '', '0', '', '0');
+('RES_ID_SE_UI_ATTACH', 'SE_UI_ATTACH', 'Release/Sound/SE_UI_ATTACH', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARY', 'UIPageOther_Library', 'Release/400_Other/UIPageOther_Library', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL', 'UICommonObject_CharacterThumbnail', 'Release/400_Other/UICommonObject_CharacterThumbnail', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+-- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
+('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_01', 'COMMONUI_THUMB_FRAME_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_02', 'COMMONUI_THUMB_FRAME_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_04', 'COMMONUI_THUMB_BG_04', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_02', 'COMMONUI_THUMB_BG_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_01', 'COMMONUI_ICO_ATTRIBUTE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_02', 'COMMONUI_ICO_ATTRIBUTE_02', '', '', '0', 'COMMONUIATLAS', '1');
