@@ -180,7 +180,36 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+-- my page (the registered user's start) and the global navigation over its screens
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENMYPAGE', 'UIScreenMypage', 'Release/300_MyPage/UIScreenMypage', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_MAIN', 'UIPageMypage_Main', 'Release/300_MyPage/UIPageMypage_Main', '', '0', '', '0'),
+('RES_ID_UIOVERPAGEGNAVI_MAIN', 'UIOverPageGNavi_Main', 'Release/100_Common/UIOverPageGNavi_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_CREATECELL', 'UIObjectMypage_CreateCell', 'Release/300_MyPage/UIObjectMypage_CreateCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MYPAGEBANNERCELL', 'UIObject_MypageBannerCell', 'Release/300_MyPage/UIObject_MypageBannerCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_CELLDISABLEOBJECT', 'UIObjectMypage_CellDisableObject', 'Release/300_MyPage/UIObjectMypage_CellDisableObject', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL', 'UICommonObject_CharacterThumbnail', 'Release/100_Common/UICommonObject_CharacterThumbnail', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_02', 'COMMONUI_DECO_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_DECO_03', 'COMMONUI_DECO_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER001_MYROOM', 'BANNER001_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER002_MYROOM', 'BANNER002_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER003_GNAVI', 'BANNER003_GNAVI', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_ICON', 'I0001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0002_ICON', 'I0002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_00', 'COMMONUI_THUMB_FRAME_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_01', 'COMMONUI_THUMB_FRAME_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_02', 'COMMONUI_THUMB_FRAME_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_01', 'COMMONUI_THUMB_BG_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_02', 'COMMONUI_THUMB_BG_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_03', 'COMMONUI_THUMB_BG_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_04', 'COMMONUI_THUMB_BG_04', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_01', 'COMMONUI_ICO_ATTRIBUTE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_02', 'COMMONUI_ICO_ATTRIBUTE_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_03', 'COMMONUI_ICO_ATTRIBUTE_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_05_S', 'COMMONUI_ICO_MASTERY_05_S', '', '', '0', 'COMMONUIATLAS', '1');
+-- the other screen (library, skins, options) and the black list
+INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
 ('RES_ID_UIPAGEOTHER_MAIN', 'UIPageOther_Main', 'Release/400_Other/UIPageOther_Main', '', '0', '', '0'),
 ('RES_ID_UIPAGEOTHER_FPSSETTING', 'UIPageOther_FPSSetting', 'Release/400_Other/UIPageOther_FPSSetting', '', '0', '', '0'),
@@ -198,15 +227,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEOTHER_LIBRARY', 'UIPageOther_Library', 'Release/400_Other/UIPageOther_Library', '', '0', '', '0'),
 ('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
-('RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL', 'UICommonObject_CharacterThumbnail', 'Release/400_Other/UICommonObject_CharacterThumbnail', '', '0', '', '0'),
 ('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
 ('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
 -- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
 ('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_THUMB_FRAME_01', 'COMMONUI_THUMB_FRAME_01', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_THUMB_FRAME_02', 'COMMONUI_THUMB_FRAME_02', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_THUMB_BG_04', 'COMMONUI_THUMB_BG_04', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_THUMB_BG_02', 'COMMONUI_THUMB_BG_02', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_ICO_ATTRIBUTE_01', 'COMMONUI_ICO_ATTRIBUTE_01', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_ICO_ATTRIBUTE_02', 'COMMONUI_ICO_ATTRIBUTE_02', '', '', '0', 'COMMONUIATLAS', '1');
+('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
