@@ -11,6 +11,17 @@ public static class Server
     // The header that SAWWWManagerBase reads: authorised, no error.
     const string Header = "{\"hasSystemError\":0,\"hasError\":0,\"errorCode\":0,\"authFlg\":1,\"isMaintenance\":\"0\"}";
 
+    /// <summary>The header of the API answers: the file that GAME_SERVER_HEADER names while it exists (maintenance, an
+    /// error code), else authorised with no error.</summary>
+    static string CurrentHeader
+    {
+        get
+        {
+            string file = Environment.GetEnvironmentVariable("GAME_SERVER_HEADER");
+            return !string.IsNullOrEmpty(file) && File.Exists(file) ? File.ReadAllText(file) : Header;
+        }
+    }
+
     /// <summary>Each request served, "path body" (the posted form, decoded), oldest first.</summary>
     public static readonly List<string> Requests = new List<string>();
 
@@ -52,6 +63,8 @@ public static class Server
         string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
         string root = Path.GetFullPath(data);
         string file = Path.GetFullPath(Path.Combine(root, path));
+        // a download that is also the folder of others (an asset bundle manifest beside its bundles) is that folder's index
+        if (Directory.Exists(file)) file = Path.Combine(file, "index");
         var response = context.Response;
         if (!file.StartsWith(root) || !File.Exists(file))
         {
@@ -69,7 +82,7 @@ public static class Server
         if (path.StartsWith("appli/") && path.EndsWith(".json"))
         {
             // an API: its data file holds the result; the header carries the user's base values (baseParam.json), if any
-            string header = Header, baseParam = Path.Combine(root, "baseParam.json");
+            string header = CurrentHeader, baseParam = Path.Combine(root, "baseParam.json");
             if (File.Exists(baseParam))
                 header = header.TrimEnd('}') + ",\"baseParam\":" + System.Text.Json.JsonSerializer.Serialize(File.ReadAllText(baseParam).Trim()) + "}";
             body = Encoding.UTF8.GetBytes("{\"header\":" + header + ",\"result\":" + File.ReadAllText(file) + "}");

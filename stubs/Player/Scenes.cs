@@ -17,7 +17,7 @@ public static class Scenes
 
     // boot: the UI root (named as MGManager and MGChrParam find it) with its cameras (NGUI's, and the one SALWFObjectBase
     // finds by name), the root the pages go under (GUIRootMain) and the fader (MaskObject, its mask widget on itself); the
-    // AppManager wired to them; the push plug-in's object (FelloPush), which LocalPush finds in the scene.
+    // AppManager wired to them.
     static void BuildBoot()
     {
         var uiRoot = new GameObject("WeldaNexUIRoot_UI");
@@ -30,6 +30,12 @@ public static class Scenes
         var mask = Child(uiRoot, "MaskObject");
         var maskObject = mask.AddComponent<WeldaNex.UIMaskFader>();
         Set(maskObject, "_mask", mask.AddComponent<UIWidget>());
+        // the API manager, its dialogs (retry, errors) opened by a content manager of their own on the UI root
+        var www = new GameObject("AppWWWManager");
+        www.SetActive(false);
+        Set(www.AddComponent(GameType("AppWWWManager")), "_mng", Child(uiRoot, "GUIRootDialog").AddComponent(GameType("AppUIContentManager")));
+        www.SetActive(true);
+        // the push plug-in's object (LocalPush finds it)
         new GameObject("FelloPush").AddComponent<FelloPush>();
 
         var app = new GameObject("AppManager");
