@@ -66,14 +66,6 @@ public static class GameBoot
         return page != null && page.ContentRoot.IsStateIdle && !page.IsBusy;
     }
 
-    /// <summary>Taps the object at that path and runs until the page at pagePath is up and idle.</summary>
-    public static void TapTo(string path, string pagePath)
-    {
-        var go = TextScreen.Find(path);
-        Assert.True(go != null && UICamera.Tap(go), "cannot tap " + path + "\n" + TextScreen.Snapshot());
-        Assert.True(Engine.RunUntil(() => Idle(pagePath), 3000), pagePath + " never came up\n" + TextScreen.Snapshot());
-    }
-
     static void Save(string key, string value)
     {
         PlayerPrefs.SetString(key, SAUtility.EncryptRJ256(value));

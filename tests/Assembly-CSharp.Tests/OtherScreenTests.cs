@@ -6,34 +6,30 @@ using Xunit;
 [Collection("Engine")]
 public class OtherScreenTests
 {
+    const string GNavi = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Header";
     const string Pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenOther/Pages";
     const string Menu = Pages + "/UIPageOther_Main";
     const string NameChange = Pages + "/UIPageOther_NameChange";
 
-    // my page, the GNavi's menu, its options button, the options' name change
+    // my page, the GNavi's menu, its options button (the other screen's menu), the name change
     static void ToNameChange()
     {
         GameBoot.ToMyPage();
-        Assert.True(UICamera.Tap(TextScreen.Find("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Header/btUpperMenu")));
-        GameBoot.TapTo("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Header/Menu/btMenuOption", Menu);
-        GameBoot.TapTo(Menu + "/btNameChange", NameChange);
-    }
-
-    static void Type(string text)
-    {
-        var input = TextScreen.Find(NameChange + "/inputName").GetComponent<UIInput>();
-        input.value = text;
-        input.Submit();
-        Engine.RunFrames(2);
+        GameBoot.Tap(GNavi + "/btUpperMenu");
+        GameBoot.Tap(GNavi + "/Menu/btMenuOption");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Menu), 3000), TextScreen.Snapshot());
+        GameBoot.Tap(Menu + "/btNameChange");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(NameChange), 3000), TextScreen.Snapshot());
     }
 
     [Fact]
     public void ANewNameIsSentToTheServer()
     {
         ToNameChange();
-        Type("Hero Two");
-        GameBoot.TapTo(NameChange + "/btConfirm", Pages + "/UIPageCommon_YesNoDialog");
-        GameBoot.TapTo(Pages + "/UIPageCommon_YesNoDialog/btYes", Menu);
+        GameBoot.Type(NameChange + "/inputName", "Hero Two");
+        GameBoot.Tap(NameChange + "/btConfirm");
+        GameBoot.Tap(Pages + "/UIPageCommon_YesNoDialog/btYes");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Menu), 3000), TextScreen.Snapshot());
         Assert.Equal(new[] { "user_name=Hero Two" }, GameBoot.Sent("user/changeUserInfo").Select(form => form.Split('&').First(f => f.StartsWith("user_name="))));
         Assert.Equal("New Name", AccountManager.UserName); // the name the server answers
     }
@@ -42,10 +38,11 @@ public class OtherScreenTests
     public void AnEmptyNameCannotBeConfirmedAndOneOfSpacesIsRefused()
     {
         ToNameChange();
-        Type("");
+        GameBoot.Type(NameChange + "/inputName", "");
         Assert.False(TextScreen.Find(NameChange + "/btConfirm").GetComponent<UIButton>().isEnabled);
-        Type("   ");
-        GameBoot.TapTo(NameChange + "/btConfirm", Pages + "/UIPageCommon_OkDialog");
+        GameBoot.Type(NameChange + "/inputName", "   ");
+        GameBoot.Tap(NameChange + "/btConfirm");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "/UIPageCommon_OkDialog"), 3000), TextScreen.Snapshot());
         Assert.Equal("名前はスペース以外の文字を入力して下さい", TextScreen.Find(Pages + "/UIPageCommon_OkDialog/labelMessage").GetComponent<UILabel>().text);
         Assert.Empty(GameBoot.Sent("user/changeUserInfo"));
     }
