@@ -252,3 +252,27 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+-- the other screen (library, skins, options) and the black list
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_MAIN', 'UIPageOther_Main', 'Release/400_Other/UIPageOther_Main', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_FPSSETTING', 'UIPageOther_FPSSetting', 'Release/400_Other/UIPageOther_FPSSetting', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_NAMECHANGE', 'UIPageOther_NameChange', 'Release/400_Other/UIPageOther_NameChange', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_NOTIFICATIONSETTINGS', 'UIPageOther_NotificationSettings', 'Release/400_Other/UIPageOther_NotificationSettings', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_TOGGLELABEL', 'UICommonObject_ToggleLabel', 'Release/400_Other/UICommonObject_ToggleLabel', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GREETINGSETTING', 'UIPageCommon_GreetingSetting', 'Release/400_Other/UIPageCommon_GreetingSetting', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOBIRECSETTINGDIALOG', 'UIPageCommon_LobiRecSettingDialog', 'Release/400_Other/UIPageCommon_LobiRecSettingDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WEBVIEWDIALOG', 'UIPageCommon_WebViewDialog', 'Release/100_Common/UIPageCommon_WebViewDialog', '', '0', '', '0'),
+('RES_ID_UISCREENBLACKLIST', 'UIScreenBlackList', 'Release/400_Other/UIScreenBlackList', '', '0', '', '0'),
+('RES_ID_UIPAGEBLACKLIST', 'UIPageBlackList', 'Release/400_Other/UIPageBlackList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RIVALCELL', 'UIObjectRivalCell', 'Release/400_Other/UIObjectRivalCell', '', '0', '', '0'),
+('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_TEXTCURSOR', '', '0', '', '0'),
+('RES_ID_SE_UI_ATTACH', 'SE_UI_ATTACH', 'Release/Sound/SE_UI_ATTACH', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARY', 'UIPageOther_Library', 'Release/400_Other/UIPageOther_Library', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+-- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
+('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
