@@ -180,4 +180,18 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+-- presents (my page's mini character): the present page, its item cell, tomorrow's presents and their cell
+('RES_ID_UIPAGEMYPAGE_PRESENT', 'UIPageMypage_Present', 'Release/300_MyPage/UIPageMypage_Present', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_PRESENTCELL', 'UIObjectMypage_PresentCell', 'Release/300_MyPage/UIObjectMypage_PresentCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_TOMORROWPRESENT', 'UIPageMyPage_TomorrowPresent', 'Release/300_MyPage/UIPageMyPage_TomorrowPresent', '', '0', '', '0'),
+('RES_ID_UIOBJECT_TOMORROWPRESENTCELL', 'UIObject_TomorrowPresentCell', 'Release/300_MyPage/UIObject_TomorrowPresentCell', '', '0', '', '0'),
+-- the item icon atlas and its sprites (I<FILE_PATH>_ICON) for the server stand-in's presents; the tips NPC's atlas
+('RES_ID_ITEMICONATLAS', 'ItemIconAtlas', 'Release/Atlas/ItemIconAtlas', '', '0', '', '0'),
+('RES_ID_I80100001_ICON', 'I80100001_ICON', '', '', '0', 'ITEMICONATLAS', '1'),
+('RES_ID_I80100002_ICON', 'I80100002_ICON', '', '', '0', 'ITEMICONATLAS', '1'),
+('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'ITEMICONATLAS', '1'),
+('RES_ID_I0001_ICON', 'I0001_ICON', '', '', '0', 'ITEMICONATLAS', '1'),
+('RES_ID_I0002_ICON', 'I0002_ICON', '', '', '0', 'ITEMICONATLAS', '1'),
+('RES_ID_TIPSATLAS', 'TipsAtlas', 'Release/Atlas/TipsAtlas', '', '0', '', '0'),
+('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'TIPSATLAS', '1');
