@@ -180,8 +180,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
 -- presents (my page's mini character): the present page, its item cell, tomorrow's presents and their cell
+INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_PRESENT', 'UIPageMypage_Present', 'Release/300_MyPage/UIPageMypage_Present', '', '0', '', '0'),
 ('RES_ID_UIOBJECTMYPAGE_PRESENTCELL', 'UIObjectMypage_PresentCell', 'Release/300_MyPage/UIObjectMypage_PresentCell', '', '0', '', '0'),
 ('RES_ID_UIPAGEMYPAGE_TOMORROWPRESENT', 'UIPageMyPage_TomorrowPresent', 'Release/300_MyPage/UIPageMyPage_TomorrowPresent', '', '0', '', '0'),
