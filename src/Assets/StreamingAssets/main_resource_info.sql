@@ -276,3 +276,15 @@ INSERT INTO RES_ID_INFO_MST VALUES
 -- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
 ('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- presents (my page's mini character): the present page, its item cell, tomorrow's presents and their cell; the item
+-- icons (I<FILE_PATH>_ICON) of the server stand-in's presents and the tips NPC, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_PRESENT', 'UIPageMypage_Present', 'Release/300_MyPage/UIPageMypage_Present', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_PRESENTCELL', 'UIObjectMypage_PresentCell', 'Release/300_MyPage/UIObjectMypage_PresentCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_TOMORROWPRESENT', 'UIPageMyPage_TomorrowPresent', 'Release/300_MyPage/UIPageMyPage_TomorrowPresent', '', '0', '', '0'),
+('RES_ID_UIOBJECT_TOMORROWPRESENTCELL', 'UIObject_TomorrowPresentCell', 'Release/300_MyPage/UIObject_TomorrowPresentCell', '', '0', '', '0'),
+('RES_ID_I80100001_ICON', 'I80100001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100002_ICON', 'I80100002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100003_ICON', 'I80100003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'COMMONUIATLAS', '1');
