@@ -43,22 +43,28 @@ public static class TextScreen
         }
     }
 
-    /// <summary>The active object at that path (names joined by '/'), or null.</summary>
+    /// <summary>The active object at that path (names joined by '/'), or null. Where siblings share a name (the cells of a
+    /// list), the first of them under which the rest of the path is found.</summary>
     public static GameObject Find(string path)
     {
         var names = path.Trim('/').Split('/');
         foreach (var root in Roots())
         {
-            if (root.name != names[0]) continue;
-            var t = root;
-            for (int i = 1; i < names.Length && t != null; i++)
-            {
-                Transform next = null;
-                for (int c = 0; c < t.childCount && next == null; c++)
-                    if (t.GetChild(c).name == names[i] && t.GetChild(c).gameObject.activeSelf) next = t.GetChild(c);
-                t = next;
-            }
+            var t = root.name == names[0] ? Find(root, names, 1) : null;
             if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    static Transform Find(Transform t, string[] names, int i)
+    {
+        if (i == names.Length) return t;
+        for (int c = 0; c < t.childCount; c++)
+        {
+            var child = t.GetChild(c);
+            if (child.name != names[i] || !child.gameObject.activeSelf) continue;
+            var found = Find(child, names, i + 1);
+            if (found != null) return found;
         }
         return null;
     }

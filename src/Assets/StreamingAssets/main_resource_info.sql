@@ -180,4 +180,16 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+-- the strategist note (my page's ButtonMissionView) and the missions; their item icons and the scroll bar are sprites of
+-- the common atlas (PACK_TYPE 1); the note's and the missions' links open screens that other jobs fill (blank placeholders)
+('RES_ID_UIPAGECOMMON_STRATEGISTNOTE', 'UIPageCommon_StrategistNote', 'Release/100_Common/UIPageCommon_StrategistNote', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_MAIN', 'UIPageMission_Main', 'Release/140_Mission/UIPageMission_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MISSIONCELL', 'UIObjectMissionCell', 'Release/140_Mission/UIObjectMissionCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_DIALOG', 'UIPageMission_Dialog', 'Release/140_Mission/UIPageMission_Dialog', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I9001_ICON', 'I9001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I9002_ICON', 'I9002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/300_Rival/UIScreenRival', '', '0', '', '0'),
+('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/310_Arena/UIScreenArena', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0');
