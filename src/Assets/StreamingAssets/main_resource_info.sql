@@ -192,4 +192,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I9002_ICON', 'I9002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/300_Rival/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/310_Arena/UIScreenArena', '', '0', '', '0'),
-('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0');
+('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0'),
+-- a novice mission's battle (AppNoviceMissionManager): its hint pop-up
+('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
+('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');

@@ -186,7 +186,7 @@ public class MGPhase_BattleStart : MGPhaseBase
             result.hintTitle,
             result.hintMessage,
             MGManager.BattleData.BattleInfo.areaInfo.TURN);
-        MGManager.Page.ContentRoot.PageOpen("RES_ID_UIPageMainGame_BattleInfomation", _sender);
+        MGManager.Page.ContentRoot.PageOpen("RES_ID_UIPageMainGame_BattleInfomation", _sender, true);
 
         yield return 0;
         while (MGManager.Page.IsBusy)
