@@ -253,16 +253,13 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
 INSERT INTO RES_ID_INFO_MST VALUES
--- the strategist note (my page's ButtonMissionView) and the missions; their item icons and the scroll bar are sprites of
+-- the strategist note (my page's ButtonMissionView) and the missions; the scroll bar is a sprite of
 -- the common atlas (PACK_TYPE 1); the note's and the missions' links open screens that other jobs fill
 ('RES_ID_UIPAGECOMMON_STRATEGISTNOTE', 'UIPageCommon_StrategistNote', 'Release/100_Common/UIPageCommon_StrategistNote', '', '0', '', '0'),
 ('RES_ID_UIPAGEMISSION_MAIN', 'UIPageMission_Main', 'Release/140_Mission/UIPageMission_Main', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_MISSIONCELL', 'UIObjectMissionCell', 'Release/140_Mission/UIObjectMissionCell', '', '0', '', '0'),
 ('RES_ID_UIPAGEMISSION_DIALOG', 'UIPageMission_Dialog', 'Release/140_Mission/UIPageMission_Dialog', '', '0', '', '0'),
 ('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_I9001_ICON', 'I9001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_I9002_ICON', 'I9002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0'),
 -- a novice mission's battle (AppNoviceMissionManager): its hint pop-up
 ('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
