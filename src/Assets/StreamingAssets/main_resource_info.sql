@@ -288,3 +288,14 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I80100003_ICON', 'I80100003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'COMMONUIATLAS', '1');
+INSERT INTO RES_ID_INFO_MST VALUES
+-- the strategist note (my page's ButtonMissionView) and the missions (the scroll bar's sprite is the
+-- library's row); the note's and the missions' links open screens that other jobs fill
+('RES_ID_UIPAGECOMMON_STRATEGISTNOTE', 'UIPageCommon_StrategistNote', 'Release/100_Common/UIPageCommon_StrategistNote', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_MAIN', 'UIPageMission_Main', 'Release/140_Mission/UIPageMission_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MISSIONCELL', 'UIObjectMissionCell', 'Release/140_Mission/UIObjectMissionCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_DIALOG', 'UIPageMission_Dialog', 'Release/140_Mission/UIPageMission_Dialog', '', '0', '', '0'),
+-- a novice mission's battle (AppNoviceMissionManager): its hint pop-up
+('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
+('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
