@@ -263,3 +263,25 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I90400002_TIPS', 'I90400002_TIPS', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_UIPAGESTAGECOSTCHECK', 'UIPageStageCostCheck', 'Release/400_Quest/UIPageStageCostCheck', '', '0', '', '0'),
 ('RES_ID_UIPAGESTAGECHALLENGE', 'UIPageStageChallenge', 'Release/400_Quest/UIPageStageChallenge', '', '0', '', '0');
+-- the hero of the battle (quests' character select) and its decks
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENCHARACTERSELECT', 'UIScreenCharacterSelect', 'Release/410_CharacterSelect/UIScreenCharacterSelect', '', '0', '', '0'),
+('RES_ID_UIPAGECHARACTERSELECT', 'UIPageCharacterSelect', 'Release/410_CharacterSelect/UIPageCharacterSelect', '', '0', '', '0'),
+('RES_ID_I0001_SELICON', 'I0001_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0003_SELICON', 'I0003_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/410_CharacterSelect/I0001_CUTIN', '', '0', '', '0'),
+('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/410_CharacterSelect/I0003_CUTIN', '', '0', '', '0');
+-- the stage progress that the character select hands the quest on to (its start button goes to the battle's placement)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/420_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEPROGRESS', 'UIPageStageProgress', 'Release/420_StageProgress/UIPageStageProgress', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PROGRESSCURSOR', 'UIObject_ProgressCursor', 'Release/420_StageProgress/UIObject_ProgressCursor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEPROGRESSLINE', 'UIObject_StageProgressLine', 'Release/420_StageProgress/UIObject_StageProgressLine', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WAVEPOINTER', 'UIObject_WavePointer', 'Release/420_StageProgress/UIObject_WavePointer', '', '0', '', '0'),
+('RES_ID_I0001_STEP', 'I0001_STEP', 'Release/420_StageProgress/I0001_STEP', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_MASTERY_01_S', 'COMMONUI_ICO_MASTERY_01_S', '', '', '0', 'COMMONUIATLAS', '1');
+-- the placement before a battle (the stage progress's start)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
+('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
