@@ -82,7 +82,7 @@ public static class Server
         if (path.StartsWith("appli/") && path.EndsWith(".json"))
         {
             // an API: its data file holds the result; the header carries the user's base values (baseParam.json), if any
-            string header = CurrentHeader, baseParam = Path.Combine(root, "baseParam.json");
+            string header = CurrentHeader.Trim(), baseParam = Path.Combine(root, "baseParam.json");
             if (File.Exists(baseParam))
                 header = header.TrimEnd('}') + ",\"baseParam\":" + System.Text.Json.JsonSerializer.Serialize(File.ReadAllText(baseParam).Trim()) + "}";
             body = Encoding.UTF8.GetBytes("{\"header\":" + header + ",\"result\":" + File.ReadAllText(file) + "}");
