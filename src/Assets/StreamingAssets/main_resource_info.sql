@@ -299,3 +299,51 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
 ('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
+-- quests (my page's ExpeditionCell and HeroesCell): quest select, stage select, stage confirmation and their cells
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_SE_UI_TRANSITION_ENTER', 'SE_UI_TRANSITION', 'Release/Sound/SE_UI_TRANSITION', '', '0', '', '0'),
+('RES_ID_UIPAGEQUESTSELECT', 'UIPageQuestSelect', 'Release/400_Quest/UIPageQuestSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_QUESTCELL', 'UIObject_QuestCell', 'Release/400_Quest/UIObject_QuestCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LOCKCHAIN', 'UIObject_LockChain', 'Release/400_Quest/UIObject_LockChain', '', '0', '', '0'),
+('RES_ID_UIOBJECT_QUESTBANNERCELL', 'UIObject_QuestBannerCell', 'Release/300_MyPage/UIObject_MypageBannerCell', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_BG_LIST_00', 'QUESTSCREEN_BG_LIST_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BG_LIST_01', 'QUESTSCREEN_BG_LIST_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_00', 'QUESTSCREEN_BTN_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_01', 'QUESTSCREEN_BTN_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_00', 'QUESTSCREEN_BOR_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_03', 'QUESTSCREEN_BOR_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_BATTLE', 'I0001_BATTLE', 'Release/400_Quest/I0001_BATTLE', '', '0', '', '0'),
+('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/400_Quest/I0001_FULL', '', '0', '', '0'),
+('RES_ID_I0002_BATTLE', 'I0002_BATTLE', 'Release/400_Quest/I0002_BATTLE', '', '0', '', '0'),
+('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/400_Quest/I0002_FULL', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGESELECT', 'UIPageStageSelect', 'Release/400_Quest/UIPageStageSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGECELL', 'UIObject_StageCell', 'Release/400_Quest/UIObject_StageCell', '', '0', '', '0'),
+('RES_ID_I90001_ICON', 'I90001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90002_ICON', 'I90002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGECONFIRMATION', 'UIPageStageConfirmation', 'Release/400_Quest/UIPageStageConfirmation', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEREWARDCELL', 'UIObject_StageRewardCell', 'Release/400_Quest/UIObject_StageRewardCell', '', '0', '', '0'),
+('RES_ID_I90400002_TIPS', 'I90400002_TIPS', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGECOSTCHECK', 'UIPageStageCostCheck', 'Release/400_Quest/UIPageStageCostCheck', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGECHALLENGE', 'UIPageStageChallenge', 'Release/400_Quest/UIPageStageChallenge', '', '0', '', '0');
+-- the hero of the battle (quests' character select) and its decks
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENCHARACTERSELECT', 'UIScreenCharacterSelect', 'Release/410_CharacterSelect/UIScreenCharacterSelect', '', '0', '', '0'),
+('RES_ID_UIPAGECHARACTERSELECT', 'UIPageCharacterSelect', 'Release/410_CharacterSelect/UIPageCharacterSelect', '', '0', '', '0'),
+('RES_ID_I0001_SELICON', 'I0001_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0003_SELICON', 'I0003_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/410_CharacterSelect/I0001_CUTIN', '', '0', '', '0'),
+('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/410_CharacterSelect/I0003_CUTIN', '', '0', '', '0');
+-- the stage progress that the character select hands the quest on to (its start button goes to the battle's placement)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/420_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEPROGRESS', 'UIPageStageProgress', 'Release/420_StageProgress/UIPageStageProgress', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PROGRESSCURSOR', 'UIObject_ProgressCursor', 'Release/420_StageProgress/UIObject_ProgressCursor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEPROGRESSLINE', 'UIObject_StageProgressLine', 'Release/420_StageProgress/UIObject_StageProgressLine', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WAVEPOINTER', 'UIObject_WavePointer', 'Release/420_StageProgress/UIObject_WavePointer', '', '0', '', '0'),
+('RES_ID_I0001_STEP', 'I0001_STEP', 'Release/420_StageProgress/I0001_STEP', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_MASTERY_01_S', 'COMMONUI_ICO_MASTERY_01_S', '', '', '0', 'COMMONUIATLAS', '1');
+-- the placement before a battle (the stage progress's start)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
+('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
