@@ -13,8 +13,8 @@ public class StageProgressTests
     public void ARestartBetweenAQuestsBattlesShowsTheStageProgressAndGoesOnToTheNextBattle()
     {
         GameBoot.ToTitleAsUser(GameBoot.ServerDataWith(("common/getGlobalInfo", @"{""battleInfo"": { ""BATTLE_STATUS"": 21,
-            ""BATTLE_DIV"": 1, ""BATTLE_ID"": ""1"", ""STAGE_ID"": 10101, ""VICTORY_DIV"": 1, ""stageInfo"": { ""QUEST_STAGE_CODE"": 10101,
-            ""STAGE_NAME"": ""はじまりの平原"", ""DIFFICULTY"": 1, ""OPEN_FLG"": 1, ""OP_SCENARIO_ID"": """", ""ACHIEVEMENT_INFO"": [
+            ""BATTLE_DIV"": 1, ""BATTLE_ID"": ""1"", ""STAGE_ID"": 101, ""VICTORY_DIV"": 1, ""stageInfo"": { ""QUEST_STAGE_CODE"": 101,
+            ""STAGE_NAME"": ""Stage 1-1"", ""DIFFICULTY"": 1, ""OPEN_FLG"": 1, ""OP_SCENARIO_ID"": """", ""ACHIEVEMENT_INFO"": [
             { ""ACHIEVEMENT_ID"": 1, ""DETAIL"": ""Win"", ""ITEM_NAME"": ""Gem"", ""AMOUNT"": 5, ""FILE_PATH"": ""0001"", ""IS_CLEAR"": 0 },
             { ""ACHIEVEMENT_ID"": 2, ""DETAIL"": ""Win in 5 turns"", ""ITEM_NAME"": ""Gem"", ""AMOUNT"": 10, ""FILE_PATH"": ""0001"", ""IS_CLEAR"": 0 } ] } } }")));
         GameBoot.Tap(GameBoot.TitlePage + "/Buttons/btNext");
@@ -22,8 +22,8 @@ public class StageProgressTests
         GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenTitle/Pages/UIPageCommon_YesNoDialog/btYes");
 
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Page.TrimEnd('/')), 1200), TextScreen.Snapshot());
-        Assert.Contains("stage_code=10101", Assert.Single(GameBoot.Sent("quest/getAreaList")));
-        Assert.Equal("はじまりの平原", TextScreen.Find(Page + "StageInfo/Title").GetComponent<UILabel>().text);
+        Assert.Contains("stage_code=101", Assert.Single(GameBoot.Sent("quest/getAreaList")));
+        Assert.Equal("Stage 1-1", TextScreen.Find(Page + "StageInfo/Title").GetComponent<UILabel>().text);
         Assert.Equal("3/10", TextScreen.Find(Page + "StageInfo/Turn").GetComponent<UILabel>().text);
         Assert.Equal("Hero", TextScreen.Find(Page + "Party/Name").GetComponent<UILabel>().text);
         Assert.Equal(3, TextScreen.Find(Page + "Progress/Pointers").GetComponentsInChildren<UIObject_WavePointer>().Length);
