@@ -252,3 +252,20 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+-- the emblem editor (GNavi icEmblem): its page, the parts cell, and the parts' sprites (RES_ID_I<FILE_PATH> of emblem/getEmblem)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEEMBLEMEDITOR', 'UIPageEmblemEditor', 'Release/400_Emblem/UIPageEmblemEditor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PARTSCELL', 'UIObject_PartsCell', 'Release/400_Emblem/UIObject_PartsCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_TAB_BG_02_02', 'COMMONUI_TAB_BG_02_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201001', 'I60201001', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201002', 'I60201002', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201011', 'I60201011', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201012', 'I60201012', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300001', 'I60300001', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300003', 'I60300003', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300011', 'I60300011', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201000', 'I60201000', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201010', 'I60201010', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300000', 'I60300000', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300010', 'I60300010', '', '', '0', 'COMMONUIATLAS', '1');
