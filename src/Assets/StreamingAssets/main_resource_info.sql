@@ -269,3 +269,49 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I60201010', 'I60201010', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I60300000', 'I60300000', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I60300010', 'I60300010', '', '', '0', 'COMMONUIATLAS', '1');
+-- the other screen (library, skins, options) and the black list
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_MAIN', 'UIPageOther_Main', 'Release/400_Other/UIPageOther_Main', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_FPSSETTING', 'UIPageOther_FPSSetting', 'Release/400_Other/UIPageOther_FPSSetting', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_NAMECHANGE', 'UIPageOther_NameChange', 'Release/400_Other/UIPageOther_NameChange', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_NOTIFICATIONSETTINGS', 'UIPageOther_NotificationSettings', 'Release/400_Other/UIPageOther_NotificationSettings', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_TOGGLELABEL', 'UICommonObject_ToggleLabel', 'Release/400_Other/UICommonObject_ToggleLabel', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GREETINGSETTING', 'UIPageCommon_GreetingSetting', 'Release/400_Other/UIPageCommon_GreetingSetting', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOBIRECSETTINGDIALOG', 'UIPageCommon_LobiRecSettingDialog', 'Release/400_Other/UIPageCommon_LobiRecSettingDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WEBVIEWDIALOG', 'UIPageCommon_WebViewDialog', 'Release/100_Common/UIPageCommon_WebViewDialog', '', '0', '', '0'),
+('RES_ID_UISCREENBLACKLIST', 'UIScreenBlackList', 'Release/400_Other/UIScreenBlackList', '', '0', '', '0'),
+('RES_ID_UIPAGEBLACKLIST', 'UIPageBlackList', 'Release/400_Other/UIPageBlackList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RIVALCELL', 'UIObjectRivalCell', 'Release/400_Other/UIObjectRivalCell', '', '0', '', '0'),
+('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_TEXTCURSOR', '', '0', '', '0'),
+('RES_ID_SE_UI_ATTACH', 'SE_UI_ATTACH', 'Release/Sound/SE_UI_ATTACH', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARY', 'UIPageOther_Library', 'Release/400_Other/UIPageOther_Library', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
+-- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
+('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- presents (my page's mini character): the present page, its item cell, tomorrow's presents and their cell; the item
+-- icons (I<FILE_PATH>_ICON) of the server stand-in's presents and the tips NPC, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_PRESENT', 'UIPageMypage_Present', 'Release/300_MyPage/UIPageMypage_Present', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_PRESENTCELL', 'UIObjectMypage_PresentCell', 'Release/300_MyPage/UIObjectMypage_PresentCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_TOMORROWPRESENT', 'UIPageMyPage_TomorrowPresent', 'Release/300_MyPage/UIPageMyPage_TomorrowPresent', '', '0', '', '0'),
+('RES_ID_UIOBJECT_TOMORROWPRESENTCELL', 'UIObject_TomorrowPresentCell', 'Release/300_MyPage/UIObject_TomorrowPresentCell', '', '0', '', '0'),
+('RES_ID_I80100001_ICON', 'I80100001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100002_ICON', 'I80100002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100003_ICON', 'I80100003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'COMMONUIATLAS', '1');
+INSERT INTO RES_ID_INFO_MST VALUES
+-- the strategist note (my page's ButtonMissionView) and the missions (the scroll bar's sprite is the
+-- library's row); the note's and the missions' links open screens that other jobs fill
+('RES_ID_UIPAGECOMMON_STRATEGISTNOTE', 'UIPageCommon_StrategistNote', 'Release/100_Common/UIPageCommon_StrategistNote', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_MAIN', 'UIPageMission_Main', 'Release/140_Mission/UIPageMission_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MISSIONCELL', 'UIObjectMissionCell', 'Release/140_Mission/UIObjectMissionCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_DIALOG', 'UIPageMission_Dialog', 'Release/140_Mission/UIPageMission_Dialog', '', '0', '', '0'),
+-- a novice mission's battle (AppNoviceMissionManager): its hint pop-up
+('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
+('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
