@@ -252,3 +252,46 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+-- the shop: the gacha page, its boxes (RES_ID_I<OBJECT_FILE_PATH>_*) and tickets (RES_ID_I<FILE_PATH>_ICON) of gacha/getList, its sounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESHOP_MAIN', 'UIPageShop_Main', 'Release/400_Shop/UIPageShop_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTGACHA_GACHAINFO', 'UIObjectGacha_GachaInfo', 'Release/400_Shop/UIObjectGacha_GachaInfo', '', '0', '', '0'),
+('RES_ID_UIOBJECTGACHA_PICKUPSERVANT', 'UIObjectGacha_PickupServant', 'Release/400_Shop/UIObjectGacha_PickupServant', '', '0', '', '0'),
+('RES_ID_I90300001_BLUR', 'I90300001_BLUR', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300001_BOX', 'I90300001_BOX', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300001_CLOSE', 'I90300001_CLOSE', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300001_OPEN', 'I90300001_OPEN', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_BLUR', 'I90300002_BLUR', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_BOX', 'I90300002_BOX', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_CLOSE', 'I90300002_CLOSE', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_OPEN', 'I90300002_OPEN', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I40500001_ICON', 'I40500001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I40600001_ICON', 'I40600001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_03', 'COMMONUI_THUMB_FRAME_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SE_LWF_GACHABOX_ENTER', 'SE_LWF_GACHABOX_ENTER', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_LWF_GACHABOX_BOARD_DOWN', 'SE_LWF_GACHABOX_BOARD_DOWN', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_BUTTON_SELECTING', '', '0', '', '0'),
+('RES_ID_SE_UI_USE_GEM', 'SE_UI_USE_GEM', 'Release/Sound/SE_UI_BUTTON_MAIN', '', '0', '', '0');
+-- a gacha's draw: the box and the meeting (LWF), their textures (the crystals RES_ID_I2020000<rank>_ICON_GET, RES_ID_I<ITEM_CODE>_FULL of
+-- gacha/execute's units), the result page that opens the unit's detail
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_GACHABOX', 'UIPageCommon_GachaBox', 'Release/400_Shop/UIPageCommon_GachaBox', '', '0', '', '0'),
+('RES_ID_LWF_GACHABOX', 'lwf_GachaBox', 'Release/400_Shop/lwf_GachaBox', '', '0', '', '0'),
+('RES_ID_I20200001_ICON_GET', 'I20200001_ICON_GET', 'Release/400_Shop/GachaCrystalAtlas', '', '0', '', '0'),
+('RES_ID_I20200003_ICON_GET', 'I20200003_ICON_GET', 'Release/400_Shop/GachaCrystalAtlas', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CHARAMIX', 'UIPageCommon_CharaMix', 'Release/400_Shop/UIPageCommon_CharaMix', '', '0', '', '0'),
+('RES_ID_LWF_CHARAMIX', 'lwf_CharaMix', 'Release/400_Shop/lwf_CharaMix', '', '0', '', '0'),
+('RES_ID_I2001_FULL', 'I2001_FULL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I2002_FULL', 'I2002_FULL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_UIPAGEGACHA_RESULT', 'UIPageGacha_Result', 'Release/400_Shop/UIPageGacha_Result', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_SERVANTDETAIL', 'UIPageCommon_ServantDetail', 'Release/400_Shop/UIPageCommon_ServantDetail', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_SERVANTDETAILSPCELL', 'UICommonObject_ServantDetailSpCell', 'Release/400_Shop/UICommonObject_ServantDetailSpCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_SKINCELL', 'UIObjectCommon_SkinCell', 'Release/400_Shop/UIObjectCommon_SkinCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_RARE_01', 'COMMONUI_ICO_RARE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_03', 'COMMONUI_ICO_RARE_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_01', 'COMMONUI_ICO_RARE_01_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_03', 'COMMONUI_ICO_RARE_01_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0002_DETAIL', 'I0002_DETAIL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_CREATURE_DETAILBG_01', 'CREATURE_DETAILBG_01', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_CREATURE_DETAILBG_03', 'CREATURE_DETAILBG_03', 'Release/400_Shop/tex_Gacha', '', '0', '', '0');

@@ -2,7 +2,8 @@
 // path and their playheads, runs the handlers the code registers, and fires "End" when the root movie has
 // played its length in frame time. The animation's own data is not to be had: where the code needs its root
 // timeline (its length, labels, and the events its frames fire), the asset holds that in its plainest form, JSON:
-// {"frames": 90, "labels": {"skip_1": 30}, "events": {"90": ["EndWait"]}}.
+// {"frames": 90, "labels": {"skip_1": 30}, "events": {"90": ["EndWait"]}}; "textures": ["name", ...] names the textures
+// it uses (that the code replaces by name in the renderer's cache).
 using System;
 using System.Collections.Generic;
 
@@ -27,6 +28,9 @@ namespace LWF
 		readonly Dictionary<string, int> _labels = new Dictionary<string, int>();
 		readonly Dictionary<int, List<string>> _frameEvents = new Dictionary<int, List<string>>();
 
+		/// <summary>The names of the textures the animation uses, as its data names them.</summary>
+		internal readonly List<string> Textures = new List<string>();
+
 		public LWF() : this(null)
 		{
 		}
@@ -42,6 +46,8 @@ namespace LWF
 			if (timeline != null && timeline.TryGetValue("events", out value))
 				foreach (KeyValuePair<string, object> frame in (Dictionary<string, object>)value)
 					_frameEvents[int.Parse(frame.Key)] = ((List<object>)frame.Value).ConvertAll(e => (string)e);
+			if (timeline != null && timeline.TryGetValue("textures", out value))
+				foreach (object name in (List<object>)value) Textures.Add((string)name);
 			rootMovie = new Movie(this, RootName, timeline != null && timeline.TryGetValue("frames", out value) ? Convert.ToInt32(value) : DefaultTotalFrames);
 			_movies[RootName] = rootMovie;
 		}

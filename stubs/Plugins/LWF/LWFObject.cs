@@ -39,6 +39,12 @@ public class LWFObject : MonoBehaviour
 		lwfName = path;
 		_camera = camera;
 		lwf = new LWF.LWF(_dataLoader == null ? null : _dataLoader(path));
+		// its textures go into the renderer's cache, each with a material of its own (nothing is drawn)
+		var cache = LWF.UnityRenderer.ResourceCache.SharedInstance().textureCache;
+		foreach (string texture in lwf.Textures)
+			if (!cache.ContainsKey(texture))
+				cache[texture] = new LWF.UnityRenderer.CacheItem<LWF.UnityRenderer.TextureContext>(
+					new LWF.UnityRenderer.TextureContext { material = new Material(Shader.Find("Standard")) });
 		foreach (KeyValuePair<string, Action<LWF.Movie>[]> h in _pendingMovieHandlers)
 			lwf.AddMovieEventHandler(h.Key, h.Value[0], h.Value[1], h.Value[2], h.Value[3], h.Value[4], h.Value[5]);
 		_pendingMovieHandlers.Clear();

@@ -1,5 +1,5 @@
-// Stands in for the LWF renderer's Unity resource cache (LWF.UnityRenderer.ResourceCache): nothing is drawn, so
-// no texture is ever cached.
+// Stands in for the LWF renderer's Unity resource cache (LWF.UnityRenderer.ResourceCache): nothing is drawn; it holds
+// the textures that a loaded animation's data names.
 using System.Collections.Generic;
 
 namespace LWF.UnityRenderer
