@@ -1,5 +1,5 @@
-// Stands in for the LWF renderer's Unity resource cache (LWF.UnityRenderer.ResourceCache): nothing is drawn; a loaded
-// animation caches the textures its data names (LWFObject.Load), each with a blank material.
+// Stands in for the LWF renderer's Unity resource cache (LWF.UnityRenderer.ResourceCache): nothing is drawn; it holds
+// the textures that a loaded animation's data names.
 using System.Collections.Generic;
 
 namespace LWF.UnityRenderer
