@@ -221,13 +221,13 @@ public class UIPageMessageDialog_ShowDetail : UIAnimatorPageAppBase
         // OKの場合は
         if (isYes)
         {
-            _sender.MessageInfo.BlockOwner(ContentRoot, () => {
+            _sender.MessageInfo.BlockOwner(ContentRoot, () => SAUtility.waitConditionsComplete(() => ContentRoot.IsStateIdle, () => {
                 UIPageCommon_OkDialog.openDialog(
                     ContentRoot,
                     "ブロック",
                     _sender.MessageInfo.OwnerName + "さんをブロックしました"
                 );
-            });
+            }));
         }
     }
 
@@ -235,13 +235,13 @@ public class UIPageMessageDialog_ShowDetail : UIAnimatorPageAppBase
     {
         if (isYes)
         {
-            _sender.MessageInfo.ReportMessage(ContentRoot, () => {
+            _sender.MessageInfo.ReportMessage(ContentRoot, () => SAUtility.waitConditionsComplete(() => ContentRoot.IsStateIdle, () => {
                 UIPageCommon_OkDialog.openDialog(
                     ContentRoot,
                     "通報",
                     "このコメントを通報しました\n\n" + _sender.MessageInfo.MessageText
                 );
-            });
+            }));
         }
     }
 

@@ -304,7 +304,7 @@ public class UIPageMessageDialog_Write : UIAnimatorPageAppBase {
 			ContentRoot.PageOpen("RES_ID_UIPageMessageDialog_SelectTarget", new UIPageMessageDialog_SelectTarget.Sender(_sender.MessageTargetInfo, false,
 				(select) => {
 					_messageTargetInfoProperty.Value = select;
-				}));
+				}), true);
 			break;
 
 		case "PostButton":

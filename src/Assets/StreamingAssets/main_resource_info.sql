@@ -299,3 +299,16 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
 ('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
+-- messages (my page's ButtonBBS): the message views, their cells, a message's detail, writing one and choosing its
+-- target; the posters' emblems, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMESSAGEDIALOG_MESSAGEVIEW_MYPAGE', 'UIPageMessageDialog_MessageView_MyPage', 'Release/150_Message/UIPageMessageDialog_MessageView_MyPage', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_MESSAGEVIEW_BBS', 'UIPageMessageDialog_MessageView_BBS', 'Release/150_Message/UIPageMessageDialog_MessageView_BBS', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MESSAGECELL', 'UIObject_MessageCell', 'Release/150_Message/UIObject_MessageCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MESSAGECELL_HISTORY', 'UIObject_MessageCell_History', 'Release/150_Message/UIObject_MessageCell_History', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_SHOWDETAIL', 'UIPageMessageDialog_ShowDetail', 'Release/150_Message/UIPageMessageDialog_ShowDetail', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_WRITE', 'UIPageMessageDialog_Write', 'Release/150_Message/UIPageMessageDialog_Write', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_SELECTTARGET', 'UIPageMessageDialog_SelectTarget', 'Release/150_Message/UIPageMessageDialog_SelectTarget', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MESSAGETARGETCELL', 'UIObject_MessageTargetCell', 'Release/150_Message/UIObject_MessageTargetCell', '', '0', '', '0'),
+('RES_ID_I90100001_EMBLEM', 'I90100001_EMBLEM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90100002_EMBLEM', 'I90100002_EMBLEM', '', '', '0', 'COMMONUIATLAS', '1');
