@@ -252,6 +252,23 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+-- the emblem editor (GNavi icEmblem): its page, the parts cell, and the parts' sprites (RES_ID_I<FILE_PATH> of emblem/getEmblem)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEEMBLEMEDITOR', 'UIPageEmblemEditor', 'Release/400_Emblem/UIPageEmblemEditor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PARTSCELL', 'UIObject_PartsCell', 'Release/400_Emblem/UIObject_PartsCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_TAB_BG_02_02', 'COMMONUI_TAB_BG_02_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201001', 'I60201001', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201002', 'I60201002', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201011', 'I60201011', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201012', 'I60201012', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300001', 'I60300001', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300003', 'I60300003', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300011', 'I60300011', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201000', 'I60201000', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201010', 'I60201010', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300000', 'I60300000', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300010', 'I60300010', '', '', '0', 'COMMONUIATLAS', '1');
 -- the other screen (library, skins, options) and the black list
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
@@ -272,7 +289,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
 ('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
-('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
 -- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
 ('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
@@ -299,6 +315,66 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
 ('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
+-- quests (my page's ExpeditionCell and HeroesCell): quest select, stage select, stage confirmation and their cells
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_SE_UI_TRANSITION_ENTER', 'SE_UI_TRANSITION', 'Release/Sound/SE_UI_TRANSITION', '', '0', '', '0'),
+('RES_ID_UIPAGEQUESTSELECT', 'UIPageQuestSelect', 'Release/400_Quest/UIPageQuestSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_QUESTCELL', 'UIObject_QuestCell', 'Release/400_Quest/UIObject_QuestCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LOCKCHAIN', 'UIObject_LockChain', 'Release/400_Quest/UIObject_LockChain', '', '0', '', '0'),
+('RES_ID_UIOBJECT_QUESTBANNERCELL', 'UIObject_QuestBannerCell', 'Release/300_MyPage/UIObject_MypageBannerCell', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_BG_LIST_00', 'QUESTSCREEN_BG_LIST_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BG_LIST_01', 'QUESTSCREEN_BG_LIST_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_00', 'QUESTSCREEN_BTN_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_01', 'QUESTSCREEN_BTN_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_00', 'QUESTSCREEN_BOR_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_03', 'QUESTSCREEN_BOR_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_BATTLE', 'I0001_BATTLE', 'Release/400_Quest/I0001_BATTLE', '', '0', '', '0'),
+('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/400_Quest/I0001_FULL', '', '0', '', '0'),
+('RES_ID_I0002_BATTLE', 'I0002_BATTLE', 'Release/400_Quest/I0002_BATTLE', '', '0', '', '0'),
+('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/400_Quest/I0002_FULL', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGESELECT', 'UIPageStageSelect', 'Release/400_Quest/UIPageStageSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGECELL', 'UIObject_StageCell', 'Release/400_Quest/UIObject_StageCell', '', '0', '', '0'),
+('RES_ID_I90001_ICON', 'I90001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90002_ICON', 'I90002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGECONFIRMATION', 'UIPageStageConfirmation', 'Release/400_Quest/UIPageStageConfirmation', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEREWARDCELL', 'UIObject_StageRewardCell', 'Release/400_Quest/UIObject_StageRewardCell', '', '0', '', '0'),
+('RES_ID_I90400002_TIPS', 'I90400002_TIPS', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGECOSTCHECK', 'UIPageStageCostCheck', 'Release/400_Quest/UIPageStageCostCheck', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGECHALLENGE', 'UIPageStageChallenge', 'Release/400_Quest/UIPageStageChallenge', '', '0', '', '0');
+-- the hero of the battle (quests' character select) and its decks
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENCHARACTERSELECT', 'UIScreenCharacterSelect', 'Release/410_CharacterSelect/UIScreenCharacterSelect', '', '0', '', '0'),
+('RES_ID_UIPAGECHARACTERSELECT', 'UIPageCharacterSelect', 'Release/410_CharacterSelect/UIPageCharacterSelect', '', '0', '', '0'),
+('RES_ID_I0001_SELICON', 'I0001_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0003_SELICON', 'I0003_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/410_CharacterSelect/I0001_CUTIN', '', '0', '', '0'),
+('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/410_CharacterSelect/I0003_CUTIN', '', '0', '', '0');
+-- the stage progress that the character select hands the quest on to (its start button goes to the battle's placement)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/420_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEPROGRESS', 'UIPageStageProgress', 'Release/420_StageProgress/UIPageStageProgress', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PROGRESSCURSOR', 'UIObject_ProgressCursor', 'Release/420_StageProgress/UIObject_ProgressCursor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEPROGRESSLINE', 'UIObject_StageProgressLine', 'Release/420_StageProgress/UIObject_StageProgressLine', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WAVEPOINTER', 'UIObject_WavePointer', 'Release/420_StageProgress/UIObject_WavePointer', '', '0', '', '0'),
+('RES_ID_I0001_STEP', 'I0001_STEP', 'Release/420_StageProgress/I0001_STEP', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_MASTERY_01_S', 'COMMONUI_ICO_MASTERY_01_S', '', '', '0', 'COMMONUIATLAS', '1');
+-- the placement before a battle (the stage progress's start)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
+('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
+-- the talk scenes (UIScreenTalkStory, its talk page with the LWF background, the talk character), their scenarios
+-- (RES_ID_<step>_JSON, Release/Talk) and what those name: backgrounds, characters (art not to be had: blank placeholders)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENTALKSTORY', 'UIScreenTalkStory', 'Release/140_Talk/UIScreenTalkStory', '', '0', '', '0'),
+('RES_ID_UIPAGETALK_STORYLWFBACK', 'UIPageTalk_StoryLWFBack', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0'),
+('RES_ID_UIOBJECTTALK_TALKCHARACTER', 'UIObjectTalk_TalkCharacter', 'Release/140_Talk/UIObjectTalk_TalkCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTTUTORIAL_FOCUSBOARD', 'UIObjectTutorial_focusBoard', 'Release/130_Tutorial/UIObjectTutorial_focusBoard', '', '0', '', '0'),
+('RES_ID_LWF_STORYBACK', 'lwf_StoryBack', 'Release/140_Talk/lwf_StoryBack', '', '0', '', '0'),
+('RES_ID_S0030_TALK_JSON', 'S0030_TALK', 'Release/Talk/S0030_TALK', '', '0', '', '0'),
+('RES_ID_STORY10101_OP_JSON', 'STORY10101_OP', 'Release/Talk/STORY10101_OP', '', '0', '', '0'),
+('RES_ID_BG_STORY_01', 'BG_STORY_01', 'Release/Talk/BG_STORY_01', '', '0', '', '0'),
+('RES_ID_I0002_TALK', 'I0002_TALK', 'Release/Chara/I0002_TALK', '', '0', '', '0');
 -- messages (my page's ButtonBBS): the message views, their cells, a message's detail, writing one and choosing its
 -- target; the posters' emblems, sprites of the common atlas
 INSERT INTO RES_ID_INFO_MST VALUES
