@@ -299,3 +299,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
 ('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
+-- watching battles (my page's WatchingGameCell, the GNavi's btMenuWatch): the list page and its cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEWATCHING_MAIN', 'UIPageWatching_Main', 'Release/210_Watching/UIPageWatching_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WATCHINGCELL', 'UIObject_WatchingCell', 'Release/210_Watching/UIObject_WatchingCell', '', '0', '', '0');

@@ -593,7 +593,7 @@ public class UIPageMypage_Main : UIPageAppBase
 		switch( btn.name )
 		{
 			case "ButtonTournamentView":
-				SAUISystemManager.setScreenChange( "RES_ID_UISCREENWATCHIN" );
+				SAUISystemManager.setScreenChange( "RES_ID_UISCREENWATCHING" );
 				break;
 			
 			// 冒険ボタン
