@@ -303,3 +303,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEWATCHING_MAIN', 'UIPageWatching_Main', 'Release/210_Watching/UIPageWatching_Main', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_WATCHINGCELL', 'UIObject_WatchingCell', 'Release/210_Watching/UIObject_WatchingCell', '', '0', '', '0');
+-- rivals (the GNavi's btMenuRival, the strategist note): the rival page and another user's deck
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERIVAL_TOP', 'UIPageRival_Top', 'Release/410_Rival/UIPageRival_Top', '', '0', '', '0'),
+('RES_ID_UIPAGERIVAL_OTHERUSERDECKVIEWER', 'UIPageRival_OtherUserDeckViewer', 'Release/410_Rival/UIPageRival_OtherUserDeckViewer', '', '0', '', '0');

@@ -1,4 +1,4 @@
-// The game's own page, missing from the first commit, written from its callers: shows another user's main deck (opened from a rival cell's deck button).
+// The game's own page, missing from the first commit, written from its callers: shows another user's main deck (opened from a rival cell's deck button in the rival page's place, so closing it opens that page again).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,12 +56,14 @@ public class UIPageRival_OtherUserDeckViewer : UIAnimatorPageAppBase
 		{
 		case "btClose":
 		case "btBack":
-			ContentRoot.BackPage();
+			// ライバル一覧はこのページをスタックせずに開く
+			ContentRoot.PageOpen("RES_ID_UIPAGERIVAL_TOP");
 			break;
 		}
 	}
 
 	protected override void GNaviSetting()
 	{
+		SAManagerBase<AppGNaviStaticParam>.Instance.SetBackButton_PageMoveTarget("RES_ID_UIPAGERIVAL_TOP");
 	}
 }
