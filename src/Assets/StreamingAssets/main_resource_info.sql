@@ -430,3 +430,11 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECT_MESSAGETARGETCELL', 'UIObject_MessageTargetCell', 'Release/150_Message/UIObject_MessageTargetCell', '', '0', '', '0'),
 ('RES_ID_I90100001_EMBLEM', 'I90100001_EMBLEM', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I90100002_EMBLEM', 'I90100002_EMBLEM', '', '', '0', 'COMMONUIATLAS', '1');
+-- watching battles (my page's WatchingGameCell, the GNavi's btMenuWatch): the list page and its cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEWATCHING_MAIN', 'UIPageWatching_Main', 'Release/210_Watching/UIPageWatching_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WATCHINGCELL', 'UIObject_WatchingCell', 'Release/210_Watching/UIObject_WatchingCell', '', '0', '', '0');
+-- rivals (the GNavi's btMenuRival, the strategist note): the rival page and another user's deck
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERIVAL_TOP', 'UIPageRival_Top', 'Release/410_Rival/UIPageRival_Top', '', '0', '', '0'),
+('RES_ID_UIPAGERIVAL_OTHERUSERDECKVIEWER', 'UIPageRival_OtherUserDeckViewer', 'Release/410_Rival/UIPageRival_OtherUserDeckViewer', '', '0', '', '0');
