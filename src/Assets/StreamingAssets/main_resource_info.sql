@@ -288,3 +288,18 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I80100003_ICON', 'I80100003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'COMMONUIATLAS', '1');
+-- formation (the global navigation's btFormation): its page, the hero cells, the deck, unit and detail pages
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFORMATION_MAIN', 'UIPageFormation_Main', 'Release/400_Formation/UIPageFormation_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTFORMATION_HEROSETCELL', 'UIObjectFormation_HeroSetCell', 'Release/400_Formation/UIObjectFormation_HeroSetCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTFORMATION_HEROMASTERYREWARDITEM', 'UIObjectFormation_HeroMasteryRewardItem', 'Release/400_Formation/UIObjectFormation_HeroMasteryRewardItem', '', '0', '', '0'),
+('RES_ID_UIOBJECTFORMATION_HEROMASTERYCOSTITEM', 'UIObjectFormation_HeroMasteryCostItem', 'Release/400_Formation/UIObjectFormation_HeroMasteryCostItem', '', '0', '', '0'),
+('RES_ID_I0103_ICON', 'I0103_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_01_S', 'COMMONUI_ICO_MASTERY_01_S', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I0001_DETAIL', 'I0001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I0002_DETAIL', 'I0002_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_PARTYCONSTRACTION', 'UIPageFormation_PartyConstraction', 'Release/400_Formation/UIPageFormation_PartyConstraction', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_SERVANTICON', 'UIObjectCommon_ServantIcon', 'Release/400_Formation/UIObjectCommon_ServantIcon', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_SETUNIT', 'UIPageFormation_SetUnit', 'Release/400_Formation/UIPageFormation_SetUnit', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_DECKNAMECHANGE', 'UIPageFormation_DeckNameChange', 'Release/400_Formation/UIPageFormation_DeckNameChange', '', '0', '', '0');

@@ -1,0 +1,63 @@
+// Formation: from my page's global navigation, the hero's decks and the units that the user owns; a deck is changed and renamed.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class FormationTests
+{
+    const string Pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenFormation/Pages/";
+    const string Cell = Pages + "UIPageFormation_Main/Scroll/Grid/UIObjectFormation_HeroSetCell(Clone)";
+    const string Party = Pages + "UIPageFormation_PartyConstraction";
+    const string SetUnit = Pages + "UIPageFormation_SetUnit";
+
+    static string Label(string path) { return TextScreen.Find(path).GetComponent<UILabel>().text; }
+
+    // my page, the formation screen and the hero's party page
+    static void ToParty()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+        Assert.Equal("Hero", Label(Cell + "/Info/labelHeroName"));
+        Assert.Equal("First deck", Label(Cell + "/Info/Deck/labelDeckName"));
+        GameBoot.Tap(Cell + "/Info/Deck/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Party), 1200), TextScreen.Snapshot());
+    }
+
+    [Fact]
+    public void AnotherUnitPutIntoTheMainDeckIsSentWithTheDeckThatTheUserMade()
+    {
+        ToParty();
+        // the third deck (empty) becomes the hero's main deck, and the first of the units offered (the newest) goes into it
+        GameBoot.Tap(Party + "/Decks/btDeck3");
+        Assert.Equal("Third deck", Label(Party + "/Decks/labelDeckName"));
+        GameBoot.Tap(Party + "/btHenkou");
+        GameBoot.Tap(SetUnit + "/List/ScrollView/UIObjectCommon_ServantIcon(Clone)/objThumbnail");
+        GameBoot.Tap(SetUnit + "/btConfirm");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("chara/setDeckPosition").Length > 0, 600), TextScreen.Snapshot());
+
+        Assert.StartsWith("item_group_code=1001&deck_code=3&change_type=0&", Assert.Single(GameBoot.Sent("chara/setMainDeck")));
+        Assert.StartsWith("item_code=1001&deck_code=3&position_code_1=101&position_code_2=105&position_code_3=0&", Assert.Single(GameBoot.Sent("chara/setDeckPosition")));
+    }
+
+    [Fact]
+    public void AnEmptyDeckNameIsRefusedAndATypedOneIsSent()
+    {
+        ToParty();
+        GameBoot.Tap(Party + "/Decks/btChangeDeckName");
+        const string Dialog = Pages + "UIPageFormation_DeckNameChange";
+        GameBoot.Type(Dialog + "/inputName", "");
+        GameBoot.Tap(Dialog + "/btConfirm");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageCommon_OkDialog"), 600), TextScreen.Snapshot());
+        Assert.Equal("名前を入力して下さい", Label(Pages + "UIPageCommon_OkDialog/labelMessage"));
+        Assert.Empty(GameBoot.Sent("chara/setDeckInfo"));
+
+        GameBoot.Tap(Pages + "UIPageCommon_OkDialog/btOk");
+        GameBoot.Type(Dialog + "/inputName", "Attack");
+        GameBoot.Tap(Dialog + "/btConfirm");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Party) && TextScreen.Find(Dialog) == null, 600), TextScreen.Snapshot());
+        Assert.StartsWith("item_group_code=1001&deck_code=1&deck_name=Attack&", Assert.Single(GameBoot.Sent("chara/setDeckInfo")));
+        Assert.Equal("Attack deck", Label(Party + "/Decks/labelDeckName")); // the name that the server answers
+    }
+}
