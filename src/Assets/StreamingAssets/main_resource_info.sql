@@ -284,7 +284,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I90300002_OPEN', 'I90300002_OPEN', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
 ('RES_ID_I40500001_ICON', 'I40500001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I40600001_ICON', 'I40600001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_THUMB_FRAME_03', 'COMMONUI_THUMB_FRAME_03', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_SE_LWF_GACHABOX_ENTER', 'SE_LWF_GACHABOX_ENTER', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
 ('RES_ID_SE_LWF_GACHABOX_BOARD_DOWN', 'SE_LWF_GACHABOX_BOARD_DOWN', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
 ('RES_ID_SE_UI_USE_GEM', 'SE_UI_USE_GEM', 'Release/Sound/SE_UI_BUTTON_MAIN', '', '0', '', '0');
@@ -299,18 +298,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_LWF_CHARAMIX', 'lwf_CharaMix', 'Release/400_Shop/lwf_CharaMix', '', '0', '', '0'),
 ('RES_ID_I2001_FULL', 'I2001_FULL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
 ('RES_ID_I2002_FULL', 'I2002_FULL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
-('RES_ID_UIPAGEGACHA_RESULT', 'UIPageGacha_Result', 'Release/400_Shop/UIPageGacha_Result', '', '0', '', '0'),
-('RES_ID_UIPAGECOMMON_SERVANTDETAIL', 'UIPageCommon_ServantDetail', 'Release/400_Shop/UIPageCommon_ServantDetail', '', '0', '', '0'),
-('RES_ID_UICOMMONOBJECT_SERVANTDETAILSPCELL', 'UICommonObject_ServantDetailSpCell', 'Release/400_Shop/UICommonObject_ServantDetailSpCell', '', '0', '', '0'),
-('RES_ID_UIOBJECTCOMMON_SKINCELL', 'UIObjectCommon_SkinCell', 'Release/400_Shop/UIObjectCommon_SkinCell', '', '0', '', '0'),
-('RES_ID_COMMONUI_ICO_RARE_01', 'COMMONUI_ICO_RARE_01', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_ICO_RARE_03', 'COMMONUI_ICO_RARE_03', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_ICO_RARE_01_01', 'COMMONUI_ICO_RARE_01_01', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_COMMONUI_ICO_RARE_01_03', 'COMMONUI_ICO_RARE_01_03', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_I0002_DETAIL', 'I0002_DETAIL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
-('RES_ID_CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
-('RES_ID_CREATURE_DETAILBG_01', 'CREATURE_DETAILBG_01', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
-('RES_ID_CREATURE_DETAILBG_03', 'CREATURE_DETAILBG_03', 'Release/400_Shop/tex_Gacha', '', '0', '', '0');
+('RES_ID_UIPAGEGACHA_RESULT', 'UIPageGacha_Result', 'Release/400_Shop/UIPageGacha_Result', '', '0', '', '0');
 -- the other screen (library, skins, options) and the black list
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
@@ -346,6 +334,39 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I80100003_ICON', 'I80100003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'COMMONUIATLAS', '1');
+-- formation (the global navigation's btFormation): its page, the hero cells, the deck, unit and detail pages
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFORMATION_MAIN', 'UIPageFormation_Main', 'Release/400_Formation/UIPageFormation_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTFORMATION_HEROSETCELL', 'UIObjectFormation_HeroSetCell', 'Release/400_Formation/UIObjectFormation_HeroSetCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTFORMATION_HEROMASTERYREWARDITEM', 'UIObjectFormation_HeroMasteryRewardItem', 'Release/400_Formation/UIObjectFormation_HeroMasteryRewardItem', '', '0', '', '0'),
+('RES_ID_UIOBJECTFORMATION_HEROMASTERYCOSTITEM', 'UIObjectFormation_HeroMasteryCostItem', 'Release/400_Formation/UIObjectFormation_HeroMasteryCostItem', '', '0', '', '0'),
+('RES_ID_I0103_ICON', 'I0103_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_DETAIL', 'I0001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I0002_DETAIL', 'I0002_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_PARTYCONSTRACTION', 'UIPageFormation_PartyConstraction', 'Release/400_Formation/UIPageFormation_PartyConstraction', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_SERVANTICON', 'UIObjectCommon_ServantIcon', 'Release/400_Formation/UIObjectCommon_ServantIcon', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_SETUNIT', 'UIPageFormation_SetUnit', 'Release/400_Formation/UIPageFormation_SetUnit', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_DECKNAMECHANGE', 'UIPageFormation_DeckNameChange', 'Release/400_Formation/UIPageFormation_DeckNameChange', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_SERVANTDETAIL', 'UIPageCommon_ServantDetail', 'Release/400_Formation/UIPageCommon_ServantDetail', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_SERVANTDETAILSPCELL', 'UICommonObject_ServantDetailSpCell', 'Release/400_Formation/UICommonObject_ServantDetailSpCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_SKINCELL', 'UIObjectCommon_SkinCell', 'Release/400_Formation/UIObjectCommon_SkinCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_RARE_01', 'COMMONUI_ICO_RARE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_02', 'COMMONUI_ICO_RARE_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_03', 'COMMONUI_ICO_RARE_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_01', 'COMMONUI_ICO_RARE_01_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_02', 'COMMONUI_ICO_RARE_01_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_03', 'COMMONUI_ICO_RARE_01_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_03', 'COMMONUI_THUMB_FRAME_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_CREATURE_DETAILBG_01', 'CREATURE_DETAILBG_01', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_CREATURE_DETAILBG_02', 'CREATURE_DETAILBG_02', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_CREATURE_DETAILBG_03', 'CREATURE_DETAILBG_03', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_CHARAFORMATIONSCREEN_MASK_HERO_01', 'CHARAFORMATIONSCREEN_MASK_HERO_01', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_HERO_DETAILBG', 'HERO_DETAILBG', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_GUARDIAN_DETAILBG', 'GUARDIAN_DETAILBG', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_SE_UI_LEVEL_UP', 'SE_UI_LEVEL_UP', 'Release/Sound/SE_UI_LEVEL_UP', '', '0', '', '0'),
+('RES_ID_I0003_ICON', 'I0003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0003_FULL', 'I0003_FULL', 'Release/Chara/UnitImage', '', '0', '', '0');
 INSERT INTO RES_ID_INFO_MST VALUES
 -- the strategist note (my page's ButtonMissionView) and the missions (the scroll bar's sprite is the
 -- library's row); the note's and the missions' links open screens that other jobs fill
@@ -371,7 +392,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_QUESTSCREEN_BOR_00', 'QUESTSCREEN_BOR_00', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_QUESTSCREEN_BOR_03', 'QUESTSCREEN_BOR_03', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I0001_BATTLE', 'I0001_BATTLE', 'Release/400_Quest/I0001_BATTLE', '', '0', '', '0'),
-('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/400_Quest/I0001_FULL', '', '0', '', '0'),
+('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I0002_BATTLE', 'I0002_BATTLE', 'Release/400_Quest/I0002_BATTLE', '', '0', '', '0'),
 ('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/400_Quest/I0002_FULL', '', '0', '', '0'),
 ('RES_ID_UIPAGESTAGESELECT', 'UIPageStageSelect', 'Release/400_Quest/UIPageStageSelect', '', '0', '', '0'),
