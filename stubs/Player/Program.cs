@@ -1,5 +1,5 @@
 // The start: stands in for the Unity player, the game's host (see README, "Start"). Boots the game and runs its frame loop,
-// printing the UI whenever it settles; reads commands from standard input: tap, type, run, print, quit. --log shows the game's log.
+// printing the UI whenever it settles; reads commands from standard input: tap, type, drag, run, print, quit. --log shows the game's log.
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
@@ -55,6 +55,14 @@ public static class Program
                     input.Submit();
                     RunUntilIdle();
                     break;
+                case "drag":
+                    int gap = rest.IndexOf(' ');
+                    var from = gap < 0 ? null : Find(rest.Substring(0, gap));
+                    var to = from == null ? null : Find(rest.Substring(gap + 1).Trim());
+                    if (to == null) break;
+                    if (!TextScreen.Drag(from, to)) Console.WriteLine("(no camera sees " + rest + ")");
+                    RunUntilIdle();
+                    break;
                 case "run":
                     int n;
                     Engine.RunFrames(int.TryParse(rest, out n) ? n : 1);
@@ -67,7 +75,7 @@ public static class Program
                     quit = true;
                     break;
                 default:
-                    Console.WriteLine("commands: tap <path> | type <path> <text> | run <frames> | print | quit");
+                    Console.WriteLine("commands: tap <path> | type <path> <text> | drag <from-path> <to-path> | run <frames> | print | quit");
                     break;
             }
         }

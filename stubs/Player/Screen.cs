@@ -1,4 +1,5 @@
-// The start: the screen in text. Lists the active UI (object paths, label texts, sprite names, inputs, toggles, buttons) and finds objects by path.
+// The start: the screen in text. Lists the active UI (object paths, label texts, sprite names, inputs, toggles, buttons, and
+// the colliders of 3D objects, outside the UI, that a finger can touch) and finds objects by path; drags a finger from one object to another.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -35,6 +36,8 @@ public static class TextScreen
         if (toggle != null) parts.Add(toggle.value ? "toggle on" : "toggle off");
         var button = go.GetComponent<UIButton>();
         if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
+        var collider = go.GetComponent<Collider>();
+        if (collider != null && collider.enabled && go.GetComponentInParent<UIRoot>() == null) parts.Add("collider");
         if (parts.Count > 0) sb.Append(path).Append(": ").Append(string.Join(", ", parts)).Append('\n');
         for (int i = 0; i < t.childCount; i++)
         {
@@ -66,6 +69,32 @@ public static class TextScreen
             var found = Find(child, names, i + 1);
             if (found != null) return found;
         }
+        return null;
+    }
+
+    /// <summary>Presses a finger (Input's mouse button 0) on from's screen point, moves it to to's and lifts it, a few frames
+    /// apart, as a player drags on the 3D board. False where either object has no camera to be seen by.</summary>
+    public static bool Drag(GameObject from, GameObject to)
+    {
+        Vector3? start = ScreenPoint(from), end = ScreenPoint(to);
+        if (start == null || end == null) return false;
+        Input.PressMouse(start.Value);
+        Engine.RunFrames(5);
+        Input.MoveMouse(end.Value);
+        Engine.RunFrames(5);
+        Input.ReleaseMouse();
+        return true;
+    }
+
+    // The object's point (its collider's centre, else its position) on the screen of the camera nearest to it in the
+    // hierarchy (the first enabled one under its parent, its parent's parent, ...).
+    static Vector3? ScreenPoint(GameObject go)
+    {
+        var collider = go.GetComponentInChildren<Collider>();
+        Vector3 world = collider != null ? collider.bounds.center : go.transform.position;
+        for (var t = go.transform; t != null; t = t.parent)
+            foreach (var camera in t.GetComponentsInChildren<Camera>())
+                if (camera.enabled) return camera.WorldToScreenPoint(world);
         return null;
     }
 }

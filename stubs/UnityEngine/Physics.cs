@@ -1,4 +1,6 @@
-// Stands in for UnityEngine.Physics: casts a ray against the enabled box colliders' world bounds.
+// Stands in for UnityEngine.Physics: casts a ray against the enabled box colliders' world bounds (axis-aligned boxes), the
+// nearest hit first. With a camera's ScreenPointToRay (Camera.cs) it serves the game's own touch raycasts (the battle
+// board's panels, Release/200_MainGame/MGObject_FloorRoot: an orthographic camera, each panel a unit box of its own).
 namespace UnityEngine
 {
     public static class Physics

@@ -132,6 +132,15 @@ public static class GameBoot
         Engine.RunFrames(30);
     }
 
+    /// <summary>Drags a finger from the object at one path to the object at another (3D objects seen by a camera, as the
+    /// board's panels), as the Player's drag does, and lets the game answer.</summary>
+    public static void Drag(string from, string to)
+    {
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(from) != null && TextScreen.Find(to) != null, 3000), "no " + from + " or " + to);
+        Assert.True(TextScreen.Drag(TextScreen.Find(from), TextScreen.Find(to)), "no camera sees " + from + " or " + to);
+        Engine.RunFrames(30);
+    }
+
     /// <summary>Types the text into the input at that path and submits it.</summary>
     public static void Type(string path, string text)
     {

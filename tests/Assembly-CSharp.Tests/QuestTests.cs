@@ -1,5 +1,5 @@
 // Quests from my page: quest select, stage select, stage confirmation, character select, the stage progress's start and
-// the placement, by taps, into the quest battle.
+// the placement, by taps, into the quest battle, played by drags on the board to its win.
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +17,7 @@ public class QuestTests
     }
 
     [Fact]
-    public void AStageChosenFromMyPageStartsItsBattleWithTheChosenHeroAndPlacement()
+    public void AStageChosenFromMyPageStartsItsBattleWithTheChosenHeroAndPlacementAndItsWinIsSent()
     {
         GameBoot.ToMyPage();
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");
@@ -44,5 +44,23 @@ public class QuestTests
         foreach (var value in new[] { "d_order1=1", "position_code1=3", "chara_id1=101", "stage_id=101", "battle_id=1" })
             Assert.Contains(value, formation);
         Assert.Equal(3, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
+
+        // played by drags on the board: each turn the hero goes to the rival's line (panel / 3), until one side is wiped out
+        for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
+        {
+            int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
+            PlayTurn(hero, line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3));
+        }
+        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress"), 3000), "the won battle never went on");
+        Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
+    }
+
+    static void PlayTurn(int from, int to)
+    {
+        const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
+        GameBoot.Drag(board + from, board + to);
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
+        Assert.Equal(to, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
     }
 }
