@@ -16,8 +16,10 @@ public class QuestTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(page), 3000), page + " never came up\n" + TextScreen.Snapshot());
     }
 
-    [Fact]
-    public void AStageChosenFromMyPageStartsItsBattleWithTheChosenHeroAndPlacementAndItsWinIsSent()
+    const string Election = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection";
+
+    // From my page by taps to the first stage's battle, waiting for input
+    static void ToBattle()
     {
         GameBoot.ToMyPage();
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");
@@ -30,13 +32,17 @@ public class QuestTests
         const string select = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenCharacterSelect/Pages/UIPageCharacterSelect";
         Tap(MyPage + "UIPageStageCostCheck/OKButton", select);
         Assert.False(TextScreen.Find(select + "/Characters/character2").GetComponent<UIButton>().isEnabled); // not for this stage
-        const string election = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection";
         Tap(select + "/btOk", "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress");
-        Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress/StartGameButton", election);
-        Assert.Equal("1/3", TextScreen.Find(election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
-        Assert.True(UICamera.Tap(TextScreen.Find(election + "/CompleatButton")));
+        Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress/StartGameButton", Election);
+        Assert.Equal("1/3", TextScreen.Find(Election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
+        Assert.True(UICamera.Tap(TextScreen.Find(Election + "/CompleatButton")));
         Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
+    }
 
+    [Fact]
+    public void AStageChosenFromMyPageStartsItsBattleWithTheChosenHeroAndPlacementAndItsWinIsSent()
+    {
+        ToBattle();
         Assert.Contains("item_group_code=1001", GameBoot.Sent("chara/setMainDeck")[0]);
         Assert.Contains("stage_code=101", GameBoot.Sent("quest/startStage")[0]);
         // the hero (deck order 1, chara 101) on the first of the placement's start panels
@@ -62,5 +68,22 @@ public class QuestTests
         GameBoot.Drag(board + from, board + to);
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
         Assert.Equal(to, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
+    }
+
+    [Fact]
+    public void ABattleGivenUpFromItsMenuOffersTheContinueWhichTakenSendsQuestContinueAndGoesBackToThePlacement()
+    {
+        ToBattle();
+        const string pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/";
+        GameBoot.Tap(pages + "UIPageMainGame/_uiRoot/btMenu");
+        GameBoot.Tap(pages + "UIPageMainGame_Menu/btEnd");
+        GameBoot.Tap(pages + "UIPageCommon_YesNoDialogAddSub/btYes");
+        // lost: the continue's dialog asks for the battle's continue cost in gems
+        var message = pages + "UIPageCommon_YesNoDialogAddSub/Message";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(message) != null && TextScreen.Find(message).GetComponent<UILabel>().text == "ジェムを5個使って\n再挑戦しますか？", 3000), TextScreen.Snapshot());
+        GameBoot.Tap(pages + "UIPageCommon_YesNoDialogAddSub/btYes");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Election), 3000), "the continue never went back to the placement\n" + TextScreen.Snapshot());
+        Assert.Contains("continue_div=1", GameBoot.Sent("quest/continue")[0]);
+        Assert.Empty(GameBoot.Sent("quest/endGame"));
     }
 }

@@ -347,3 +347,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
 ('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
 ('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
+-- the battle's menu (giving up) and the yes/no dialog with a sub message (the give-up's and the continue's)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
