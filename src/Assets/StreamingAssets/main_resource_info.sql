@@ -252,6 +252,65 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+-- the emblem editor (GNavi icEmblem): its page, the parts cell, and the parts' sprites (RES_ID_I<FILE_PATH> of emblem/getEmblem)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEEMBLEMEDITOR', 'UIPageEmblemEditor', 'Release/400_Emblem/UIPageEmblemEditor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PARTSCELL', 'UIObject_PartsCell', 'Release/400_Emblem/UIObject_PartsCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_TAB_BG_02_02', 'COMMONUI_TAB_BG_02_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201001', 'I60201001', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201002', 'I60201002', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201011', 'I60201011', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201012', 'I60201012', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300001', 'I60300001', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300003', 'I60300003', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300011', 'I60300011', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201000', 'I60201000', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60201010', 'I60201010', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300000', 'I60300000', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I60300010', 'I60300010', '', '', '0', 'COMMONUIATLAS', '1');
+-- the shop: the gacha page, its boxes (RES_ID_I<OBJECT_FILE_PATH>_*) and tickets (RES_ID_I<FILE_PATH>_ICON) of gacha/getList, its sounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESHOP_MAIN', 'UIPageShop_Main', 'Release/400_Shop/UIPageShop_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTGACHA_GACHAINFO', 'UIObjectGacha_GachaInfo', 'Release/400_Shop/UIObjectGacha_GachaInfo', '', '0', '', '0'),
+('RES_ID_UIOBJECTGACHA_PICKUPSERVANT', 'UIObjectGacha_PickupServant', 'Release/400_Shop/UIObjectGacha_PickupServant', '', '0', '', '0'),
+('RES_ID_I90300001_BLUR', 'I90300001_BLUR', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300001_BOX', 'I90300001_BOX', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300001_CLOSE', 'I90300001_CLOSE', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300001_OPEN', 'I90300001_OPEN', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_BLUR', 'I90300002_BLUR', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_BOX', 'I90300002_BOX', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_CLOSE', 'I90300002_CLOSE', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I90300002_OPEN', 'I90300002_OPEN', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I40500001_ICON', 'I40500001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I40600001_ICON', 'I40600001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_03', 'COMMONUI_THUMB_FRAME_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SE_LWF_GACHABOX_ENTER', 'SE_LWF_GACHABOX_ENTER', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_LWF_GACHABOX_BOARD_DOWN', 'SE_LWF_GACHABOX_BOARD_DOWN', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_UI_USE_GEM', 'SE_UI_USE_GEM', 'Release/Sound/SE_UI_BUTTON_MAIN', '', '0', '', '0');
+-- a gacha's draw: the box and the meeting (LWF), their textures (the crystals RES_ID_I2020000<rank>_ICON_GET, RES_ID_I<ITEM_CODE>_FULL of
+-- gacha/execute's units), the result page that opens the unit's detail
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_GACHABOX', 'UIPageCommon_GachaBox', 'Release/400_Shop/UIPageCommon_GachaBox', '', '0', '', '0'),
+('RES_ID_LWF_GACHABOX', 'lwf_GachaBox', 'Release/400_Shop/lwf_GachaBox', '', '0', '', '0'),
+('RES_ID_I20200001_ICON_GET', 'I20200001_ICON_GET', 'Release/400_Shop/GachaCrystalAtlas', '', '0', '', '0'),
+('RES_ID_I20200003_ICON_GET', 'I20200003_ICON_GET', 'Release/400_Shop/GachaCrystalAtlas', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CHARAMIX', 'UIPageCommon_CharaMix', 'Release/400_Shop/UIPageCommon_CharaMix', '', '0', '', '0'),
+('RES_ID_LWF_CHARAMIX', 'lwf_CharaMix', 'Release/400_Shop/lwf_CharaMix', '', '0', '', '0'),
+('RES_ID_I2001_FULL', 'I2001_FULL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_I2002_FULL', 'I2002_FULL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_UIPAGEGACHA_RESULT', 'UIPageGacha_Result', 'Release/400_Shop/UIPageGacha_Result', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_SERVANTDETAIL', 'UIPageCommon_ServantDetail', 'Release/400_Shop/UIPageCommon_ServantDetail', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_SERVANTDETAILSPCELL', 'UICommonObject_ServantDetailSpCell', 'Release/400_Shop/UICommonObject_ServantDetailSpCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_SKINCELL', 'UIObjectCommon_SkinCell', 'Release/400_Shop/UIObjectCommon_SkinCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_RARE_01', 'COMMONUI_ICO_RARE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_03', 'COMMONUI_ICO_RARE_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_01', 'COMMONUI_ICO_RARE_01_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_RARE_01_03', 'COMMONUI_ICO_RARE_01_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0002_DETAIL', 'I0002_DETAIL', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'CHARAFORMATIONSCREEN_MASK_CREATURE_01', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_CREATURE_DETAILBG_01', 'CREATURE_DETAILBG_01', 'Release/400_Shop/tex_Gacha', '', '0', '', '0'),
+('RES_ID_CREATURE_DETAILBG_03', 'CREATURE_DETAILBG_03', 'Release/400_Shop/tex_Gacha', '', '0', '', '0');
 -- the other screen (library, skins, options) and the black list
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
@@ -272,7 +331,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
 ('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
-('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
 -- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
 ('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
@@ -347,6 +405,39 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
 ('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
 ('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
+-- the talk scenes (UIScreenTalkStory, its talk page with the LWF background, the talk character), their scenarios
+-- (RES_ID_<step>_JSON, Release/Talk) and what those name: backgrounds, characters (art not to be had: blank placeholders)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENTALKSTORY', 'UIScreenTalkStory', 'Release/140_Talk/UIScreenTalkStory', '', '0', '', '0'),
+('RES_ID_UIPAGETALK_STORYLWFBACK', 'UIPageTalk_StoryLWFBack', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0'),
+('RES_ID_UIOBJECTTALK_TALKCHARACTER', 'UIObjectTalk_TalkCharacter', 'Release/140_Talk/UIObjectTalk_TalkCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTTUTORIAL_FOCUSBOARD', 'UIObjectTutorial_focusBoard', 'Release/130_Tutorial/UIObjectTutorial_focusBoard', '', '0', '', '0'),
+('RES_ID_LWF_STORYBACK', 'lwf_StoryBack', 'Release/140_Talk/lwf_StoryBack', '', '0', '', '0'),
+('RES_ID_S0030_TALK_JSON', 'S0030_TALK', 'Release/Talk/S0030_TALK', '', '0', '', '0'),
+('RES_ID_STORY10101_OP_JSON', 'STORY10101_OP', 'Release/Talk/STORY10101_OP', '', '0', '', '0'),
+('RES_ID_BG_STORY_01', 'BG_STORY_01', 'Release/Talk/BG_STORY_01', '', '0', '', '0'),
+('RES_ID_I0002_TALK', 'I0002_TALK', 'Release/Chara/I0002_TALK', '', '0', '', '0');
+-- messages (my page's ButtonBBS): the message views, their cells, a message's detail, writing one and choosing its
+-- target; the posters' emblems, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMESSAGEDIALOG_MESSAGEVIEW_MYPAGE', 'UIPageMessageDialog_MessageView_MyPage', 'Release/150_Message/UIPageMessageDialog_MessageView_MyPage', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_MESSAGEVIEW_BBS', 'UIPageMessageDialog_MessageView_BBS', 'Release/150_Message/UIPageMessageDialog_MessageView_BBS', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MESSAGECELL', 'UIObject_MessageCell', 'Release/150_Message/UIObject_MessageCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MESSAGECELL_HISTORY', 'UIObject_MessageCell_History', 'Release/150_Message/UIObject_MessageCell_History', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_SHOWDETAIL', 'UIPageMessageDialog_ShowDetail', 'Release/150_Message/UIPageMessageDialog_ShowDetail', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_WRITE', 'UIPageMessageDialog_Write', 'Release/150_Message/UIPageMessageDialog_Write', '', '0', '', '0'),
+('RES_ID_UIPAGEMESSAGEDIALOG_SELECTTARGET', 'UIPageMessageDialog_SelectTarget', 'Release/150_Message/UIPageMessageDialog_SelectTarget', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MESSAGETARGETCELL', 'UIObject_MessageTargetCell', 'Release/150_Message/UIObject_MessageTargetCell', '', '0', '', '0'),
+('RES_ID_I90100001_EMBLEM', 'I90100001_EMBLEM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90100002_EMBLEM', 'I90100002_EMBLEM', '', '', '0', 'COMMONUIATLAS', '1');
+-- watching battles (my page's WatchingGameCell, the GNavi's btMenuWatch): the list page and its cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEWATCHING_MAIN', 'UIPageWatching_Main', 'Release/210_Watching/UIPageWatching_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WATCHINGCELL', 'UIObject_WatchingCell', 'Release/210_Watching/UIObject_WatchingCell', '', '0', '', '0');
+-- rivals (the GNavi's btMenuRival, the strategist note): the rival page and another user's deck
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERIVAL_TOP', 'UIPageRival_Top', 'Release/410_Rival/UIPageRival_Top', '', '0', '', '0'),
+('RES_ID_UIPAGERIVAL_OTHERUSERDECKVIEWER', 'UIPageRival_OtherUserDeckViewer', 'Release/410_Rival/UIPageRival_OtherUserDeckViewer', '', '0', '', '0');
 -- the battle's menu (giving up) and the yes/no dialog with a sub message (the give-up's and the continue's)
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
