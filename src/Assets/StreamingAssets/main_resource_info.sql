@@ -459,3 +459,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGERIVAL_TOP', 'UIPageRival_Top', 'Release/410_Rival/UIPageRival_Top', '', '0', '', '0'),
 ('RES_ID_UIPAGERIVAL_OTHERUSERDECKVIEWER', 'UIPageRival_OtherUserDeckViewer', 'Release/410_Rival/UIPageRival_OtherUserDeckViewer', '', '0', '', '0');
+-- the battle's menu (giving up) and the yes/no dialog with a sub message (the give-up's and the continue's)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
