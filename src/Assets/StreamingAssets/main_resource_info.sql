@@ -347,3 +347,33 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
 ('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
 ('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
+-- the stage maker (my page's StageMakerCell): its top, the six steps of making a stage and their cells, the finished
+-- dialog; the unit list's cell (UIObjectCommon_ServantIcon); the field thumbnails (I<FILE_PATH>_THUMB of maker/getEditInfo)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESTAGEMAKER_TOP', 'UIPageStageMaker_Top', 'Release/510_StageMaker/UIPageStageMaker_Top', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEFIELD', 'UIPageStageMaker_CreateField', 'Release/510_StageMaker/UIPageStageMaker_CreateField', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEMAKERFIELDCELL', 'UIObject_StageMakerFieldCell', 'Release/510_StageMaker/UIObject_StageMakerFieldCell', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEITEMSELECT', 'UIPageStageMaker_CreateItemSelect', 'Release/510_StageMaker/UIPageStageMaker_CreateItemSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEMAKERITEM', 'UIObject_StageMakerItem', 'Release/510_StageMaker/UIObject_StageMakerItem', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEUNITSELECT', 'UIPageStageMaker_CreateUnitSelect', 'Release/510_StageMaker/UIPageStageMaker_CreateUnitSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_SERVANTICON', 'UIObjectCommon_ServantIcon', 'Release/100_Common/UIObjectCommon_ServantIcon', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEELECTION', 'UIPageStageMaker_CreateElection', 'Release/510_StageMaker/UIPageStageMaker_CreateElection', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEAISELECT', 'UIPageStageMaker_CreateAISelect', 'Release/510_StageMaker/UIPageStageMaker_CreateAISelect', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEOTHEROPTION', 'UIPageStageMaker_CreateOtherOption', 'Release/510_StageMaker/UIPageStageMaker_CreateOtherOption', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_IMAGEDIALOG', 'UIPageStageMaker_ImageDialog', 'Release/510_StageMaker/UIPageStageMaker_ImageDialog', '', '0', '', '0'),
+('RES_ID_I91001_THUMB', 'I91001_THUMB', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I91002_THUMB', 'I91002_THUMB', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGEMAKER_PLAYTOP', 'UIPageStageMaker_PlayTop', 'Release/510_StageMaker/UIPageStageMaker_PlayTop', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_MYSTAGETOP', 'UIPageStageMaker_MyStageTop', 'Release/510_StageMaker/UIPageStageMaker_MyStageTop', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEMAKECELL', 'UIObject_StageMakeCell', 'Release/510_StageMaker/UIObject_StageMakeCell', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_PLAYDIALOG', 'UIPageStageMaker_PlayDialog', 'Release/510_StageMaker/UIPageStageMaker_PlayDialog', '', '0', '', '0');
+-- the result of a stage maker battle: the result screen, its background page (the LWF behind it) and the stage maker's
+-- result page; the win/lose animations it puts in its grid are art not to be had (blank placeholders)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENRESULT', 'UIScreenResult', 'Release/600_Result/UIScreenResult', '', '0', '', '0'),
+('RES_ID_UIPAGERESULT_BACKGROUNDLWF', 'UIPageResult_BackgroundLWF', 'Release/600_Result/UIPageResult_BackgroundLWF', '', '0', '', '0'),
+('RES_ID_LWF_RESULTBACK', 'LWF_RESULTBACK', 'Release/600_Result/lwf_ResultBack', '', '0', '', '0'),
+('RES_ID_UIPAGERESULT_STAGEMAKER', 'UIPageResult_StageMaker', 'Release/600_Result/UIPageResult_StageMaker', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PVPRESULT_WINLWF', 'UIObject_PvPResult_WinLWF', 'Release/600_Result/UIObject_PvPResult_WinLWF', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PVPRESULT_LOSELWF', 'UIObject_PvPResult_LoseLWF', 'Release/600_Result/UIObject_PvPResult_LoseLWF', '', '0', '', '0'),
+('RES_ID_BGM_RESULT_WIN_LOOP', 'BGM_RESULT_WIN_LOOP', 'Release/Sound/BGM_BATTLE', '', '0', '', '0');

@@ -91,7 +91,7 @@ public class UIPageCharacterSelect : UIPageAppBase
             },
             {
                 "place_code",
-                ((_battleData.BTType == Competition_Data.BattleType.PvP) ? _sender.EventCode : _battleData.StageInfo.StageID).ToString()
+                ((_battleData.BTType == Competition_Data.BattleType.PvP) ? _sender.EventCode : (_battleData.BTType == Competition_Data.BattleType.StageMaker) ? _sender.MapCode : _battleData.StageInfo.StageID).ToString()
             },
             {
                 "item_gp",
