@@ -25,8 +25,8 @@ public class ShopTests
         Assert.Contains("gacha_code=102", sent);
         Assert.Contains("use_item_count=25", sent);
         // the box, the meeting, then the first unit of the answer in detail
-        string name = Pages + "UIPageCommon_ServantDetail/FrontParam/_labelName";
+        string name = Pages + "UIPageCommon_ServantDetail/Front/_labelName";
         Assert.True(Engine.RunUntil(() => TextScreen.Find(name) != null && TextScreen.Find(name).GetComponent<UILabel>().text == "Wolf", 3000), TextScreen.Snapshot());
-        Assert.Equal("12", TextScreen.Find(Pages + "UIPageCommon_ServantDetail/FrontParam/_labelHp").GetComponent<UILabel>().text);
+        Assert.Equal("12", TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Front/_labelHp").GetComponent<UILabel>().text);
     }
 }

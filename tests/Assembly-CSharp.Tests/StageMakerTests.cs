@@ -16,7 +16,7 @@ public class StageMakerTests
         GameBoot.Tap(Pages + "UIPageStageMaker_Top/MakeButton");
         GameBoot.Tap(Pages + "UIPageStageMaker_CreateField/NextButton");
         GameBoot.Tap(Pages + "UIPageStageMaker_CreateItemSelect/NextButton");
-        // unit/getList's units, the last got first: the golem (2002)
+        // unit/getList's units, the last got first: the golem (2004)
         GameBoot.Tap(Pages + "UIPageStageMaker_CreateUnitSelect/ScrollRoot/ScrollView/UIObjectCommon_ServantIcon(Clone)/objThumbnail");
         GameBoot.Tap(Pages + "UIPageStageMaker_CreateUnitSelect/NextButton");
         // the one unit chosen stands on the middle panel (4)
@@ -35,7 +35,7 @@ public class StageMakerTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageStageMaker_Top"), 3000), TextScreen.Snapshot());
 
         string sent = Assert.Single(GameBoot.Sent("maker/setEditInfo"));
-        foreach (var value in new[] { "stage_code=0&", "title=Golem wall&", "background_code=1&", "enemy_unit_positions={\"4\":2002}" })
+        foreach (var value in new[] { "stage_code=0&", "title=Golem wall&", "background_code=1&", "enemy_unit_positions={\"4\":2004}" })
             Assert.Contains(value, sent);
     }
 }
