@@ -31,9 +31,30 @@ public static class GameBoot
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(data, "persistent"));
         Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(data, "cache"));
         Environment.SetEnvironmentVariable("GAME_SERVER_QUIET", "1");
+        // the account the game keeps in memory (a static singleton) starts anew, as in a new process
+        typeof(AccountManager).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Activator.CreateInstance(typeof(AccountManager), true));
         StartServer(serverData ?? Server.DefaultData);
         Program.Boot();
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
+    }
+
+    /// <summary>Waits for the object at that path and for its pages to settle, then taps it, as the Player's "tap" does.</summary>
+    public static void Tap(string path)
+    {
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(path) != null, 1200), "no " + path + "\n" + TextScreen.Snapshot());
+        var pages = TextScreen.Find(path).GetComponentInParent<SAUIContentManager>();
+        Assert.True(Engine.RunUntil(() => pages == null || pages.IsStateIdle, 1200), "the pages never settled");
+        Engine.RunFrames(10);
+        Assert.True(UICamera.Tap(TextScreen.Find(path)), path + " cannot be touched");
+    }
+
+    /// <summary>Sets the UIInput at that path to the text and submits it, as the Player's "type" does.</summary>
+    public static void Type(string path, string text)
+    {
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(path) != null, 1200), "no " + path + "\n" + TextScreen.Snapshot());
+        var input = TextScreen.Find(path).GetComponent<UIInput>();
+        input.value = text;
+        input.Submit();
     }
 
     /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>

@@ -1,5 +1,6 @@
 // Stands in for the TwitterConnector plug-in (TwitterConnector.Twitter): no real account is reached; the app's
-// keys are kept, no access token is held until one is given, and a tweet is accepted and sent nowhere.
+// keys are kept, no access token is held until one is given, a sign-in is refused, and a tweet is accepted and sent
+// nowhere.
 using System;
 using UniRx;
 
@@ -20,6 +21,13 @@ namespace TwitterConnector
 
 		public static class OAuth
 		{
+			/// <summary>Signs in through Twitter's authorization page, answering the token it gets: no account is reached
+			/// here, so the sign-in is refused (an error).</summary>
+			public static IObservable<AccessToken> AuthorizeAsObservable()
+			{
+				return Observable.Throw<AccessToken>(new InvalidOperationException("Twitter: no account to sign in with"));
+			}
+
 			/// <summary>Forgets the held access token (sign-out).</summary>
 			public static void RemoveToken()
 			{

@@ -183,7 +183,7 @@ public class UIPageTitle_Main : UIPageCommon_LWFViewer
 			UIPageCommon_WebViewDialog.openDialog(base.ContentRoot, URL_LIST.GetURL(URL_DEF.INQUIRY));
 			break;
 		case "btMigration":
-			base.ContentRoot.PageOpen("RES_ID_UIPAGECOMMON_SENDMIGRATIONCODE");
+			base.ContentRoot.PageOpen("RES_ID_UIPAGECOMMON_SENDMIGRATIONCODE", true);
 			break;
 		case "btCacheClear":
 			UIPageCommon_YesNoDialog.openDialog(base.ContentRoot, "キャッシュクリア", "ダウンロード済みのリソースの\nキャッシュデータをクリアします。\n\n(※ゲームデータは削除されません)", string.Empty, delegate(bool isYes)

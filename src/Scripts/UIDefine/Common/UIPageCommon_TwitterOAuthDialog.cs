@@ -33,12 +33,16 @@ public class UIPageCommon_TwitterOAuthDialog : UIAnimatorPageAppBase
 	protected override void OnStateIdle()
 	{
 		base.OnStateIdle();
-		// 認証済みのトークンがあれば、それで連携を進める
-		if (!_isRequesting && TwitterConnector.Twitter.TokenHolder.AccessToken.IsEnable)
+		if (_isRequesting) { return; }
+		_isRequesting = true;
+		// 認証済みのトークンがあれば、それで連携を進める。なければTwitterの認証を受け、断られたらその旨を伝えて閉じる
+		if (TwitterConnector.Twitter.TokenHolder.AccessToken.IsEnable)
 		{
-			_isRequesting = true;
 			RequestWithToken(TwitterConnector.Twitter.TokenHolder.AccessToken);
+			return;
 		}
+		TwitterConnector.Twitter.OAuth.AuthorizeAsObservable().Subscribe(RequestWithToken, _ =>
+			UIPageCommon_OkDialog.openDialog(ContentRoot, "エラー", "Twitterの認証に失敗しました。", false, () => Finish(false))).AddTo(this);
 	}
 
 	/// <summary>
