@@ -181,7 +181,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
--- account migration and Twitter: the Twitter dialogs of the title menu and registration
+-- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_TWITTEROAUTHDIALOG', 'UIPageCommon_TwitterOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterOAuthDialog', '', '0', '', '0'),
-('RES_ID_UIPAGECOMMON_TWITTERLOGINOAUTHDIALOG', 'UIPageCommon_TwitterLoginOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterLoginOAuthDialog', '', '0', '', '0');
+('RES_ID_UIPAGECOMMON_TWITTERLOGINOAUTHDIALOG', 'UIPageCommon_TwitterLoginOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterLoginOAuthDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0');
