@@ -20,6 +20,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGETITLE_REGIST', 'UIPageTitle_Regist', 'Release/120_Regist/UIPageTitle_Regist', '', '0', '', '0'),
 ('RES_ID_UIPAGETUTORIAL_OPENING', 'UIPageTutorial_Opening', 'Release/120_Regist/UIPageTutorial_Opening', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_BOOTTIPS', 'UIPageCommon_BootTips', 'Release/120_Regist/UIPageCommon_BootTips', '', '0', '', '0'),
+('RES_ID_LWF_TUTORIAL', 'lwf_Tutorial', 'Release/120_Regist/lwf_Tutorial', '', '0', '', '0'),
+-- the boot tips' guide (system/startSubResourceDownload's NAVI_FILE_PATH; art not to be had: a blank placeholder)
+('RES_ID_I0001_TALK', 'I0001_TALK', 'Release/Chara/I0001_TALK', '', '0', '', '0'),
 ('RES_ID_UIMASKOBJECT_WIDGETPICKUPFRAME', 'UIMaskObject_WidgetPickupFrame', 'Release/130_Tutorial/UIMaskObject_WidgetPickupFrame', '', '0', '', '0'),
 -- the first-time tips table AppTipsManager reads at boot (page object name -> talk ID; none)
 ('RES_ID_TALK_TIPS_FIRST_INFO', 'TALK_TIPS_FIRST_INFO', 'Release/Talk/TALK_TIPS_FIRST_INFO', '', '0', '', '0'),
@@ -180,7 +183,76 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_EXPSORTIEFIN', 'UIPageCommon_ExpSortieFin', 'Release/200_MainGame/UIPageCommon_ExpSortieFin', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_OVERCOME', 'UIPageCommon_OverCome', 'Release/200_MainGame/UIPageCommon_OverCome', '', '0', '', '0'),
 ('RES_ID_LWF_EXPSORTIEFIN', 'LWF_EXPSORTIEFIN', 'Release/200_MainGame/lwf_ExpSortieFin', '', '0', '', '0'),
-('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0');
+('RES_ID_LWF_OVERCOME', 'LWF_OVERCOME', 'Release/200_MainGame/lwf_OverCome', '', '0', '', '0'),
+-- the debug screen (UIObjectTalk's end command RES_ID_UISCREENDEBUG) and its pages
+('RES_ID_UISCREENDEBUG', 'UIScreenDebug', 'Release/990_Debug/UIScreenDebug', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_TITLE', 'UIPageDebug_Title', 'Release/990_Debug/UIPageDebug_Title', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_GUARDIANTEST', 'UIPageDebug_GuardianTest', 'Release/990_Debug/UIPageDebug_GuardianTest', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GUARDIANCUTIN', 'UIPageCommon_GuardianCutin', 'Release/990_Debug/UIPageCommon_GuardianCutin', '', '0', '', '0'),
+-- the guardian cut-in (the guardian test's list: the guardians' IDs)
+('RES_ID_LWF_GUARDIANCUTIN', 'LWF_GUARDIANCUTIN', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201001', 'LWF_GUARDIANCUTIN_I50201001', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201002', 'LWF_GUARDIANCUTIN_I50201002', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201003', 'LWF_GUARDIANCUTIN_I50201003', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201004', 'LWF_GUARDIANCUTIN_I50201004', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201005', 'LWF_GUARDIANCUTIN_I50201005', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201006', 'LWF_GUARDIANCUTIN_I50201006', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201007', 'LWF_GUARDIANCUTIN_I50201007', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201008', 'LWF_GUARDIANCUTIN_I50201008', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201009', 'LWF_GUARDIANCUTIN_I50201009', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201010', 'LWF_GUARDIANCUTIN_I50201010', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50201012', 'LWF_GUARDIANCUTIN_I50201012', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0'),
+('RES_ID_LWF_GUARDIANCUTIN_I50202001', 'LWF_GUARDIANCUTIN_I50202001', 'Release/990_Debug/lwf_GuardianCutin', '', '0', '', '0');
+-- the resource project's bundles (PARENT_BUNDLE 2, ResourceBuildSettings' sub bundle "res"), fetched from the server at
+-- registration: the preload ones before the opening, the rest while the name is entered (LOAD_MODE 2: download only)
+INSERT INTO BUNDLE_INFO_MST VALUES
+('common_ui', '1', '2', '', '1', '2'),
+('common_sound', '2', '2', '', '1', '2'),
+('chara_0001', '3', '2', '', '0', '2'),
+('chara_0002', '4', '2', '', '0', '2');
+-- my page (the registered user's start) and the global navigation over its screens
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENMYPAGE', 'UIScreenMypage', 'Release/300_MyPage/UIScreenMypage', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_MAIN', 'UIPageMypage_Main', 'Release/300_MyPage/UIPageMypage_Main', '', '0', '', '0'),
+('RES_ID_UIOVERPAGEGNAVI_MAIN', 'UIOverPageGNavi_Main', 'Release/100_Common/UIOverPageGNavi_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_CREATECELL', 'UIObjectMypage_CreateCell', 'Release/300_MyPage/UIObjectMypage_CreateCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MYPAGEBANNERCELL', 'UIObject_MypageBannerCell', 'Release/300_MyPage/UIObject_MypageBannerCell', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_CELLDISABLEOBJECT', 'UIObjectMypage_CellDisableObject', 'Release/300_MyPage/UIObjectMypage_CellDisableObject', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL', 'UICommonObject_CharacterThumbnail', 'Release/100_Common/UICommonObject_CharacterThumbnail', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_02', 'COMMONUI_DECO_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_DECO_03', 'COMMONUI_DECO_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER001_MYROOM', 'BANNER001_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER002_MYROOM', 'BANNER002_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER003_GNAVI', 'BANNER003_GNAVI', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_ICON', 'I0001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0002_ICON', 'I0002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_00', 'COMMONUI_THUMB_FRAME_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_01', 'COMMONUI_THUMB_FRAME_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_FRAME_02', 'COMMONUI_THUMB_FRAME_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_01', 'COMMONUI_THUMB_BG_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_02', 'COMMONUI_THUMB_BG_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_03', 'COMMONUI_THUMB_BG_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_THUMB_BG_04', 'COMMONUI_THUMB_BG_04', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_01', 'COMMONUI_ICO_ATTRIBUTE_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_02', 'COMMONUI_ICO_ATTRIBUTE_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_ATTRIBUTE_03', 'COMMONUI_ICO_ATTRIBUTE_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_05_S', 'COMMONUI_ICO_MASTERY_05_S', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGEMYPAGE_LOGINBONUSDIALOG', 'UIPageMypage_LoginBonusDialog', 'Release/300_MyPage/UIPageMypage_LoginBonusDialog', '', '0', '', '0'),
+('RES_ID_LOGINBONUS_CHARA01', 'LOGINBONUS_CHARA01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0101_ICON', 'I0101_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0102_ICON', 'I0102_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- the screens that my page's cells and the global navigation go to (the plainest: the screen and the navigation over it)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSHOP', 'UIScreenShop', 'Release/Screens/UIScreenShop', '', '0', '', '0'),
+('RES_ID_UISCREENFREEBATTLE', 'UIScreenFreeBattle', 'Release/Screens/UIScreenFreeBattle', '', '0', '', '0'),
+('RES_ID_UISCREENWATCHING', 'UIScreenWatching', 'Release/Screens/UIScreenWatching', '', '0', '', '0'),
+('RES_ID_UISCREENSTAGEMAKER', 'UIScreenStageMaker', 'Release/Screens/UIScreenStageMaker', '', '0', '', '0'),
+('RES_ID_UISCREENFORMATION', 'UIScreenFormation', 'Release/Screens/UIScreenFormation', '', '0', '', '0'),
+('RES_ID_UISCREENEMBLEMEDITOR', 'UIScreenEmblemEditor', 'Release/Screens/UIScreenEmblemEditor', '', '0', '', '0'),
+('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
+('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
+('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+
 -- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_TWITTEROAUTHDIALOG', 'UIPageCommon_TwitterOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterOAuthDialog', '', '0', '', '0'),
