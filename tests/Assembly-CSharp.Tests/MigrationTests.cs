@@ -38,6 +38,7 @@ public class MigrationTests
         Assert.Contains("user_id=1", sent);
         Assert.Equal("1", AccountManager.UserID);
         Assert.Equal("local", AccountManager.Password);
+        Assert.True(WeldaNex.SAManagerBase<AppTutorialManager>.Instance.IsTutorialEnd); // the account's progress (its CTX)
 
         // back on the title as that user
         GameBoot.Tap(Dialog + "/btOk");

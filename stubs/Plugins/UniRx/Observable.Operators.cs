@@ -95,7 +95,9 @@ namespace UniRx
 
         public static IObservable<T[]> ToArray<T>(this IObservable<T> source) { return Rx.ToArray(source); }
 
-        public static IObservable<T> ToObservable<T>(this IEnumerable<T> source) { return Rx.ToObservable(source); }
+        // Gives the items at once as it is subscribed, as UniRx does where no trampoline of its own runs (System.Reactive's
+        // would queue them behind the subscription under way, e.g. inside an API answer's callback).
+        public static IObservable<T> ToObservable<T>(this IEnumerable<T> source) { return Rx.ToObservable(source, System.Reactive.Concurrency.ImmediateScheduler.Instance); }
 
 
 
