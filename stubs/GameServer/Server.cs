@@ -18,7 +18,7 @@ public static class Server
         get
         {
             string file = Environment.GetEnvironmentVariable("GAME_SERVER_HEADER");
-            return !string.IsNullOrEmpty(file) && File.Exists(file) ? File.ReadAllText(file) : Header;
+            return !string.IsNullOrEmpty(file) && File.Exists(file) ? File.ReadAllText(file).Trim() : Header;
         }
     }
 
