@@ -91,6 +91,28 @@ public static class GameBoot
         Assert.True(Engine.RunUntil(() => TextScreen.Find(TitlePage + "/Buttons/btNext") != null, 3000), "the title page never came up");
     }
 
+    /// <summary>A copy of the stand-in's data in which the answer of each API ("group/api") has the given top-level fields
+    /// (a JSON object) replaced: for a test whose server answers differ from the stand-in's.</summary>
+    public static string ServerDataWith(params (string api, string fields)[] answers)
+    {
+        string copy = Path.Combine(Path.GetTempPath(), "act-server-" + Guid.NewGuid().ToString("N"));
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(copy, true);
+        foreach (var file in Directory.GetFiles(Server.DefaultData, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(copy, Path.GetRelativePath(Server.DefaultData, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        foreach (var answer in answers)
+        {
+            string file = Path.Combine(copy, "appli", answer.api + ".json");
+            var result = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+            foreach (var field in JsonNode.Parse(answer.fields).AsObject().ToList()) result[field.Key] = field.Value == null ? null : field.Value.DeepClone();
+            File.WriteAllText(file, result.ToJsonString());
+        }
+        return copy;
+    }
+
     /// <summary>The header (JSON) that the server answers the APIs with from now on; null: authorised, no error.</summary>
     public static void ServerHeader(string json)
     {
@@ -118,28 +140,6 @@ public static class GameBoot
         input.value = text;
         input.Submit();
         Engine.RunFrames(30);
-    }
-
-    /// <summary>A copy of the stand-in's data in which the answer of each API ("group/api") has the given top-level fields
-    /// (a JSON object) replaced: for a test whose server answers differ from the stand-in's.</summary>
-    public static string ServerDataWith(params (string api, string fields)[] answers)
-    {
-        string copy = Path.Combine(Path.GetTempPath(), "act-server-" + Guid.NewGuid().ToString("N"));
-        AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(copy, true);
-        foreach (var file in Directory.GetFiles(Server.DefaultData, "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(copy, Path.GetRelativePath(Server.DefaultData, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
-        foreach (var answer in answers)
-        {
-            string file = Path.Combine(copy, "appli", answer.api + ".json");
-            var result = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-            foreach (var field in JsonNode.Parse(answer.fields).AsObject().ToList()) result[field.Key] = field.Value == null ? null : field.Value.DeepClone();
-            File.WriteAllText(file, result.ToJsonString());
-        }
-        return copy;
     }
 
     /// <summary>The requests the game sent to that API ("group/api"), their posted forms decoded.</summary>

@@ -252,6 +252,101 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENRIVAL', 'UIScreenRival', 'Release/Screens/UIScreenRival', '', '0', '', '0'),
 ('RES_ID_UISCREENARENA', 'UIScreenArena', 'Release/Screens/UIScreenArena', '', '0', '', '0'),
 ('RES_ID_UISCREENQUESTSELECT', 'UIScreenQuestSelect', 'Release/Screens/UIScreenQuestSelect', '', '0', '', '0');
+-- the other screen (library, skins, options) and the black list
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENOTHER', 'UIScreenOther', 'Release/400_Other/UIScreenOther', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_MAIN', 'UIPageOther_Main', 'Release/400_Other/UIPageOther_Main', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_FPSSETTING', 'UIPageOther_FPSSetting', 'Release/400_Other/UIPageOther_FPSSetting', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_NAMECHANGE', 'UIPageOther_NameChange', 'Release/400_Other/UIPageOther_NameChange', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_NOTIFICATIONSETTINGS', 'UIPageOther_NotificationSettings', 'Release/400_Other/UIPageOther_NotificationSettings', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_TOGGLELABEL', 'UICommonObject_ToggleLabel', 'Release/400_Other/UICommonObject_ToggleLabel', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GREETINGSETTING', 'UIPageCommon_GreetingSetting', 'Release/400_Other/UIPageCommon_GreetingSetting', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOBIRECSETTINGDIALOG', 'UIPageCommon_LobiRecSettingDialog', 'Release/400_Other/UIPageCommon_LobiRecSettingDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WEBVIEWDIALOG', 'UIPageCommon_WebViewDialog', 'Release/100_Common/UIPageCommon_WebViewDialog', '', '0', '', '0'),
+('RES_ID_UISCREENBLACKLIST', 'UIScreenBlackList', 'Release/400_Other/UIScreenBlackList', '', '0', '', '0'),
+('RES_ID_UIPAGEBLACKLIST', 'UIPageBlackList', 'Release/400_Other/UIPageBlackList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RIVALCELL', 'UIObjectRivalCell', 'Release/400_Other/UIObjectRivalCell', '', '0', '', '0'),
+('RES_ID_SE_UI_TEXTCURSOR', 'SE_UI_TEXTCURSOR', 'Release/Sound/SE_UI_TEXTCURSOR', '', '0', '', '0'),
+('RES_ID_SE_UI_ATTACH', 'SE_UI_ATTACH', 'Release/Sound/SE_UI_ATTACH', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARY', 'UIPageOther_Library', 'Release/400_Other/UIPageOther_Library', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYSORT', 'UIPageOther_LibrarySort', 'Release/400_Other/UIPageOther_LibrarySort', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LIBRARYCELL', 'UIObjectLibraryCell', 'Release/400_Other/UIObjectLibraryCell', '', '0', '', '0'),
+('RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE', 'UIPageOther_LibraryFullImage', 'Release/400_Other/UIPageOther_LibraryFullImage', '', '0', '', '0'),
+('RES_ID_COMMONUI_DECO_SCROLL_01', 'COMMONUI_DECO_SCROLL_01', '', '', '0', 'COMMONUIATLAS', '1'),
+-- the library's unit thumbnails (UICommonObject_CharacterThumbnail): icons, frames by rarity, backgrounds and attribute icons, sprites of the common atlas
+('RES_ID_I2001_ICON', 'I2001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2002_ICON', 'I2002_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- presents (my page's mini character): the present page, its item cell, tomorrow's presents and their cell; the item
+-- icons (I<FILE_PATH>_ICON) of the server stand-in's presents and the tips NPC, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_PRESENT', 'UIPageMypage_Present', 'Release/300_MyPage/UIPageMypage_Present', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_PRESENTCELL', 'UIObjectMypage_PresentCell', 'Release/300_MyPage/UIObjectMypage_PresentCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_TOMORROWPRESENT', 'UIPageMyPage_TomorrowPresent', 'Release/300_MyPage/UIPageMyPage_TomorrowPresent', '', '0', '', '0'),
+('RES_ID_UIOBJECT_TOMORROWPRESENTCELL', 'UIObject_TomorrowPresentCell', 'Release/300_MyPage/UIObject_TomorrowPresentCell', '', '0', '', '0'),
+('RES_ID_I80100001_ICON', 'I80100001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100002_ICON', 'I80100002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100003_ICON', 'I80100003_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I80100007_ICON', 'I80100007_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90400003_TIPS', 'I90400003_TIPS', '', '', '0', 'COMMONUIATLAS', '1');
+INSERT INTO RES_ID_INFO_MST VALUES
+-- the strategist note (my page's ButtonMissionView) and the missions (the scroll bar's sprite is the
+-- library's row); the note's and the missions' links open screens that other jobs fill
+('RES_ID_UIPAGECOMMON_STRATEGISTNOTE', 'UIPageCommon_StrategistNote', 'Release/100_Common/UIPageCommon_StrategistNote', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_MAIN', 'UIPageMission_Main', 'Release/140_Mission/UIPageMission_Main', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MISSIONCELL', 'UIObjectMissionCell', 'Release/140_Mission/UIObjectMissionCell', '', '0', '', '0'),
+('RES_ID_UIPAGEMISSION_DIALOG', 'UIPageMission_Dialog', 'Release/140_Mission/UIPageMission_Dialog', '', '0', '', '0'),
+-- a novice mission's battle (AppNoviceMissionManager): its hint pop-up
+('RES_ID_UIPAGEMAINGAME_BATTLEINFOMATION', 'UIPageMainGame_BattleInformation', 'Release/200_MainGame/UIPageMainGame_BattleInformation', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_WIN', 'UIPageCommon_Win', 'Release/200_MainGame/UIPageCommon_Win', '', '0', '', '0'),
+('RES_ID_LWF_WIN', 'LWF_WIN', 'Release/200_MainGame/lwf_Win', '', '0', '', '0');
+-- quests (my page's ExpeditionCell and HeroesCell): quest select, stage select, stage confirmation and their cells
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_SE_UI_TRANSITION_ENTER', 'SE_UI_TRANSITION', 'Release/Sound/SE_UI_TRANSITION', '', '0', '', '0'),
+('RES_ID_UIPAGEQUESTSELECT', 'UIPageQuestSelect', 'Release/400_Quest/UIPageQuestSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_QUESTCELL', 'UIObject_QuestCell', 'Release/400_Quest/UIObject_QuestCell', '', '0', '', '0'),
+('RES_ID_UIOBJECT_LOCKCHAIN', 'UIObject_LockChain', 'Release/400_Quest/UIObject_LockChain', '', '0', '', '0'),
+('RES_ID_UIOBJECT_QUESTBANNERCELL', 'UIObject_QuestBannerCell', 'Release/300_MyPage/UIObject_MypageBannerCell', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_BG_LIST_00', 'QUESTSCREEN_BG_LIST_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BG_LIST_01', 'QUESTSCREEN_BG_LIST_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_00', 'QUESTSCREEN_BTN_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BTN_01', 'QUESTSCREEN_BTN_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_00', 'QUESTSCREEN_BOR_00', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_QUESTSCREEN_BOR_03', 'QUESTSCREEN_BOR_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_BATTLE', 'I0001_BATTLE', 'Release/400_Quest/I0001_BATTLE', '', '0', '', '0'),
+('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/400_Quest/I0001_FULL', '', '0', '', '0'),
+('RES_ID_I0002_BATTLE', 'I0002_BATTLE', 'Release/400_Quest/I0002_BATTLE', '', '0', '', '0'),
+('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/400_Quest/I0002_FULL', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGESELECT', 'UIPageStageSelect', 'Release/400_Quest/UIPageStageSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGECELL', 'UIObject_StageCell', 'Release/400_Quest/UIObject_StageCell', '', '0', '', '0'),
+('RES_ID_I90001_ICON', 'I90001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I90002_ICON', 'I90002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGECONFIRMATION', 'UIPageStageConfirmation', 'Release/400_Quest/UIPageStageConfirmation', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEREWARDCELL', 'UIObject_StageRewardCell', 'Release/400_Quest/UIObject_StageRewardCell', '', '0', '', '0'),
+('RES_ID_I90400002_TIPS', 'I90400002_TIPS', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGECOSTCHECK', 'UIPageStageCostCheck', 'Release/400_Quest/UIPageStageCostCheck', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGECHALLENGE', 'UIPageStageChallenge', 'Release/400_Quest/UIPageStageChallenge', '', '0', '', '0');
+-- the hero of the battle (quests' character select) and its decks
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENCHARACTERSELECT', 'UIScreenCharacterSelect', 'Release/410_CharacterSelect/UIScreenCharacterSelect', '', '0', '', '0'),
+('RES_ID_UIPAGECHARACTERSELECT', 'UIPageCharacterSelect', 'Release/410_CharacterSelect/UIPageCharacterSelect', '', '0', '', '0'),
+('RES_ID_I0001_SELICON', 'I0001_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0003_SELICON', 'I0003_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/410_CharacterSelect/I0001_CUTIN', '', '0', '', '0'),
+('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/410_CharacterSelect/I0003_CUTIN', '', '0', '', '0');
+-- the stage progress that the character select hands the quest on to (its start button goes to the battle's placement)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/420_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEPROGRESS', 'UIPageStageProgress', 'Release/420_StageProgress/UIPageStageProgress', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PROGRESSCURSOR', 'UIObject_ProgressCursor', 'Release/420_StageProgress/UIObject_ProgressCursor', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEPROGRESSLINE', 'UIObject_StageProgressLine', 'Release/420_StageProgress/UIObject_StageProgressLine', '', '0', '', '0'),
+('RES_ID_UIOBJECT_WAVEPOINTER', 'UIObject_WavePointer', 'Release/420_StageProgress/UIObject_WavePointer', '', '0', '', '0'),
+('RES_ID_I0001_STEP', 'I0001_STEP', 'Release/420_StageProgress/I0001_STEP', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_MASTERY_01_S', 'COMMONUI_ICO_MASTERY_01_S', '', '', '0', 'COMMONUIATLAS', '1');
+-- the placement before a battle (the stage progress's start)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
+('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
+('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
 
 -- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code
 INSERT INTO RES_ID_INFO_MST VALUES
