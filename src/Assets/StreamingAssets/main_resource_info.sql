@@ -348,8 +348,10 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
 ('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
 
--- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code
+-- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code and the options' new one
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_TWITTEROAUTHDIALOG', 'UIPageCommon_TwitterOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterOAuthDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_TWITTERLOGINOAUTHDIALOG', 'UIPageCommon_TwitterLoginOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterLoginOAuthDialog', '', '0', '', '0'),
-('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0');
+('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');

@@ -1,5 +1,6 @@
 // The game's own page, missing from the first commit: the other screen's default page (the GNavi's btMenuOption opens
-// the screen with no page), the menu of the option pages and the black list, which nothing else opens.
+// the screen with no page), the menu of the option pages, the new migration code and the black list, which nothing
+// else opens.
 using System.Collections;
 using WeldaNex;
 
@@ -47,6 +48,9 @@ public class UIPageOther_Main : UIPageAppBase
 			break;
 		case "btInquiry":
 			UIPageCommon_WebViewDialog.openDialog(ContentRoot, URL_LIST.GetURL(URL_DEF.INQUIRY));
+			break;
+		case "btMigration":
+			ContentRoot.PageOpen("RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE", true);
 			break;
 		case "btBlackList":
 			SAUISystemManager.setScreenChange("RES_ID_UISCREENBLACKLIST");
