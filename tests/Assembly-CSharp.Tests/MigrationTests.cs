@@ -1,4 +1,5 @@
-// Account migration from the title: a user ID and code typed in take over that account; Twitter has no account here.
+// Account migration from the title: a user ID and code typed in take over that account; Twitter has no account here;
+// a new code from my page's options.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -55,5 +56,21 @@ public class MigrationTests
         GameBoot.Tap(Dialog + "/btOk");
         Assert.True(Engine.RunUntil(() => TextScreen.Find(Pages + "/UIPageCommon_TwitterLoginOAuthDialog") == null, 600), TextScreen.Snapshot());
         Assert.Empty(GameBoot.Sent("takeover/TwitterLogin"));
+    }
+
+    [Fact]
+    public void TheOptionsGiveANewMigrationCodeFromTheServer()
+    {
+        const string GNavi = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Header";
+        const string Other = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenOther/Pages";
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GNavi + "/btUpperMenu");
+        GameBoot.Tap(GNavi + "/Menu/btMenuOption");
+        GameBoot.Tap(Other + "/UIPageOther_Main/btMigration");
+        GameBoot.Tap(Other + "/UIPageCommon_RequestNewMigrationCode/btOk");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Other + "/UIPageCommon_ConfirmMigrationCode"), 3000), TextScreen.Snapshot());
+        Assert.Single(GameBoot.Sent("takeover/getCode"));
+        Assert.Equal("K7Q2M9XA", TextScreen.Find(Other + "/UIPageCommon_ConfirmMigrationCode/labelTakeOver").GetComponent<UILabel>().text);
+        Assert.Equal(GameBoot.UserID, TextScreen.Find(Other + "/UIPageCommon_ConfirmMigrationCode/labelUserID").GetComponent<UILabel>().text);
     }
 }
