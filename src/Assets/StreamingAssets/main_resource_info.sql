@@ -347,6 +347,18 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
 ('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
 ('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
+-- the talk scenes (UIScreenTalkStory, its talk page with the LWF background, the talk character), their scenarios
+-- (RES_ID_<step>_JSON, Release/Talk) and what those name: backgrounds, characters (art not to be had: blank placeholders)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENTALKSTORY', 'UIScreenTalkStory', 'Release/140_Talk/UIScreenTalkStory', '', '0', '', '0'),
+('RES_ID_UIPAGETALK_STORYLWFBACK', 'UIPageTalk_StoryLWFBack', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0'),
+('RES_ID_UIOBJECTTALK_TALKCHARACTER', 'UIObjectTalk_TalkCharacter', 'Release/140_Talk/UIObjectTalk_TalkCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTTUTORIAL_FOCUSBOARD', 'UIObjectTutorial_focusBoard', 'Release/130_Tutorial/UIObjectTutorial_focusBoard', '', '0', '', '0'),
+('RES_ID_LWF_STORYBACK', 'lwf_StoryBack', 'Release/140_Talk/lwf_StoryBack', '', '0', '', '0'),
+('RES_ID_S0030_TALK_JSON', 'S0030_TALK', 'Release/Talk/S0030_TALK', '', '0', '', '0'),
+('RES_ID_STORY10101_OP_JSON', 'STORY10101_OP', 'Release/Talk/STORY10101_OP', '', '0', '', '0'),
+('RES_ID_BG_STORY_01', 'BG_STORY_01', 'Release/Talk/BG_STORY_01', '', '0', '', '0'),
+('RES_ID_I0002_TALK', 'I0002_TALK', 'Release/Chara/I0002_TALK', '', '0', '', '0');
 
 -- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code and the options' new one
 INSERT INTO RES_ID_INFO_MST VALUES

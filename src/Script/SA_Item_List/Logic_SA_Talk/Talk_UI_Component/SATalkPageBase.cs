@@ -187,7 +187,7 @@ namespace WeldaNex
             }
             if (_background != null && !string.IsNullOrEmpty(data.BGImage))
             {
-                SAResourceManager.LoadResourceObject<Texture2D>("RES_ID_" + data.BGImage.ToUpper(), texture => _background.Texture = texture);
+                SAResourceManager.LoadResource<Texture2D>("RES_ID_" + data.BGImage.ToUpper(), texture => _background.Texture = texture);
             }
             foreach (var chara in data.TalkCharaInfoList)
             {
@@ -199,6 +199,7 @@ namespace WeldaNex
             }
             if (_textField != null)
             {
+                _textField.CharaName = data.CharaName;
                 _textField.TalkText = data.Text;
             }
             foreach (var command in data.Command)
@@ -223,6 +224,7 @@ namespace WeldaNex
                 return null;
             }
             var obj = CreateWork(prefab, _characterRoot != null ? _characterRoot : CacheTransform);
+            obj.name = "chara" + charaID;
             character = obj.GetComponent<SATalkCharacterBase>();
             _characters[charaID] = character;
             return character;
