@@ -500,3 +500,12 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
+-- free battle (my page's IntrasquadGameCell, the GNavi's btMenuTeamBattle): the top, the near-user list and its cell, the challenge and its answer, the password setting; the loading page the list shows while it gets the location
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFREEBATTLE_TOP', 'UIPageFreeBattle_Top', 'Release/220_FreeBattle/UIPageFreeBattle_Top', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_NEARUSERLIST', 'UIPageFreeBattle_NearUserList', 'Release/220_FreeBattle/UIPageFreeBattle_NearUserList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_FREEBATTLEPLAYERCELL', 'UIObject_FreeBattlePlayerCell', 'Release/220_FreeBattle/UIObject_FreeBattlePlayerCell', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_CHALLENGERDIALOG', 'UIPageFreeBattle_ChallengerDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengerDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_CHALLENGERESPONSEDIALOG', 'UIPageFreeBattle_ChallengeResponseDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengeResponseDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_PASSWORDSETTING', 'UIPageFreeBattle_PasswordSetting', 'Release/220_FreeBattle/UIPageFreeBattle_PasswordSetting', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0');
