@@ -21,7 +21,7 @@ public class FreeBattleTests
         GameBoot.Tap(Pages + "UIPageCharacterSelect/btOk");
         const string list = Pages + "UIPageFreeBattle_NearUserList/List/ScrollView";
         Assert.True(Engine.RunUntil(() => TextScreen.Find(list + "/UIObject_FreeBattlePlayerCell(Clone)/ChallengeButton") != null, 3000), TextScreen.Snapshot());
-        Assert.Equal("lat=35.681&lon=139.767&deck_div=1&", Assert.Single(GameBoot.Sent("pvp/setLocation")).Substring(0, 34));
+        Assert.StartsWith("lat=35.681&lon=139.767&deck_div=1&", Assert.Single(GameBoot.Sent("pvp/setLocation"))); // the stand-in's place
 
         var cells = GameObject.Find(list).GetComponentsInChildren<UIObject_FreeBattlePlayerCell>();
         Assert.Equal(new[] { "Rival", "Mentor" }, cells.Select(c => c.transform.Find("labelName").GetComponent<UILabel>().text));
