@@ -145,7 +145,7 @@ public class UIPageArenaMatchingWait : UIPageCommon_LWFViewer {
                             });
                         });
                     }
-                });
+                }, true);
             });
         });
 

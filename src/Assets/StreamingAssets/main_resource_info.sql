@@ -463,3 +463,20 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
+-- the PvP arena (my page's PvPCell): the arena list and its cell, an arena's detail, the matching wait; the arenas' backgrounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEARENALIST', 'UIPageArenaList', 'Release/440_Arena/UIPageArenaList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_ARENACELL', 'UIObject_ArenaCell', 'Release/440_Arena/UIObject_ArenaCell', '', '0', '', '0'),
+('RES_ID_UIPAGEARENADETAIL', 'UIPageArenaDetail', 'Release/440_Arena/UIPageArenaDetail', '', '0', '', '0'),
+('RES_ID_UIPAGEARENAMATCHINGWAIT', 'UIPageArenaMatchingWait', 'Release/440_Arena/UIPageArenaMatchingWait', '', '0', '', '0'),
+('RES_ID_I9001_BATTLE', 'I9001_BATTLE', 'Release/440_Arena/I9001_BATTLE', '', '0', '', '0'),
+('RES_ID_I9002_BATTLE', 'I9002_BATTLE', 'Release/440_Arena/I9002_BATTLE', '', '0', '', '0'),
+('RES_ID_LWF_MATCHING_LOAD_BETA', 'LWF_MATCHING_LOAD_BETA', 'Release/440_Arena/lwf_Matching_Load_Beta', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_MATCHING_VS', 'UIPageCommon_Matching_Vs', 'Release/440_Arena/UIPageCommon_Matching_Vs', '', '0', '', '0'),
+('RES_ID_LWF_MATCHING_VS_VER2', 'LWF_MATCHING_VS_VER2', 'Release/440_Arena/lwf_Matching_Vs_ver2', '', '0', '', '0'),
+('RES_ID_BGM_PVP_LOCALBATTLE', 'BGM_PVP_LOCALBATTLE', 'Release/Sound/BGM_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_STONEDOOR', 'SE_LWF_MATCHING_STONEDOOR', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_CUTTING', 'SE_LWF_MATCHING_CUTTING', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_SEARCHING_ICON', 'SE_LWF_MATCHING_SEARCHING_ICON', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_BATTLESTART', 'UIPageCommon_BattleStart', 'Release/200_MainGame/UIPageCommon_BattleStart', '', '0', '', '0'),
+('RES_ID_LWF_BATTLESTART', 'LWF_BATTLESTART', 'Release/200_MainGame/lwf_BattleStart', '', '0', '', '0');

@@ -94,7 +94,7 @@ public class UIPageArenaList : UIPageAppBase
             {
                 ArenaInfo = selectArenaCell.ArenaInfo,
                 ArenaInfoList = _arenaInfoList
-            }));
+            }, true));
         _arenaListView.OnOpenObservable.Subscribe(_ => GNaviSetting());
     }
 

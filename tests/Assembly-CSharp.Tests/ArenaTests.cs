@@ -1,0 +1,56 @@
+// The PvP arena from my page: the arena list, an arena's detail (a locked one refused), the character select, the
+// matching wait (joined to the other player's room), the versus, the placement, into the PvP battle.
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ArenaTests
+{
+    const string Pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/";
+    const string Cell = Pages + "UIPageArenaList/ArenaListView/Scroll/Cells/UIObject_ArenaCell(Clone)";
+
+    static string Label(string path)
+    {
+        return TextScreen.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleStartsWithBothPlacements()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/PvPCell");
+        GameBoot.Tap(Cell);
+        Assert.Equal("Bronze Arena", Label(Pages + "UIPageArenaDetail/labelTitle"));
+        GameBoot.Tap(Pages + "UIPageArenaDetail/ChallengeButton");
+        GameBoot.Tap(Pages + "UIPageCharacterSelect/btOk");
+        // matched: the rooms of pvp/getOpponentList, the first one joined; the versus shows both players
+        const string versus = Pages + "UIPageCommon_Matching_Vs/lwf_Matching_Vs/";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(versus + "Enemy/labelName") != null && Label(versus + "Enemy/labelName") == "Rival", 3000), TextScreen.Snapshot());
+        Assert.Equal("15005", Label(versus + "Player/labelRating"));
+        Assert.Contains("a_cd=1", GameBoot.Sent("pvp/getOpponentList")[0]);
+        Assert.StartsWith("b_id=301&", GameBoot.Sent("pvp/joinGame")[0]);
+
+        const string election = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(election), 3000), "no placement\n" + TextScreen.Snapshot());
+        GameBoot.Tap(election + "/CompleatButton");
+        Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
+        foreach (var value in new[] { "battle_div=2", "chara_id1=101", "position_code1=3" })
+            Assert.Contains(value, GameBoot.Sent("battle/setFormation")[0]);
+        // both sides as pvp/formationWait placed them
+        Assert.Equal(3, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
+        Assert.Equal(4, MGManager.BattleInfo.FieldEnemies[0].FieldNumber);
+    }
+
+    [Fact]
+    public void ALockedArenaIsRefusedWithItsReason()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("pvp/getArenaList", "{\"arenaList\": [{\"ARENA_CODE\": 2, \"ARENA_NAME\": \"Gold Arena\", \"ARENA_FILE_PATH\": \"9002\", \"LOCK_FLG\": 1, "
+            + "\"LOCK_DIALOG_TEXT\": \"Rating 2000 or more is needed.\", \"ENABLE_HERO_LIST\": []}, {\"ARENA_CODE\": 1, \"ARENA_NAME\": \"Bronze Arena\", \"ARENA_FILE_PATH\": \"9001\", \"ENABLE_HERO_LIST\": []}]}")));
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/PvPCell");
+        GameBoot.Tap(Cell);
+        GameBoot.Tap(Pages + "UIPageArenaDetail/ChallengeButton");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(Pages + "UIPageCommon_OkDialog/labelMessage") != null, 600), TextScreen.Snapshot());
+        Assert.Equal("Rating 2000 or more is needed.", Label(Pages + "UIPageCommon_OkDialog/labelMessage"));
+        Assert.Empty(GameBoot.Sent("pvp/endGame"));
+    }
+}
