@@ -46,4 +46,28 @@ public class MyPageTests
         Assert.True(UICamera.Tap(TextScreen.Find(GameBoot.MyPage + "/MenuView/Scroll/Cells/IntrasquadGameCell")));
         Assert.True(Engine.RunUntil(() => GameObject.Find("WeldaNexUIRoot_UI/GUIRootMain/UIScreenFreeBattle") != null, 1200), TextScreen.Snapshot());
     }
+
+    const string SeasonChange = @"{
+        ""lastSeasonInfo"": { ""SEASON_YEAR"": 3, ""END_DATE"": ""2026-12-09"", ""RANK_NAME"": ""Silver"", ""RANK_FILE_PATH"": ""SEASON_RANK_01"", ""REWARD_URL"": """", ""REWARD_END_DATE"": ""2026-12-31"", ""USER_RATING"": 1520,
+          ""seasonRewardInfo"": [ { ""ITEM_CODE"": 1, ""ITEM_NAME"": ""Gem"", ""AMOUNT"": 30, ""FILE_PATH"": ""80100001"" }, { ""ITEM_CODE"": 2, ""ITEM_NAME"": ""Gold"", ""AMOUNT"": 5000, ""FILE_PATH"": ""80100002"" } ],
+          ""SEASON_MESSAGE"": """", ""CHARA_FILE_PATH"": """" },
+        ""currentSeasonInfo"": { ""SEASON_YEAR"": 4, ""END_DATE"": ""2027-01-31"", ""RANK_NAME"": ""Bronze"", ""RANK_FILE_PATH"": ""SEASON_RANK_01"", ""REWARD_URL"": """", ""REWARD_END_DATE"": """", ""USER_RATING"": 1500,
+          ""seasonRewardInfo"": [], ""SEASON_MESSAGE"": ""A new season begins"", ""CHARA_FILE_PATH"": ""SEASON_CHARA_01"" } }";
+
+    [Fact]
+    public void ANewSeasonShowsTheLastSeasonsResultOverMyPageAndItsNextButtonStartsTheNewSeason()
+    {
+        const string Season = Pages + "UIPageCommon_SeasonResult/lwf_SeasonResult/";
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("user/mainPage", SeasonChange)));
+        Engine.RunFrames(200); // the animation plays on to the last season's result and waits there
+        GameBoot.Tap(Season + "LastSeason/Buttons/btNext");
+        Assert.Equal("第3シーズン終了!!", Label(Season + "LastSeason/Main/labelTitle"));
+        Assert.Equal(2, TextScreen.Find(Season + "LastSeason/Reward/ItemInfo/Scroll/Grid").transform.childCount);
+        Assert.Single(GameBoot.Sent("user/startSeason"));
+
+        Engine.RunFrames(240); // the animation plays on to the new season's information and waits there
+        GameBoot.Tap(Season + "CurrentSeason/Buttons/btOK");
+        Assert.Equal("A new season begins", Label(Season + "CurrentSeason/Main/labelMessage"));
+        Assert.True(Engine.RunUntil(() => GameObject.Find(Pages + "UIPageCommon_SeasonResult") == null && GameBoot.Idle(GameBoot.MyPage), 1200), TextScreen.Snapshot());
+    }
 }

@@ -463,3 +463,14 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
+-- my page's season result (mainPage's currentSeasonInfo): the page, its LWF, the rank and guide sprites, the LWF's sounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_SEASONRESULT', 'UIPageCommon_SeasonResult', 'Release/100_Common/UIPageCommon_SeasonResult', '', '0', '', '0'),
+('RES_ID_LWF_SEASON_RESULT', 'LWF_SEASON_RESULT', 'Release/100_Common/lwf_SeasonResult', '', '0', '', '0'),
+('RES_ID_SEASON_RANK_01', 'SEASON_RANK_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SEASON_CHARA_01', 'SEASON_CHARA_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SE_UI_GET_ITEM', 'SE_UI_GET_ITEM', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_BATTLE_TIMEPLATE', 'SE_BATTLE_TIMEPLATE', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_EF6003', 'SE_EF6003', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_CHARAMIX_SHINE', 'SE_LWF_CHARAMIX_SHINE', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_UI_VALUEADD_LOOP', 'SE_UI_VALUEADD_LOOP', 'Release/Sound/SE_BATTLE', '', '0', '', '0');

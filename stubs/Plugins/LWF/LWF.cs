@@ -3,7 +3,8 @@
 // played its length in frame time. The animation's own data is not to be had: where the code needs its root
 // timeline (its length, labels, and the events its frames fire), the asset holds that in its plainest form, JSON:
 // {"frames": 90, "labels": {"skip_1": 30}, "events": {"90": ["EndWait"]}}; "textures": ["name", ...] names the textures
-// it uses (that the code replaces by name in the renderer's cache).
+// it uses (that the code replaces by name in the renderer's cache); "stops": [frame, ...] the frames whose own action stops
+// the timeline (until the code plays it on).
 using System;
 using System.Collections.Generic;
 
@@ -27,6 +28,7 @@ namespace LWF
 
 		readonly Dictionary<string, int> _labels = new Dictionary<string, int>();
 		readonly Dictionary<int, List<string>> _frameEvents = new Dictionary<int, List<string>>();
+		readonly List<int> _stops = new List<int>();
 
 		/// <summary>The names of the textures the animation uses, as its data names them.</summary>
 		internal readonly List<string> Textures = new List<string>();
@@ -48,6 +50,8 @@ namespace LWF
 					_frameEvents[int.Parse(frame.Key)] = ((List<object>)frame.Value).ConvertAll(e => (string)e);
 			if (timeline != null && timeline.TryGetValue("textures", out value))
 				foreach (object name in (List<object>)value) Textures.Add((string)name);
+			if (timeline != null && timeline.TryGetValue("stops", out value))
+				foreach (object frame in (List<object>)value) _stops.Add(Convert.ToInt32(frame));
 			rootMovie = new Movie(this, RootName, timeline != null && timeline.TryGetValue("frames", out value) ? Convert.ToInt32(value) : DefaultTotalFrames);
 			_movies[RootName] = rootMovie;
 		}
@@ -140,6 +144,11 @@ namespace LWF
 					{
 						List<string> names;
 						if (_frameEvents.TryGetValue(frame, out names)) foreach (string name in names) DispatchEvent(name, movie);
+						if (_stops.Contains(frame) && movie.playing && movie.currentFrame >= frame)
+						{
+							movie.GotoAndStop(frame);
+							break;
+						}
 					}
 				if (entered) CallMovieHandler(movie.InstanceName, 3);
 				CallMovieHandler(movie.InstanceName, 4);
