@@ -70,4 +70,22 @@ public class MyPageTests
         Assert.Equal("A new season begins", Label(Season + "CurrentSeason/Main/labelMessage"));
         Assert.True(Engine.RunUntil(() => GameObject.Find(Pages + "UIPageCommon_SeasonResult") == null && GameBoot.Idle(GameBoot.MyPage), 1200), TextScreen.Snapshot());
     }
+
+    [Fact]
+    public void WithNoPresentTheMiniCharacterShowsTheDisciplesAndRenamesOne()
+    {
+        const string Disciples = Pages + "UIPageMypage_MiniCharacter";
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("user/mainPage", @"{ ""presentList"": [] }")));
+        GameBoot.Tap(GameBoot.MyPage + "/btDeshi");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Disciples), 600), TextScreen.Snapshot());
+        const string Disciple = Disciples + "/Template/ScrollView/GridRoot/UIObjectMypage_MiniCharaDialog(Clone)/";
+        Assert.Equal("Deshi", Label(Disciple + "labelName"));
+
+        GameBoot.Tap(Disciple + "btnName");
+        GameBoot.Type(Pages + "UIPageMypage_DeshiNameChange/inputName", "Pupil");
+        GameBoot.Tap(Pages + "UIPageMypage_DeshiNameChange/btnNameChange");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Disciples), 600), TextScreen.Snapshot());
+        Assert.StartsWith("chara_id=1&action_div=2&action_value=Pupil&", Assert.Single(GameBoot.Sent("chara/updateMascot")));
+        Assert.Equal("Pupil", Label(Disciple + "labelName"));
+    }
 }

@@ -474,3 +474,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_SE_EF6003', 'SE_EF6003', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
 ('RES_ID_SE_LWF_CHARAMIX_SHINE', 'SE_LWF_CHARAMIX_SHINE', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
 ('RES_ID_SE_UI_VALUEADD_LOOP', 'SE_UI_VALUEADD_LOOP', 'Release/Sound/SE_BATTLE', '', '0', '', '0');
+-- my page's mini character (btDeshi when no present waits): the disciples' page, a disciple's cell, its name change, a mini character's motion
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_MINICHARACTER', 'UIPageMypage_MiniCharacter', 'Release/300_MyPage/UIPageMypage_MiniCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_MINICHARADIALOG', 'UIObjectMypage_MiniCharaDialog', 'Release/300_MyPage/UIObjectMypage_MiniCharaDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE', 'UIPageMypage_DeshiNameChange', 'Release/300_MyPage/UIPageMypage_DeshiNameChange', '', '0', '', '0'),
+('RES_ID_MINICHARA_MOTION_0001', 'MINICHARA_MOTION_0001', 'Release/Chara/MiniCharaMotion', '', '0', '', '0');

@@ -20,6 +20,8 @@ public class UICenterOnChild : MonoBehaviour
     [System.NonSerialized] UIScrollView mScrollView;
     [System.NonSerialized] Vector3 mRemaining;
     [System.NonSerialized] bool mMoving;
+    // As NGUI's spring does, a glide calls the onFinished that was set when it began.
+    [System.NonSerialized] OnFinished mFinished;
 
     public GameObject centeredObject { get { return mCenteredObject; } }
 
@@ -43,7 +45,7 @@ public class UICenterOnChild : MonoBehaviour
         if (mRemaining == Vector3.zero)
         {
             mMoving = false;
-            if (onFinished != null) onFinished();
+            if (mFinished != null) mFinished();
         }
     }
 
@@ -83,6 +85,7 @@ public class UICenterOnChild : MonoBehaviour
         mScrollView = ScrollView();
         mRemaining = mScrollView != null ? -OffsetToCenter(mScrollView, target) : Vector3.zero;
         mMoving = true;
+        mFinished = onFinished;
         if (onCenter != null) onCenter(mCenteredObject);
         if (instant || mScrollView == null) Finish();
     }
@@ -92,7 +95,7 @@ public class UICenterOnChild : MonoBehaviour
         if (mScrollView != null) mScrollView.MoveRelative(mRemaining);
         mRemaining = Vector3.zero;
         mMoving = false;
-        if (onFinished != null) onFinished();
+        if (mFinished != null) mFinished();
     }
 
     UIScrollView ScrollView()

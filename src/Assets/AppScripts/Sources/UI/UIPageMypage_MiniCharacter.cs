@@ -120,7 +120,7 @@ public class UIPageMypage_MiniCharacter : UIAnimatorPageAppBase
 					{
 						dialog.ChangeName(name);
 					});
-				ContentRoot.PageOpen("RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE", senderName);
+				ContentRoot.PageOpen("RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE", senderName, true);
 				break;
 
 			case "btnBBS":
