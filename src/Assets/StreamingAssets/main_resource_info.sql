@@ -480,3 +480,20 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTMYPAGE_MINICHARADIALOG', 'UIObjectMypage_MiniCharaDialog', 'Release/300_MyPage/UIObjectMypage_MiniCharaDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE', 'UIPageMypage_DeshiNameChange', 'Release/300_MyPage/UIPageMypage_DeshiNameChange', '', '0', '', '0'),
 ('RES_ID_MINICHARA_MOTION_0001', 'MINICHARA_MOTION_0001', 'Release/Chara/MiniCharaMotion', '', '0', '', '0');
+-- my page's supplied product info (GradeView's btGradeView): the dialog and the delivery banner of mainPage's deliveryInfo
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGEDIALOG_SUPPLIEDPRODUCTINFO', 'UIPageMypageDialog_SuppliedProductInfo', 'Release/300_MyPage/UIPageMypageDialog_SuppliedProductInfo', '', '0', '', '0'),
+('RES_ID_BANNER_DELIVERY01', 'BANNER_DELIVERY01', '', '', '0', 'COMMONUIATLAS', '1');
+-- my page's pop-ups (mainPage's popUpInfoList): the review and the questionnaire, their images (the one blank image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_REVIEWPOPUP', 'UIPageCommon_ReviewPopUp', 'Release/100_Common/UIPageCommon_ReviewPopUp', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_QUESTIONNAIREPOPUP', 'UIPageCommon_QuestionnairePopUp', 'Release/100_Common/UIPageCommon_QuestionnairePopUp', '', '0', '', '0'),
+('RES_ID_REVIEW_MAIN_IMAGE', 'REVIEW_MAIN_IMAGE', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_QUESTIONNAIRE_0001', 'QUESTIONNAIRE_0001', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- my page's new creatures (mainPage's tmpStockCharaList): the page and its creature cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_GETCREATURE', 'UIPageMypage_GetCreature', 'Release/300_MyPage/UIPageMypage_GetCreature', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RESULTCREATURECELL', 'UIObject_ResultCreatureCell', 'Release/300_MyPage/UIObject_ResultCreatureCell', '', '0', '', '0');
+-- the skin thumbnail's frame (a creature cell's skin; a row of its own, as the skins' job may add it too)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1');
