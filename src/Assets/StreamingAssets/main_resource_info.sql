@@ -497,3 +497,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 -- the skin thumbnail's frame (a creature cell's skin; a row of its own, as the skins' job may add it too)
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1');
+-- the tips talk (my page's app talk of mainPage's talkList): the talk page's view
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGETALK_TIPSTALK', 'UIPageTalk_TipsTalk', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0');
