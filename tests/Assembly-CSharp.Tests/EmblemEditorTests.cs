@@ -1,4 +1,5 @@
-// The emblem editor, from my page's global navigation: the user's emblem, its parts and colours, saved with emblem/setEmblem.
+// The emblem editor, from my page's global navigation: the user's emblem, its parts and colours, saved with emblem/setEmblem
+// and shown in the navigation afterwards.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,5 +33,9 @@ public class EmblemEditorTests
         GameBoot.Tap(Page + "DecisionButton");
         Assert.Contains("emblem_data=e201011300003", Assert.Single(GameBoot.Sent("emblem/setEmblem")));
         Assert.True(Engine.RunUntil(() => TextScreen.Snapshot().Contains("エンブレム情報が更新されました。"), 600));
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenEmblemEditor/Pages/UIPageCommon_OkDialog/btOk");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(GameBoot.MyPage), 1200));
+        Engine.RunFrames(60);
+        Assert.Contains("icEmblem/EmblemPartsSprite(AutoInstantiated)0: sprite I60201011", TextScreen.Snapshot()); // the saved emblem
     }
 }
