@@ -426,6 +426,35 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENELECTION', 'UIScreenElection', 'Release/430_Election/UIScreenElection', '', '0', '', '0'),
 ('RES_ID_UIPAGEELECTION', 'UIPageElection', 'Release/430_Election/UIPageElection', '', '0', '', '0'),
 ('RES_ID_QUESTSCREEN_ICO_05', 'QUESTSCREEN_ICO_05', '', '', '0', 'COMMONUIATLAS', '1');
+-- the stage maker (my page's StageMakerCell): its top, the six steps of making a stage and their cells, the finished
+-- dialog; the field thumbnails (I<FILE_PATH>_THUMB of maker/getEditInfo)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESTAGEMAKER_TOP', 'UIPageStageMaker_Top', 'Release/510_StageMaker/UIPageStageMaker_Top', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEFIELD', 'UIPageStageMaker_CreateField', 'Release/510_StageMaker/UIPageStageMaker_CreateField', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEMAKERFIELDCELL', 'UIObject_StageMakerFieldCell', 'Release/510_StageMaker/UIObject_StageMakerFieldCell', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEITEMSELECT', 'UIPageStageMaker_CreateItemSelect', 'Release/510_StageMaker/UIPageStageMaker_CreateItemSelect', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEMAKERITEM', 'UIObject_StageMakerItem', 'Release/510_StageMaker/UIObject_StageMakerItem', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEUNITSELECT', 'UIPageStageMaker_CreateUnitSelect', 'Release/510_StageMaker/UIPageStageMaker_CreateUnitSelect', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEELECTION', 'UIPageStageMaker_CreateElection', 'Release/510_StageMaker/UIPageStageMaker_CreateElection', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEAISELECT', 'UIPageStageMaker_CreateAISelect', 'Release/510_StageMaker/UIPageStageMaker_CreateAISelect', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_CREATEOTHEROPTION', 'UIPageStageMaker_CreateOtherOption', 'Release/510_StageMaker/UIPageStageMaker_CreateOtherOption', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_IMAGEDIALOG', 'UIPageStageMaker_ImageDialog', 'Release/510_StageMaker/UIPageStageMaker_ImageDialog', '', '0', '', '0'),
+('RES_ID_I91001_THUMB', 'I91001_THUMB', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I91002_THUMB', 'I91002_THUMB', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGESTAGEMAKER_PLAYTOP', 'UIPageStageMaker_PlayTop', 'Release/510_StageMaker/UIPageStageMaker_PlayTop', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_MYSTAGETOP', 'UIPageStageMaker_MyStageTop', 'Release/510_StageMaker/UIPageStageMaker_MyStageTop', '', '0', '', '0'),
+('RES_ID_UIOBJECT_STAGEMAKECELL', 'UIObject_StageMakeCell', 'Release/510_StageMaker/UIObject_StageMakeCell', '', '0', '', '0'),
+('RES_ID_UIPAGESTAGEMAKER_PLAYDIALOG', 'UIPageStageMaker_PlayDialog', 'Release/510_StageMaker/UIPageStageMaker_PlayDialog', '', '0', '', '0');
+-- the result of a stage maker battle: the result screen, its background page (the LWF behind it) and the stage maker's
+-- result page; the win/lose animations it puts in its grid are art not to be had (blank placeholders)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UISCREENRESULT', 'UIScreenResult', 'Release/600_Result/UIScreenResult', '', '0', '', '0'),
+('RES_ID_UIPAGERESULT_BACKGROUNDLWF', 'UIPageResult_BackgroundLWF', 'Release/600_Result/UIPageResult_BackgroundLWF', '', '0', '', '0'),
+('RES_ID_LWF_RESULTBACK', 'LWF_RESULTBACK', 'Release/600_Result/lwf_ResultBack', '', '0', '', '0'),
+('RES_ID_UIPAGERESULT_STAGEMAKER', 'UIPageResult_StageMaker', 'Release/600_Result/UIPageResult_StageMaker', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PVPRESULT_WINLWF', 'UIObject_PvPResult_WinLWF', 'Release/600_Result/UIObject_PvPResult_WinLWF', '', '0', '', '0'),
+('RES_ID_UIOBJECT_PVPRESULT_LOSELWF', 'UIObject_PvPResult_LoseLWF', 'Release/600_Result/UIObject_PvPResult_LoseLWF', '', '0', '', '0'),
+('RES_ID_BGM_RESULT_WIN_LOOP', 'BGM_RESULT_WIN_LOOP', 'Release/Sound/BGM_BATTLE', '', '0', '', '0');
 -- the talk scenes (UIScreenTalkStory, its talk page with the LWF background, the talk character), their scenarios
 -- (RES_ID_<step>_JSON, Release/Talk) and what those name: backgrounds, characters (art not to be had: blank placeholders)
 INSERT INTO RES_ID_INFO_MST VALUES
@@ -480,3 +509,48 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_SE_LWF_MATCHING_SEARCHING_ICON', 'SE_LWF_MATCHING_SEARCHING_ICON', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_BATTLESTART', 'UIPageCommon_BattleStart', 'Release/200_MainGame/UIPageCommon_BattleStart', '', '0', '', '0'),
 ('RES_ID_LWF_BATTLESTART', 'LWF_BATTLESTART', 'Release/200_MainGame/lwf_BattleStart', '', '0', '', '0');
+-- my page's season result (mainPage's currentSeasonInfo): the page, its LWF, the rank and guide sprites, the LWF's sounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_SEASONRESULT', 'UIPageCommon_SeasonResult', 'Release/100_Common/UIPageCommon_SeasonResult', '', '0', '', '0'),
+('RES_ID_LWF_SEASON_RESULT', 'LWF_SEASON_RESULT', 'Release/100_Common/lwf_SeasonResult', '', '0', '', '0'),
+('RES_ID_SEASON_RANK_01', 'SEASON_RANK_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SEASON_CHARA_01', 'SEASON_CHARA_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SE_UI_GET_ITEM', 'SE_UI_GET_ITEM', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_BATTLE_TIMEPLATE', 'SE_BATTLE_TIMEPLATE', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_EF6003', 'SE_EF6003', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_CHARAMIX_SHINE', 'SE_LWF_CHARAMIX_SHINE', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_UI_VALUEADD_LOOP', 'SE_UI_VALUEADD_LOOP', 'Release/Sound/SE_BATTLE', '', '0', '', '0');
+-- my page's mini character (btDeshi when no present waits): the disciples' page, a disciple's cell, its name change, a mini character's motion
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_MINICHARACTER', 'UIPageMypage_MiniCharacter', 'Release/300_MyPage/UIPageMypage_MiniCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_MINICHARADIALOG', 'UIObjectMypage_MiniCharaDialog', 'Release/300_MyPage/UIObjectMypage_MiniCharaDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE', 'UIPageMypage_DeshiNameChange', 'Release/300_MyPage/UIPageMypage_DeshiNameChange', '', '0', '', '0'),
+('RES_ID_MINICHARA_MOTION_0001', 'MINICHARA_MOTION_0001', 'Release/Chara/MiniCharaMotion', '', '0', '', '0');
+-- my page's supplied product info (GradeView's btGradeView): the dialog and the delivery banner of mainPage's deliveryInfo
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGEDIALOG_SUPPLIEDPRODUCTINFO', 'UIPageMypageDialog_SuppliedProductInfo', 'Release/300_MyPage/UIPageMypageDialog_SuppliedProductInfo', '', '0', '', '0'),
+('RES_ID_BANNER_DELIVERY01', 'BANNER_DELIVERY01', '', '', '0', 'COMMONUIATLAS', '1');
+-- my page's pop-ups (mainPage's popUpInfoList): the review and the questionnaire, their images (the one blank image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_REVIEWPOPUP', 'UIPageCommon_ReviewPopUp', 'Release/100_Common/UIPageCommon_ReviewPopUp', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_QUESTIONNAIREPOPUP', 'UIPageCommon_QuestionnairePopUp', 'Release/100_Common/UIPageCommon_QuestionnairePopUp', '', '0', '', '0'),
+('RES_ID_REVIEW_MAIN_IMAGE', 'REVIEW_MAIN_IMAGE', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_QUESTIONNAIRE_0001', 'QUESTIONNAIRE_0001', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- my page's new creatures (mainPage's tmpStockCharaList): the page and its creature cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_GETCREATURE', 'UIPageMypage_GetCreature', 'Release/300_MyPage/UIPageMypage_GetCreature', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RESULTCREATURECELL', 'UIObject_ResultCreatureCell', 'Release/300_MyPage/UIObject_ResultCreatureCell', '', '0', '', '0');
+-- the skin thumbnail's frame (a creature cell's skin; a row of its own, as the skins' job may add it too)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1');
+-- the tips talk (my page's app talk of mainPage's talkList): the talk page's view
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGETALK_TIPSTALK', 'UIPageTalk_TipsTalk', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0');
+
+-- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code and the options' new one
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_TWITTEROAUTHDIALOG', 'UIPageCommon_TwitterOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterOAuthDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_TWITTERLOGINOAUTHDIALOG', 'UIPageCommon_TwitterLoginOAuthDialog', 'Release/100_Common/UIPageCommon_TwitterLoginOAuthDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
