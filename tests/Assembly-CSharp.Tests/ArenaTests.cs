@@ -1,5 +1,5 @@
 // The PvP arena from my page: the arena list, an arena's detail (a locked one refused), the character select, the
-// matching wait (joined to the other player's room), the versus, the placement, into the PvP battle.
+// matching wait (joined to the other player's room), the versus, the placement, into the PvP battle, its turns traded through the server, to its end.
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +15,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleStartsWithBothPlacements()
+    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleIsPlayedAgainstTheOtherPlayersTurnsToItsEnd()
     {
         GameBoot.ToMyPage();
         GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/PvPCell");
@@ -39,6 +39,23 @@ public class ArenaTests
         // both sides as pvp/formationWait placed them
         Assert.Equal(3, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
         Assert.Equal(4, MGManager.BattleInfo.FieldEnemies[0].FieldNumber);
+
+
+        // each turn the hero goes to the rival's line; the rival's moves come from the server (pvp/turnWait, pvp/getBattleLog)
+        for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
+        {
+            int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
+            const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
+            GameBoot.Drag(board + hero, board + (line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3)));
+            Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
+            if (turn == 0) Assert.NotEqual(4, MGManager.BattleInfo.FieldEnemies[0].FieldNumber);
+        }
+        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+        Assert.StartsWith("battle_id=1&turn=1&deck_order=1&", GameBoot.Sent("pvp/turnWait")[0]);
+        // the end checked and sent (after the two force ends of the detail and the matching wait, which clear the user's room)
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("pvp/endGame").Length == 3, 3000), "the end was never sent");
+        Assert.Single(GameBoot.Sent("pvp/checkEndGame"));
+        Assert.StartsWith("battle_id=1&v_div=1&", GameBoot.Sent("pvp/endGame")[2]);
     }
 
     [Fact]
