@@ -1,5 +1,6 @@
 // The PvP arena from my page: the arena list, an arena's detail (a locked one refused), the character select, the
-// matching wait (joined to the other player's room), the versus, the placement, into the PvP battle, its turns traded through the server, to its end.
+// matching wait (joined to the other player's room), the versus, the placement, into the PvP battle, its turns traded through the server, to its end and its
+// result's rating and rank.
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +16,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleIsPlayedAgainstTheOtherPlayersTurnsToItsEnd()
+    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleIsPlayedAgainstTheOtherPlayersTurnsToItsEndAndTheResultShowsTheRating()
     {
         GameBoot.ToMyPage();
         GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/PvPCell");
@@ -56,6 +57,11 @@ public class ArenaTests
         Assert.True(Engine.RunUntil(() => GameBoot.Sent("pvp/endGame").Length == 3, 3000), "the end was never sent");
         Assert.Single(GameBoot.Sent("pvp/checkEndGame"));
         Assert.StartsWith("battle_id=1&v_div=1&", GameBoot.Sent("pvp/endGame")[2]);
+        // the result: the rating gained and the rating after, from pvp/endGame's answer, with the rank
+        const string result = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageResult_PvP/RankAndRating/";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(result + "Rank/labelTotalRating") != null && Label(result + "Rank/labelTotalRating") == "1512.5", 3000), TextScreen.Snapshot());
+        Assert.Equal("+12.0", Label(result + "Booty/labelRating"));
+        Assert.Equal("Bまであと87.5", Label(result + "Rank/labelNextRank"));
     }
 
     [Fact]

@@ -554,3 +554,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
+-- the PvP battle's result (UIPageResult_PvP): the page and the rank symbol of pvp/endGame's rankInfo, a sprite of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERESULT_PVP', 'UIPageResult_PvP', 'Release/600_Result/UIPageResult_PvP', '', '0', '', '0'),
+('RES_ID_PVP_RANK_C', 'PVP_RANK_C', '', '', '0', 'COMMONUIATLAS', '1');
