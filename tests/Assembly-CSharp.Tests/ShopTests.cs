@@ -1,4 +1,5 @@
 // The shop: my page's shop cell opens the gacha page of gacha/getList; a draw sends gacha/execute and shows what it gave.
+// The GNavi's gem page (shop/getList): an item bought for gems sends shop/execute; the unpaid store's refusal cancels the purchase.
 using UnityEngine;
 using Xunit;
 
@@ -28,5 +29,46 @@ public class ShopTests
         string name = Pages + "UIPageCommon_ServantDetail/Front/_labelName";
         Assert.True(Engine.RunUntil(() => TextScreen.Find(name) != null && TextScreen.Find(name).GetComponent<UILabel>().text == "Wolf", 3000), TextScreen.Snapshot());
         Assert.Equal("12", TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Front/_labelHp").GetComponent<UILabel>().text);
+    }
+
+    const string GemPages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/";
+    const string GemCell = GemPages + "UIPageGem/List/ScrollView/UIObjectGemCell(Clone)/";
+
+    // my page, the GNavi's gem button, the age check the page opens for a user who never told their age
+    static void ToGemPage()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Header/Top/Large/btGem");
+        GameBoot.Tap(GemPages + "UIPageGem_CheckAge/btnAge3");
+        GameBoot.Tap(GemPages + "UIPageCommon_YesNoDialog/btYes");
+        Assert.Contains("age_div=3", Assert.Single(GameBoot.Sent("shop/setAge")));
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(GemPages + "UIPageGem"), 1200), TextScreen.Snapshot());
+    }
+
+    [Fact]
+    public void AnItemBoughtForGemsSendsShopExecuteWithItsCode()
+    {
+        ToGemPage();
+        GameBoot.Tap(GemPages + "UIPageGem/Tabs/Tab2");
+        Assert.Equal("Gacha ticket 1枚", TextScreen.Find(GemCell + "labelItem").GetComponent<UILabel>().text);
+        GameBoot.Tap(GemCell + "btnPurchase");
+        Assert.Equal("Gacha ticket ×1枚\nをGem ×10個で購入しますか？", TextScreen.Find(GemPages + "UIPageGem_PurchaseYesNoDialog/Message").GetComponent<UILabel>().text);
+        GameBoot.Tap(GemPages + "UIPageGem_PurchaseYesNoDialog/btYes");
+
+        Assert.Contains("shop_item_id=3001&shop_item_buy_count=1", Assert.Single(GameBoot.Sent("shop/execute")));
+        // the answer's gems shown under the code's own message
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(GemPages + "UIPageCommon_OkDialog/labelMessage") != null, 600), TextScreen.Snapshot());
+        Assert.Equal("40個", TextScreen.Find(GemPages + "UIPageGem/labelGemSum").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void TheUnpaidStoreRefusesGemsAndThePurchaseIsCancelled()
+    {
+        ToGemPage();
+        GameBoot.Tap(GemCell + "btnPurchase");
+        GameBoot.Tap(GemPages + "UIPageGem_PurchaseYesNoDialog/btYes");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("shop/cancelPurchase").Length == 1 && GameBoot.Idle(GemPages + "UIPageGem"), 1200), TextScreen.Snapshot());
+        Assert.Empty(GameBoot.Sent("shop/execute"));
+        Assert.Equal("50個", TextScreen.Find(GemPages + "UIPageGem/labelGemSum").GetComponent<UILabel>().text);
     }
 }

@@ -500,3 +500,10 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
+-- the gem page (the GNavi's btGem, btMenuItem, btVm): the page, its cell, the age check, the purchase confirmation, the waiting page of a purchase
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGEM', 'UIPageGem', 'Release/400_Shop/UIPageGem', '', '0', '', '0'),
+('RES_ID_UIOBJECTGEMCELL', 'UIObjectGemCell', 'Release/400_Shop/UIObjectGemCell', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_CHECKAGE', 'UIPageGem_CheckAge', 'Release/400_Shop/UIPageGem_CheckAge', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PURCHASEYESNODIALOG', 'UIPageGem_PurchaseYesNoDialog', 'Release/400_Shop/UIPageGem_PurchaseYesNoDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0');
