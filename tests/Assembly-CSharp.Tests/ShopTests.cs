@@ -1,4 +1,5 @@
 // The shop: my page's shop cell opens the gacha page of gacha/getList; a draw sends gacha/execute and shows what it gave.
+// Selling: a unit of chara/getSaleList picked on the sale page is sold from its detail (chara/sellChara).
 // The GNavi's gem page (shop/getList): an item bought for gems sends shop/execute; the unpaid store's refusal cancels the purchase.
 using UnityEngine;
 using Xunit;
@@ -70,5 +71,22 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => GameBoot.Sent("shop/cancelPurchase").Length == 1 && GameBoot.Idle(GemPages + "UIPageGem"), 1200), TextScreen.Snapshot());
         Assert.Empty(GameBoot.Sent("shop/execute"));
         Assert.Equal("50個", TextScreen.Find(GemPages + "UIPageGem/labelGemSum").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void AUnitPickedForSaleSendsSellCharaWithItsIdAndCannotBeSoldTwice()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ShopCell");
+        GameBoot.Tap(Pages + "UIPageShop_Main/btSellCreature");
+        GameBoot.Tap(Pages + "UIPageShop_SellCreature/List/ScrollView/UIObjectCommon_ServantIcon(Clone)/objThumbnail");
+        GameBoot.Tap(Pages + "UIPageCommon_ServantDetail/Back/btExchangeCrystal");
+        GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
+
+        Assert.Contains("chara_id=102&", Assert.Single(GameBoot.Sent("chara/sellChara")));
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(Pages + "UIPageCommon_OkDialog/btOk") != null, 600), TextScreen.Snapshot());
+        Assert.Equal("220", TextScreen.Find(Pages + "UIPageShop_SellCreature/CrystalTable/labelCrystalNum").GetComponent<UILabel>().text);
+        // the unit sold has nothing left to give: the code disables its sell button
+        Assert.False(TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Back/btExchangeCrystal").GetComponent<UIButton>().isEnabled);
     }
 }
