@@ -510,3 +510,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 -- selling (the shop's btSellCreature): the sale list page
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGESHOP_SELLCREATURE', 'UIPageShop_SellCreature', 'Release/400_Shop/UIPageShop_SellCreature', '', '0', '', '0');
+-- the item list (the gem page's btItemList): the page, its cell, the medal's icon
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_ITEMLIST', 'UIPageCommon_ItemList', 'Release/100_Common/UIPageCommon_ItemList', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_TICKETCELL', 'UIObjectCommon_TicketCell', 'Release/100_Common/UIObjectCommon_TicketCell', '', '0', '', '0'),
+('RES_ID_I40700001_ICON', 'I40700001_ICON', '', '', '0', 'COMMONUIATLAS', '1');
