@@ -66,9 +66,12 @@ public class ShopTests
     public void TheUnpaidStoreRefusesGemsAndThePurchaseIsCancelled()
     {
         ToGemPage();
+        // the first gem item, a package: its contents, then the store
         GameBoot.Tap(GemCell + "btnPurchase");
-        GameBoot.Tap(GemPages + "UIPageGem_PurchaseYesNoDialog/btYes");
+        Assert.Equal("Gem ×300個\nGacha ticket ×3枚", TextScreen.Find(GemPages + "UIPageGem_PackageDialog/labelItemList").GetComponent<UILabel>().text);
+        GameBoot.Tap(GemPages + "UIPageGem_PackageDialog/btBuy");
         Assert.True(Engine.RunUntil(() => GameBoot.Sent("shop/cancelPurchase").Length == 1 && GameBoot.Idle(GemPages + "UIPageGem"), 1200), TextScreen.Snapshot());
+        Assert.Contains("shop_item_code=1101&", Assert.Single(GameBoot.Sent("shop/checkPurchase")));
         Assert.Empty(GameBoot.Sent("shop/execute"));
         Assert.Equal("50個", TextScreen.Find(GemPages + "UIPageGem/labelGemSum").GetComponent<UILabel>().text);
     }

@@ -506,7 +506,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTGEMCELL', 'UIObjectGemCell', 'Release/400_Shop/UIObjectGemCell', '', '0', '', '0'),
 ('RES_ID_UIPAGEGEM_CHECKAGE', 'UIPageGem_CheckAge', 'Release/400_Shop/UIPageGem_CheckAge', '', '0', '', '0'),
 ('RES_ID_UIPAGEGEM_PURCHASEYESNODIALOG', 'UIPageGem_PurchaseYesNoDialog', 'Release/400_Shop/UIPageGem_PurchaseYesNoDialog', '', '0', '', '0'),
-('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0');
+('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PACKAGEDIALOG', 'UIPageGem_PackageDialog', 'Release/400_Shop/UIPageGem_PackageDialog', '', '0', '', '0');
 -- selling (the shop's btSellCreature): the sale list page
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGESHOP_SELLCREATURE', 'UIPageShop_SellCreature', 'Release/400_Shop/UIPageShop_SellCreature', '', '0', '', '0');
