@@ -1,5 +1,6 @@
 // Quests from my page: quest select, stage select, stage confirmation, character select, the stage progress's start and
 // the placement, by taps, into the quest battle, played by drags on the board to its win.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,8 +19,10 @@ public class QuestTests
 
     const string Election = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection";
 
-    // From my page by taps to the first stage's battle, waiting for input
-    static void ToBattle()
+    const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress";
+
+    // From my page by taps to the first stage's progress, before its first battle
+    static void ToStageProgress()
     {
         GameBoot.ToMyPage();
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");
@@ -32,8 +35,14 @@ public class QuestTests
         const string select = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenCharacterSelect/Pages/UIPageCharacterSelect";
         Tap(MyPage + "UIPageStageCostCheck/OKButton", select);
         Assert.False(TextScreen.Find(select + "/Characters/character2").GetComponent<UIButton>().isEnabled); // not for this stage
-        Tap(select + "/btOk", "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress");
-        Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress/StartGameButton", Election);
+        Tap(select + "/btOk", Progress);
+    }
+
+    // From my page by taps to the first stage's battle, waiting for input
+    static void ToBattle()
+    {
+        ToStageProgress();
+        Tap(Progress + "/StartGameButton", Election);
         Assert.Equal("1/3", TextScreen.Find(Election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
         Assert.True(UICamera.Tap(TextScreen.Find(Election + "/CompleatButton")));
         Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
@@ -85,5 +94,24 @@ public class QuestTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Election), 3000), "the continue never went back to the placement\n" + TextScreen.Snapshot());
         Assert.Contains("continue_div=1", GameBoot.Sent("quest/continue")[0]);
         Assert.Empty(GameBoot.Sent("quest/endGame"));
+    }
+
+    [Fact]
+    public void ReturningFromTheStageProgressAsksTheRewardOfTheGivenUpStageAndShowsItsCapturedCrystalsAndUnits()
+    {
+        ToStageProgress();
+        // the stage has captured a unit: the give-up dialog shows it before the return
+        const string dialog = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageGiveUpDialog";
+        Tap(Progress + "/EscapeButton", dialog);
+        GameBoot.Tap(dialog + "/DecisionButton");
+        const string result = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageResult_Quest/LWF/lwf_ExpResult/labelRare";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(result + "3") != null && TextScreen.Find(result + "3").GetComponent<UILabel>().text == "1個", 3000), TextScreen.Snapshot());
+        Assert.Equal(new[] { "1個", "0個", "1個", "0個", "0個" }, new[] { 1, 2, 3, 4, 5 }.Select(i => TextScreen.Find(result + i).GetComponent<UILabel>().text));
+        var sent = Assert.Single(GameBoot.Sent("quest/getReward"));
+        Assert.Contains("stage_id=1", sent);
+        Assert.Contains("resign_flg=1", sent);
+        // then each captured unit's meeting, the first one first
+        const string name = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_CharaMix/LWF/lwf_CharaMix/labelCreatureName";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(name) != null && TextScreen.Find(name).GetComponent<UILabel>().text == "Slime", 3000), TextScreen.Snapshot());
     }
 }

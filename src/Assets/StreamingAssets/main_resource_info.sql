@@ -492,3 +492,13 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
+-- the quest result: its page (the captured units' crystals, LWF_EXPRESULT) and the experience page it opens
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERESULT_QUEST', 'UIPageResult_Quest', 'Release/600_Result/UIPageResult_Quest', '', '0', '', '0'),
+('RES_ID_LWF_EXPRESULT', 'LWF_EXPRESULT', 'Release/600_Result/lwf_ExpResult', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GETEXP', 'UIPageCommon_GetExp', 'Release/600_Result/UIPageCommon_GetExp', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_GETEXPCELL', 'UIObjectCommon_GetExpCell', 'Release/600_Result/UIObjectCommon_GetExpCell', '', '0', '', '0');
+-- the stage progress's give-up dialog (the units captured so far) that leads to the quest result
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGIVEUPDIALOG', 'UIPageGiveUpDialog', 'Release/420_StageProgress/UIPageGiveUpDialog', '', '0', '', '0'),
+('RES_ID_UIOBJECT_CHAPTUERDCHARACTERPAGEVIEW', 'UIObject_ChaptuerdCharacterPageView', 'Release/420_StageProgress/UIObject_ChaptuerdCharacterPageView', '', '0', '', '0');
