@@ -97,7 +97,7 @@ public class QuestTests
     }
 
     [Fact]
-    public void ReturningFromTheStageProgressAsksTheRewardOfTheGivenUpStageAndShowsItsCapturedCrystalsAndUnits()
+    public void ReturningFromTheStageProgressAsksTheRewardOfTheGivenUpStageAndShowsItsCapturedUnitsThenGoesBackToTheQuestSelect()
     {
         ToStageProgress();
         // the stage has captured a unit: the give-up dialog shows it before the return
@@ -110,8 +110,14 @@ public class QuestTests
         var sent = Assert.Single(GameBoot.Sent("quest/getReward"));
         Assert.Contains("stage_id=1", sent);
         Assert.Contains("resign_flg=1", sent);
-        // then each captured unit's meeting, the first one first
-        const string name = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_CharaMix/LWF/lwf_CharaMix/labelCreatureName";
-        Assert.True(Engine.RunUntil(() => TextScreen.Find(name) != null && TextScreen.Find(name).GetComponent<UILabel>().text == "Slime", 3000), TextScreen.Snapshot());
+        // then each captured unit met and shown in detail, then the experience, back to the quest select (its map's stages)
+        const string detail = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_ServantDetail/";
+        foreach (var unit in new[] { "Slime", "Wolf" })
+        {
+            Assert.True(Engine.RunUntil(() => TextScreen.Find(detail + "Front/_labelName") != null && TextScreen.Find(detail + "Front/_labelName").GetComponent<UILabel>().text == unit, 3000), TextScreen.Snapshot());
+            GameBoot.Tap(detail + "btCancelFront");
+        }
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect"), 6000), TextScreen.Snapshot());
+        Assert.Single(GameBoot.Sent("battle/addUnitExp"));
     }
 }
