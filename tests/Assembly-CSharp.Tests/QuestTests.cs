@@ -1,5 +1,5 @@
 // Quests from my page: quest select, stage select, stage confirmation, character select, the stage progress's start and
-// the placement, by taps, into the quest battle, played by drags on the board to its win.
+// the placement, by taps, into the quest battle, played by drags on the board to its win; the stage progress's return to the quest result.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -108,7 +108,7 @@ public class QuestTests
         Assert.True(Engine.RunUntil(() => TextScreen.Find(result + "3") != null && TextScreen.Find(result + "3").GetComponent<UILabel>().text == "1個", 3000), TextScreen.Snapshot());
         Assert.Equal(new[] { "1個", "0個", "1個", "0個", "0個" }, new[] { 1, 2, 3, 4, 5 }.Select(i => TextScreen.Find(result + i).GetComponent<UILabel>().text));
         var sent = Assert.Single(GameBoot.Sent("quest/getReward"));
-        Assert.Contains("stage_id=1", sent);
+        Assert.Contains("stage_id=1&", sent); // the stage that quest/startStage gave
         Assert.Contains("resign_flg=1", sent);
         // then each captured unit met and shown in detail, then the experience, back to the quest select (its map's stages)
         const string detail = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_ServantDetail/";
