@@ -117,7 +117,12 @@ public class QuestTests
             Assert.True(Engine.RunUntil(() => TextScreen.Find(detail + "Front/_labelName") != null && TextScreen.Find(detail + "Front/_labelName").GetComponent<UILabel>().text == unit, 3000), TextScreen.Snapshot());
             GameBoot.Tap(detail + "btCancelFront");
         }
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect"), 6000), TextScreen.Snapshot());
+        // the experience: the base and the affinity bonus of battle/addUnitExp
+        const string exp = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_GetExp/";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(exp + "btClose") != null, 3000), TextScreen.Snapshot());
         Assert.Single(GameBoot.Sent("battle/addUnitExp"));
+        Assert.Equal("13", TextScreen.Find(exp + "Bonus/Total/labelTotalBonus").GetComponent<UILabel>().text);
+        GameBoot.Tap(exp + "btClose");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect"), 6000), TextScreen.Snapshot());
     }
 }
