@@ -502,6 +502,43 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEGIVEUPDIALOG', 'UIPageGiveUpDialog', 'Release/420_StageProgress/UIPageGiveUpDialog', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_CHAPTUERDCHARACTERPAGEVIEW', 'UIObject_ChaptuerdCharacterPageView', 'Release/420_StageProgress/UIObject_ChaptuerdCharacterPageView', '', '0', '', '0');
+-- my page's season result (mainPage's currentSeasonInfo): the page, its LWF, the rank and guide sprites, the LWF's sounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_SEASONRESULT', 'UIPageCommon_SeasonResult', 'Release/100_Common/UIPageCommon_SeasonResult', '', '0', '', '0'),
+('RES_ID_LWF_SEASON_RESULT', 'LWF_SEASON_RESULT', 'Release/100_Common/lwf_SeasonResult', '', '0', '', '0'),
+('RES_ID_SEASON_RANK_01', 'SEASON_RANK_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SEASON_CHARA_01', 'SEASON_CHARA_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SE_UI_GET_ITEM', 'SE_UI_GET_ITEM', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_BATTLE_TIMEPLATE', 'SE_BATTLE_TIMEPLATE', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_EF6003', 'SE_EF6003', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_CHARAMIX_SHINE', 'SE_LWF_CHARAMIX_SHINE', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_UI_VALUEADD_LOOP', 'SE_UI_VALUEADD_LOOP', 'Release/Sound/SE_BATTLE', '', '0', '', '0');
+-- my page's mini character (btDeshi when no present waits): the disciples' page, a disciple's cell, its name change, a mini character's motion
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_MINICHARACTER', 'UIPageMypage_MiniCharacter', 'Release/300_MyPage/UIPageMypage_MiniCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_MINICHARADIALOG', 'UIObjectMypage_MiniCharaDialog', 'Release/300_MyPage/UIObjectMypage_MiniCharaDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE', 'UIPageMypage_DeshiNameChange', 'Release/300_MyPage/UIPageMypage_DeshiNameChange', '', '0', '', '0'),
+('RES_ID_MINICHARA_MOTION_0001', 'MINICHARA_MOTION_0001', 'Release/Chara/MiniCharaMotion', '', '0', '', '0');
+-- my page's supplied product info (GradeView's btGradeView): the dialog and the delivery banner of mainPage's deliveryInfo
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGEDIALOG_SUPPLIEDPRODUCTINFO', 'UIPageMypageDialog_SuppliedProductInfo', 'Release/300_MyPage/UIPageMypageDialog_SuppliedProductInfo', '', '0', '', '0'),
+('RES_ID_BANNER_DELIVERY01', 'BANNER_DELIVERY01', '', '', '0', 'COMMONUIATLAS', '1');
+-- my page's pop-ups (mainPage's popUpInfoList): the review and the questionnaire, their images (the one blank image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_REVIEWPOPUP', 'UIPageCommon_ReviewPopUp', 'Release/100_Common/UIPageCommon_ReviewPopUp', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_QUESTIONNAIREPOPUP', 'UIPageCommon_QuestionnairePopUp', 'Release/100_Common/UIPageCommon_QuestionnairePopUp', '', '0', '', '0'),
+('RES_ID_REVIEW_MAIN_IMAGE', 'REVIEW_MAIN_IMAGE', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_QUESTIONNAIRE_0001', 'QUESTIONNAIRE_0001', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- my page's new creatures (mainPage's tmpStockCharaList): the page and its creature cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_GETCREATURE', 'UIPageMypage_GetCreature', 'Release/300_MyPage/UIPageMypage_GetCreature', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RESULTCREATURECELL', 'UIObject_ResultCreatureCell', 'Release/300_MyPage/UIObject_ResultCreatureCell', '', '0', '', '0');
+-- the skin thumbnail's frame (a creature cell's skin; a row of its own, as the skins' job may add it too)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1');
+-- the tips talk (my page's app talk of mainPage's talkList): the talk page's view
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGETALK_TIPSTALK', 'UIPageTalk_TipsTalk', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0');
 
 -- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code and the options' new one
 INSERT INTO RES_ID_INFO_MST VALUES
