@@ -509,6 +509,16 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_SE_LWF_MATCHING_SEARCHING_ICON', 'SE_LWF_MATCHING_SEARCHING_ICON', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_BATTLESTART', 'UIPageCommon_BattleStart', 'Release/200_MainGame/UIPageCommon_BattleStart', '', '0', '', '0'),
 ('RES_ID_LWF_BATTLESTART', 'LWF_BATTLESTART', 'Release/200_MainGame/lwf_BattleStart', '', '0', '', '0');
+-- the quest result: its page (the captured units' crystals, LWF_EXPRESULT) and the experience page it opens
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERESULT_QUEST', 'UIPageResult_Quest', 'Release/600_Result/UIPageResult_Quest', '', '0', '', '0'),
+('RES_ID_LWF_EXPRESULT', 'LWF_EXPRESULT', 'Release/600_Result/lwf_ExpResult', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GETEXP', 'UIPageCommon_GetExp', 'Release/600_Result/UIPageCommon_GetExp', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_GETEXPCELL', 'UIObjectCommon_GetExpCell', 'Release/600_Result/UIObjectCommon_GetExpCell', '', '0', '', '0');
+-- the stage progress's give-up dialog (the units captured so far) that leads to the quest result
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGIVEUPDIALOG', 'UIPageGiveUpDialog', 'Release/420_StageProgress/UIPageGiveUpDialog', '', '0', '', '0'),
+('RES_ID_UIOBJECT_CHAPTUERDCHARACTERPAGEVIEW', 'UIObject_ChaptuerdCharacterPageView', 'Release/420_StageProgress/UIObject_ChaptuerdCharacterPageView', '', '0', '', '0');
 -- my page's season result (mainPage's currentSeasonInfo): the page, its LWF, the rank and guide sprites, the LWF's sounds
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_SEASONRESULT', 'UIPageCommon_SeasonResult', 'Release/100_Common/UIPageCommon_SeasonResult', '', '0', '', '0'),
@@ -554,16 +564,31 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
--- free battle (my page's IntrasquadGameCell, the GNavi's btMenuTeamBattle): the top, the near-user list and its cell, the challenge and its answer, the password setting; the loading page the list shows while it gets the location
+-- free battle (my page's IntrasquadGameCell, the GNavi's btMenuTeamBattle): the top, the near-user list and its cell, the challenge and its answer, the password setting
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEFREEBATTLE_TOP', 'UIPageFreeBattle_Top', 'Release/220_FreeBattle/UIPageFreeBattle_Top', '', '0', '', '0'),
 ('RES_ID_UIPAGEFREEBATTLE_NEARUSERLIST', 'UIPageFreeBattle_NearUserList', 'Release/220_FreeBattle/UIPageFreeBattle_NearUserList', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_FREEBATTLEPLAYERCELL', 'UIObject_FreeBattlePlayerCell', 'Release/220_FreeBattle/UIObject_FreeBattlePlayerCell', '', '0', '', '0'),
 ('RES_ID_UIPAGEFREEBATTLE_CHALLENGERDIALOG', 'UIPageFreeBattle_ChallengerDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengerDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGEFREEBATTLE_CHALLENGERESPONSEDIALOG', 'UIPageFreeBattle_ChallengeResponseDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengeResponseDialog', '', '0', '', '0'),
-('RES_ID_UIPAGEFREEBATTLE_PASSWORDSETTING', 'UIPageFreeBattle_PasswordSetting', 'Release/220_FreeBattle/UIPageFreeBattle_PasswordSetting', '', '0', '', '0'),
-('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0');
+('RES_ID_UIPAGEFREEBATTLE_PASSWORDSETTING', 'UIPageFreeBattle_PasswordSetting', 'Release/220_FreeBattle/UIPageFreeBattle_PasswordSetting', '', '0', '', '0');
 -- the PvP battle's result (UIPageResult_PvP): the page and the rank symbol of pvp/endGame's rankInfo, a sprite of the common atlas
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGERESULT_PVP', 'UIPageResult_PvP', 'Release/600_Result/UIPageResult_PvP', '', '0', '', '0'),
 ('RES_ID_PVP_RANK_C', 'PVP_RANK_C', '', '', '0', 'COMMONUIATLAS', '1');
+-- the gem page (the GNavi's btGem, btMenuItem, btVm): the page, its cell, the age check, the purchase confirmation, the waiting page of a purchase
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGEM', 'UIPageGem', 'Release/400_Shop/UIPageGem', '', '0', '', '0'),
+('RES_ID_UIOBJECTGEMCELL', 'UIObjectGemCell', 'Release/400_Shop/UIObjectGemCell', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_CHECKAGE', 'UIPageGem_CheckAge', 'Release/400_Shop/UIPageGem_CheckAge', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PURCHASEYESNODIALOG', 'UIPageGem_PurchaseYesNoDialog', 'Release/400_Shop/UIPageGem_PurchaseYesNoDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PACKAGEDIALOG', 'UIPageGem_PackageDialog', 'Release/400_Shop/UIPageGem_PackageDialog', '', '0', '', '0');
+-- selling (the shop's btSellCreature): the sale list page
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESHOP_SELLCREATURE', 'UIPageShop_SellCreature', 'Release/400_Shop/UIPageShop_SellCreature', '', '0', '', '0');
+-- the item list (the gem page's btItemList): the page, its cell, the medal's icon
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_ITEMLIST', 'UIPageCommon_ItemList', 'Release/100_Common/UIPageCommon_ItemList', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_TICKETCELL', 'UIObjectCommon_TicketCell', 'Release/100_Common/UIObjectCommon_TicketCell', '', '0', '', '0'),
+('RES_ID_I40700001_ICON', 'I40700001_ICON', '', '', '0', 'COMMONUIATLAS', '1');
