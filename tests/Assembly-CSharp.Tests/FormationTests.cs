@@ -1,4 +1,4 @@
-// Formation: from my page's global navigation, the hero's decks and the units that the user owns; a deck is changed and renamed.
+// Formation: from my page's global navigation, the hero's decks and the units that the user owns; a deck is changed and renamed; the hero levels up.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -59,5 +59,21 @@ public class FormationTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Party) && TextScreen.Find(Dialog) == null, 600), TextScreen.Snapshot());
         Assert.StartsWith("item_group_code=1001&deck_code=1&deck_name=Attack&", Assert.Single(GameBoot.Sent("chara/setDeckInfo")));
         Assert.Equal("Attack deck", Label(Party + "/Decks/labelDeckName")); // the name that the server answers
+    }
+
+    [Fact]
+    public void TheHerosLevelUpConfirmedSendsHeroLevelUpAndShowsTheNewMasteryLevel()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+        GameBoot.Tap(Cell + "/Info/Mastery/btLevelUp");
+        const string Dialog = Pages + "UIPageFormation_HeroLevelUpConfirmDialog";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Dialog), 600), TextScreen.Snapshot());
+        GameBoot.Tap(Dialog + "/Enable/btOk");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageCommon_MasteryLevelUp"), 600), TextScreen.Snapshot());
+
+        Assert.StartsWith("hero_item_code=1001&", Assert.Single(GameBoot.Sent("unit/heroLevelUp")));
+        Assert.Equal("COMMONUI_ICO_MASTERY_02", TextScreen.Find(Pages + "UIPageCommon_MasteryLevelUp/sprMasteryLevel").GetComponent<UISprite>().spriteName);
     }
 }

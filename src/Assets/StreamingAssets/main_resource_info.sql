@@ -410,8 +410,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECHARACTERSELECT', 'UIPageCharacterSelect', 'Release/410_CharacterSelect/UIPageCharacterSelect', '', '0', '', '0'),
 ('RES_ID_I0001_SELICON', 'I0001_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I0003_SELICON', 'I0003_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/410_CharacterSelect/I0001_CUTIN', '', '0', '', '0'),
-('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/410_CharacterSelect/I0003_CUTIN', '', '0', '', '0');
+('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/Chara/UnitImage', '', '0', '', '0');
 -- the stage progress that the character select hands the quest on to (its start button goes to the battle's placement)
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/420_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
@@ -463,3 +463,16 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
+-- the hero's level up (the formation's btLevelUp: the confirm dialog, the level up page) and its mastery rewards (btRewardList:
+-- the list dialog and its cell); the mastery level icons and the reward cell's background, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFORMATION_HEROLEVELUPCONFIRMDIALOG', 'UIPageFormation_HeroLevelUpConfirmDialog', 'Release/400_Formation/UIPageFormation_HeroLevelUpConfirmDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_MASTERYLEVELUP', 'UIPageCommon_MasteryLevelUp', 'Release/400_Formation/UIPageCommon_MasteryLevelUp', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_MASTERYREWARDLISTDIALOG', 'UIPageFormation_MasteryRewardListDialog', 'Release/400_Formation/UIPageFormation_MasteryRewardListDialog', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MASTERYREWARDCELL', 'UIObject_MasteryRewardCell', 'Release/400_Formation/UIObject_MasteryRewardCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_MASTERY_01', 'COMMONUI_ICO_MASTERY_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_02', 'COMMONUI_ICO_MASTERY_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_03', 'COMMONUI_ICO_MASTERY_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_04', 'COMMONUI_ICO_MASTERY_04', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_05', 'COMMONUI_ICO_MASTERY_05', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_BG_26', 'COMMONUI_BG_26', '', '', '0', 'COMMONUIATLAS', '1');
