@@ -1,4 +1,4 @@
-// Formation: from my page's global navigation, the hero's decks and the units that the user owns; a deck is changed and renamed; the hero levels up.
+// Formation: from my page's global navigation, the hero's decks and the units that the user owns; a deck is changed and renamed; the hero levels up; a unit wears another skin.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -75,5 +75,23 @@ public class FormationTests
 
         Assert.StartsWith("hero_item_code=1001&", Assert.Single(GameBoot.Sent("unit/heroLevelUp")));
         Assert.Equal("COMMONUI_ICO_MASTERY_02", TextScreen.Find(Pages + "UIPageCommon_MasteryLevelUp/sprMasteryLevel").GetComponent<UISprite>().spriteName);
+    }
+
+    [Fact]
+    public void ASkinChosenInAUnitsDetailIsSent()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+        // the deck's Slime, its skin list, and the skin that it does not wear
+        GameBoot.Tap(Cell + "/Info/Deck/Units/Slot1/UICommonObject_CharacterThumbnail(Clone)");
+        const string Detail = Pages + "UIPageCommon_ServantDetail";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail), 1200), TextScreen.Snapshot());
+        GameBoot.Tap(Detail + "/Front/btShowSkinList");
+        GameBoot.Tap(Detail + "/Front/SkinView/Scroll/Grid/UIObjectCommon_SkinCell(Clone)/btEquip");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("chara/setSkin").Length > 0 && GameBoot.Idle(Detail), 600), TextScreen.Snapshot());
+
+        Assert.StartsWith("chara_id=102&skin_item_code=2101&", Assert.Single(GameBoot.Sent("chara/setSkin")));
+        Assert.Equal("【Summer】Slime", Label(Detail + "/Front/_labelName"));
     }
 }

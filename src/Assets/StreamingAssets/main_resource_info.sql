@@ -394,7 +394,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I0001_BATTLE', 'I0001_BATTLE', 'Release/400_Quest/I0001_BATTLE', '', '0', '', '0'),
 ('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I0002_BATTLE', 'I0002_BATTLE', 'Release/400_Quest/I0002_BATTLE', '', '0', '', '0'),
-('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/400_Quest/I0002_FULL', '', '0', '', '0'),
+('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_UIPAGESTAGESELECT', 'UIPageStageSelect', 'Release/400_Quest/UIPageStageSelect', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_STAGECELL', 'UIObject_StageCell', 'Release/400_Quest/UIObject_StageCell', '', '0', '', '0'),
 ('RES_ID_I90001_ICON', 'I90001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
@@ -513,3 +513,14 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
+-- skins (the GNavi's btMenuSkin, the formation's: the skin list page and its thumbnail cell; a unit detail's skin list sends
+-- chara/setSkin): the skins' frame and icons (sprites of the common atlas) and their art (the blank unit image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEOTHER_SKINLIST', 'UIPageOther_SkinList', 'Release/400_Other/UIPageOther_SkinList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_SKINTHUMBNAIL', 'UIObject_SkinThumbnail', 'Release/400_Other/UIObject_SkinThumbnail', '', '0', '', '0'),
+('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2101_ICON', 'I2101_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2102_ICON', 'I2102_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2101_FULL', 'I2101_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2102_FULL', 'I2102_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2101_DETAIL', 'I2101_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0');
