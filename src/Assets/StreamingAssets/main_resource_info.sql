@@ -524,3 +524,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I2101_FULL', 'I2101_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I2102_FULL', 'I2102_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I2101_DETAIL', 'I2101_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- the unit get plan (the strategist note's btUnitGetPlan): the page, its day cell and the locked-on units' thumbnails
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_UNITGETPLANCELL', 'UICommonObject_UnitGetPlanCell', 'Release/100_Common/UICommonObject_UnitGetPlanCell', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_PLANETHUMBNAIL', 'UICommonObject_PlaneThumbnail', 'Release/100_Common/UICommonObject_PlaneThumbnail', '', '0', '', '0');

@@ -1,6 +1,7 @@
 // Replaces NGUI for this game: UIScrollView, which scrolls its panel's content (moves the panel, shifts its clip offset).
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement
