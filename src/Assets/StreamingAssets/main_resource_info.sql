@@ -529,3 +529,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0'),
 ('RES_ID_UICOMMONOBJECT_UNITGETPLANCELL', 'UICommonObject_UnitGetPlanCell', 'Release/100_Common/UICommonObject_UnitGetPlanCell', '', '0', '', '0'),
 ('RES_ID_UICOMMONOBJECT_PLANETHUMBNAIL', 'UICommonObject_PlaneThumbnail', 'Release/100_Common/UICommonObject_PlaneThumbnail', '', '0', '', '0');
+-- the formation's unit exchange (a party unit's detail, its page jump; its remove sound) and the units' sort (the set unit page's btSort)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFORMATION_SETUNITEXCHANGE', 'UIPageFormation_SetUnitExchange', 'Release/400_Formation/UIPageFormation_SetUnitExchange', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_SETUNITSORT', 'UIPageFormation_SetUnitSort', 'Release/400_Formation/UIPageFormation_SetUnitSort', '', '0', '', '0'),
+('RES_ID_SE_UI_REMOVE', 'SE_UI_REMOVE', 'Release/Sound/SE_UI_REMOVE', '', '0', '', '0');
