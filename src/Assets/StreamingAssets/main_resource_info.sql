@@ -505,6 +505,43 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_COMMONUI_ICO_MASTERY_04', 'COMMONUI_ICO_MASTERY_04', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_COMMONUI_ICO_MASTERY_05', 'COMMONUI_ICO_MASTERY_05', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_COMMONUI_BG_26', 'COMMONUI_BG_26', '', '', '0', 'COMMONUIATLAS', '1');
+-- my page's season result (mainPage's currentSeasonInfo): the page, its LWF, the rank and guide sprites, the LWF's sounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_SEASONRESULT', 'UIPageCommon_SeasonResult', 'Release/100_Common/UIPageCommon_SeasonResult', '', '0', '', '0'),
+('RES_ID_LWF_SEASON_RESULT', 'LWF_SEASON_RESULT', 'Release/100_Common/lwf_SeasonResult', '', '0', '', '0'),
+('RES_ID_SEASON_RANK_01', 'SEASON_RANK_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SEASON_CHARA_01', 'SEASON_CHARA_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_SE_UI_GET_ITEM', 'SE_UI_GET_ITEM', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_BATTLE_TIMEPLATE', 'SE_BATTLE_TIMEPLATE', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_EF6003', 'SE_EF6003', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_CHARAMIX_SHINE', 'SE_LWF_CHARAMIX_SHINE', 'Release/Sound/SE_UI_WINDOW', '', '0', '', '0'),
+('RES_ID_SE_UI_VALUEADD_LOOP', 'SE_UI_VALUEADD_LOOP', 'Release/Sound/SE_BATTLE', '', '0', '', '0');
+-- my page's mini character (btDeshi when no present waits): the disciples' page, a disciple's cell, its name change, a mini character's motion
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_MINICHARACTER', 'UIPageMypage_MiniCharacter', 'Release/300_MyPage/UIPageMypage_MiniCharacter', '', '0', '', '0'),
+('RES_ID_UIOBJECTMYPAGE_MINICHARADIALOG', 'UIObjectMypage_MiniCharaDialog', 'Release/300_MyPage/UIObjectMypage_MiniCharaDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEMYPAGE_DESHINAMECHANGE', 'UIPageMypage_DeshiNameChange', 'Release/300_MyPage/UIPageMypage_DeshiNameChange', '', '0', '', '0'),
+('RES_ID_MINICHARA_MOTION_0001', 'MINICHARA_MOTION_0001', 'Release/Chara/MiniCharaMotion', '', '0', '', '0');
+-- my page's supplied product info (GradeView's btGradeView): the dialog and the delivery banner of mainPage's deliveryInfo
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGEDIALOG_SUPPLIEDPRODUCTINFO', 'UIPageMypageDialog_SuppliedProductInfo', 'Release/300_MyPage/UIPageMypageDialog_SuppliedProductInfo', '', '0', '', '0'),
+('RES_ID_BANNER_DELIVERY01', 'BANNER_DELIVERY01', '', '', '0', 'COMMONUIATLAS', '1');
+-- my page's pop-ups (mainPage's popUpInfoList): the review and the questionnaire, their images (the one blank image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_REVIEWPOPUP', 'UIPageCommon_ReviewPopUp', 'Release/100_Common/UIPageCommon_ReviewPopUp', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_QUESTIONNAIREPOPUP', 'UIPageCommon_QuestionnairePopUp', 'Release/100_Common/UIPageCommon_QuestionnairePopUp', '', '0', '', '0'),
+('RES_ID_REVIEW_MAIN_IMAGE', 'REVIEW_MAIN_IMAGE', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_QUESTIONNAIRE_0001', 'QUESTIONNAIRE_0001', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- my page's new creatures (mainPage's tmpStockCharaList): the page and its creature cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMYPAGE_GETCREATURE', 'UIPageMypage_GetCreature', 'Release/300_MyPage/UIPageMypage_GetCreature', '', '0', '', '0'),
+('RES_ID_UIOBJECT_RESULTCREATURECELL', 'UIObject_ResultCreatureCell', 'Release/300_MyPage/UIObject_ResultCreatureCell', '', '0', '', '0');
+-- the skin thumbnail's frame (a creature cell's skin; a row of its own, as the skins' job may add it too)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1');
+-- the tips talk (my page's app talk of mainPage's talkList): the talk page's view
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGETALK_TIPSTALK', 'UIPageTalk_TipsTalk', 'Release/140_Talk/UIPageTalk_StoryLWFBack', '', '0', '', '0');
 
 -- account migration and Twitter: the Twitter dialogs of the title menu and registration, my page's migration code and the options' new one
 INSERT INTO RES_ID_INFO_MST VALUES
@@ -514,11 +551,10 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
 -- skins (the GNavi's btMenuSkin, the formation's: the skin list page and its thumbnail cell; a unit detail's skin list sends
--- chara/setSkin): the skins' frame and icons (sprites of the common atlas) and their art (the blank unit image)
+-- chara/setSkin): the skins' icons (sprites of the common atlas; their frame is the creature cell's row) and their art (the blank unit image)
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEOTHER_SKINLIST', 'UIPageOther_SkinList', 'Release/400_Other/UIPageOther_SkinList', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_SKINTHUMBNAIL', 'UIObject_SkinThumbnail', 'Release/400_Other/UIObject_SkinThumbnail', '', '0', '', '0'),
-('RES_ID_COMMONUI_THUMB_FRAME_SKIN', 'COMMONUI_THUMB_FRAME_SKIN', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I2101_ICON', 'I2101_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I2102_ICON', 'I2102_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I2101_FULL', 'I2101_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
@@ -534,3 +570,19 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEFORMATION_SETUNITEXCHANGE', 'UIPageFormation_SetUnitExchange', 'Release/400_Formation/UIPageFormation_SetUnitExchange', '', '0', '', '0'),
 ('RES_ID_UIPAGEFORMATION_SETUNITSORT', 'UIPageFormation_SetUnitSort', 'Release/400_Formation/UIPageFormation_SetUnitSort', '', '0', '', '0'),
 ('RES_ID_SE_UI_REMOVE', 'SE_UI_REMOVE', 'Release/Sound/SE_UI_REMOVE', '', '0', '', '0');
+-- the gem page (the GNavi's btGem, btMenuItem, btVm): the page, its cell, the age check, the purchase confirmation, the waiting page of a purchase
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGEM', 'UIPageGem', 'Release/400_Shop/UIPageGem', '', '0', '', '0'),
+('RES_ID_UIOBJECTGEMCELL', 'UIObjectGemCell', 'Release/400_Shop/UIObjectGemCell', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_CHECKAGE', 'UIPageGem_CheckAge', 'Release/400_Shop/UIPageGem_CheckAge', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PURCHASEYESNODIALOG', 'UIPageGem_PurchaseYesNoDialog', 'Release/400_Shop/UIPageGem_PurchaseYesNoDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_LOADSEQUENCE', 'UIPageCommon_LoadSequence', 'Release/100_Common/UIPageCommon_LoadSequence', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PACKAGEDIALOG', 'UIPageGem_PackageDialog', 'Release/400_Shop/UIPageGem_PackageDialog', '', '0', '', '0');
+-- selling (the shop's btSellCreature): the sale list page
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESHOP_SELLCREATURE', 'UIPageShop_SellCreature', 'Release/400_Shop/UIPageShop_SellCreature', '', '0', '', '0');
+-- the item list (the gem page's btItemList): the page, its cell, the medal's icon
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_ITEMLIST', 'UIPageCommon_ItemList', 'Release/100_Common/UIPageCommon_ItemList', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_TICKETCELL', 'UIObjectCommon_TicketCell', 'Release/100_Common/UIObjectCommon_TicketCell', '', '0', '', '0'),
+('RES_ID_I40700001_ICON', 'I40700001_ICON', '', '', '0', 'COMMONUIATLAS', '1');
