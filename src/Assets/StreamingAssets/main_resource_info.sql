@@ -586,3 +586,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_ITEMLIST', 'UIPageCommon_ItemList', 'Release/100_Common/UIPageCommon_ItemList', '', '0', '', '0'),
 ('RES_ID_UIOBJECTCOMMON_TICKETCELL', 'UIObjectCommon_TicketCell', 'Release/100_Common/UIObjectCommon_TicketCell', '', '0', '', '0'),
 ('RES_ID_I40700001_ICON', 'I40700001_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- a unit's search (its detail's btSearch: the ways to obtain it, locking it on): the page and its cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_UNITSEARCH', 'UIPageCommon_UnitSearch', 'Release/400_Formation/UIPageCommon_UnitSearch', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_UNITSEARCHCELL', 'UICommonObject_UnitSearchCell', 'Release/400_Formation/UICommonObject_UnitSearchCell', '', '0', '', '0');
