@@ -600,3 +600,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_UNITSEARCH', 'UIPageCommon_UnitSearch', 'Release/400_Formation/UIPageCommon_UnitSearch', '', '0', '', '0'),
 ('RES_ID_UICOMMONOBJECT_UNITSEARCHCELL', 'UICommonObject_UnitSearchCell', 'Release/400_Formation/UICommonObject_UnitSearchCell', '', '0', '', '0');
+-- buying a skin (a unit detail's skin cell's btBuy): the confirm page and its background (the blank unit image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
+('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
