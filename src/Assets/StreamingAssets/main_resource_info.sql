@@ -505,6 +505,23 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_COMMONUI_ICO_MASTERY_04', 'COMMONUI_ICO_MASTERY_04', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_COMMONUI_ICO_MASTERY_05', 'COMMONUI_ICO_MASTERY_05', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_COMMONUI_BG_26', 'COMMONUI_BG_26', '', '', '0', 'COMMONUIATLAS', '1');
+-- the PvP arena (my page's PvPCell): the arena list and its cell, an arena's detail, the matching wait; the arenas' backgrounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEARENALIST', 'UIPageArenaList', 'Release/440_Arena/UIPageArenaList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_ARENACELL', 'UIObject_ArenaCell', 'Release/440_Arena/UIObject_ArenaCell', '', '0', '', '0'),
+('RES_ID_UIPAGEARENADETAIL', 'UIPageArenaDetail', 'Release/440_Arena/UIPageArenaDetail', '', '0', '', '0'),
+('RES_ID_UIPAGEARENAMATCHINGWAIT', 'UIPageArenaMatchingWait', 'Release/440_Arena/UIPageArenaMatchingWait', '', '0', '', '0'),
+('RES_ID_I9001_BATTLE', 'I9001_BATTLE', 'Release/440_Arena/I9001_BATTLE', '', '0', '', '0'),
+('RES_ID_I9002_BATTLE', 'I9002_BATTLE', 'Release/440_Arena/I9002_BATTLE', '', '0', '', '0'),
+('RES_ID_LWF_MATCHING_LOAD_BETA', 'LWF_MATCHING_LOAD_BETA', 'Release/440_Arena/lwf_Matching_Load_Beta', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_MATCHING_VS', 'UIPageCommon_Matching_Vs', 'Release/440_Arena/UIPageCommon_Matching_Vs', '', '0', '', '0'),
+('RES_ID_LWF_MATCHING_VS_VER2', 'LWF_MATCHING_VS_VER2', 'Release/440_Arena/lwf_Matching_Vs_ver2', '', '0', '', '0'),
+('RES_ID_BGM_PVP_LOCALBATTLE', 'BGM_PVP_LOCALBATTLE', 'Release/Sound/BGM_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_STONEDOOR', 'SE_LWF_MATCHING_STONEDOOR', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_CUTTING', 'SE_LWF_MATCHING_CUTTING', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_SEARCHING_ICON', 'SE_LWF_MATCHING_SEARCHING_ICON', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_BATTLESTART', 'UIPageCommon_BattleStart', 'Release/200_MainGame/UIPageCommon_BattleStart', '', '0', '', '0'),
+('RES_ID_LWF_BATTLESTART', 'LWF_BATTLESTART', 'Release/200_MainGame/lwf_BattleStart', '', '0', '', '0');
 -- the quest result: its page (the captured units' crystals, LWF_EXPRESULT) and the experience page it opens
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGERESULT_QUEST', 'UIPageResult_Quest', 'Release/600_Result/UIPageResult_Quest', '', '0', '', '0'),
@@ -580,6 +597,18 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEFORMATION_SETUNITEXCHANGE', 'UIPageFormation_SetUnitExchange', 'Release/400_Formation/UIPageFormation_SetUnitExchange', '', '0', '', '0'),
 ('RES_ID_UIPAGEFORMATION_SETUNITSORT', 'UIPageFormation_SetUnitSort', 'Release/400_Formation/UIPageFormation_SetUnitSort', '', '0', '', '0'),
 ('RES_ID_SE_UI_REMOVE', 'SE_UI_REMOVE', 'Release/Sound/SE_UI_REMOVE', '', '0', '', '0');
+-- free battle (my page's IntrasquadGameCell, the GNavi's btMenuTeamBattle): the top, the near-user list and its cell, the challenge and its answer, the password setting
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFREEBATTLE_TOP', 'UIPageFreeBattle_Top', 'Release/220_FreeBattle/UIPageFreeBattle_Top', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_NEARUSERLIST', 'UIPageFreeBattle_NearUserList', 'Release/220_FreeBattle/UIPageFreeBattle_NearUserList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_FREEBATTLEPLAYERCELL', 'UIObject_FreeBattlePlayerCell', 'Release/220_FreeBattle/UIObject_FreeBattlePlayerCell', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_CHALLENGERDIALOG', 'UIPageFreeBattle_ChallengerDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengerDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_CHALLENGERESPONSEDIALOG', 'UIPageFreeBattle_ChallengeResponseDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengeResponseDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_PASSWORDSETTING', 'UIPageFreeBattle_PasswordSetting', 'Release/220_FreeBattle/UIPageFreeBattle_PasswordSetting', '', '0', '', '0');
+-- the PvP battle's result (UIPageResult_PvP): the page and the rank symbol of pvp/endGame's rankInfo, a sprite of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERESULT_PVP', 'UIPageResult_PvP', 'Release/600_Result/UIPageResult_PvP', '', '0', '', '0'),
+('RES_ID_PVP_RANK_C', 'PVP_RANK_C', '', '', '0', 'COMMONUIATLAS', '1');
 -- the gem page (the GNavi's btGem, btMenuItem, btVm): the page, its cell, the age check, the purchase confirmation, the waiting page of a purchase
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEGEM', 'UIPageGem', 'Release/400_Shop/UIPageGem', '', '0', '', '0'),
