@@ -88,4 +88,18 @@ public class MyPageTests
         Assert.StartsWith("chara_id=1&action_div=2&action_value=Pupil&", Assert.Single(GameBoot.Sent("chara/updateMascot")));
         Assert.Equal("Pupil", Label(Disciple + "labelName"));
     }
+
+    [Fact]
+    public void ANewCreatureOfMainPageIsTakenByTheMeetingsTapWhichSendsTheChoiceThenShownInDetail()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("user/mainPage", @"{ ""tmpStockCharaList"": [ { ""ID"": 7, ""GET_DIV"": 1, ""CURRENT_LEVEL"": 1,
+            ""charaInfo"": { ""CHARA_ID"": 104, ""ITEM_CODE"": 2002, ""ITEM_NAME"": ""Wolf"", ""ITEM_DIV_CODE"": 800, ""FILE_PATH"": ""0002"", ""RARE_RANK"": 30, ""LEVEL"": 1, ""MAX_LEVEL"": 30 } } ] }")));
+        GameBoot.Tap(Pages + "UIPageMypage_GetCreature/btGet");
+        GameBoot.Tap(Pages + "UIPageCommon_CharaMix/LWF/lwf_CharaMix/UI/btNext");
+        Assert.Equal("tmp_id=7&result_div=1&get_flg=1", Assert.Single(GameBoot.Sent("chara/selectOverlapProcessing")).Substring(0, 31));
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Front/_labelName") != null, 3000), TextScreen.Snapshot());
+        Assert.Equal("Wolf", Label(Pages + "UIPageCommon_ServantDetail/Front/_labelName"));
+        GameBoot.Tap(Pages + "UIPageCommon_ServantDetail/btCancelFront");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(GameBoot.MyPage), 3000), TextScreen.Snapshot());
+    }
 }

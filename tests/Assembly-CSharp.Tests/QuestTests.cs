@@ -114,6 +114,7 @@ public class QuestTests
         const string detail = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_ServantDetail/";
         foreach (var unit in new[] { "Slime", "Wolf" })
         {
+            GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_CharaMix/LWF/lwf_CharaMix/UI/btNext");
             Assert.True(Engine.RunUntil(() => TextScreen.Find(detail + "Front/_labelName") != null && TextScreen.Find(detail + "Front/_labelName").GetComponent<UILabel>().text == unit, 3000), TextScreen.Snapshot());
             GameBoot.Tap(detail + "btCancelFront");
         }

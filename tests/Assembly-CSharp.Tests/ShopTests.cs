@@ -26,7 +26,9 @@ public class ShopTests
         var sent = Assert.Single(GameBoot.Sent("gacha/execute"));
         Assert.Contains("gacha_code=102", sent);
         Assert.Contains("use_item_count=25", sent);
-        // the box, the meeting, then the first unit of the answer in detail
+        // the box, the meeting (its TAP takes the unit: chara/selectOverlapProcessing), then the first unit of the answer in detail
+        GameBoot.Tap(Pages + "UIPageCommon_CharaMix/LWF/lwf_CharaMix/UI/btNext");
+        Assert.Contains("result_div=1", Assert.Single(GameBoot.Sent("chara/selectOverlapProcessing")));
         string name = Pages + "UIPageCommon_ServantDetail/Front/_labelName";
         Assert.True(Engine.RunUntil(() => TextScreen.Find(name) != null && TextScreen.Find(name).GetComponent<UILabel>().text == "Wolf", 3000), TextScreen.Snapshot());
         Assert.Equal("12", TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Front/_labelHp").GetComponent<UILabel>().text);

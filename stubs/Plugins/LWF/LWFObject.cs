@@ -93,6 +93,14 @@ public class LWFObject : MonoBehaviour
 		if (lwf != null) lwf[instanceName].GotoAndPlay(label);
 	}
 
+	// A tap that the host gives the animation's object (UICamera.Tap: it has no collider, it is the screen it is drawn on) is
+	// a finger on the screen, which the code reads from Input (button 0 down, then up the frame after).
+	void OnPress(bool pressed)
+	{
+		if (pressed) Input.PressMouse(UICamera.lastTouchPosition);
+		else Input.ReleaseMouse();
+	}
+
 	void Update()
 	{
 		if (lwf != null) lwf.Exec(Time.deltaTime);
