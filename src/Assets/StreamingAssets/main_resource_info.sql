@@ -463,3 +463,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
+-- the tutorial (AppTutorialManager's steps): the battle's talk page and its scenarios (Release/Talk)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGETUTORIAL_BATTLETALK', 'UIPageTutorial_BattleTalk', 'Release/130_Tutorial/UIPageTutorial_BattleTalk', '', '0', '', '0'),
+('RES_ID_S0040_BATTLE_JSON', 'S0040_BATTLE', 'Release/Talk/S0040_BATTLE', '', '0', '', '0'),
+('RES_ID_S0050_TALK_JSON', 'S0050_TALK', 'Release/Talk/S0050_TALK', '', '0', '', '0');

@@ -64,6 +64,16 @@ public class UIPageMainGame : UIPageAppBase
 	{
 	}
 
+	protected override bool OnStateIdle_OtherPageOpenCheck()
+	{
+		// チュートリアルバトルの会話
+		if (SAManagerBase<AppTutorialManager>.Instance.isOnStateIdle_PlayTutorial(ContentRoot))
+		{
+			return true;
+		}
+		return base.OnStateIdle_OtherPageOpenCheck();
+	}
+
 	protected override void UIButtonClicked(UIButton btn)
 	{
 		if (!MGManager.InitEnd)
@@ -161,8 +171,15 @@ public class UIPageMainGame : UIPageAppBase
 		}
 		else if (deckId != -1 && endPanel != startPanel && MGManager.BattleInfo.isCanMove(deckId, false))
 		{
-			// 自盤: 駒を別のパネルへ動かす
-			input.SetData(deckId, endPanel);
+			// 自盤: 駒を別のパネルへ動かす（チュートリアルでは指示どおりの手だけ）
+			if (MGManager.BattleData.BTType != Competition_Data.BattleType.Tutorial)
+			{
+				input.SetData(deckId, endPanel);
+			}
+			else
+			{
+				SAManagerBase<AppTutorialManager>.Instance.Input.setBattleUnitMove(deckId, endPanel);
+			}
 		}
 	}
 

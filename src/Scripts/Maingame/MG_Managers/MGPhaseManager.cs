@@ -111,6 +111,11 @@ public class MGPhaseManager : SACustomBehaviour
 				{
 					yield return StartCoroutine(MGManager.NetworkManager.ExchangeTurnInput(input));
 				}
+				else if (MGManager.BattleData.BTType == Competition_Data.BattleType.Tutorial)
+				{
+					// チュートリアルの敵は会話が指示した手を指す
+					SAManagerBase<AppTutorialManager>.Instance.Input.setEnemyUnitMove();
+				}
 				while (!input.IsEnemyInputEnd && !MGManager.BattleInfo.IsBattleEnd())
 				{
 					yield return null;

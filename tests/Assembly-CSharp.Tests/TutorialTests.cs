@@ -1,0 +1,45 @@
+// The tutorial after its first talk: each step reports itself (tutorial/manageProgress) and is saved
+// (AccountManager.TutorialStep), the first battle is played as its talk asks, by a drag on the board.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class TutorialTests
+{
+    const string Talk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTalkStory/Pages/UIPageTalk_StoryLWFBack/";
+    const string BattleTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageTutorial_BattleTalk/";
+    const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
+
+    static void Saved(AppTutorialManager.STEP step)
+    {
+        Assert.True(Engine.RunUntil(() => AccountManager.TutorialStep == ((int)step).ToString(), 3000), "never saved " + step + "\n" + TextScreen.Snapshot());
+        Assert.Contains("pid=" + (int)step + "&", GameBoot.Sent("tutorial/manageProgress").Last() + "&");
+    }
+
+    // a talk's line, once written out, moves on by a tap
+    static void Next(string talk)
+    {
+        Engine.RunFrames(240);
+        GameBoot.Tap(talk + "btNext");
+    }
+
+    [Fact]
+    public void ANewUsersTutorialGoesStepByStepFromTheFirstBattleReportingAndSavingEachStep()
+    {
+        GameBoot.Register("Hero");
+        for (int i = 0; i < 3; i++) Next(Talk);
+        Saved(AppTutorialManager.STEP.S0040_BATTLE);
+
+        // the battle's talk asks for one move, the hero from panel 3 to 4, and the rival falls to its attack
+        Next(BattleTalk);
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(BattleTalk + "UIObjectTutorial_focusBoard(Clone)") != null, 3000), TextScreen.Snapshot());
+        GameBoot.Drag(Board + "3", Board + "4");
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.IsBattleFinished, 3000), "the battle never ended");
+        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+        Next(BattleTalk);
+        Saved(AppTutorialManager.STEP.S0050_TALK);
+        for (int i = 0; i < 2; i++) Next(Talk);
+        Saved(AppTutorialManager.STEP.S0060_TIPS);
+    }
+}
