@@ -9,6 +9,7 @@ public class TutorialTests
 {
     const string Talk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTalkStory/Pages/UIPageTalk_StoryLWFBack/";
     const string BattleTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageTutorial_BattleTalk/";
+    const string Tips = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTutorial/Pages/UIPageTutorial_TipsDisp/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
 
     static void Saved(AppTutorialManager.STEP step)
@@ -41,5 +42,10 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0050_TALK);
         for (int i = 0; i < 2; i++) Next(Talk);
         Saved(AppTutorialManager.STEP.S0060_TIPS);
+        // five tips, the next button once the last is shown
+        for (int i = 0; i < 4; i++) GameBoot.Tap(Tips + "btRightArrow");
+        GameBoot.Tap(Tips + "btNext");
+        Saved(AppTutorialManager.STEP.S0070_QUEST);
+        Engine.RunFrames(600);
     }
 }
