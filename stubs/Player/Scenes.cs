@@ -17,7 +17,7 @@ public static class Scenes
 
     // boot: the UI root (named as MGManager and MGChrParam find it) with its cameras (NGUI's, and the one SALWFObjectBase
     // finds by name), the root the pages go under (GUIRootMain) and the fader (MaskObject, its mask widget on itself); the
-    // loading display (DispRoot); the AppManager wired to them.
+    // tutorial's focus layer (Mask); the loading display (DispRoot); the AppManager wired to them.
     static void BuildBoot()
     {
         var uiRoot = new GameObject("WeldaNexUIRoot_UI");
@@ -30,6 +30,8 @@ public static class Scenes
         var mask = Child(uiRoot, "MaskObject");
         var maskObject = mask.AddComponent<WeldaNex.UIMaskFader>();
         Set(maskObject, "_mask", mask.AddComponent<UIWidget>());
+        // the layer over the pages that the tutorial's focus frames go under (GameObject.Find("Mask"))
+        Child(uiRoot, "Mask");
         // the loading display that pages show and hide by its tweener (GameObject.Find("DispRoot"))
         Child(uiRoot, "DispRoot").AddComponent(GameType("Tweener"));
         // the API manager, its dialogs (retry, errors) opened by a content manager of their own on the UI root

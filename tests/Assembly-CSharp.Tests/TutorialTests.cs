@@ -10,6 +10,8 @@ public class TutorialTests
     const string Talk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTalkStory/Pages/UIPageTalk_StoryLWFBack/";
     const string BattleTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageTutorial_BattleTalk/";
     const string Tips = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTutorial/Pages/UIPageTutorial_TipsDisp/";
+    const string Quests = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageQuestSelect/QuestListView/Scroll/Cells/";
+    const string Stages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect/StageListView/Scroll/Cells/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
 
     static void Saved(AppTutorialManager.STEP step)
@@ -46,6 +48,12 @@ public class TutorialTests
         for (int i = 0; i < 4; i++) GameBoot.Tap(Tips + "btRightArrow");
         GameBoot.Tap(Tips + "btNext");
         Saved(AppTutorialManager.STEP.S0070_QUEST);
+        GameBoot.Tap(Quests + "UIObject_QuestCell(Clone)");
+        GameBoot.Tap(Stages + "UIObject_StageCell(Clone)/_cellStageButton");
+        Saved(AppTutorialManager.STEP.S0080_TALK);
+        for (int i = 0; i < 2; i++) Next(Talk);
+        Saved(AppTutorialManager.STEP.S0090_PROGRESS);
         Engine.RunFrames(600);
+        System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
     }
 }

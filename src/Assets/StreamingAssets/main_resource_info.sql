@@ -468,6 +468,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGETUTORIAL_BATTLETALK', 'UIPageTutorial_BattleTalk', 'Release/130_Tutorial/UIPageTutorial_BattleTalk', '', '0', '', '0'),
 ('RES_ID_S0040_BATTLE_JSON', 'S0040_BATTLE', 'Release/Talk/S0040_BATTLE', '', '0', '', '0'),
 ('RES_ID_S0050_TALK_JSON', 'S0050_TALK', 'Release/Talk/S0050_TALK', '', '0', '', '0'),
+('RES_ID_S0080_TALK_JSON', 'S0080_TALK', 'Release/Talk/S0080_TALK', '', '0', '', '0'),
 ('RES_ID_UISCREENTUTORIAL', 'UIScreenTutorial', 'Release/Screens/UIScreenTutorial', '', '0', '', '0'),
 ('RES_ID_UIPAGETUTORIAL_TIPSDISP', 'UIPageTutorial_TipsDisp', 'Release/130_Tutorial/UIPageTutorial_TipsDisp', '', '0', '', '0'),
 ('RES_ID_UIOBJECTTUTORIAL_TIPSDISPCELL', 'UIObjectTutorial_TipsDispCell', 'Release/130_Tutorial/UIObjectTutorial_TipsDispCell', '', '0', '', '0'),
