@@ -1,5 +1,6 @@
 // The tutorial after its first talk: each step reports itself (tutorial/manageProgress) and is saved
-// (AccountManager.TutorialStep), the first battle is played as its talk asks, by a drag on the board.
+// (AccountManager.TutorialStep): the first battle played as its talk asks, by a drag on the board, its talk, the tips,
+// the tutorial quest and stage, their talk, the stage progress, on to the election.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,6 +13,7 @@ public class TutorialTests
     const string Tips = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTutorial/Pages/UIPageTutorial_TipsDisp/";
     const string Quests = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageQuestSelect/QuestListView/Scroll/Cells/";
     const string Stages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect/StageListView/Scroll/Cells/";
+    const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
 
     static void Saved(AppTutorialManager.STEP step)
@@ -27,19 +29,24 @@ public class TutorialTests
         GameBoot.Tap(talk + "btNext");
     }
 
-    [Fact]
-    public void ANewUsersTutorialGoesStepByStepFromTheFirstBattleReportingAndSavingEachStep()
+    // the battle's talk asks for one move, the hero from panel 3 to 4, and the rival falls to its attack
+    static void Battle()
     {
-        GameBoot.Register("Hero");
-        for (int i = 0; i < 3; i++) Next(Talk);
-        Saved(AppTutorialManager.STEP.S0040_BATTLE);
-
-        // the battle's talk asks for one move, the hero from panel 3 to 4, and the rival falls to its attack
         Next(BattleTalk);
         Assert.True(Engine.RunUntil(() => TextScreen.Find(BattleTalk + "UIObjectTutorial_focusBoard(Clone)") != null, 3000), TextScreen.Snapshot());
         GameBoot.Drag(Board + "3", Board + "4");
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.IsBattleFinished, 3000), "the battle never ended");
         Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+    }
+
+    [Fact]
+    public void ANewUsersTutorialGoesStepByStepFromTheFirstBattleToTheElectionReportingAndSavingEachStep()
+    {
+        GameBoot.Register("Hero");
+        for (int i = 0; i < 3; i++) Next(Talk);
+        Saved(AppTutorialManager.STEP.S0040_BATTLE);
+
+        Battle();
         Next(BattleTalk);
         Saved(AppTutorialManager.STEP.S0050_TALK);
         for (int i = 0; i < 2; i++) Next(Talk);
@@ -53,7 +60,7 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0080_TALK);
         for (int i = 0; i < 2; i++) Next(Talk);
         Saved(AppTutorialManager.STEP.S0090_PROGRESS);
-        Engine.RunFrames(600);
-        System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
+        for (int i = 0; i < 2; i++) Next(Progress + "UIPageTutorial_ElectionTalk/");
+        Saved(AppTutorialManager.STEP.S0100_ELECTION);
     }
 }
