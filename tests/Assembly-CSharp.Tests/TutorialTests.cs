@@ -62,5 +62,14 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0090_PROGRESS);
         for (int i = 0; i < 2; i++) Next(Progress + "UIPageTutorial_ElectionTalk/");
         Saved(AppTutorialManager.STEP.S0100_ELECTION);
+        for (int i = 0; i < 2; i++) Next("WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageTutorial_ElectionTalk/");
+        Saved(AppTutorialManager.STEP.S0110_BATTLE);
+        Battle();
+        Next(BattleTalk);
+        Saved(AppTutorialManager.STEP.S0130_TALK);
+        for (int i = 0; i < 2; i++) Next(Talk);
+        Saved(AppTutorialManager.STEP.S0150_STRATEGIST_TRIAL);
+        Engine.RunFrames(600);
+        System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
     }
 }

@@ -6,7 +6,7 @@ namespace WeldaNex
 {
 	/// <summary>
 	/// スクリーンの基底。スクリーンは自分のコンテントマネージャを持ち、
-	/// 指定されたページ（なければ既定のページ）をそこに開く。閉じる時はそのページを閉じる
+	/// 指定されたページ（なければ既定のページ）をそこに開く。ページはスクリーンと共に破棄される
 	/// </summary>
 	public abstract class SAUIScreenBase : SAUIPageBase
 	{
@@ -57,32 +57,6 @@ namespace WeldaNex
 			// マネージャのStartを待つ
 			yield return 0;
 			manager.PageOpen(pageResID, GetSenderObject<SenderBase>());
-		}
-
-		/// <summary>
-		/// 閉じる：スクリーン内のページをすべて閉じる
-		/// </summary>
-		protected override IEnumerator CloseUI()
-		{
-			var manager = PageContentManager;
-			if (manager != null)
-			{
-				// スタックも含めて、カレントページがなくなるまで閉じる
-				while (!manager.IsCurrent((SAUIContentBase)null))
-				{
-					while (!manager.IsStateIdle)
-					{
-						yield return 0;
-					}
-					manager.ClosePage();
-					yield return 0;
-					while (!manager.IsStateIdle)
-					{
-						yield return 0;
-					}
-				}
-			}
-			yield return base.CloseUI();
 		}
 	}
 }
