@@ -46,8 +46,9 @@ public static class GameBoot
         }, 6000), "my page never came up\n" + TextScreen.Snapshot());
     }
 
-    /// <summary>Boots as a registered user whose tutorial has ended and runs until the title page is idle.</summary>
-    public static void ToTitleAsUser(string serverData = null)
+    /// <summary>Boots as a registered user whose tutorial has ended (or was saved at that step) and runs until the title
+    /// page is idle.</summary>
+    public static void ToTitleAsUser(string serverData = null, AppTutorialManager.STEP step = AppTutorialManager.STEP.S0990_FINISHED)
     {
         Boot(serverData, null, () =>
         {
@@ -55,7 +56,7 @@ public static class GameBoot
             Save("USER_ID", UserID);
             Save("PASSWORD", "local");
             Save("USER_NAME", "Player");
-            Save("TUTORIAL_STEP", ((int)AppTutorialManager.STEP.S0990_FINISHED).ToString());
+            Save("TUTORIAL_STEP", ((int)step).ToString());
             Save("FIRST_MIGRATION", "0"); // my page's one-time migration notice seen
             PlayerPrefs.SetInt(AppManager.DOWNLOAD_COMPLETE, 1);
             PlayerPrefs.SetString(AppManager.LATEST_VERSION_NUMBER, SAGameSettings.Instance.BundleVersion);

@@ -1,6 +1,7 @@
 // The tutorial after its first talk: each step reports itself (tutorial/manageProgress) and is saved
 // (AccountManager.TutorialStep): the first battle played as its talk asks, by a drag on the board, its talk, the tips,
-// the tutorial quest and stage, their talk, the stage progress, on to the election.
+// the tutorial quest and stage, their talk, the stage progress, the election, the second battle and its talk, on to the
+// strategist trial; a restarted game goes on from the saved step.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -40,7 +41,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void ANewUsersTutorialGoesStepByStepFromTheFirstBattleToTheElectionReportingAndSavingEachStep()
+    public void ANewUsersTutorialGoesStepByStepFromTheFirstBattleToTheStrategistTrialReportingAndSavingEachStep()
     {
         GameBoot.Register("Hero");
         for (int i = 0; i < 3; i++) Next(Talk);
@@ -69,7 +70,16 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0130_TALK);
         for (int i = 0; i < 2; i++) Next(Talk);
         Saved(AppTutorialManager.STEP.S0150_STRATEGIST_TRIAL);
-        Engine.RunFrames(600);
-        System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
+    }
+
+    [Fact]
+    public void ARestartedGameGoesOnFromTheSavedStep()
+    {
+        GameBoot.ToTitleAsUser(null, AppTutorialManager.STEP.S0060_TIPS);
+        GameBoot.Tap(GameBoot.TitlePage + "/Buttons/btNext");
+        // the saved step is reported again and its screen opens: the tips
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenTutorial/Pages/UIPageTutorial_TipsDisp"), 3000), TextScreen.Snapshot());
+        Assert.Contains("pid=60&", GameBoot.Sent("tutorial/manageProgress").Last() + "&");
+        Assert.Equal("60", AccountManager.TutorialStep);
     }
 }

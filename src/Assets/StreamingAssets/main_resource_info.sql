@@ -478,8 +478,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENTUTORIAL', 'UIScreenTutorial', 'Release/Screens/UIScreenTutorial', '', '0', '', '0'),
 ('RES_ID_UIPAGETUTORIAL_TIPSDISP', 'UIPageTutorial_TipsDisp', 'Release/130_Tutorial/UIPageTutorial_TipsDisp', '', '0', '', '0'),
 ('RES_ID_UIOBJECTTUTORIAL_TIPSDISPCELL', 'UIObjectTutorial_TipsDispCell', 'Release/130_Tutorial/UIObjectTutorial_TipsDispCell', '', '0', '', '0'),
-('RES_ID_TUTORIALSCREEN_TIPS_01', 'TutorialScreen_Tips_01', 'Release/130_Tutorial/TutorialScreen_Tips_01', '', '0', '', '0'),
-('RES_ID_TUTORIALSCREEN_TIPS_02', 'TutorialScreen_Tips_02', 'Release/130_Tutorial/TutorialScreen_Tips_02', '', '0', '', '0'),
-('RES_ID_TUTORIALSCREEN_TIPS_03', 'TutorialScreen_Tips_03', 'Release/130_Tutorial/TutorialScreen_Tips_03', '', '0', '', '0'),
-('RES_ID_TUTORIALSCREEN_TIPS_04', 'TutorialScreen_Tips_04', 'Release/130_Tutorial/TutorialScreen_Tips_04', '', '0', '', '0'),
-('RES_ID_TUTORIALSCREEN_TIPS_05', 'TutorialScreen_Tips_05', 'Release/130_Tutorial/TutorialScreen_Tips_05', '', '0', '', '0');
+('RES_ID_TUTORIALSCREEN_TIPS_01', 'TutorialScreen_Tips_01', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_02', 'TutorialScreen_Tips_02', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_03', 'TutorialScreen_Tips_03', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_04', 'TutorialScreen_Tips_04', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_05', 'TutorialScreen_Tips_05', 'Release/Chara/UnitImage', '', '0', '', '0');
