@@ -62,13 +62,17 @@ public static class TextScreen
         return null;
     }
 
+    // a name may end in [n]: the nth (from 1) active child of that name, where a list holds cells of one name
     static Transform Find(Transform t, string[] names, int i)
     {
         if (i == names.Length) return t;
+        string name = names[i];
+        int nth = 0, open = name.LastIndexOf('[');
+        if (name.EndsWith("]") && open > 0 && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out nth)) name = name.Substring(0, open);
         for (int c = 0; c < t.childCount; c++)
         {
             var child = t.GetChild(c);
-            if (child.name != names[i] || !child.gameObject.activeSelf) continue;
+            if (child.name != name || !child.gameObject.activeSelf || --nth > 0) continue;
             var found = Find(child, names, i + 1);
             if (found != null) return found;
         }

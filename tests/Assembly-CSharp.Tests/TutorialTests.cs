@@ -70,6 +70,25 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0130_TALK);
         for (int i = 0; i < 2; i++) Next(Talk);
         Saved(AppTutorialManager.STEP.S0150_STRATEGIST_TRIAL);
+        // the strategist trial (the list's second quest): its talk, the stage progress, the election, its battle
+        GameBoot.Tap(Quests + "UIObject_QuestCell(Clone)[2]");
+        GameBoot.Tap(Stages + "UIObject_StageCell(Clone)/_cellStageButton");
+        for (int i = 0; i < 2; i++) Next(Talk);
+        GameBoot.Tap(Progress + "UIPageStageProgress/StartGameButton");
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection/CompleatButton");
+        // played by drags as a quest's: the hero to the rival's line each turn, until one side is wiped out
+        Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the trial never asked for input");
+        for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
+        {
+            int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
+            GameBoot.Drag(Board + hero, Board + (line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3)));
+            Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
+        }
+        Saved(AppTutorialManager.STEP.S0180_TALK);
+        for (int i = 0; i < 2; i++) Next(Talk);
+        Saved(AppTutorialManager.STEP.S0190_MYPAGE);
+        Engine.RunFrames(900);
+        System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
     }
 
     [Fact]
