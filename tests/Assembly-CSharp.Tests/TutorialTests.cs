@@ -15,6 +15,8 @@ public class TutorialTests
     const string Quests = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageQuestSelect/QuestListView/Scroll/Cells/";
     const string Stages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect/StageListView/Scroll/Cells/";
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/";
+    const string MyPageTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIPageTalk_StoryLWFBack/";
+    const string ShopTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenShop/Pages/UIPageTutorial_ElectionTalk/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
 
     static void Saved(AppTutorialManager.STEP step)
@@ -87,6 +89,15 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0180_TALK);
         for (int i = 0; i < 2; i++) Next(Talk);
         Saved(AppTutorialManager.STEP.S0190_MYPAGE);
+        for (int i = 0; i < 2; i++) Next(MyPageTalk);
+        Saved(AppTutorialManager.STEP.S0200_SHOP);
+        for (int i = 0; i < 2; i++) Next(ShopTalk);
+        // no gacha to draw (manageProgress's totalCount 0): the gacha step is saved and passed
+        Saved(AppTutorialManager.STEP.S0220_SHOP);
+        Next(ShopTalk);
+        Saved(AppTutorialManager.STEP.S0230_MYPAGE);
+        Next(MyPageTalk);
+        Saved(AppTutorialManager.STEP.S0240_FORMATION);
         Engine.RunFrames(900);
         System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
     }
