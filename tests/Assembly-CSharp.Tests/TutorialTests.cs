@@ -17,6 +17,7 @@ public class TutorialTests
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/";
     const string MyPageTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIPageTalk_StoryLWFBack/";
     const string ShopTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenShop/Pages/UIPageTutorial_ElectionTalk/";
+    const string Formation = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenFormation/Pages/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
 
     static void Saved(AppTutorialManager.STEP step)
@@ -98,8 +99,17 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0230_MYPAGE);
         Next(MyPageTalk);
         Saved(AppTutorialManager.STEP.S0240_FORMATION);
-        Engine.RunFrames(900);
-        System.Console.Error.WriteLine("SNAP " + TextScreen.Snapshot());
+        // its talk, the tutorial's hero's party and its own talk; the party made by the code's own choice is saved
+        Next(Formation + "UIPageTalk_StoryLWFBack/");
+        Next(Formation + "UIPageTalk_StoryLWFBack/");
+        Saved(AppTutorialManager.STEP.S0250_MYPAGE);
+        Assert.NotEmpty(GameBoot.Sent("chara/setDeckPosition"));
+        Next(MyPageTalk);
+        Saved(AppTutorialManager.STEP.S0260_MOVIE);
+        // the ending movie, then my page with the tutorial finished
+        Saved(AppTutorialManager.STEP.S0990_FINISHED);
+        Assert.True(Engine.RunUntil(() => GameObject.Find(GameBoot.MyPage) != null, 3000), TextScreen.Snapshot());
+        Assert.False(AppTutorialManager.Instance.IsTutorialMode);
     }
 
     [Fact]

@@ -508,6 +508,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_S0200_SHOP_JSON', 'S0200_SHOP', 'Release/Talk/S0200_SHOP', '', '0', '', '0'),
 ('RES_ID_S0220_SHOP_JSON', 'S0220_SHOP', 'Release/Talk/S0220_SHOP', '', '0', '', '0'),
 ('RES_ID_S0230_MYPAGE_JSON', 'S0230_MYPAGE', 'Release/Talk/S0230_MYPAGE', '', '0', '', '0'),
+('RES_ID_S0240_FORMATION_01_JSON', 'S0240_FORMATION_01', 'Release/Talk/S0240_FORMATION_01', '', '0', '', '0'),
+('RES_ID_S0240_FORMATION_02_JSON', 'S0240_FORMATION_02', 'Release/Talk/S0240_FORMATION_02', '', '0', '', '0'),
 ('RES_ID_S0250_MYPAGE_JSON', 'S0250_MYPAGE', 'Release/Talk/S0250_MYPAGE', '', '0', '', '0'),
 ('RES_ID_UIPAGETUTORIAL_ELECTIONTALK', 'UIPageTutorial_ElectionTalk', 'Release/130_Tutorial/UIPageTutorial_ElectionTalk', '', '0', '', '0'),
 ('RES_ID_UISCREENTUTORIAL', 'UIScreenTutorial', 'Release/Screens/UIScreenTutorial', '', '0', '', '0'),
