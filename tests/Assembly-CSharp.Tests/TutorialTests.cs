@@ -1,7 +1,5 @@
-// The tutorial after its first talk: each step reports itself (tutorial/manageProgress) and is saved
-// (AccountManager.TutorialStep): the first battle played as its talk asks, by a drag on the board, its talk, the tips,
-// the tutorial quest and stage, their talk, the stage progress, the election, the second battle and its talk, on to the
-// strategist trial; a restarted game goes on from the saved step.
+// The tutorial after its first talk, by taps and drags to my page: each step reports itself (tutorial/manageProgress) and
+// is saved (AccountManager.TutorialStep); a restarted game goes on from the saved step.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -44,7 +42,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void ANewUsersTutorialGoesStepByStepFromTheFirstBattleToTheStrategistTrialReportingAndSavingEachStep()
+    public void ANewUsersTutorialGoesStepByStepToMyPageReportingAndSavingEachStep()
     {
         GameBoot.Register("Hero");
         for (int i = 0; i < 3; i++) Next(Talk);
@@ -95,6 +93,7 @@ public class TutorialTests
         for (int i = 0; i < 2; i++) Next(ShopTalk);
         // no gacha to draw (manageProgress's totalCount 0): the gacha step is saved and passed
         Saved(AppTutorialManager.STEP.S0220_SHOP);
+        Assert.Contains(GameBoot.Sent("tutorial/manageProgress"), form => form.Contains("pid=210&"));
         Next(ShopTalk);
         Saved(AppTutorialManager.STEP.S0230_MYPAGE);
         Next(MyPageTalk);
