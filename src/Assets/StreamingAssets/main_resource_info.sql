@@ -520,6 +520,33 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_TUTORIALSCREEN_TIPS_03', 'TutorialScreen_Tips_03', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_TUTORIALSCREEN_TIPS_04', 'TutorialScreen_Tips_04', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_TUTORIALSCREEN_TIPS_05', 'TutorialScreen_Tips_05', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- the PvP arena (my page's PvPCell): the arena list and its cell, an arena's detail, the matching wait; the arenas' backgrounds
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEARENALIST', 'UIPageArenaList', 'Release/440_Arena/UIPageArenaList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_ARENACELL', 'UIObject_ArenaCell', 'Release/440_Arena/UIObject_ArenaCell', '', '0', '', '0'),
+('RES_ID_UIPAGEARENADETAIL', 'UIPageArenaDetail', 'Release/440_Arena/UIPageArenaDetail', '', '0', '', '0'),
+('RES_ID_UIPAGEARENAMATCHINGWAIT', 'UIPageArenaMatchingWait', 'Release/440_Arena/UIPageArenaMatchingWait', '', '0', '', '0'),
+('RES_ID_I9001_BATTLE', 'I9001_BATTLE', 'Release/440_Arena/I9001_BATTLE', '', '0', '', '0'),
+('RES_ID_I9002_BATTLE', 'I9002_BATTLE', 'Release/440_Arena/I9002_BATTLE', '', '0', '', '0'),
+('RES_ID_LWF_MATCHING_LOAD_BETA', 'LWF_MATCHING_LOAD_BETA', 'Release/440_Arena/lwf_Matching_Load_Beta', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_MATCHING_VS', 'UIPageCommon_Matching_Vs', 'Release/440_Arena/UIPageCommon_Matching_Vs', '', '0', '', '0'),
+('RES_ID_LWF_MATCHING_VS_VER2', 'LWF_MATCHING_VS_VER2', 'Release/440_Arena/lwf_Matching_Vs_ver2', '', '0', '', '0'),
+('RES_ID_BGM_PVP_LOCALBATTLE', 'BGM_PVP_LOCALBATTLE', 'Release/Sound/BGM_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_STONEDOOR', 'SE_LWF_MATCHING_STONEDOOR', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_CUTTING', 'SE_LWF_MATCHING_CUTTING', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_SE_LWF_MATCHING_SEARCHING_ICON', 'SE_LWF_MATCHING_SEARCHING_ICON', 'Release/Sound/SE_BATTLE', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_BATTLESTART', 'UIPageCommon_BattleStart', 'Release/200_MainGame/UIPageCommon_BattleStart', '', '0', '', '0'),
+('RES_ID_LWF_BATTLESTART', 'LWF_BATTLESTART', 'Release/200_MainGame/lwf_BattleStart', '', '0', '', '0');
+-- the quest result: its page (the captured units' crystals, LWF_EXPRESULT) and the experience page it opens
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERESULT_QUEST', 'UIPageResult_Quest', 'Release/600_Result/UIPageResult_Quest', '', '0', '', '0'),
+('RES_ID_LWF_EXPRESULT', 'LWF_EXPRESULT', 'Release/600_Result/lwf_ExpResult', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_GETEXP', 'UIPageCommon_GetExp', 'Release/600_Result/UIPageCommon_GetExp', '', '0', '', '0'),
+('RES_ID_UIOBJECTCOMMON_GETEXPCELL', 'UIObjectCommon_GetExpCell', 'Release/600_Result/UIObjectCommon_GetExpCell', '', '0', '', '0');
+-- the stage progress's give-up dialog (the units captured so far) that leads to the quest result
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGIVEUPDIALOG', 'UIPageGiveUpDialog', 'Release/420_StageProgress/UIPageGiveUpDialog', '', '0', '', '0'),
+('RES_ID_UIOBJECT_CHAPTUERDCHARACTERPAGEVIEW', 'UIObject_ChaptuerdCharacterPageView', 'Release/420_StageProgress/UIObject_ChaptuerdCharacterPageView', '', '0', '', '0');
 -- my page's season result (mainPage's currentSeasonInfo): the page, its LWF, the rank and guide sprites, the LWF's sounds
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_SEASONRESULT', 'UIPageCommon_SeasonResult', 'Release/100_Common/UIPageCommon_SeasonResult', '', '0', '', '0'),
@@ -565,6 +592,18 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
+-- free battle (my page's IntrasquadGameCell, the GNavi's btMenuTeamBattle): the top, the near-user list and its cell, the challenge and its answer, the password setting
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFREEBATTLE_TOP', 'UIPageFreeBattle_Top', 'Release/220_FreeBattle/UIPageFreeBattle_Top', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_NEARUSERLIST', 'UIPageFreeBattle_NearUserList', 'Release/220_FreeBattle/UIPageFreeBattle_NearUserList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_FREEBATTLEPLAYERCELL', 'UIObject_FreeBattlePlayerCell', 'Release/220_FreeBattle/UIObject_FreeBattlePlayerCell', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_CHALLENGERDIALOG', 'UIPageFreeBattle_ChallengerDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengerDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_CHALLENGERESPONSEDIALOG', 'UIPageFreeBattle_ChallengeResponseDialog', 'Release/220_FreeBattle/UIPageFreeBattle_ChallengeResponseDialog', '', '0', '', '0'),
+('RES_ID_UIPAGEFREEBATTLE_PASSWORDSETTING', 'UIPageFreeBattle_PasswordSetting', 'Release/220_FreeBattle/UIPageFreeBattle_PasswordSetting', '', '0', '', '0');
+-- the PvP battle's result (UIPageResult_PvP): the page and the rank symbol of pvp/endGame's rankInfo, a sprite of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGERESULT_PVP', 'UIPageResult_PvP', 'Release/600_Result/UIPageResult_PvP', '', '0', '', '0'),
+('RES_ID_PVP_RANK_C', 'PVP_RANK_C', '', '', '0', 'COMMONUIATLAS', '1');
 -- the gem page (the GNavi's btGem, btMenuItem, btVm): the page, its cell, the age check, the purchase confirmation, the waiting page of a purchase
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEGEM', 'UIPageGem', 'Release/400_Shop/UIPageGem', '', '0', '', '0'),
