@@ -6,7 +6,7 @@ namespace WeldaNex
 {
 	/// <summary>
 	/// スクリーンの基底。スクリーンは自分のコンテントマネージャを持ち、
-	/// 指定されたページ（なければ既定のページ）をそこに開く。ページはスクリーンと共に破棄される
+	/// 指定されたページ（なければ既定のページ）をそこに開く。閉じる時はそのページを閉じる
 	/// </summary>
 	public abstract class SAUIScreenBase : SAUIPageBase
 	{
@@ -57,6 +57,27 @@ namespace WeldaNex
 			// マネージャのStartを待つ
 			yield return 0;
 			manager.PageOpen(pageResID, GetSenderObject<SenderBase>());
+		}
+
+		/// <summary>
+		/// 閉じる：スクリーン内のページをすべて閉じる
+		/// </summary>
+		protected override IEnumerator CloseUI()
+		{
+			var manager = PageContentManager;
+			if (manager != null)
+			{
+				// スタックも含めて、どのページも再開させずに閉じる（戻して再開したページが、閉じるスクリーンの上に次のページを開かないように）
+				foreach (var page in manager.GetComponentsInChildren<SAUIContentBase>(true))
+				{
+					if (page.ContentRoot == manager)
+					{
+						page.CloseRequest();
+					}
+				}
+				yield return 0;
+			}
+			yield return base.CloseUI();
 		}
 	}
 }
