@@ -68,14 +68,20 @@ namespace WeldaNex
 			if (manager != null)
 			{
 				// スタックも含めて、どのページも再開させずに閉じる（戻して再開したページが、閉じるスクリーンの上に次のページを開かないように）
+				var pages = new System.Collections.Generic.List<SAUIContentBase>();
 				foreach (var page in manager.GetComponentsInChildren<SAUIContentBase>(true))
 				{
 					if (page.ContentRoot == manager)
 					{
 						page.CloseRequest();
+						pages.Add(page);
 					}
 				}
-				yield return 0;
+				// 閉じ終わるまで待つ
+				while (pages.Exists(page => page != null && !page.IsDeleteWait))
+				{
+					yield return 0;
+				}
 			}
 			yield return base.CloseUI();
 		}
