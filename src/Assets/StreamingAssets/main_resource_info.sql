@@ -394,7 +394,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I0001_BATTLE', 'I0001_BATTLE', 'Release/400_Quest/I0001_BATTLE', '', '0', '', '0'),
 ('RES_ID_I0001_FULL', 'I0001_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I0002_BATTLE', 'I0002_BATTLE', 'Release/400_Quest/I0002_BATTLE', '', '0', '', '0'),
-('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/400_Quest/I0002_FULL', '', '0', '', '0'),
+('RES_ID_I0002_FULL', 'I0002_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_UIPAGESTAGESELECT', 'UIPageStageSelect', 'Release/400_Quest/UIPageStageSelect', '', '0', '', '0'),
 ('RES_ID_UIOBJECT_STAGECELL', 'UIObject_StageCell', 'Release/400_Quest/UIObject_StageCell', '', '0', '', '0'),
 ('RES_ID_I90001_ICON', 'I90001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
@@ -410,8 +410,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECHARACTERSELECT', 'UIPageCharacterSelect', 'Release/410_CharacterSelect/UIPageCharacterSelect', '', '0', '', '0'),
 ('RES_ID_I0001_SELICON', 'I0001_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_I0003_SELICON', 'I0003_SELICON', '', '', '0', 'COMMONUIATLAS', '1'),
-('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/410_CharacterSelect/I0001_CUTIN', '', '0', '', '0'),
-('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/410_CharacterSelect/I0003_CUTIN', '', '0', '', '0');
+('RES_ID_I0001_CUTIN', 'I0001_CUTIN', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I0003_CUTIN', 'I0003_CUTIN', 'Release/Chara/UnitImage', '', '0', '', '0');
 -- the stage progress that the character select hands the quest on to (its start button goes to the battle's placement)
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UISCREENSTAGEPROGRESS', 'UIScreenStageProgress', 'Release/420_StageProgress/UIScreenStageProgress', '', '0', '', '0'),
@@ -520,6 +520,19 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_TUTORIALSCREEN_TIPS_03', 'TutorialScreen_Tips_03', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_TUTORIALSCREEN_TIPS_04', 'TutorialScreen_Tips_04', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_TUTORIALSCREEN_TIPS_05', 'TutorialScreen_Tips_05', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- the hero's level up (the formation's btLevelUp: the confirm dialog, the level up page) and its mastery rewards (btRewardList:
+-- the list dialog and its cell); the mastery level icons and the reward cell's background, sprites of the common atlas
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFORMATION_HEROLEVELUPCONFIRMDIALOG', 'UIPageFormation_HeroLevelUpConfirmDialog', 'Release/400_Formation/UIPageFormation_HeroLevelUpConfirmDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_MASTERYLEVELUP', 'UIPageCommon_MasteryLevelUp', 'Release/400_Formation/UIPageCommon_MasteryLevelUp', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_MASTERYREWARDLISTDIALOG', 'UIPageFormation_MasteryRewardListDialog', 'Release/400_Formation/UIPageFormation_MasteryRewardListDialog', '', '0', '', '0'),
+('RES_ID_UIOBJECT_MASTERYREWARDCELL', 'UIObject_MasteryRewardCell', 'Release/400_Formation/UIObject_MasteryRewardCell', '', '0', '', '0'),
+('RES_ID_COMMONUI_ICO_MASTERY_01', 'COMMONUI_ICO_MASTERY_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_02', 'COMMONUI_ICO_MASTERY_02', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_03', 'COMMONUI_ICO_MASTERY_03', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_04', 'COMMONUI_ICO_MASTERY_04', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_ICO_MASTERY_05', 'COMMONUI_ICO_MASTERY_05', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_COMMONUI_BG_26', 'COMMONUI_BG_26', '', '', '0', 'COMMONUIATLAS', '1');
 -- the PvP arena (my page's PvPCell): the arena list and its cell, an arena's detail, the matching wait; the arenas' backgrounds
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEARENALIST', 'UIPageArenaList', 'Release/440_Arena/UIPageArenaList', '', '0', '', '0'),
@@ -592,6 +605,26 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMYPAGE_ONETIMEMIGRATIONDIALOG', 'UIPageMypage_OneTimeMigrationDialog', 'Release/300_MyPage/UIPageMypage_OneTimeMigrationDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_REQUESTNEWMIGRATIONCODE', 'UIPageCommon_RequestNewMigrationCode', 'Release/100_Common/UIPageCommon_RequestNewMigrationCode', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CONFIRMMIGRATIONCODE', 'UIPageCommon_ConfirmMigrationCode', 'Release/100_Common/UIPageCommon_ConfirmMigrationCode', '', '0', '', '0');
+-- skins (the GNavi's btMenuSkin, the formation's: the skin list page and its thumbnail cell; a unit detail's skin list sends
+-- chara/setSkin): the skins' icons (sprites of the common atlas; their frame is the creature cell's row) and their art (the blank unit image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEOTHER_SKINLIST', 'UIPageOther_SkinList', 'Release/400_Other/UIPageOther_SkinList', '', '0', '', '0'),
+('RES_ID_UIOBJECT_SKINTHUMBNAIL', 'UIObject_SkinThumbnail', 'Release/400_Other/UIObject_SkinThumbnail', '', '0', '', '0'),
+('RES_ID_I2101_ICON', 'I2101_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2102_ICON', 'I2102_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I2101_FULL', 'I2101_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2102_FULL', 'I2102_FULL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2101_DETAIL', 'I2101_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- the unit get plan (the strategist note's btUnitGetPlan): the page, its day cell and the locked-on units' thumbnails
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_UNITGETPLAN', 'UIPageCommon_UnitGetPlan', 'Release/100_Common/UIPageCommon_UnitGetPlan', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_UNITGETPLANCELL', 'UICommonObject_UnitGetPlanCell', 'Release/100_Common/UICommonObject_UnitGetPlanCell', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_PLANETHUMBNAIL', 'UICommonObject_PlaneThumbnail', 'Release/100_Common/UICommonObject_PlaneThumbnail', '', '0', '', '0');
+-- the formation's unit exchange (a party unit's detail, its page jump; its remove sound) and the units' sort (the set unit page's btSort)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEFORMATION_SETUNITEXCHANGE', 'UIPageFormation_SetUnitExchange', 'Release/400_Formation/UIPageFormation_SetUnitExchange', '', '0', '', '0'),
+('RES_ID_UIPAGEFORMATION_SETUNITSORT', 'UIPageFormation_SetUnitSort', 'Release/400_Formation/UIPageFormation_SetUnitSort', '', '0', '', '0'),
+('RES_ID_SE_UI_REMOVE', 'SE_UI_REMOVE', 'Release/Sound/SE_UI_REMOVE', '', '0', '', '0');
 -- free battle (my page's IntrasquadGameCell, the GNavi's btMenuTeamBattle): the top, the near-user list and its cell, the challenge and its answer, the password setting
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEFREEBATTLE_TOP', 'UIPageFreeBattle_Top', 'Release/220_FreeBattle/UIPageFreeBattle_Top', '', '0', '', '0'),
@@ -620,3 +653,11 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_ITEMLIST', 'UIPageCommon_ItemList', 'Release/100_Common/UIPageCommon_ItemList', '', '0', '', '0'),
 ('RES_ID_UIOBJECTCOMMON_TICKETCELL', 'UIObjectCommon_TicketCell', 'Release/100_Common/UIObjectCommon_TicketCell', '', '0', '', '0'),
 ('RES_ID_I40700001_ICON', 'I40700001_ICON', '', '', '0', 'COMMONUIATLAS', '1');
+-- a unit's search (its detail's btSearch: the ways to obtain it, locking it on): the page and its cell
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_UNITSEARCH', 'UIPageCommon_UnitSearch', 'Release/400_Formation/UIPageCommon_UnitSearch', '', '0', '', '0'),
+('RES_ID_UICOMMONOBJECT_UNITSEARCHCELL', 'UICommonObject_UnitSearchCell', 'Release/400_Formation/UICommonObject_UnitSearchCell', '', '0', '', '0');
+-- buying a skin (a unit detail's skin cell's btBuy): the confirm page and its background (the blank unit image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
+('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
