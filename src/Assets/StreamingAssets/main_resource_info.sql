@@ -492,6 +492,34 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEMAINGAME_MENU', 'UIPageMainGame_Menu', 'Release/200_MainGame/UIPageMainGame_Menu', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_YESNODIALOGADDSUB', 'UIPageCommon_YesNoDialogAddSub', 'Release/100_Common/UIPageCommon_YesNoDialogAddSub', '', '0', '', '0');
+-- the tutorial (AppTutorialManager's steps): the battle's talk page and its scenarios (Release/Talk)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGETUTORIAL_BATTLETALK', 'UIPageTutorial_BattleTalk', 'Release/130_Tutorial/UIPageTutorial_BattleTalk', '', '0', '', '0'),
+('RES_ID_S0040_BATTLE_JSON', 'S0040_BATTLE', 'Release/Talk/S0040_BATTLE', '', '0', '', '0'),
+('RES_ID_S0050_TALK_JSON', 'S0050_TALK', 'Release/Talk/S0050_TALK', '', '0', '', '0'),
+('RES_ID_S0080_TALK_JSON', 'S0080_TALK', 'Release/Talk/S0080_TALK', '', '0', '', '0'),
+('RES_ID_S0090_PROGRESS_JSON', 'S0090_PROGRESS', 'Release/Talk/S0090_PROGRESS', '', '0', '', '0'),
+('RES_ID_S0100_ELECTION_JSON', 'S0100_ELECTION', 'Release/Talk/S0100_ELECTION', '', '0', '', '0'),
+('RES_ID_S0110_BATTLE_JSON', 'S0110_BATTLE', 'Release/Talk/S0110_BATTLE', '', '0', '', '0'),
+('RES_ID_S0130_TALK_JSON', 'S0130_TALK', 'Release/Talk/S0130_TALK', '', '0', '', '0'),
+('RES_ID_S0150_01_TALK_JSON', 'S0150_01_TALK', 'Release/Talk/S0150_01_TALK', '', '0', '', '0'),
+('RES_ID_S0180_TALK_JSON', 'S0180_TALK', 'Release/Talk/S0180_TALK', '', '0', '', '0'),
+('RES_ID_S0190_MYPAGE_JSON', 'S0190_MYPAGE', 'Release/Talk/S0190_MYPAGE', '', '0', '', '0'),
+('RES_ID_S0200_SHOP_JSON', 'S0200_SHOP', 'Release/Talk/S0200_SHOP', '', '0', '', '0'),
+('RES_ID_S0220_SHOP_JSON', 'S0220_SHOP', 'Release/Talk/S0220_SHOP', '', '0', '', '0'),
+('RES_ID_S0230_MYPAGE_JSON', 'S0230_MYPAGE', 'Release/Talk/S0230_MYPAGE', '', '0', '', '0'),
+('RES_ID_S0240_FORMATION_01_JSON', 'S0240_FORMATION_01', 'Release/Talk/S0240_FORMATION_01', '', '0', '', '0'),
+('RES_ID_S0240_FORMATION_02_JSON', 'S0240_FORMATION_02', 'Release/Talk/S0240_FORMATION_02', '', '0', '', '0'),
+('RES_ID_S0250_MYPAGE_JSON', 'S0250_MYPAGE', 'Release/Talk/S0250_MYPAGE', '', '0', '', '0'),
+('RES_ID_UIPAGETUTORIAL_ELECTIONTALK', 'UIPageTutorial_ElectionTalk', 'Release/130_Tutorial/UIPageTutorial_ElectionTalk', '', '0', '', '0'),
+('RES_ID_UISCREENTUTORIAL', 'UIScreenTutorial', 'Release/Screens/UIScreenTutorial', '', '0', '', '0'),
+('RES_ID_UIPAGETUTORIAL_TIPSDISP', 'UIPageTutorial_TipsDisp', 'Release/130_Tutorial/UIPageTutorial_TipsDisp', '', '0', '', '0'),
+('RES_ID_UIOBJECTTUTORIAL_TIPSDISPCELL', 'UIObjectTutorial_TipsDispCell', 'Release/130_Tutorial/UIObjectTutorial_TipsDispCell', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_01', 'TutorialScreen_Tips_01', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_02', 'TutorialScreen_Tips_02', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_03', 'TutorialScreen_Tips_03', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_04', 'TutorialScreen_Tips_04', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_TUTORIALSCREEN_TIPS_05', 'TutorialScreen_Tips_05', 'Release/Chara/UnitImage', '', '0', '', '0');
 -- the hero's level up (the formation's btLevelUp: the confirm dialog, the level up page) and its mastery rewards (btRewardList:
 -- the list dialog and its cell); the mastery level icons and the reward cell's background, sprites of the common atlas
 INSERT INTO RES_ID_INFO_MST VALUES

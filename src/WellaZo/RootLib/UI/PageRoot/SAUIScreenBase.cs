@@ -67,19 +67,20 @@ namespace WeldaNex
 			var manager = PageContentManager;
 			if (manager != null)
 			{
-				// スタックも含めて、カレントページがなくなるまで閉じる
-				while (!manager.IsCurrent((SAUIContentBase)null))
+				// スタックも含めて、どのページも再開させずに閉じる（戻して再開したページが、閉じるスクリーンの上に次のページを開かないように）
+				var pages = new System.Collections.Generic.List<SAUIContentBase>();
+				foreach (var page in manager.GetComponentsInChildren<SAUIContentBase>(true))
 				{
-					while (!manager.IsStateIdle)
+					if (page.ContentRoot == manager)
 					{
-						yield return 0;
+						page.CloseRequest();
+						pages.Add(page);
 					}
-					manager.ClosePage();
+				}
+				// 閉じ終わるまで待つ
+				while (pages.Exists(page => page != null && !page.IsDeleteWait))
+				{
 					yield return 0;
-					while (!manager.IsStateIdle)
-					{
-						yield return 0;
-					}
 				}
 			}
 			yield return base.CloseUI();
