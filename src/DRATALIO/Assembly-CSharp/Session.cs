@@ -18,10 +18,9 @@ public static class Session
 			.Take(1)
 			.SelectMany(result => result == null || result.NGWORD_VERSION == StringManager.NGWordVersion
 				? Observable.Return(result)
-				: SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_ngword_nGWord.result>(new Dictionary<string, string>())
+				: StringManager.LoadNGWords()
 					.DoOnErrorRetryDialog<API_ngword_nGWord.result, SAWWWManagerBase<AppWWWManager>.CallAPIException>(contentRoot, RETRY_MESSAGE)
 					.Take(1)
-					.Do(list => StringManager.SetNGWords(list.version, list.listNGword))
 					.Select(_ => result))
 			.Select(result => result != null && (result.ErrorInfo == null || result.ErrorInfo.errorCode == 0));
 	}

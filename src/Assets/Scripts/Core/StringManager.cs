@@ -23,12 +23,7 @@ public static class StringManager
 	{
 		if (NGWordVersion == 0)
 		{
-			SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_ngword_nGWord.result>(new Dictionary<string, string>())
-				.Subscribe(list =>
-				{
-					SetNGWords(list.version, list.listNGword);
-					checkNameString(name, callback);
-				});
+			LoadNGWords().Subscribe(_ => checkNameString(name, callback));
 			return;
 		}
 		CHECK_RESULT result = CHECK_RESULT.NONE;
@@ -52,8 +47,15 @@ public static class StringManager
 
 	private static string[] _ngWords = new string[0];
 
+	/// <summary>Fetches the NG word list (ngword/nGWord) and holds it.</summary>
+	internal static IObservable<API_ngword_nGWord.result> LoadNGWords()
+	{
+		return SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_ngword_nGWord.result>(new Dictionary<string, string>())
+			.Do(list => SetNGWords(list.version, list.listNGword));
+	}
+
 	/// <summary>Holds the NG word list that ngword/nGWord gave (its words separated by commas or line breaks).</summary>
-	public static void SetNGWords(int version, string list)
+	private static void SetNGWords(int version, string list)
 	{
 		NGWordVersion = version;
 		_ngWords = (list ?? string.Empty).Split(new[] { ',', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
