@@ -21,6 +21,8 @@ public class UIPageCommon_YesNoDialog : UIAnimatorPageAppBase
 	protected UILabel _noLabel;
 
 	protected Sender _sender;
+	/// <summary>選んだ答え（ページ削除時にコールバックへ渡す）</summary>
+	private bool? _answer;
 
 	/// <summary>
 	/// パラメータ
@@ -66,11 +68,11 @@ public class UIPageCommon_YesNoDialog : UIAnimatorPageAppBase
 			} else {
 				ContentRoot.BackPage();
 			}
-			if (_sender._callback != null) { _sender._callback(true); }
+			_answer = true;
 			break;
 		case "btNo":
 			ContentRoot.BackPage();
-			if (_sender._callback != null) { _sender._callback(false); }
+			_answer = false;
 			break;
 		}
 	}
@@ -107,6 +109,7 @@ public class UIPageCommon_YesNoDialog : UIAnimatorPageAppBase
 	protected override void UIOnDelete()
 	{
 		base.UIOnDelete();
+		if (_sender != null && _sender._callback != null && _answer.HasValue) { _sender._callback(_answer.Value); }
 		if (_sender != null && _sender._deleteCallBack != null)
 		{
 			_sender._deleteCallBack();
