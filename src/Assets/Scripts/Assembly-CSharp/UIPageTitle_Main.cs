@@ -104,6 +104,10 @@ public class UIPageTitle_Main : UIPageCommon_LWFViewer
 				from _ in isSuccess.If(SAManagerBase<AppGNaviStaticParam>.Instance.StartGetGlobalInfoSequence(), Observable.Return(Unit.Default))
 				select _).ToAwaitableEnumerator();
 		}
+		else
+		{
+			yield return StringManager.LoadNGWords().DoOnErrorRetryDialog<API_ngword_nGWord.result, SAWWWManagerBase<AppWWWManager>.CallAPIException>(base.ContentRoot, "通信エラーが発生しました。リトライしますか？").Take(1).ToAwaitableEnumerator();
+		}
 		if (TwitterConnector.Twitter.TokenHolder.AccessToken.IsEnable)
 		{
 			SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_takeover_setTwitterToken.result>(new Dictionary<string, string>

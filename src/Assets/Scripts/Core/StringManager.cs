@@ -17,15 +17,10 @@ public static class StringManager
 		CONTAIN_NGWORD_ERROR,
 	}
 
-	/// <summary>Checks a typed name and hands the result and the name to the callback, once the NG word list is here
-	/// (fetched through ngword/nGWord the first time).</summary>
+	/// <summary>Checks a typed name against the NG word list held (LoadNGWords) and hands the result and the name to the
+	/// callback at once.</summary>
 	public static void checkNameString(string name, Action<CHECK_RESULT, string> callback)
 	{
-		if (NGWordVersion == 0)
-		{
-			LoadNGWords().Subscribe(_ => checkNameString(name, callback));
-			return;
-		}
 		CHECK_RESULT result = CHECK_RESULT.NONE;
 		if (string.IsNullOrEmpty(name))
 		{
