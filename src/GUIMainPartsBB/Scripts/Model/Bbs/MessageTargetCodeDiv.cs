@@ -12,6 +12,6 @@ public enum MessageTargetCodeDiv
 	Emblem,
 	StageMaker,
 	World,
-	SEC_USER,
-	SEC_MASCOT,
+	SEC_USER = User,
+	SEC_MASCOT = Disciple,
 }
