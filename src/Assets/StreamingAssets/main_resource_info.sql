@@ -661,3 +661,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
 ('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- issue 41: the stage maker's send challenge dialog (a stage's btShare)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGESTAGEMAKER_SENDCHALLENGEDIALOG', 'UIPageStageMaker_SendChallengeDialog', 'Release/510_StageMaker/UIPageStageMaker_SendChallengeDialog', '', '0', '', '0');
