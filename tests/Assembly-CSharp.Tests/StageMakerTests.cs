@@ -1,5 +1,5 @@
 // The stage maker: from my page's StageMakerCell a stage is made step by step (field, items, units, placement, rival's
-// thinking, title) and saved with maker/setEditInfo.
+// thinking, title) and saved with maker/setEditInfo; one of my stages is published (maker/setStageStatus).
 using UnityEngine;
 using Xunit;
 
@@ -37,5 +37,21 @@ public class StageMakerTests
         string sent = Assert.Single(GameBoot.Sent("maker/setEditInfo"));
         foreach (var value in new[] { "stage_code=0&", "title=Golem wall&", "background_code=1&", "enemy_unit_positions={\"4\":2004}" })
             Assert.Contains(value, sent);
+    }
+    [Fact]
+    public void AStagePublishedFromMyStagesShowsItsDialog()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/StageMakerCell");
+        GameBoot.Tap(Pages + "UIPageStageMaker_Top/MyStageButton");
+        GameBoot.Tap(Pages + "UIPageStageMaker_MyStageTop/Tabs/ToStockButton");
+        GameBoot.Tap(Pages + "UIPageStageMaker_MyStageTop/ScrollRoot/ScrollView/UIObject_StageMakeCell(Clone)");
+        GameBoot.Tap(Pages + "UIPageStageMaker_PlayDialog/Stock/btRelease");
+        GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
+
+        // the yes/no dialog's answer comes once it is gone: the stage is published and its dialog opens
+        Assert.Contains("stage_code=302&action_div=1", Assert.Single(GameBoot.Sent("maker/setStageStatus")));
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageStageMaker_ImageDialog"), 600), TextScreen.Snapshot());
+        Assert.Equal("公開されました！", TextScreen.Find(Pages + "UIPageStageMaker_ImageDialog/Title").GetComponent<UILabel>().text);
     }
 }
