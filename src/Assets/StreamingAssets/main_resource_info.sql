@@ -661,3 +661,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
 ('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- issue 42: the debug banner of my page (getGlobalInfo's BANNER004, CHANGE_SCREEN RES_ID_UISCREENDEBUG)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_BANNER004_MYROOM', 'BANNER004_MYROOM', '', '', '0', 'COMMONUIATLAS', '1');

@@ -1,0 +1,29 @@
+// The debug screen: my page's debug banner (common/getGlobalInfo's CHANGE_SCREEN RES_ID_UISCREENDEBUG) opens its title,
+// whose guardian test plays the chosen guardian's cut-in.
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class DebugScreenTests
+{
+    const string Pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenDebug/Pages/";
+
+    [Fact]
+    public void MyPagesDebugBannerOpensTheDebugTitleWhoseGuardianTestPlaysTheChosenGuardiansCutin()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/Banners/Grid/UIObject_MypageBannerCell(Clone)3");
+        GameBoot.Tap(Pages + "UIPageDebug_Title/btGuardianTest");
+
+        TextScreen.Find(Pages + "UIPageDebug_GuardianTest/popGuardian").GetComponent<UIPopupList>().value = "アーチャー";
+        Assert.True(UICamera.Tap(TextScreen.Find(Pages + "UIPageDebug_GuardianTest/btPlay")));
+
+        // the cut-in page plays the archer's LWF and closes at its end
+        LWFObject cutin = null;
+        Assert.True(Engine.RunUntil(() => (cutin = Object.FindObjectOfType<LwfObject_GuardianCutin>()) != null && cutin.lwf != null, 600), TextScreen.Snapshot());
+        Assert.Equal("LWF_GUARDIANCUTIN_I50201003", typeof(LWFObject).GetField("lwfName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cutin));
+        Assert.True(cutin.lwf.rootMovie.playing);
+        Assert.True(Engine.RunUntil(() => cutin == null && GameBoot.Idle(Pages + "UIPageDebug_GuardianTest"), 600), TextScreen.Snapshot());
+    }
+}
