@@ -663,4 +663,11 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
 -- issue 42: the debug banner of my page (getGlobalInfo's BANNER004, CHANGE_SCREEN RES_ID_UISCREENDEBUG)
 INSERT INTO RES_ID_INFO_MST VALUES
-('RES_ID_BANNER004_MYROOM', 'BANNER004_MYROOM', '', '', '0', 'COMMONUIATLAS', '1');
+('RES_ID_BANNER004_MYROOM', 'BANNER004_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+-- the debug title's PvP result tests: their rank symbols (rankFilePath), sprites of the common atlas
+('RES_ID_RANKSCREEN_EMBLEM_01_G_01', 'RankScreen_Emblem_01_g_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_RANKSCREEN_EMBLEM_04_D_01', 'RankScreen_Emblem_04_d_01', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_RANKSCREEN_EMBLEM_08_MASTER_01', 'RankScreen_Emblem_08_master_01', '', '', '0', 'COMMONUIATLAS', '1'),
+-- and the PvP result's rank up and down effects that they show
+('RES_ID_UIPAGERESULT_PVP_RANKUPEFFECT', 'UIPageResult_PvP_RankUpEffect', 'Release/600_Result/UIPageResult_PvP_RankUpEffect', '', '0', '', '0'),
+('RES_ID_UIPAGERESULT_PVP_RANKDOWNEFFECT', 'UIPageResult_PvP_RankDownEffect', 'Release/600_Result/UIPageResult_PvP_RankDownEffect', '', '0', '', '0');
