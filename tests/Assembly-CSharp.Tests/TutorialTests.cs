@@ -14,7 +14,8 @@ public class TutorialTests
     const string Stages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect/StageListView/Scroll/Cells/";
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/";
     const string MyPageTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIPageTalk_StoryLWFBack/";
-    const string ShopTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenShop/Pages/UIPageTutorial_ElectionTalk/";
+    const string Shop = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenShop/Pages/";
+    const string ShopTalk = Shop + "UIPageTutorial_ElectionTalk/";
     const string Formation = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenFormation/Pages/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
 
@@ -91,9 +92,22 @@ public class TutorialTests
         for (int i = 0; i < 2; i++) Next(MyPageTalk);
         Saved(AppTutorialManager.STEP.S0200_SHOP);
         for (int i = 0; i < 2; i++) Next(ShopTalk);
-        // no gacha to draw (manageProgress's totalCount 0): the gacha step is saved and passed
+        // the tutorial's draw (manageProgress's gachaResult): each unit's meeting (its TAP reports pid 211) and detail, then the list of both
+        Saved(AppTutorialManager.STEP.S0210_GACHA);
+        foreach (string unit in new[] { "Wolf", "Slime" })
+        {
+            // the box opens by itself for the first unit, by a touch for the next
+            if (unit == "Slime") GameBoot.Tap(Shop + "UIPageCommon_GachaBox/LWF/lwf_GachaBox");
+            GameBoot.Tap(Shop + "UIPageCommon_CharaMix/LWF/lwf_CharaMix/UI/btNext");
+            Assert.Contains("pid=211&", GameBoot.Sent("tutorial/manageProgress").Last() + "&");
+            Assert.True(Engine.RunUntil(() => TextScreen.Find(Shop + "UIPageCommon_ServantDetail/Front/_labelName") != null
+                && TextScreen.Find(Shop + "UIPageCommon_ServantDetail/Front/_labelName").GetComponent<UILabel>().text == unit, 3000), TextScreen.Snapshot());
+            GameBoot.Tap(Shop + "UIPageCommon_ServantDetail/btCancelFront");
+        }
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Shop + "UIPageGacha_ResultList"), 3000), TextScreen.Snapshot());
+        Assert.Equal(2, TextScreen.Find(Shop + "UIPageGacha_ResultList/Units").transform.childCount);
+        GameBoot.Tap(Shop + "UIPageGacha_ResultList/btNext");
         Saved(AppTutorialManager.STEP.S0220_SHOP);
-        Assert.Contains(GameBoot.Sent("tutorial/manageProgress"), form => form.Contains("pid=210&"));
         Next(ShopTalk);
         Saved(AppTutorialManager.STEP.S0230_MYPAGE);
         Next(MyPageTalk);

@@ -661,3 +661,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
 ('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- issue 39: the tutorial draw's result list (its thumbnails, btNext to the next step) and the premium page (my page's supplied product info, the presents' btnPremium, a premium item of the gem page)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGACHA_RESULTLIST', 'UIPageGacha_ResultList', 'Release/400_Shop/UIPageGacha_ResultList', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PREMIUM', 'UIPageGem_Premium', 'Release/400_Shop/UIPageGem_Premium', '', '0', '', '0');

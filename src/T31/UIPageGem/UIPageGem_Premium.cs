@@ -83,7 +83,7 @@ public class UIPageGem_Premium : UIAnimatorPageAppBase
 	void Buy()
 	{
 		var item = _premiumItem;
-		var shop = _sender._isFromShop ? ContentRoot.Stack.get<UIPageGem>() : null;
+		var shop = _sender._isFromShop ? ContentRoot.GetComponentInChildren<UIPageGem>() : null;
 		ContentRoot.BackPage();
 		SAUtility.waitConditionsComplete(() => ContentRoot.IsStateIdle, () =>
 		{
