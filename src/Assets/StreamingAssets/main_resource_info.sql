@@ -674,3 +674,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 -- and the PvP result's rank up and down effects that they show
 ('RES_ID_UIPAGERESULT_PVP_RANKUPEFFECT', 'UIPageResult_PvP_RankUpEffect', 'Release/600_Result/UIPageResult_PvP_RankUpEffect', '', '0', '', '0'),
 ('RES_ID_UIPAGERESULT_PVP_RANKDOWNEFFECT', 'UIPageResult_PvP_RankDownEffect', 'Release/600_Result/UIPageResult_PvP_RankDownEffect', '', '0', '', '0');
+-- issue 39: the tutorial draw's result list (its thumbnails, btNext to the next step) and the premium page (my page's supplied product info, the presents' btnPremium, a premium item of the gem page)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEGACHA_RESULTLIST', 'UIPageGacha_ResultList', 'Release/400_Shop/UIPageGacha_ResultList', '', '0', '', '0'),
+('RES_ID_UIPAGEGEM_PREMIUM', 'UIPageGem_Premium', 'Release/400_Shop/UIPageGem_Premium', '', '0', '', '0');
