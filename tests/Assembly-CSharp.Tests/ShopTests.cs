@@ -91,7 +91,15 @@ public class ShopTests
         Assert.Contains("chara_id=102&", Assert.Single(GameBoot.Sent("chara/sellChara")));
         Assert.True(Engine.RunUntil(() => TextScreen.Find(Pages + "UIPageCommon_OkDialog/btOk") != null, 600), TextScreen.Snapshot());
         Assert.Equal("220", TextScreen.Find(Pages + "UIPageShop_SellCreature/CrystalTable/labelCrystalNum").GetComponent<UILabel>().text);
-        // the unit sold has nothing left to give: the code disables its sell button
+        // the unit sold has nothing left to give: the code disables its sell button, also when it is reopened from the list
         Assert.False(TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Back/btExchangeCrystal").GetComponent<UIButton>().isEnabled);
+        GameBoot.Tap(Pages + "UIPageCommon_OkDialog/btOk");
+        GameBoot.Tap(Pages + "UIPageCommon_ServantDetail/Back/btCancelBack");
+        GameBoot.Tap(Pages + "UIPageShop_SellCreature/List/ScrollView/UIObjectCommon_ServantIcon(Clone)/objThumbnail");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Back/_labelCurrentCrystal") != null, 600), TextScreen.Snapshot());
+        Assert.Equal("220個", TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Back/_labelCurrentCrystal").GetComponent<UILabel>().text);
+        UICamera.Tap(TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Back/btExchangeCrystal"));
+        Engine.RunFrames(30);
+        Assert.Null(TextScreen.Find(Pages + "UIPageCommon_YesNoDialog/btYes"));
     }
 }
