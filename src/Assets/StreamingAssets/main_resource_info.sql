@@ -661,3 +661,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
 ('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- issue 38: the heroes' guardian art (unit/getHeroList's GUARDIAN_INFO), the Wolf's skin 2102 worn, the library's units in detail (the blank unit image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_I50201001_DETAIL', 'I50201001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2102_DETAIL', 'I2102_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2001_DETAIL', 'I2001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2002_DETAIL', 'I2002_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0');

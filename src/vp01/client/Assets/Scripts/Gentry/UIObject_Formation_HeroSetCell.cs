@@ -167,7 +167,7 @@ public class UIObjectFormation_HeroSetCell : SACustomBehaviour {
             _heroItemCode = this.TargetHeroData.Code
         };
 
-        this._contentManager.PageOpen("RES_ID_UIPAGEFORMATION_MASTERYREWARDLISTDIALOG", pageSenderParam);
+        this._contentManager.PageOpen("RES_ID_UIPAGEFORMATION_MASTERYREWARDLISTDIALOG", pageSenderParam, true);
     }
 
     public void OnClickLevelup()
