@@ -238,7 +238,7 @@ public class UIPageCommon_ServantDetail : UIPageAppBase
 						UIPageOther_LibraryFullImage.Sender sender = new UIPageOther_LibraryFullImage.Sender();
 						sender.FILE_PATH = _sender._servantInfo.FILE_PATH;
 						sender.ShareMessage = getShareWord(str);
-						ContentRoot.PageOpen("RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE", sender);
+						ContentRoot.PageOpen("RES_ID_UIPAGEOTHER_LIBRARYFULLIMAGE", sender, true);
 					}
 				);
 				break;

@@ -1,4 +1,4 @@
-// The other screen, from my page's GNavi: the options' name change.
+// The other screen, from my page's GNavi: the options' name change; the library's units in detail and full image.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,5 +45,27 @@ public class OtherScreenTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "/UIPageCommon_OkDialog"), 3000), TextScreen.Snapshot());
         Assert.Equal("名前はスペース以外の文字を入力して下さい", TextScreen.Find(Pages + "/UIPageCommon_OkDialog/labelMessage").GetComponent<UILabel>().text);
         Assert.Empty(GameBoot.Sent("user/changeUserInfo"));
+    }
+
+    [Fact]
+    public void ALibraryUnitTappedShowsItsDetailAndFullImage()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GNavi + "/btUpperMenu");
+        GameBoot.Tap(GNavi + "/Menu/btMenuBook");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "/UIPageOther_Library"), 3000), TextScreen.Snapshot());
+        GameBoot.Tap(Pages + "/UIPageOther_Library/ListNormal/ScrollView/UIObjectLibraryCell(Clone)/Thumbnail/UICommonObject_CharacterThumbnail(Clone)");
+        const string Detail = Pages + "/UIPageCommon_ServantDetail";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail), 3000), TextScreen.Snapshot());
+        Assert.Equal("Slime", TextScreen.Find(Detail + "/Front/_labelName").GetComponent<UILabel>().text);
+
+        GameBoot.Tap(Detail + "/btFullImage");
+        const string FullImage = Pages + "/UIPageOther_LibraryFullImage";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(FullImage), 3000), TextScreen.Snapshot());
+        Assert.StartsWith("item_code=2001&", Assert.Single(GameBoot.Sent("unit/getShareInfo")));
+        Assert.NotNull(TextScreen.Find(FullImage + "/texMain").GetComponent<UITexture>().mainTexture);
+        // closed back to the unit's detail
+        GameBoot.Tap(FullImage + "/btClose");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail) && TextScreen.Find(FullImage) == null, 3000), TextScreen.Snapshot());
     }
 }

@@ -84,7 +84,7 @@ public class UIObject_SkinThumbnail : WeldaNex.SACustomBehaviour, IScrollableCel
                             prefab: thumbnailPrefab,
                             rootWidget: _thumbnailRoot,
                             isShowData: true,
-                            buttonEnabled: false
+                            buttonEnabled: true
                         );
                 _thumbnail.OnClick = info =>
                 {

@@ -101,7 +101,7 @@ public class UIObjectLibraryCell : WeldaNex.SACustomBehaviour, IScrollableCell<o
                                 prefab: thumbnailPrefab,
                                 rootWidget: _undiscoverPanel,
                                 isShowData: true,
-                                buttonEnabled: false
+                                buttonEnabled: true
                             );
                 })
                 .SelectMany(_ => WeldaNex.IObservableExtensions.WhereNotNull(_libInfo))
