@@ -678,3 +678,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEGACHA_RESULTLIST', 'UIPageGacha_ResultList', 'Release/400_Shop/UIPageGacha_ResultList', '', '0', '', '0'),
 ('RES_ID_UIPAGEGEM_PREMIUM', 'UIPageGem_Premium', 'Release/400_Shop/UIPageGem_Premium', '', '0', '', '0');
+-- issue 38: the heroes' guardian art (unit/getHeroList's GUARDIAN_INFO), the Wolf's skin 2102 worn, the library's units in detail (the blank unit image)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_I50201001_DETAIL', 'I50201001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2102_DETAIL', 'I2102_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2001_DETAIL', 'I2001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_I2002_DETAIL', 'I2002_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0');
