@@ -72,11 +72,11 @@ public static class Server
             response.StatusCode = 404;
             return;
         }
-        Log(context.Request.HttpMethod + " " + path);
         using (var reader = new StreamReader(context.Request.InputStream))
         {
-            string request = path + " " + Uri.UnescapeDataString(reader.ReadToEnd().Replace('+', ' '));
-            lock (Requests) Requests.Add(request);
+            string posted = Uri.UnescapeDataString(reader.ReadToEnd().Replace('+', ' '));
+            Log(context.Request.HttpMethod + " " + path + (posted.Length > 0 ? " " + posted : ""));
+            lock (Requests) Requests.Add(path + " " + posted);
         }
         byte[] body;
         if (path.StartsWith("appli/") && path.EndsWith(".json"))

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -60,7 +61,7 @@ public static class Program
                     var from = gap < 0 ? null : Find(rest.Substring(0, gap));
                     var to = from == null ? null : Find(rest.Substring(gap + 1).Trim());
                     if (to == null) break;
-                    if (!TextScreen.Drag(from, to)) Console.WriteLine("(no camera sees " + rest + ")");
+                    if (!TextScreen.Drag(from, to)) Console.WriteLine("(" + rest + " cannot be dragged)");
                     RunUntilIdle();
                     break;
                 case "run":
@@ -98,25 +99,40 @@ public static class Program
     }
 
     // Runs frames, printing the UI each time it settles, until it stays the same for a while. A state that passes
-    // before it settles shows only its lines that are new, marked "~".
+    // before it settles shows only its lines that are new, marked "~". A running countdown (a settled UI of which only the
+    // digits of texts change) does not keep the user waiting: its ticks are neither waited for nor printed.
     static void RunUntilIdle()
     {
         string last = TextScreen.Snapshot();
-        int same = 0;
-        for (int i = 0; i < MaxFrames && same < Idle && !Application.isQuitting; i++)
+        int same = 0, still = 0;
+        bool ticked = false;
+        for (int i = 0; i < MaxFrames && still < Idle && !Application.isQuitting; i++)
         {
             Engine.Step();
+            still++;
             string now = TextScreen.Snapshot();
             if (now != last)
             {
-                if (same < Settle && last != printed) PrintPassing(last);
+                bool tick = same >= Settle && Digitless(now) == Digitless(last);
+                if (!tick)
+                {
+                    if (same < Settle && !ticked && last != printed) PrintPassing(last);
+                    still = 0;
+                }
+                ticked = tick;
                 last = now;
                 same = 0;
                 continue;
             }
-            if (++same == Settle && now != printed) Print(now);
+            if (++same == Settle && now != printed && !ticked) Print(now);
         }
         if (last != printed) Print(last);
+    }
+
+    // The screen with the digits of its texts (in quotes) left out.
+    static string Digitless(string snapshot)
+    {
+        return Regex.Replace(snapshot, "\"[^\"\n]*\"", m => Regex.Replace(m.Value, "[0-9]", ""));
     }
 
     static void Print(string snapshot)

@@ -1,6 +1,6 @@
 // The start: the screen in text. Lists the active UI (object paths, label texts, sprite and texture names, inputs, toggles,
-// buttons, and the colliders of 3D objects, outside the UI, that a finger can touch) and finds objects by path; drags a
-// finger from one object to another.
+// buttons, sliders, and the colliders of 3D objects, outside the UI, that a finger can touch) and finds objects by path;
+// drags a finger from one object to another.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -39,8 +39,14 @@ public static class TextScreen
         if (toggle != null) parts.Add(toggle.value ? "toggle on" : "toggle off");
         var button = go.GetComponent<UIButton>();
         if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
+        var slider = go.GetComponent<UISlider>();
+        if (slider != null) parts.Add("slider " + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
         var collider = go.GetComponent<Collider>();
-        if (collider != null && collider.enabled && go.GetComponentInParent<UIRoot>() == null) parts.Add("collider");
+        bool touchable = collider != null && collider.enabled;
+        if (touchable && go.GetComponentInParent<UIRoot>() == null) parts.Add("collider");
+        // a slider's thumb, which a drag moves
+        var owner = touchable && t.parent != null ? t.parent.GetComponentInParent<UISlider>() : null;
+        if (owner != null && owner.thumb == t) parts.Add("thumb");
         if (parts.Count > 0) sb.Append(path).Append(": ").Append(string.Join(", ", parts)).Append('\n');
         for (int i = 0; i < t.childCount; i++)
         {
@@ -79,10 +85,21 @@ public static class TextScreen
         return null;
     }
 
-    /// <summary>Presses a finger (Input's mouse button 0) on from's screen point, moves it to to's and lifts it, a few frames
-    /// apart, as a player drags on the 3D board. False where either object has no camera to be seen by.</summary>
+    /// <summary>Presses a finger on from, moves it to to and lifts it, a few frames apart: over NGUI widgets (under a UIRoot)
+    /// through UICamera, as NGUI turns a finger into OnPress, OnDrag and OnDrop; elsewhere as Input's mouse button 0 on their
+    /// screen points, as a player drags on the 3D board. False where from cannot be touched or either object has no camera
+    /// to be seen by.</summary>
     public static bool Drag(GameObject from, GameObject to)
     {
+        if (from.GetComponentInParent<UIRoot>() != null)
+        {
+            if (!UICamera.Press(from, from.transform.position)) return false;
+            Engine.RunFrames(5);
+            UICamera.Move(to.transform.position);
+            Engine.RunFrames(5);
+            UICamera.Release(to);
+            return true;
+        }
         Vector3? start = ScreenPoint(from), end = ScreenPoint(to);
         if (start == null || end == null) return false;
         Input.PressMouse(start.Value);

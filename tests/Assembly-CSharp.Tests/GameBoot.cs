@@ -155,12 +155,12 @@ public static class GameBoot
         Engine.RunFrames(30);
     }
 
-    /// <summary>Drags a finger from the object at one path to the object at another (3D objects seen by a camera, as the
-    /// board's panels), as the Player's drag does, and lets the game answer.</summary>
+    /// <summary>Drags a finger from the object at one path to the object at another (widgets, or 3D objects seen by a camera,
+    /// as the board's panels), as the Player's drag does, and lets the game answer.</summary>
     public static void Drag(string from, string to)
     {
         Assert.True(Engine.RunUntil(() => TextScreen.Find(from) != null && TextScreen.Find(to) != null, 3000), "no " + from + " or " + to);
-        Assert.True(TextScreen.Drag(TextScreen.Find(from), TextScreen.Find(to)), "no camera sees " + from + " or " + to);
+        Assert.True(TextScreen.Drag(TextScreen.Find(from), TextScreen.Find(to)), from + " cannot be dragged to " + to);
         Engine.RunFrames(30);
     }
 

@@ -71,6 +71,19 @@ public class QuestTests
         Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
     }
 
+    [Fact]
+    public void AUnitDraggedToAnotherCellOfThePlacementIsSentOnIt()
+    {
+        ToStageProgress();
+        Tap(Progress + "/StartGameButton", Election);
+        // the hero from its start panel (3) to the first one: its thumbnail dropped on that panel's
+        const string cell = "/UICommonObject_CharacterThumbnail(Clone)";
+        GameBoot.Drag(Election + "/Board/Panel(Clone)[4]" + cell, Election + "/Board/Panel(Clone)[1]" + cell);
+        GameBoot.Tap(Election + "/CompleatButton");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("battle/setFormation").Length > 0, 600), "no placement was sent");
+        Assert.Contains("d_order1=1&position_code1=0&", GameBoot.Sent("battle/setFormation")[0]);
+    }
+
     static void PlayTurn(int from, int to)
     {
         const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";

@@ -1,5 +1,6 @@
 // Replaces NGUI for this game: UICamera, which delivers touches to UI objects as messages (OnPress, OnClick, OnDrag...).
-// There is no screen here: the host (the Player, a test) touches an object by calling Tap or Drag.
+// There is no screen here: the host (the Player, a test) touches an object by calling Tap, or drags
+// a finger over widgets by Press, Move and Release, a few frames apart.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -59,27 +60,60 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    // A drag on go by delta, as NGUI sends it: OnPress(true), OnDragStart, OnDrag(delta), OnDragEnd, OnPress(false);
-    // dropOn (may be null) is the object under the finger at the end, which gets OnDrop(go).
-    public static bool Drag(GameObject go, Vector2 delta, GameObject dropOn)
+    // The object a finger is down on (Press), and whether it has moved since (a drag).
+    static GameObject mPressed;
+    static bool mDragStarted;
+
+    // The world point under the finger.
+    public static Vector3 lastWorldPosition;
+
+    // A finger put down on go at a world point, as NGUI sends it: OnPress(true). False if go cannot be touched.
+    public static bool Press(GameObject go, Vector3 worldPosition)
     {
         if (!Begin(go)) return false;
+        mPressed = go;
+        mDragStarted = false;
+        lastWorldPosition = worldPosition;
+        try { go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); }
+        finally { End(); }
+        return true;
+    }
+
+    // The pressed finger moved to a world point: the first move starts the drag (OnDragStart), then OnDrag(delta) to
+    // the pressed object.
+    public static void Move(Vector3 worldPosition)
+    {
+        GameObject go = mPressed;
+        if (go == null) return;
+        Vector2 delta = new Vector2(worldPosition.x - lastWorldPosition.x, worldPosition.y - lastWorldPosition.y);
+        current = list.Count > 0 ? list[0] : null;
+        lastWorldPosition = worldPosition;
+        lastTouchPosition += delta;
         try
         {
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            if (go != null) go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+            if (!mDragStarted) go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+            mDragStarted = true;
             if (go != null) go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
-            lastTouchPosition += delta;
-            hoveredObject = dropOn;
-            if (go != null) go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
-            if (dropOn != null) dropOn.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
-            if (go != null) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            return true;
         }
-        finally
+        finally { End(); }
+    }
+
+    // The finger lifted over dropOn (what is under it; null: nothing that can be touched), in NGUI's order: OnDragEnd,
+    // OnPress(false), then OnDrop(the dragged object) to dropOn.
+    public static void Release(GameObject dropOn)
+    {
+        GameObject go = mPressed;
+        mPressed = null;
+        if (go == null) return;
+        current = list.Count > 0 ? list[0] : null;
+        hoveredObject = IsTouchable(dropOn) ? dropOn : null;
+        try
         {
-            End();
+            if (mDragStarted && go != null) go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+            if (go != null) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            if (mDragStarted && hoveredObject != null && go != null) hoveredObject.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
         }
+        finally { End(); }
     }
 
     static bool Begin(GameObject go)
