@@ -93,7 +93,7 @@ public static class TextScreen
     {
         if (from.GetComponentInParent<UIRoot>() != null)
         {
-            if (!UICamera.Press(from, from.transform.position)) return false;
+            if (!UICamera.Press(from)) return false;
             Engine.RunFrames(5);
             UICamera.Move(to.transform.position);
             Engine.RunFrames(5);

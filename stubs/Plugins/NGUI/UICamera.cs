@@ -64,16 +64,15 @@ public class UICamera : MonoBehaviour
     static GameObject mPressed;
     static bool mDragStarted;
 
-    // The world point under the finger.
+    // The world point under the finger (a touched object's position).
     public static Vector3 lastWorldPosition;
 
-    // A finger put down on go at a world point, as NGUI sends it: OnPress(true). False if go cannot be touched.
-    public static bool Press(GameObject go, Vector3 worldPosition)
+    // A finger put down on go, as NGUI sends it: OnPress(true). False if go cannot be touched.
+    public static bool Press(GameObject go)
     {
         if (!Begin(go)) return false;
         mPressed = go;
         mDragStarted = false;
-        lastWorldPosition = worldPosition;
         try { go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); }
         finally { End(); }
         return true;
@@ -121,6 +120,7 @@ public class UICamera : MonoBehaviour
         if (!IsTouchable(go)) return false;
         current = list.Count > 0 ? list[0] : null;
         hoveredObject = go;
+        lastWorldPosition = go.transform.position;
         lastHit = default(RaycastHit);
         return true;
     }
