@@ -661,3 +661,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIOBJECTCOMMON_SKINCONFIRM', 'UIObjectCommon_SkinConfirm', 'Release/400_Formation/UIObjectCommon_SkinConfirm', '', '0', '', '0'),
 ('RES_ID_TWITTER_CREATURE_BG', 'TWITTER_CREATURE_BG', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- issue 40: my page's HeroesCell (the heroes' quest select, its screen: the character select's and the battle's back), the locked map's tip
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
+('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
+('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');

@@ -70,7 +70,7 @@ public class UIPageGiveUpDialog : UIAnimatorPageAppBase
         }
         else
         {
-            ret = mng.PageOpen(RES_ID_DIALOG, (SAUIContentBase.SenderBase)sender);
+            ret = mng.PageOpen(RES_ID_DIALOG, (SAUIContentBase.SenderBase)sender, true);
         }
 
         if (!ret)
