@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Animator: keeps its parameters, layer weights and the state each layer was told to play.
 // No clip runs, so a state has played out (normalizedTime 1) as soon as it starts, and the animation events of its clip
-// (from the controller's description) fire then, in order.
+// (from the controller's description) fire then, in order. Enabled again, it enters the controller's default state;
+// a bool set true goes by the controller's transition on it.
 using System;
 using System.Collections.Generic;
 
@@ -81,8 +82,19 @@ namespace UnityEngine
 
         T Get<T>(int id, T fallback) { object v; return parameters.TryGetValue(id, out v) && v is T ? (T)v : fallback; }
 
-        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { parameters[id] = value; }
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value)
+        {
+            parameters[id] = value;
+            string state;
+            if (value && runtimeAnimatorController != null && runtimeAnimatorController.transitions.TryGetValue(id, out state)) Play(state);
+        }
+
+        // Enabled (again), as Unity's Animator starts from its default state.
+        internal void EnterDefaultState()
+        {
+            if (runtimeAnimatorController != null && runtimeAnimatorController.defaultState != null && gameObject.activeInHierarchy) Play(runtimeAnimatorController.defaultState);
+        }
         public bool GetBool(string name) { return Get(StringToHash(name), false); }
         public bool GetBool(int id) { return Get(id, false); }
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }

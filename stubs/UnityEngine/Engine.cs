@@ -197,6 +197,7 @@ namespace UnityEngine
 
         internal static void BehaviourEnabledChanged(Behaviour b, bool value)
         {
+            if (value && b is Animator) ((Animator)b).EnterDefaultState();
             var mb = b as MonoBehaviour;
             if (mb == null || mb.destroyed || !mb.gameObject.activeInHierarchy) return;
             if (value) Activate(mb);

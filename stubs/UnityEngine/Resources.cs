@@ -111,9 +111,10 @@ namespace UnityEngine
             {
                 var controller = new RuntimeAnimatorController();
                 string json = GameTree.Find(path, ".json");
-                JsonElement states;
+                JsonElement states, entry, transitions;
                 if (json != null)
                     using (var doc = JsonValues.Parse(File.ReadAllText(json)))
+                    {
                         if (doc.RootElement.TryGetProperty("states", out states))
                             foreach (var state in states.EnumerateObject())
                             {
@@ -121,6 +122,10 @@ namespace UnityEngine
                                 foreach (var e in state.Value.EnumerateArray())
                                     list.Add(JsonSerializer.Deserialize<AnimationEvent>(e.GetRawText()));
                             }
+                        if (doc.RootElement.TryGetProperty("default", out entry)) controller.defaultState = entry.GetString();
+                        if (doc.RootElement.TryGetProperty("transitions", out transitions))
+                            foreach (var t in transitions.EnumerateObject()) controller.transitions[Animator.StringToHash(t.Name)] = t.Value.GetString();
+                    }
                 made = controller;
             }
             else if (type == typeof(Material)) made = new Material(Shader.Find("Standard"));
