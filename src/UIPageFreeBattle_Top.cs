@@ -64,7 +64,7 @@ public class UIPageFreeBattle_Top : UIPageAppBase {
             new WebAPICallHandler<API_pvp_getFreeBattleInfo.result>(new Dictionary<string, string>{}, result => {
                 _freeBattleArenaCode = result.arena_code;
                 _freeBattleMapCode = result.map_code;
-                _waitTime = result.WAIT_TIME;
+                _dispWaitTime = _waitTime = result.WAIT_TIME;
 				_passwordRegex = result.PASSWORD_REGEX;
 				_passwordRegexText = result.PASSWORD_REGEX_TEXT;
 				_arenaBGFilepath = AppManager.GetFilePathToResourceID(AppDefine.RESOURCE_TYPE.BG_ARENA_BATTLE, result.ARENA_FILE_PATH);
