@@ -19,10 +19,10 @@ public class MissionTests
 
         // one cell a mission, the cleared first and the received last; only the cleared one offers its reward
         var cells = GameObject.Find(Cells).GetComponentsInChildren<UIObjectMissionCell>().ToArray();
-        Assert.Equal(new[] { 101, 102, 103 }, cells.Select(c => c.CellInfo.MISSION_CODE));
+        Assert.Equal(new[] { 101, 102, 104, 103 }, cells.Select(c => c.CellInfo.MISSION_CODE));
         Assert.Equal("Clear 3 quests", cells[0].transform.Find("labelMission").GetComponent<UILabel>().text);
         Assert.Equal("進行度 1/2", cells[1].transform.Find("labelStep").GetComponent<UILabel>().text);
-        Assert.Equal(new[] { true, false, false }, cells.Select(c => c.transform.Find("btnReward").gameObject.activeSelf));
+        Assert.Equal(new[] { true, false, false, false }, cells.Select(c => c.transform.Find("btnReward").gameObject.activeSelf));
 
         GameBoot.Tap(Cells + "/UIObjectMissionCell(Clone)/btnReward");
         Assert.Contains("mission_code=101&", Assert.Single(GameBoot.Sent("mission/getMissionReward")));

@@ -32,8 +32,12 @@ public class QuestTests
         Assert.Equal("Stage 1-1", TextScreen.Find(MyPage + "UIPageStageConfirmation/labelTitle").GetComponent<UILabel>().text);
         // the stage costs a ticket of the 5 the user has: the cost check asks first
         Tap(MyPage + "UIPageStageConfirmation/btStart", MyPage + "UIPageStageCostCheck");
+        // the stage's talk (its OP_SCENARIO_ID), then the character select
+        const string talk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTalkStory/Pages/UIPageTalk_StoryLWFBack";
+        Tap(MyPage + "UIPageStageCostCheck/OKButton", talk);
+        for (int i = 0; i < 3; i++) GameBoot.Tap(talk + "/btNext");
         const string select = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenCharacterSelect/Pages/UIPageCharacterSelect";
-        Tap(MyPage + "UIPageStageCostCheck/OKButton", select);
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(select), 3000), TextScreen.Snapshot());
         Assert.False(TextScreen.Find(select + "/Characters/character2").GetComponent<UIButton>().isEnabled); // not for this stage
         Tap(select + "/btOk", Progress);
     }
