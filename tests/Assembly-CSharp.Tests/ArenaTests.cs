@@ -76,4 +76,19 @@ public class ArenaTests
         Assert.Equal("Rating 2000 or more is needed.", Label(Pages + "UIPageCommon_OkDialog/labelMessage"));
         Assert.Empty(GameBoot.Sent("pvp/endGame"));
     }
+
+    [Fact]
+    public void TheGNavisPvPOpensTheArenaListFromWhichTheUserCanGoBack()
+    {
+        GameBoot.ToMyPage();
+        const string gnavi = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Header";
+        GameBoot.Tap(gnavi + "/btUpperMenu");
+        GameBoot.Tap(gnavi + "/Menu/btMenuPvP");
+        const string arena = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenArena/Pages/";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(arena + "UIPageArenaList") && TextScreen.Find(arena + "UIPageArenaList/ArenaListView/Scroll/Cells/UIObject_ArenaCell(Clone)") != null, 3000), TextScreen.Snapshot());
+        Assert.Single(GameBoot.Sent("pvp/getArenaList"));
+        var names = GameObject.Find(arena + "UIPageArenaList/ArenaListView/Scroll/Cells").GetComponentsInChildren<UIObject_ArenaCell>();
+        Assert.Equal(new[] { "Bronze Arena", "Gold Arena" }, System.Linq.Enumerable.Select(names, c => c.transform.Find("labelName").GetComponent<UILabel>().text));
+        Assert.True(TextScreen.Find(arena + "UIOverPageGNavi_Main/Footer/Buttons/btBack").GetComponent<UIButton>().isEnabled);
+    }
 }

@@ -130,4 +130,23 @@ public class QuestTests
         GameBoot.Tap(exp + "btClose");
         Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect"), 6000), TextScreen.Snapshot());
     }
+
+    [Fact]
+    public void MyPagesHeroesCellListsItsMapsRefusesTheLockedOneWithItsTipAndOpensAStageOfTheOther()
+    {
+        GameBoot.ToMyPage();
+        const string heroes = MyPage + "UIPageHeroesQuestSelect/QuestListView/Scroll/Cells/UIObject_QuestCell(Clone)";
+        Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/HeroesCell", MyPage + "UIPageHeroesQuestSelect");
+        Assert.Contains("map_div_group=2", Assert.Single(GameBoot.Sent("quest/getMapList")));
+        // the locked map (Map 2): its tip, closed by taps
+        const string tip = MyPage + "UIPageTalk_StoryLWFBack";
+        Tap(heroes + "[2]", tip);
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(tip + "/TalkWindow/Text").GetComponent<UILabel>().text == "このマップはまだ解放されていません。", 600), TextScreen.Snapshot());
+        for (int i = 0; i < 2; i++) GameBoot.Tap(tip + "/btNext");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(tip) == null && GameBoot.Idle(MyPage + "UIPageHeroesQuestSelect"), 3000), TextScreen.Snapshot());
+        Tap(heroes, MyPage + "UIPageStageSelect");
+        Assert.StartsWith("map_code=1&", GameBoot.Sent("quest/getStageList")[0]);
+        Tap(MyPage + "UIPageStageSelect/StageListView/Scroll/Cells/UIObject_StageCell(Clone)/_cellStageButton", MyPage + "UIPageStageConfirmation");
+        Assert.Equal("Stage 1-1", TextScreen.Find(MyPage + "UIPageStageConfirmation/labelTitle").GetComponent<UILabel>().text);
+    }
 }
