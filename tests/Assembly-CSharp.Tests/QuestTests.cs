@@ -32,8 +32,12 @@ public class QuestTests
         Assert.Equal("Stage 1-1", TextScreen.Find(MyPage + "UIPageStageConfirmation/labelTitle").GetComponent<UILabel>().text);
         // the stage costs a ticket of the 5 the user has: the cost check asks first
         Tap(MyPage + "UIPageStageConfirmation/btStart", MyPage + "UIPageStageCostCheck");
+        // the stage's talk (its OP_SCENARIO_ID), then the character select
+        const string talk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTalkStory/Pages/UIPageTalk_StoryLWFBack";
+        Tap(MyPage + "UIPageStageCostCheck/OKButton", talk);
+        for (int i = 0; i < 3; i++) GameBoot.Tap(talk + "/btNext");
         const string select = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenCharacterSelect/Pages/UIPageCharacterSelect";
-        Tap(MyPage + "UIPageStageCostCheck/OKButton", select);
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(select), 3000), TextScreen.Snapshot());
         Assert.False(TextScreen.Find(select + "/Characters/character2").GetComponent<UIButton>().isEnabled); // not for this stage
         Tap(select + "/btOk", Progress);
     }
@@ -138,5 +142,24 @@ public class QuestTests
         Assert.Equal("13", TextScreen.Find(exp + "Bonus/Total/labelTotalBonus").GetComponent<UILabel>().text);
         GameBoot.Tap(exp + "btClose");
         Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect"), 6000), TextScreen.Snapshot());
+    }
+
+    [Fact]
+    public void MyPagesHeroesCellListsItsMapsRefusesTheLockedOneWithItsTipAndOpensAStageOfTheOther()
+    {
+        GameBoot.ToMyPage();
+        const string heroes = MyPage + "UIPageHeroesQuestSelect/QuestListView/Scroll/Cells/UIObject_QuestCell(Clone)";
+        Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/HeroesCell", MyPage + "UIPageHeroesQuestSelect");
+        Assert.Contains("map_div_group=2", Assert.Single(GameBoot.Sent("quest/getMapList")));
+        // the locked map (Map 2): its tip, closed by taps
+        const string tip = MyPage + "UIPageTalk_StoryLWFBack";
+        Tap(heroes + "[2]", tip);
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(tip + "/TalkWindow/Text").GetComponent<UILabel>().text == "このマップはまだ解放されていません。", 600), TextScreen.Snapshot());
+        for (int i = 0; i < 2; i++) GameBoot.Tap(tip + "/btNext");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(tip) == null && GameBoot.Idle(MyPage + "UIPageHeroesQuestSelect"), 3000), TextScreen.Snapshot());
+        Tap(heroes, MyPage + "UIPageStageSelect");
+        Assert.StartsWith("map_code=1&", GameBoot.Sent("quest/getStageList")[0]);
+        Tap(MyPage + "UIPageStageSelect/StageListView/Scroll/Cells/UIObject_StageCell(Clone)/_cellStageButton", MyPage + "UIPageStageConfirmation");
+        Assert.Equal("Stage 1-1", TextScreen.Find(MyPage + "UIPageStageConfirmation/labelTitle").GetComponent<UILabel>().text);
     }
 }

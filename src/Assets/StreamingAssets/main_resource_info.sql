@@ -684,3 +684,8 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_I2102_DETAIL', 'I2102_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I2001_DETAIL', 'I2001_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0'),
 ('RES_ID_I2002_DETAIL', 'I2002_DETAIL', 'Release/Chara/UnitImage', '', '0', '', '0');
+-- issue 40: my page's HeroesCell (the heroes' quest select, its screen: the character select's and the battle's back), the locked map's tip
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
+('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
+('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');
