@@ -50,10 +50,8 @@ public static class Program
                 case "type":
                     int cut = rest.IndexOf(' ');
                     var inputObject = Find(cut < 0 ? rest : rest.Substring(0, cut));
-                    var input = inputObject == null ? null : inputObject.GetComponent<UIInput>();
-                    if (input == null) { if (inputObject != null) Console.WriteLine("(no UIInput there)"); break; }
-                    input.value = cut < 0 ? "" : rest.Substring(cut + 1);
-                    input.Submit();
+                    if (inputObject == null) break;
+                    if (!TextScreen.Type(inputObject, cut < 0 ? "" : rest.Substring(cut + 1))) { Console.WriteLine("(no UIInput or item of a popup list there)"); break; }
                     RunUntilIdle();
                     break;
                 case "drag":

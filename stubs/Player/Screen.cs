@@ -37,6 +37,8 @@ public static class TextScreen
         if (input != null) parts.Add("input \"" + input.value + "\"");
         var toggle = go.GetComponent<UIToggle>();
         if (toggle != null) parts.Add(toggle.value ? "toggle on" : "toggle off");
+        var popup = go.GetComponent<UIPopupList>();
+        if (popup != null) parts.Add("popup \"" + popup.value + "\" of " + string.Join(", ", popup.items));
         var button = go.GetComponent<UIButton>();
         if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
         var slider = go.GetComponent<UISlider>();
@@ -83,6 +85,19 @@ public static class TextScreen
             if (found != null) return found;
         }
         return null;
+    }
+
+    /// <summary>Sets the UIInput of go to the text and submits it, or, on a popup list, picks the item of that text. False where
+    /// go has neither (or no such item).</summary>
+    public static bool Type(GameObject go, string text)
+    {
+        var popup = go.GetComponent<UIPopupList>();
+        if (popup != null && popup.items.Contains(text)) { popup.value = text; return true; }
+        var input = go.GetComponent<UIInput>();
+        if (input == null) return false;
+        input.value = text;
+        input.Submit();
+        return true;
     }
 
     /// <summary>Presses a finger on from, moves it to to and lifts it, a few frames apart: over NGUI widgets (under a UIRoot)

@@ -16,7 +16,7 @@ public class DebugScreenTests
         GameBoot.Tap(GameBoot.MyPage + "/Banners/Grid/UIObject_MypageBannerCell(Clone)3");
         GameBoot.Tap(Pages + "UIPageDebug_Title/btGuardianTest");
 
-        TextScreen.Find(Pages + "UIPageDebug_GuardianTest/popGuardian").GetComponent<UIPopupList>().value = "アーチャー";
+        GameBoot.Type(Pages + "UIPageDebug_GuardianTest/popGuardian", "アーチャー");
         Assert.True(UICamera.Tap(TextScreen.Find(Pages + "UIPageDebug_GuardianTest/btPlay")));
 
         // the cut-in page plays the archer's LWF and closes at its end

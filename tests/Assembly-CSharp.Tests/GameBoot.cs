@@ -164,13 +164,11 @@ public static class GameBoot
         Engine.RunFrames(30);
     }
 
-    /// <summary>Types the text into the input at that path and submits it.</summary>
+    /// <summary>Types the text into the input at that path and submits it (or picks that item of a popup list).</summary>
     public static void Type(string path, string text)
     {
         Assert.True(Engine.RunUntil(() => TextScreen.Find(path) != null, 3000), "no " + path);
-        var input = TextScreen.Find(path).GetComponent<UIInput>();
-        input.value = text;
-        input.Submit();
+        Assert.True(TextScreen.Type(TextScreen.Find(path), text), "nothing to type into at " + path);
         Engine.RunFrames(30);
     }
 
