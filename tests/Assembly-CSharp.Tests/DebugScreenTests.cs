@@ -1,5 +1,5 @@
 // The debug screen: my page's debug banner (common/getGlobalInfo's CHANGE_SCREEN RES_ID_UISCREENDEBUG) opens its title,
-// whose guardian test plays the chosen guardian's cut-in.
+// whose guardian test plays the chosen guardian's cut-in and whose tournament result test shows the tournament's rating.
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -26,4 +26,20 @@ public class DebugScreenTests
         Assert.True(cutin.lwf.rootMovie.playing);
         Assert.True(Engine.RunUntil(() => cutin == null && GameBoot.Idle(Pages + "UIPageDebug_GuardianTest"), 600), TextScreen.Snapshot());
     }
+
+    [Fact]
+    public void TheDebugTitlesTournamentResultShowsTheMedalRankAndTheRatingAfter()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/Banners/Grid/UIObject_MypageBannerCell(Clone)3");
+        GameBoot.Tap(Pages + "UIPageDebug_Title/btResultTest_Tournament");
+
+        const string rating = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageResult_PvP/Rating/";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(rating + "Rate/labelTotalRating") != null && Label(rating + "Rate/labelTotalRating") == "200.0", 3000), TextScreen.Snapshot());
+        Assert.Equal("Diamond(仮)", Label(rating + "Rate/labelMedalRank"));
+        Assert.Equal("+190.0", Label(rating + "Booty/labelRating"));
+        Assert.Equal("仮テキスト", Label(rating + "Text/labelOther"));
+    }
+
+    static string Label(string path) { return TextScreen.Find(path).GetComponent<UILabel>().text; }
 }
