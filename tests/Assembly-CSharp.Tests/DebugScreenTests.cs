@@ -1,5 +1,6 @@
 // The debug screen: my page's debug banner (common/getGlobalInfo's CHANGE_SCREEN RES_ID_UISCREENDEBUG) opens its title,
-// whose guardian test plays the chosen guardian's cut-in and whose tournament result test shows the tournament's rating.
+// whose guardian test plays the chosen guardian's cut-in and whose tournament result test shows the tournament's rating;
+// another banner (CHANGE_PAGE RES_ID_UIPAGEDEBUG_WATCHINGINPUTID) opens the watching of a battle by its ID.
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,27 @@ public class DebugScreenTests
         Assert.Equal("Diamond(仮)", Label(rating + "Rate/labelMedalRank"));
         Assert.Equal("+190.0", Label(rating + "Booty/labelRating"));
         Assert.Equal("仮テキスト", Label(rating + "Text/labelOther"));
+    }
+
+    [Fact]
+    public void TheWatchingBannersPageRefusesAnEmptyIdAndWatchesTheBattleOfTheIdTyped()
+    {
+        const string myPages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/", page = myPages + "UIPageDebug_WatchingInputId/";
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/Banners/Grid/UIObject_MypageBannerCell(Clone)5");
+
+        GameBoot.Tap(page + "DecisionButton");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(myPages + "UIPageCommon_OkDialog/labelMessage") != null, 600), TextScreen.Snapshot());
+        Assert.Equal("IDを入力して下さい。", Label(myPages + "UIPageCommon_OkDialog/labelMessage"));
+        Assert.Empty(GameBoot.Sent("battle/getBattleInfo"));
+        GameBoot.Tap(myPages + "UIPageCommon_OkDialog/btOk");
+
+        GameBoot.Type(page + "inputBattleID", "5");
+        GameBoot.Tap(page + "DecisionButton");
+        Assert.Contains("battle_div=3&battle_id=5&", Assert.Single(GameBoot.Sent("battle/getBattleInfo")));
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager != null && GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame"), 3000), TextScreen.Snapshot());
+        Assert.Equal(Competition_Data.BattleType.Watching, MGManager.BattleData.BTType);
+        Assert.Equal(5, MGManager.BattleData.BTID);
     }
 
     static string Label(string path) { return TextScreen.Find(path).GetComponent<UILabel>().text; }

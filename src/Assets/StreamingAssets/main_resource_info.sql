@@ -689,3 +689,9 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');
+-- issue 49: the debug pages that my page's banners BANNER005 and BANNER006 open (CHANGE_PAGE): the dialog test and the watching by battle ID
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_BANNER005_MYROOM', 'BANNER005_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_BANNER006_MYROOM', 'BANNER006_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_UIPAGEDEBUG_DIALOGTEST', 'UIPageDebug_DialogTest', 'Release/990_Debug/UIPageDebug_DialogTest', '', '0', '', '0'),
+('RES_ID_UIPAGEDEBUG_WATCHINGINPUTID', 'UIPageDebug_WatchingInputId', 'Release/990_Debug/UIPageDebug_WatchingInputId', '', '0', '', '0');
