@@ -34,6 +34,15 @@ public static class Scenes
         Child(uiRoot, "Mask");
         // the loading display that pages show and hide by its tweener (GameObject.Find("DispRoot"))
         Child(uiRoot, "DispRoot").AddComponent(GameType("Tweener"));
+        // the touch effects (UITouchEffectRoot: a blank effect under its entry root where a finger goes down, placed by
+        // Camera.main, the UI camera; the share dialog hides the entry root while it takes its screenshot)
+        camera.tag = "MainCamera";
+        var touchEffect = Child(uiRoot, "UITouchEffectRoot");
+        var touchEffectRoot = touchEffect.AddComponent(GameType("UITouchEffectRoot"));
+        Set(touchEffectRoot, "_entryRoot", Child(touchEffect, "EntryRoot").transform);
+        var effect = Child(touchEffect, "TouchEffect");
+        effect.SetActive(false);
+        Set(touchEffectRoot, "_effectPrefab", effect);
         // the API manager, its dialogs (retry, errors) opened by a content manager of their own on the UI root
         var www = new GameObject("AppWWWManager");
         www.SetActive(false);

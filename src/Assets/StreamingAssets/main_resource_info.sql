@@ -689,3 +689,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');
+-- issue 48: the share dialog (the library's full image, the unit detail, the meeting, the party, the gacha menu) and the placement's unit mini detail
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_SHAREDIALOG', 'UIPageCommon_ShareDialog', 'Release/100_Common/UIPageCommon_ShareDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CHARACTERMINIDETAILDIALOG', 'UIPageCommon_CharacterMiniDetailDialog', 'Release/100_Common/UIPageCommon_CharacterMiniDetailDialog', '', '0', '', '0');
