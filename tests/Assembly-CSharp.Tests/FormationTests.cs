@@ -94,4 +94,24 @@ public class FormationTests
         Assert.StartsWith("chara_id=102&skin_item_code=2101&", Assert.Single(GameBoot.Sent("chara/setSkin")));
         Assert.Equal("【Summer】Slime", Label(Detail + "/Front/_labelName"));
     }
+
+    [Fact]
+    public void ThePartysShareDialogSavesItsScreenshotAndGoesBackToTheParty()
+    {
+        ToParty();
+        GameBoot.Tap(Party + "/btnShare");
+        const string Share = Pages + "UIPageCommon_ShareDialog";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Share), 1200), TextScreen.Snapshot());
+        Assert.NotNull(TextScreen.Find(Share + "/texPreview").GetComponent<UITexture>().mainTexture);
+        // saved as a PNG in the device's pictures folder, and said so
+        GameBoot.Tap(Share + "/btSave");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageCommon_OkDialog"), 1200), TextScreen.Snapshot());
+        Assert.Equal("画像を保存しました", Label(Pages + "UIPageCommon_OkDialog/labelMessage"));
+        Assert.EndsWith("/Pictures/Screenshots", System.IO.Path.GetDirectoryName(Assert.Single(System.IO.Directory.GetFiles(Application.temporaryCachePath, "vs_screenshot_*.png", System.IO.SearchOption.AllDirectories))));
+        GameBoot.Tap(Pages + "UIPageCommon_OkDialog/btOk");
+        // back to the party, its share button shown again
+        GameBoot.Tap(Share + "/btBack");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Party) && TextScreen.Find(Share) == null, 1200), TextScreen.Snapshot());
+        Assert.NotNull(TextScreen.Find(Party + "/btnShare"));
+    }
 }

@@ -88,6 +88,23 @@ public class QuestTests
         Assert.Contains("d_order1=1&position_code1=0&", GameBoot.Sent("battle/setFormation")[0]);
     }
 
+    [Fact]
+    public void APlacementUnitTappedShowsItsMiniDetailWhichClosesBackToThePlacement()
+    {
+        ToStageProgress();
+        Tap(Progress + "/StartGameButton", Election);
+        // the hero on its start panel (3): its name, attack, HP and ability (getBattleInfo's deck)
+        const string Detail = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageCommon_CharacterMiniDetailDialog";
+        Tap(Election + "/Board/Panel(Clone)[4]/UICommonObject_CharacterThumbnail(Clone)", Detail);
+        Assert.Equal(new[] { "Hero", "6", "20", "ATK+5 on entry" }, new[] { "labelName", "labelAtk", "labelHp", "labelAbility1" }.Select(label => TextScreen.Find(Detail + "/" + label).GetComponent<UILabel>().text));
+        // closed, the placement still starts the battle
+        Tap(Detail + "/CloseButton", Election);
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(Detail) == null, 600), TextScreen.Snapshot());
+        Assert.True(UICamera.Tap(TextScreen.Find(Election + "/CompleatButton")));
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("battle/setFormation").Length > 0, 600), "no placement was sent");
+        Assert.Contains("d_order1=1&position_code1=3&", GameBoot.Sent("battle/setFormation")[0]);
+    }
+
     static void PlayTurn(int from, int to)
     {
         const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";

@@ -18,6 +18,9 @@ public class TutorialTests
     const string ShopTalk = Shop + "UIPageTutorial_ElectionTalk/";
     const string Formation = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenFormation/Pages/";
     const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
+    const string Placement = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection/";
+    const string ElectionTalk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageTutorial_ElectionTalk/";
+    const string Unit = "/UICommonObject_CharacterThumbnail(Clone)";
 
     static void Saved(AppTutorialManager.STEP step)
     {
@@ -65,7 +68,18 @@ public class TutorialTests
         Saved(AppTutorialManager.STEP.S0090_PROGRESS);
         for (int i = 0; i < 2; i++) Next(Progress + "UIPageTutorial_ElectionTalk/");
         Saved(AppTutorialManager.STEP.S0100_ELECTION);
-        for (int i = 0; i < 2; i++) Next("WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageTutorial_ElectionTalk/");
+        // the placement's talk asks for the units of deck order 1 and 2 (on panels 3 and 5) to be swapped: it goes on,
+        // and the CompleatButton comes back, only after that swap (not after a tap, nor a move to an empty panel)
+        Next(ElectionTalk);
+        Next(ElectionTalk);
+        Assert.False(TextScreen.Find(Placement + "CompleatButton").GetComponent<UIButton>().isEnabled);
+        GameBoot.Drag(Placement + "Board/Panel(Clone)[4]" + Unit, Placement + "Board/Panel(Clone)[1]" + Unit);
+        Assert.Equal("兵をドラッグして、1番目と2番目の兵を入れ替えてください。", TextScreen.Find(ElectionTalk + "TalkWindow/Text").GetComponent<UILabel>().text);
+        GameBoot.Drag(Placement + "Board/Panel(Clone)[4]" + Unit, Placement + "Board/Panel(Clone)[6]" + Unit);
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(ElectionTalk + "TalkWindow/Text").GetComponent<UILabel>().text == "この並びで戦いに出ましょう。", 600), TextScreen.Snapshot());
+        Assert.True(TextScreen.Find(Placement + "CompleatButton").GetComponent<UIButton>().isEnabled);
+        Assert.Equal("I0002_ICON", TextScreen.Find(Placement + "Board/Panel(Clone)[4]" + Unit + "/_characterThumbnailSprite").GetComponent<UISprite>().spriteName);
+        Next(ElectionTalk);
         Saved(AppTutorialManager.STEP.S0110_BATTLE);
         Battle();
         Next(BattleTalk);
