@@ -695,3 +695,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_BANNER006_MYROOM', 'BANNER006_MYROOM', '', '', '0', 'COMMONUIATLAS', '1'),
 ('RES_ID_UIPAGEDEBUG_DIALOGTEST', 'UIPageDebug_DialogTest', 'Release/990_Debug/UIPageDebug_DialogTest', '', '0', '', '0'),
 ('RES_ID_UIPAGEDEBUG_WATCHINGINPUTID', 'UIPageDebug_WatchingInputId', 'Release/990_Debug/UIPageDebug_WatchingInputId', '', '0', '', '0');
+-- issue 48: the share dialog (the library's full image, the unit detail, the meeting, the party, the gacha menu) and the placement's unit mini detail
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGECOMMON_SHAREDIALOG', 'UIPageCommon_ShareDialog', 'Release/100_Common/UIPageCommon_ShareDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CHARACTERMINIDETAILDIALOG', 'UIPageCommon_CharacterMiniDetailDialog', 'Release/100_Common/UIPageCommon_CharacterMiniDetailDialog', '', '0', '', '0');
