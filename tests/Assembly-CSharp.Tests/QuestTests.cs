@@ -76,6 +76,32 @@ public class QuestTests
     }
 
     [Fact]
+    public void TheBattlePagesLogOpensWithTheTurnsEntriesAndClosesAndItsAutoMarkAndInputTimeShow()
+    {
+        ToBattle();
+        const string page = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame";
+        // the stage's CHOICE_LIMIT_SECOND (60) counts down while the battle waits for the move
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(page + "/InputTimer/Label") != null, 30), TextScreen.Snapshot());
+        Assert.Matches("^残り (60|59|58) 秒$", TextScreen.Find(page + "/InputTimer/Label").GetComponent<UILabel>().text);
+        PlayTurn(3, 4);
+
+        GameBoot.Tap(page + "/btBattleLog");
+        const string log = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame_BattleLog";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(log), 600), TextScreen.Snapshot());
+        Assert.Equal("TURN 1", TextScreen.Find(log + "/labelTurn").GetComponent<UILabel>().text);
+        // the turn's two hits, the player's (an own frame) and the enemy's icons
+        var entries = GameObject.Find(log + "/ScrollView/Grid").GetComponentsInChildren<MGObject_UIBattleLogIcon>();
+        Assert.Equal(new[] { "Rivalに攻撃\n(12)ダメージ", "Heroに攻撃\n(3)ダメージ" }, entries.Select(e => e.transform.Find("logtext").GetComponent<UILabel>().text));
+        Assert.Equal(new[] { "MaingameScreen_thumb_log_frame_01_01", "MaingameScreen_thumb_log_frame_02_01" }, entries.Select(e => e.transform.Find("triggerIcon/frame").GetComponent<UISprite>().spriteName));
+        GameBoot.Tap(log + "/bt_back");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(log) == null, 600), "the battle log never closed");
+
+        Assert.Null(TextScreen.Find(page + "/_autoMark"));
+        GameBoot.Tap(page + "/btAuto");
+        Assert.NotNull(TextScreen.Find(page + "/_autoMark"));
+    }
+
+    [Fact]
     public void AUnitDraggedToAnotherCellOfThePlacementIsSentOnIt()
     {
         ToStageProgress();

@@ -37,4 +37,26 @@ public class WatchingTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageWatching_Main"), 3000), "the battle never went back to the list");
         Assert.Contains("battle_id=1&", Assert.Single(GameBoot.Sent("pvp/endWatch")));
     }
+    [Fact]
+    public void AWatchedBattleTakesApplauseEachTurnSentWithEndWatchAndSkipsTheThinkingTime()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/WatchingGameCell");
+        GameBoot.Tap(Cells + "/UIObject_WatchingCell(Clone)/btCell");
+        GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
+
+        // the first turn waits the logs' THINK_SECONDS (10): two claps in it, then the skip
+        const string buttons = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame/WatchingButtons/";
+        Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), TextScreen.Snapshot());
+        GameBoot.Tap(buttons + "btApplause");
+        GameBoot.Tap(buttons + "btApplause");
+        Assert.Equal(0, MGManager.BattleInfo.TurnCount);
+        GameBoot.Tap(buttons + "btSkip");
+        // both turns played without waiting their thinking time (300 frames each)
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.IsBattleFinished, 250), "the thinking time was not skipped");
+
+        // the claps of each turn (MGWatchingManager.SetListApplause), the first turn's two
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("pvp/endWatch").Length > 0, 3000), TextScreen.Snapshot());
+        Assert.Contains("handclap_list={\"0\":2,\"1\":0,\"2\":0}", Assert.Single(GameBoot.Sent("pvp/endWatch")));
+    }
 }

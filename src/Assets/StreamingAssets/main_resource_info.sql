@@ -689,3 +689,10 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');
+
+-- issue 47: the battle page's battle log and its icons, the cross fire's target mark
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMAINGAME_BATTLELOG', 'UIPageMainGame_BattleLog', 'Release/200_MainGame/UIPageMainGame_BattleLog', '', '0', '', '0'),
+('RES_ID_MGOBJECT_UIBATTLELOGICON', 'MGObject_UIBattleLogIcon', 'Release/200_MainGame/MGObject_UIBattleLogIcon', '', '0', '', '0'),
+('RES_ID_MGOBJECT_UIBATTLELOGICON_ENEMY', 'MGObject_UIBattleLogIcon', 'Release/200_MainGame/MGObject_UIBattleLogIcon', '', '0', '', '0'),
+('RES_ID_MGOBJECT_TARGET', 'MGObject_Target', 'Release/200_MainGame/MGObject_Target', '', '0', '', '0');

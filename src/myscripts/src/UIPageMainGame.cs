@@ -25,6 +25,8 @@ public class UIPageMainGame : UIPageAppBase
 	[SerializeField] private UILabel _loadingText;
 	[SerializeField] private GameObject _uiRoot;
 	[SerializeField] private GameObject _autoMark;
+	[SerializeField] private MGObject_InputTimer _inputTimer;
+	[SerializeField] private GameObject _watchingButtons;
 
 	/// <summary>クロスファイア可能時のボタン演出</summary>
 	public GameObject _btCrossFireEffect;
@@ -104,11 +106,33 @@ public class UIPageMainGame : UIPageAppBase
 			case "btMenu":
 				ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_MENU", null, true);
 				break;
+			case "btBattleLog":
+				ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_BATTLELOG", null, true);
+				break;
+			case "btApplause":
+				// 観戦: 拍手（ターンごとにSetListApplauseが数を残す）
+				MGManager.WatchManager.AddApplause();
+				break;
+			case "btSkip":
+				// 観戦: 考えた時間を待たずに進める
+				MGManager.WatchManager.SwitchIsTimeSkip();
+				break;
 		}
 	}
 
 	private void Update()
 	{
+		if (MGManager.InitEnd)
+		{
+			// 観戦の拍手・スキップ、入力の残り時間
+			_watchingButtons.SetActive(MGManager.WatchManager != null);
+			bool isTimer = MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT && !MGManager.BattleInfo.timeIsInfinity;
+			_inputTimer.gameObject.SetActive(isTimer);
+			if (isTimer)
+			{
+				_inputTimer.SetTimerLabel(MGManager.BattleInfo.getTimerCount);
+			}
+		}
 		if (!MGManager.InitEnd || MGManager.PhaseManager.NowPhase != MGDef.PHASE.INPUT)
 		{
 			return;
@@ -155,6 +179,7 @@ public class UIPageMainGame : UIPageAppBase
 			if (MGManager.BattleInfo.CrossFireInputFlag)
 			{
 				input.SetCrossFirePanel(endPanel);
+				MGManager.BattleInfo.CreateTagetEffect(endPanel, true);
 				MGManager.BattleInfo.SwitchCrossfireFlg();
 				ContentRoot.BackPage();
 			}

@@ -66,6 +66,8 @@ public class MGNetWork : SACustomBehaviour
 				}
 				break;
 			case API_SEND.END_WATCH:
+				// 拍手リスト（ターンごとの拍手の数）
+				param.Add("handclap_list", MiniJSON.Json.Serialize(MGManager.WatchManager.ApplauseCountDic));
 				Call<API_pvp_endWatch.result>(AppWWWManager.API.PVP_END_WATCH, param, result => EndWatchResult = result);
 				break;
 		}

@@ -96,6 +96,7 @@ public class MGPhaseManager : SACustomBehaviour
 				{
 					SetEnemyAIInput(input);
 				}
+				MGManager.BattleInfo.SwitchPlayerInputIcon(true);
 				while (!input.IsPlayerInputEnd && !MGManager.BattleInfo.IsBattleEnd())
 				{
 					MGManager.BattleInfo.UpdateTimerCount();
@@ -107,6 +108,7 @@ public class MGPhaseManager : SACustomBehaviour
 					}
 					yield return null;
 				}
+				MGManager.BattleInfo.SwitchPlayerInputIcon(false);
 				if (IsEnemyPerson() && !MGManager.BattleInfo.IsBattleEnd())
 				{
 					yield return StartCoroutine(MGManager.NetworkManager.ExchangeTurnInput(input));
@@ -132,6 +134,11 @@ public class MGPhaseManager : SACustomBehaviour
 			NowPhase = MGDef.PHASE.MOVE;
 			MoveUnit(input._playerId, false, input._playerPanelID, input._noMove);
 			MoveUnit(input._enemyId, true, input._enemyPanelID, input._noEnemyMove);
+			if (MGManager.BattleInfo.IsNPCBattle)
+			{
+				// NPC戦: このターンの両者の手と盤面を残す
+				MGManager.BattleInfo.AddCreateNpcData();
+			}
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_MOVE);
 			yield return StartCoroutine(WaitAction());
 
@@ -285,10 +292,16 @@ public class MGPhaseManager : SACustomBehaviour
 		{
 			prm.RemoveSkillEntity();
 			prm.CleanUpAwakeStatus();
-			prm.CleanUpDeadStatus();
+			prm.CleanUpEntryStatus();
 		}
 		MGManager.BattleInfo.EntryNewCharacter();
+		if (MGManager.WatchManager != null)
+		{
+			// 観戦: このターンの拍手の数を残す
+			MGManager.WatchManager.SetListApplause();
+		}
 		MGManager.BattleInfo.AddTurnCount();
+		MGManager.LogManager.CleanUpBattleLog();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
 	}
 
@@ -547,6 +560,7 @@ public class MGPhaseManager : SACustomBehaviour
 			SetSkillRequest(timing, prm);
 		}
 		yield return MGManager.WaitTime(0.4f);
+		prm.SetEntryComplete();
 	}
 
 	/// <summary>拾ったアイテムの効果: 回復とチャージ（攻撃・速度はMGSkillAffectedParamが持続で掛ける）</summary>
@@ -582,6 +596,7 @@ public class MGPhaseManager : SACustomBehaviour
 	{
 		MGManager.StageInfo.setGuardianStartEffect(prm.IsEnemy);
 		yield return StartCoroutine(ExecuteEntities(skill.GetEntityList(), new List<MGChrParam>(), uniqID, true));
+		MGManager.StageInfo.ClearPanelRideFlg(prm.IsEnemy ? MGDef.TEAM.ENEMY : MGDef.TEAM.PLAYER);
 	}
 
 	/// <summary>入力された捕獲: 指定パネルの敵を、選んだアイテムの捕獲率で捕まえる</summary>
