@@ -45,14 +45,14 @@ public class WatchingTests
         GameBoot.Tap(Cells + "/UIObject_WatchingCell(Clone)/btCell");
         GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
 
-        // the first turn waits the logs' THINK_SECONDS (10): two claps in it, then the skip
+        // the first turn waits the logs' THINK_SECONDS (30): two claps in it, then the skip
         const string buttons = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame/WatchingButtons/";
         Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), TextScreen.Snapshot());
         GameBoot.Tap(buttons + "btApplause");
         GameBoot.Tap(buttons + "btApplause");
         Assert.Equal(0, MGManager.BattleInfo.TurnCount);
         GameBoot.Tap(buttons + "btSkip");
-        // both turns played without waiting their thinking time (300 frames each)
+        // both turns played without waiting their thinking time (900 frames each)
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.IsBattleFinished, 250), "the thinking time was not skipped");
 
         // the claps of each turn (MGWatchingManager.SetListApplause), the first turn's two

@@ -3,6 +3,8 @@
 // the enemy's name, the loading gauge and the wait text, and takes the player's input for the turn: a unit dragged
 // from its panel to another panel of the own board moves it, to the enemy board (with the cross fire or hunt button
 // on) aims the cross fire or the hunt there; in auto mode the AI (MGAIManager) plays for the player.
+// It opens the battle log (btBattleLog), shows the auto mark and, while the battle waits for a move with a time limit, the
+// time left (MGObject_InputTimer); a watched battle takes applause (btApplause) and skips the thinking time (btSkip).
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
