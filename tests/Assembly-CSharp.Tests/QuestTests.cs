@@ -83,6 +83,7 @@ public class QuestTests
         // the stage's CHOICE_LIMIT_SECOND (60) counts down while the battle waits for the move
         Assert.True(Engine.RunUntil(() => TextScreen.Find(page + "/InputTimer/Label") != null, 30), TextScreen.Snapshot());
         Assert.Matches("^残り (60|59|58) 秒$", TextScreen.Find(page + "/InputTimer/Label").GetComponent<UILabel>().text);
+        Assert.Null(TextScreen.Find(page + "/WatchingButtons")); // a watched battle's only
         PlayTurn(3, 4);
 
         GameBoot.Tap(page + "/btBattleLog");
