@@ -699,3 +699,10 @@ INSERT INTO RES_ID_INFO_MST VALUES
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_SHAREDIALOG', 'UIPageCommon_ShareDialog', 'Release/100_Common/UIPageCommon_ShareDialog', '', '0', '', '0'),
 ('RES_ID_UIPAGECOMMON_CHARACTERMINIDETAILDIALOG', 'UIPageCommon_CharacterMiniDetailDialog', 'Release/100_Common/UIPageCommon_CharacterMiniDetailDialog', '', '0', '', '0');
+
+-- issue 47: the battle page's battle log and its icons, the cross fire's target mark
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMAINGAME_BATTLELOG', 'UIPageMainGame_BattleLog', 'Release/200_MainGame/UIPageMainGame_BattleLog', '', '0', '', '0'),
+('RES_ID_MGOBJECT_UIBATTLELOGICON', 'MGObject_UIBattleLogIcon', 'Release/200_MainGame/MGObject_UIBattleLogIcon', '', '0', '', '0'),
+('RES_ID_MGOBJECT_UIBATTLELOGICON_ENEMY', 'MGObject_UIBattleLogIcon', 'Release/200_MainGame/MGObject_UIBattleLogIcon', '', '0', '', '0'),
+('RES_ID_MGOBJECT_TARGET', 'MGObject_Target', 'Release/200_MainGame/MGObject_Target', '', '0', '', '0');

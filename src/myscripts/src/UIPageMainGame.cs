@@ -3,6 +3,8 @@
 // the enemy's name, the loading gauge and the wait text, and takes the player's input for the turn: a unit dragged
 // from its panel to another panel of the own board moves it, to the enemy board (with the cross fire or hunt button
 // on) aims the cross fire or the hunt there; in auto mode the AI (MGAIManager) plays for the player.
+// It opens the battle log (btBattleLog), shows the auto mark and, while the battle waits for a move with a time limit, the
+// time left (MGObject_InputTimer); a watched battle takes applause (btApplause) and skips the thinking time (btSkip).
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,6 +27,8 @@ public class UIPageMainGame : UIPageAppBase
 	[SerializeField] private UILabel _loadingText;
 	[SerializeField] private GameObject _uiRoot;
 	[SerializeField] private GameObject _autoMark;
+	[SerializeField] private MGObject_InputTimer _inputTimer;
+	[SerializeField] private GameObject _watchingButtons;
 
 	/// <summary>クロスファイア可能時のボタン演出</summary>
 	public GameObject _btCrossFireEffect;
@@ -104,11 +108,33 @@ public class UIPageMainGame : UIPageAppBase
 			case "btMenu":
 				ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_MENU", null, true);
 				break;
+			case "btBattleLog":
+				ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_BATTLELOG", null, true);
+				break;
+			case "btApplause":
+				// 観戦: 拍手（ターンごとにSetListApplauseが数を残す）
+				MGManager.WatchManager.AddApplause();
+				break;
+			case "btSkip":
+				// 観戦: 考えた時間を待たずに進める
+				MGManager.WatchManager.SwitchIsTimeSkip();
+				break;
 		}
 	}
 
 	private void Update()
 	{
+		if (MGManager.InitEnd)
+		{
+			// 観戦の拍手・スキップ、入力の残り時間
+			_watchingButtons.SetActive(MGManager.WatchManager != null);
+			bool isTimer = MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT && !MGManager.BattleInfo.timeIsInfinity;
+			_inputTimer.gameObject.SetActive(isTimer);
+			if (isTimer)
+			{
+				_inputTimer.SetTimerLabel(MGManager.BattleInfo.getTimerCount);
+			}
+		}
 		if (!MGManager.InitEnd || MGManager.PhaseManager.NowPhase != MGDef.PHASE.INPUT)
 		{
 			return;
@@ -155,6 +181,7 @@ public class UIPageMainGame : UIPageAppBase
 			if (MGManager.BattleInfo.CrossFireInputFlag)
 			{
 				input.SetCrossFirePanel(endPanel);
+				MGManager.BattleInfo.CreateTagetEffect(endPanel, true);
 				MGManager.BattleInfo.SwitchCrossfireFlg();
 				ContentRoot.BackPage();
 			}
