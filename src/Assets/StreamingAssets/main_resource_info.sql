@@ -689,3 +689,22 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');
+-- issue 45: the battle's cross fire (its dialog, cut-in and outcome LWFs, the units' cut-in art) and hunt (its item list and item cell, the
+-- capture items' icons, the capture ratio over a unit, the mark of a unit that can't be hunted, the capture success cut-in)
+INSERT INTO RES_ID_INFO_MST VALUES
+('RES_ID_UIPAGEMAINGAME_CROSSFIREDIALOG', 'UIPageMainGame_CrossfireDialog', 'Release/200_MainGame/UIPageMainGame_CrossfireDialog', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CROSSFIRE', 'UIPageCommon_CrossFire', 'Release/200_MainGame/UIPageCommon_CrossFire', '', '0', '', '0'),
+('RES_ID_LWF_CROSSFIRE', 'lwf_CrossFire', 'Release/200_MainGame/lwf_CrossFire', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CROSSFIRE_SUC', 'UIPageCommon_CrossFire_Suc', 'Release/200_MainGame/UIPageCommon_CrossFire_Suc', '', '0', '', '0'),
+('RES_ID_LWF_CROSSFIRE_SUC', 'lwf_CrossFire_Suc', 'Release/200_MainGame/lwf_CrossFire_Suc', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CROSSFIRE_FAIL', 'UIPageCommon_CrossFire_Fail', 'Release/200_MainGame/UIPageCommon_CrossFire_Fail', '', '0', '', '0'),
+('RES_ID_LWF_CROSSFIRE_FAIL', 'lwf_CrossFire_Fail', 'Release/200_MainGame/lwf_CrossFire_Fail', '', '0', '', '0'),
+('RES_ID_I0002_CUTIN', 'I0002_CUTIN', 'Release/Chara/UnitImage', '', '0', '', '0'),
+('RES_ID_UIPAGEMAINGAME_HUNTDIALOG', 'UIPageMainGame_HuntDialog', 'Release/200_MainGame/UIPageMainGame_HuntDialog', '', '0', '', '0'),
+('RES_ID_MGOBJECT_HUNTITEM', 'MGObject_HuntItem', 'Release/200_MainGame/MGObject_HuntItem', '', '0', '', '0'),
+('RES_ID_I40300001_ICON', 'I40300001_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_I40300002_ICON', 'I40300002_ICON', '', '', '0', 'COMMONUIATLAS', '1'),
+('RES_ID_MGOBJECT_HUNTRAITOTEXT', 'MGObject_HuntRaitoText', 'Release/200_MainGame/MGObject_HuntRaitoText', '', '0', '', '0'),
+('RES_ID_MGOBJECT_CANNOTHUNT', 'MGObject_CanNotHunt', 'Release/200_MainGame/MGObject_CanNotHunt', '', '0', '', '0'),
+('RES_ID_UIPAGECOMMON_CAPTURESUCCESS', 'UIPageCommon_CaptureSuccess', 'Release/200_MainGame/UIPageCommon_CaptureSuccess', '', '0', '', '0'),
+('RES_ID_LWF_CAPTURESUCCESS', 'lwf_CaptureSuccess', 'Release/200_MainGame/lwf_CaptureSuccess', '', '0', '', '0');

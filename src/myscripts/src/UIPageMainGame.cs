@@ -95,6 +95,7 @@ public class UIPageMainGame : UIPageAppBase
 				if (MGManager.BattleInfo.GetHaveItem() && !MGManager.BattleInfo.HuntInputFlag)
 				{
 					MGManager.BattleInfo.SwitchHuntFlg();
+					MGManager.BattleInfo.CreateCanNotHuntEffect();
 					ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_HUNTDIALOG", null, true);
 				}
 				break;
@@ -166,6 +167,7 @@ public class UIPageMainGame : UIPageAppBase
 				}
 				input.SetHuntPanel(endPanel);
 				MGManager.BattleInfo.SwitchHuntFlg();
+				MGManager.BattleInfo.DestroyCanNotHuntEffect();
 				ContentRoot.BackPage();
 			}
 		}
@@ -300,6 +302,7 @@ public class UIPageMainGame : UIPageAppBase
 		{
 			MGManager.BattleInfo.SwitchHuntFlg();
 		}
+		MGManager.BattleInfo.DestroyCanNotHuntEffect();
 		MGManager.TurnInputData.SetHuntPanel(-1);
 		ContentRoot.BackPage();
 	}

@@ -288,6 +288,8 @@ public class MGPhaseManager : SACustomBehaviour
 			prm.CleanUpDeadStatus();
 		}
 		MGManager.BattleInfo.EntryNewCharacter();
+		MGManager.Page.P_TensionGauge.CalcuTurnPoint();
+		MGManager.Page.E_TensionGauge.CalcuTurnPoint();
 		MGManager.BattleInfo.AddTurnCount();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
 	}
@@ -600,6 +602,7 @@ public class MGPhaseManager : SACustomBehaviour
 			yield break;
 		}
 		MGChrParam hunter = MGManager.BattleInfo.getFieldChrParam(hunterId, false);
+		item.COUNT--;
 
 		bool isSuccess = target.CanHuntFlg && MGManager.NetworkRandom.Lottery(target.getHuntRatio(item.ITEM_EASE_CAUGHT) * 0.01f);
 		target.SetCaptureCrystal(isSuccess, item);
@@ -612,6 +615,7 @@ public class MGPhaseManager : SACustomBehaviour
 			target.SetIsCapture();
 			target.SetDirectDead();
 			MGManager.BattleInfo.AddCurrentTurnList(target);
+			yield return StartCoroutine(MGManager.LWFManager.PlayLWFCaptureSuccess(target.FILE_PATH));
 		}
 		yield return MGManager.WaitTime(1.0f);
 	}
