@@ -10,7 +10,7 @@ using Xunit;
 [Collection("Engine")]
 public class BattleTests
 {
-    static void StartBattle(System.Action<API_battle_getBattleInfo.result> edit = null)
+    internal static void StartBattle(System.Action<API_battle_getBattleInfo.result> edit = null)
     {
         GameBoot.ToTitle();
         var data = new Competition_Data();
@@ -42,7 +42,7 @@ public class BattleTests
         PlayTurn(input => input.SetData(1, panel));
     }
 
-    static void PlayTurn(System.Action<MGManager.InputData> give)
+    internal static void PlayTurn(System.Action<MGManager.InputData> give)
     {
         give(MGManager.TurnInputData);
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase != MGDef.PHASE.INPUT, 300), "the turn never began");

@@ -43,7 +43,7 @@ public class QuestTests
     }
 
     // From my page by taps to the first stage's battle, waiting for input
-    static void ToBattle()
+    internal static void ToBattle()
     {
         ToStageProgress();
         Tap(Progress + "/StartGameButton", Election);
@@ -88,7 +88,7 @@ public class QuestTests
         Assert.Contains("d_order1=1&position_code1=0&", GameBoot.Sent("battle/setFormation")[0]);
     }
 
-    static void PlayTurn(int from, int to)
+    internal static void PlayTurn(int from, int to)
     {
         const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
         GameBoot.Drag(board + from, board + to);
