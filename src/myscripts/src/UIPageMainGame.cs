@@ -99,6 +99,7 @@ public class UIPageMainGame : UIPageAppBase
 				if (MGManager.BattleInfo.GetHaveItem() && !MGManager.BattleInfo.HuntInputFlag)
 				{
 					MGManager.BattleInfo.SwitchHuntFlg();
+					MGManager.BattleInfo.CreateCanNotHuntEffect();
 					ContentManager.PageOpen("RES_ID_UIPAGEMAINGAME_HUNTDIALOG", null, true);
 				}
 				break;
@@ -193,6 +194,7 @@ public class UIPageMainGame : UIPageAppBase
 				}
 				input.SetHuntPanel(endPanel);
 				MGManager.BattleInfo.SwitchHuntFlg();
+				MGManager.BattleInfo.DestroyCanNotHuntEffect();
 				ContentRoot.BackPage();
 			}
 		}
@@ -327,6 +329,7 @@ public class UIPageMainGame : UIPageAppBase
 		{
 			MGManager.BattleInfo.SwitchHuntFlg();
 		}
+		MGManager.BattleInfo.DestroyCanNotHuntEffect();
 		MGManager.TurnInputData.SetHuntPanel(-1);
 		ContentRoot.BackPage();
 	}

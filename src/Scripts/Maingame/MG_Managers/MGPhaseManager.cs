@@ -300,6 +300,8 @@ public class MGPhaseManager : SACustomBehaviour
 			// 観戦: このターンの拍手の数を残す
 			MGManager.WatchManager.SetListApplause();
 		}
+		MGManager.Page.P_TensionGauge.CalcuTurnPoint();
+		MGManager.Page.E_TensionGauge.CalcuTurnPoint();
 		MGManager.BattleInfo.AddTurnCount();
 		MGManager.LogManager.CleanUpBattleLog();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
@@ -615,6 +617,7 @@ public class MGPhaseManager : SACustomBehaviour
 			yield break;
 		}
 		MGChrParam hunter = MGManager.BattleInfo.getFieldChrParam(hunterId, false);
+		item.COUNT--;
 
 		bool isSuccess = target.CanHuntFlg && MGManager.NetworkRandom.Lottery(target.getHuntRatio(item.ITEM_EASE_CAUGHT) * 0.01f);
 		target.SetCaptureCrystal(isSuccess, item);
@@ -627,6 +630,7 @@ public class MGPhaseManager : SACustomBehaviour
 			target.SetIsCapture();
 			target.SetDirectDead();
 			MGManager.BattleInfo.AddCurrentTurnList(target);
+			yield return StartCoroutine(MGManager.LWFManager.PlayLWFCaptureSuccess(target.FILE_PATH));
 		}
 		yield return MGManager.WaitTime(1.0f);
 	}
