@@ -1,7 +1,8 @@
 // Stands in for UnityEngine.Animator: keeps its parameters, layer weights and the state each layer was told to play.
 // No clip runs, so a state has played out (normalizedTime 1) as soon as it starts, and the animation events of its clip
 // (from the controller's description) fire then, in order. Enabled again, it enters the controller's default state;
-// a bool set true goes by the controller's transition on it.
+// a bool set true goes by the controller's transition on it. One that has played nothing by its first frame active (after
+// the Starts) enters its default state then, as Unity's does on its first update.
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +14,25 @@ namespace UnityEngine
         readonly Dictionary<int, float> weights = new Dictionary<int, float>();
         readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
         readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        static readonly List<Animator> unplayed = new List<Animator>();
+
+        public Animator() { unplayed.Add(this); }
+
+        // Each frame: the animators that have come active without playing a state enter their default state.
+        internal static void EnterFirstStates()
+        {
+            foreach (var a in unplayed.ToArray())
+            {
+                if (a.destroyed || a.states.Count > 0) unplayed.Remove(a);
+                else if (a.isActiveAndEnabled)
+                {
+                    unplayed.Remove(a);
+                    a.EnterDefaultState();
+                }
+            }
+        }
+
+        internal static void ResetState() { unplayed.Clear(); }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;

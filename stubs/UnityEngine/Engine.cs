@@ -39,6 +39,7 @@ namespace UnityEngine
 
             phase = Phase.Start;
             RunStarts();
+            Animator.EnterFirstStates();
 
             phase = Phase.Update;
             foreach (var b in behaviours.ToArray())
@@ -98,6 +99,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             phase = Phase.Idle;
             Input.ResetState();
+            Animator.ResetState();
             Application.ResetState();
             Random.InitState(0);
             SceneManagement.SceneManager.Clear();

@@ -69,7 +69,9 @@ public class MGPhaseManager : SACustomBehaviour
 
 		while (!MGManager.BattleInfo.IsBattleEnd())
 		{
-			// ターン開始
+			// ターン開始（カットイン: 経過ターン数、制限ターンの最後はその旨）
+			int turn = MGManager.BattleInfo.TurnCount;
+			yield return StartCoroutine(MGManager.LWFManager.PlayLWFTrun(turn, turn + 1 == MGManager.BattleData.BattleInfo.areaInfo.TURN));
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_TURN_START);
 			yield return StartCoroutine(WaitAction());
 
@@ -290,6 +292,12 @@ public class MGPhaseManager : SACustomBehaviour
 		MGManager.BattleInfo.EntryNewCharacter();
 		MGManager.BattleInfo.AddTurnCount();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
+		// 制限ターンを過ぎても決着していなければ負け
+		int turnLimit = MGManager.BattleData.BattleInfo.areaInfo.TURN;
+		if (turnLimit > 0 && MGManager.BattleInfo.TurnCount >= turnLimit && !MGManager.BattleInfo.IsBattleEnd())
+		{
+			MGManager.BattleInfo.SetForceResult(MGDef.RESULT_TYPE.TURN_EXCESS);
+		}
 	}
 
 	private static List<MGChrParam> AllUnits()
@@ -581,6 +589,7 @@ public class MGPhaseManager : SACustomBehaviour
 	private IEnumerator ExecuteGuardian(MGChrParam prm, Skill.ParsedSkillMasterBase skill, int uniqID)
 	{
 		MGManager.StageInfo.setGuardianStartEffect(prm.IsEnemy);
+		yield return StartCoroutine(MGManager.LWFManager.PlayLWFGuardian(prm.GUARDIAN_INFO.FILE_PATH, skill.Name, prm.IsEnemy));
 		yield return StartCoroutine(ExecuteEntities(skill.GetEntityList(), new List<MGChrParam>(), uniqID, true));
 	}
 
