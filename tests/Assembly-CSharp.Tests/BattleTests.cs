@@ -95,4 +95,53 @@ public class BattleTests
         // quest/endGame answers quest_status 21 (the area cleared)
         Assert.True(Engine.RunUntil(() => SAUISystemManager.Instance.CurrentSceneName == "RES_ID_UISCREENSTAGEPROGRESS", 3000), "the battle never left");
     }
+
+    [Fact]
+    public void TheHerosChargeFillsAtTurnEndsAndItsChargeSkillThenPutsTheRivalToSleep()
+    {
+        // the hero's ability on placement: charge +1 (effect 34) at each of the next 3 turn ends; its charge skill (3 charges):
+        // sleep (status error 6) on the enemies
+        StartBattle();
+        MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single(), rival = MGManager.BattleInfo.FieldEnemies.Single();
+        Assert.Equal(3, hero.GetMaxChargeCount());
+        for (int turn = 1; turn <= 3; turn++)
+        {
+            PlayTurn(input => input.setNoMove());
+            Assert.Equal(turn, hero.ChangePoint);
+            Assert.False(hero.IsAwake);
+        }
+        // charged: the next turn's awakening fires the charge skill
+        PlayTurn(input => input.setNoMove());
+        Assert.True(hero.IsAwake);
+        Assert.Single(rival.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.SLEEP));
+        Assert.False(rival.checkStatusErrorEffect(MGDef.SKILL.STATUSERROR_EFFECT.ATTACK));
+    }
+
+    [Fact]
+    public void ASleepingEnemyDoesNotAttackUntilDamageWakesIt()
+    {
+        // the hero's ability on placement puts the enemies to sleep (status error 6); the rival is made the faster, so it
+        // acts before the hero's hit can wake it
+        StartBattle(info =>
+        {
+            info.enemyDeckInfo[0].charaInfo.TOTAL_SPEED = 40;
+            info.deckInfo[0].charaInfo.SKILL_INFO.Add(new API_common.skillInfo
+            {
+                SKILL_DIV = 3, START_TIMING_DIV = 10, START_COUNT = 1,
+                SKILL_EFFECT_INFO = { new API_common.skillEffectInfo { SKILL_EFFECT_DIV = 60, END_COUNT = 3, PARAM_1 = 6,
+                    SKILL_TARGET_INFO = new API_common.skillTargetInfo { TARGET_DIV = 20 } } }
+            });
+        });
+        MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single(), rival = MGManager.BattleInfo.FieldEnemies.Single();
+        Assert.Single(rival.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.SLEEP));
+        // the rival, asleep, stays on its panel 4; the hero goes to 1, facing it: the rival does not attack, the hero's 12 wake it
+        PlayTurn(1);
+        Assert.Equal(20, hero.HpNow);
+        Assert.Equal(20 - 12, rival.HpNow);
+        Assert.Empty(rival.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.SLEEP));
+        // awake, it moves (to its panel 3) and, facing the hero on 2, hits first the next turn
+        PlayTurn(2);
+        Assert.Equal(new[] { 2, 3 }, new[] { hero.FieldNumber, rival.FieldNumber });
+        Assert.Equal(20 - 3, hero.HpNow);
+    }
 }

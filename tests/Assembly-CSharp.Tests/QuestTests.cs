@@ -22,9 +22,9 @@ public class QuestTests
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress";
 
     // From my page by taps to the first stage's progress, before its first battle
-    static void ToStageProgress()
+    static void ToStageProgress(string serverData = null)
     {
-        GameBoot.ToMyPage();
+        GameBoot.ToMyPage(serverData);
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");
         Tap(MyPage + "UIPageQuestSelect/QuestListView/Scroll/Cells/UIObject_QuestCell(Clone)", MyPage + "UIPageStageSelect");
         Assert.StartsWith("map_code=1&", GameBoot.Sent("quest/getStageList")[0]);
@@ -43,9 +43,9 @@ public class QuestTests
     }
 
     // From my page by taps to the first stage's battle, waiting for input
-    static void ToBattle()
+    static void ToBattle(string serverData = null)
     {
-        ToStageProgress();
+        ToStageProgress(serverData);
         Tap(Progress + "/StartGameButton", Election);
         Assert.Equal("1/3", TextScreen.Find(Election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
         Assert.True(UICamera.Tap(TextScreen.Find(Election + "/CompleatButton")));
@@ -161,5 +161,69 @@ public class QuestTests
         Assert.StartsWith("map_code=1&", GameBoot.Sent("quest/getStageList")[0]);
         Tap(MyPage + "UIPageStageSelect/StageListView/Scroll/Cells/UIObject_StageCell(Clone)/_cellStageButton", MyPage + "UIPageStageConfirmation");
         Assert.Equal("Stage 1-1", TextScreen.Find(MyPage + "UIPageStageConfirmation/labelTitle").GetComponent<UILabel>().text);
+    }
+
+    const string Pages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/";
+
+    [Fact]
+    public void AWantedBossShowsItsTargetMarkAtTheStartAndItsBattleIsWon()
+    {
+        // the rival as the stage's wanted boss (no capture items: beaten, not to be caught)
+        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""captureItemInfo"": [], ""enemyDeckInfo"": [ { ""DECK_ORDER"": 1, ""POSITION_CODE"": 4,
+            ""NOW_HP"": 20, ""BOSS_FLG"": 1, ""CAPTURE_DIFFICULTY"": 0, ""CAPTURE_FLG"": 0, ""OWNER_GET_FLG"": 1, ""charaInfo"": { ""CHARA_ID"": 201,
+            ""ITEM_CODE"": 2001, ""ITEM_NAME"": ""Rival"", ""ITEM_DIV_CODE"": 501, ""FILE_PATH"": ""0002"", ""RARE_RANK"": 1, ""LEVEL"": 1, ""TOTAL_ATTACK"": 4,
+            ""TOTAL_SPEED"": 20, ""TOTAL_HP"": 20, ""ATTRIBUTE_CODE"": 2, ""COST"": 1, ""SKILL_INFO"": [], ""SKIN_LIST"": [] } } ]}")));
+        Assert.True(MGManager.BattleInfo.FieldEnemies[0].IsBoss);
+        Assert.NotNull(MGManager.NguiEffectRoot.Find("MGCutin_WdTarget(Clone)"));
+        PlayTurn(3, 4);
+        PlayTurn(4, 5); // the rival (8 left) has gone to its panel 3, facing panel 5
+        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Progress), 3000), "the won battle never went on\n" + TextScreen.Snapshot());
+        Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
+    }
+
+    [Fact]
+    public void ABattleWonOnABossStageWithoutABossIsADrawSentAsTheQuestsEndAfterTheContinueIsRefused()
+    {
+        // WIN_DIV 3 (the boss beaten) and no boss: the rival beaten leaves the battle drawn; quest/endGame answers the area failed
+        ToBattle(GameBoot.ServerDataWith(
+            ("battle/getBattleInfo", @"{""areaInfo"": { ""QUEST_AREA_CODE"": ""1"", ""QUEST_AREA_NAME"": ""Area 1"", ""QUEST_AREA_FILE_PATH"": """", ""QUEST_AREA_EFFECT_PATH"": """",
+                ""WIN_DIV"": 3, ""TURN"": 10, ""LIMIT_TIME"": 0, ""DISP_AREA_STEP"": 1, ""MAX_AREA_STEP"": 1 }}"),
+            ("quest/endGame", @"{""quest_status"": 24}")));
+        PlayTurn(3, 4);
+        PlayTurn(4, 5);
+        Assert.True(MGManager.PhaseManager.IsBattleFinished);
+        Assert.Equal(MGDef.RESULT.DRAW, MGManager.BattleInfo.GetResult());
+        // not won: the continue is offered first
+        GameBoot.Tap(Pages + "UIPageCommon_YesNoDialogAddSub/btNo");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("quest/endGame").Length > 0, 3000), "the draw was never sent\n" + TextScreen.Snapshot());
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageQuestSelect"), 3000), "the failed area never went back to the quest select\n" + TextScreen.Snapshot());
+        Assert.Empty(GameBoot.Sent("quest/continue"));
+    }
+
+    [Fact]
+    public void ABattleUndecidedAtItsTurnLimitIsLostWithItsMessageAndAContinueWithTooFewGemsOffersTheGemsThenEnds()
+    {
+        // one turn (TURN 1): both hit, neither falls; the continue's answer: too few gems (successFlg 0)
+        ToBattle(GameBoot.ServerDataWith(
+            ("battle/getBattleInfo", @"{""areaInfo"": { ""QUEST_AREA_CODE"": ""1"", ""QUEST_AREA_NAME"": ""Area 1"", ""QUEST_AREA_FILE_PATH"": """", ""QUEST_AREA_EFFECT_PATH"": """",
+                ""WIN_DIV"": 1, ""TURN"": 1, ""LIMIT_TIME"": 0, ""DISP_AREA_STEP"": 1, ""MAX_AREA_STEP"": 1 }}"),
+            ("quest/continue", @"{""successFlg"": 0}")));
+        PlayTurn(3, 4);
+        Assert.True(MGManager.PhaseManager.IsBattleFinished);
+        Assert.Equal(MGDef.RESULT_TYPE.TURN_EXCESS, MGManager.BattleInfo.ForceBattleResult);
+        Assert.Equal(MGDef.RESULT.LOSE, MGManager.BattleInfo.GetResult());
+        // the battle end's message plate, then the loss and its continue
+        const string plate = "MGObject_UIMessagePlate(Clone)/Label";
+        Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.transform.Find(plate) != null, 600), "no message plate");
+        Assert.Equal("制限ターンを超えました", MGManager.PhaseManager.transform.Find(plate).GetComponent<UILabel>().text);
+        GameBoot.Tap(Pages + "UIPageCommon_YesNoDialogAddSub/btYes");
+        const string gem = Pages + "UIPageMainGame_ContinueGem";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(gem), 3000), "too few gems never showed\n" + TextScreen.Snapshot());
+        Assert.Equal("ジェムが足りません", TextScreen.Find(gem + "/Title").GetComponent<UILabel>().text);
+        Assert.Contains("continue_div=1", GameBoot.Sent("quest/continue")[0]);
+        // not bought: the lost battle ends
+        GameBoot.Tap(gem + "/btLeft");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("quest/endGame").Length > 0, 3000), "the loss was never sent\n" + TextScreen.Snapshot());
     }
 }

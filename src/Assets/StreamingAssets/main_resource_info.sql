@@ -703,4 +703,4 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_MGOBJECT_SKILLTEXT', 'MGObject_SkillText', 'Release/200_MainGame/MGObject_SkillText', '', '0', '', '0'),
 ('RES_ID_MGOBJECT_3DSKILLCOUNT', 'MGObject_3dSkillCount', 'Release/200_MainGame/MGObject_3dSkillCount', '', '0', '', '0'),
 ('RES_ID_MGOBJECT_UIMESSAGEPLATE', 'MGObject_UIMessagePlate', 'Release/200_MainGame/MGObject_UIMessagePlate', '', '0', '', '0'),
-('RES_ID_UIPageMainGame_ContinueGem', 'UIPageMainGame_ContinueGem', 'Release/200_MainGame/UIPageMainGame_ContinueGem', '', '0', '', '0');
+('RES_ID_UIPAGEMAINGAME_CONTINUEGEM', 'UIPageMainGame_ContinueGem', 'Release/200_MainGame/UIPageMainGame_ContinueGem', '', '0', '', '0');

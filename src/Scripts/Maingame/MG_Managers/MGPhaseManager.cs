@@ -203,7 +203,8 @@ public class MGPhaseManager : SACustomBehaviour
 	private static void SetEnemyAIInput(MGManager.InputData input)
 	{
 		MGAIManager.ChrMovePoint move = MGManager.AIManager.MoveCalculation(true);
-		if (move == null)
+		// その場待機はデッキIDなしの手（動けるキャラがいないときも）
+		if (move == null || move.DeckID == 0)
 		{
 			input.setEnemyNoMove();
 		}
