@@ -592,6 +592,8 @@ public class MGPhaseManager : SACustomBehaviour
 		MGManager.StageInfo.setGuardianStartEffect(prm.IsEnemy);
 		yield return StartCoroutine(MGManager.LWFManager.PlayLWFGuardian(prm.GUARDIAN_INFO.FILE_PATH, skill.Name, prm.IsEnemy));
 		yield return StartCoroutine(ExecuteEntities(skill.GetEntityList(), new List<MGChrParam>(), uniqID, true));
+		// 呼び出した陣は一からやり直し
+		MGManager.StageInfo.ClearPanelRideFlg(prm.IsEnemy ? MGDef.TEAM.ENEMY : MGDef.TEAM.PLAYER);
 	}
 
 	/// <summary>入力された捕獲: 指定パネルの敵を、選んだアイテムの捕獲率で捕まえる</summary>
