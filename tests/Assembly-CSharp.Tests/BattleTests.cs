@@ -144,4 +144,26 @@ public class BattleTests
         Assert.Equal(new[] { 2, 3 }, new[] { hero.FieldNumber, rival.FieldNumber });
         Assert.Equal(20 - 3, hero.HpNow);
     }
+
+    [Fact]
+    public void AChargeItemLotteriedAtATurnEndIsPickedUpByTheUnitMovingOntoIt()
+    {
+        // the field's one drop: a charge item (EFFECT_TYPE 6), always drawn
+        StartBattle(info => info.fieldInfo.FIELD_DROP_INFO.Add(new API_battle_getBattleInfo.FIELD_DROP_INFO
+        {
+            BATTLE_FIELD_CODE = 1, DROP_ID = 1, ITEM_CODE = 9001, ITEM_NAME = "Charge", EFFECT_TYPE = 6, EFFECT_VALUE = 1, DROP_RATE = 10000, FILE_PATH = "9001"
+        }));
+        MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single();
+        PlayTurn(input => input.setNoMove());
+        // the turn's end: the ability's charge, and an item on one free panel of each side
+        Assert.Equal(1, hero.ChangePoint);
+        int[] items = Enumerable.Range(0, 9).Where(panel => MGManager.StageInfo.Field3DWork.getItem(panel, false) != null).ToArray();
+        int item = Assert.Single(items);
+        Assert.Equal(9001, MGManager.StageInfo.Field3DWork.getItem(item, false).ITEM_CODE);
+        Assert.NotEqual(hero.FieldNumber, item);
+        PlayTurn(item);
+        // picked up on the move (+1), then the ability's (+1) at the turn's end
+        Assert.Null(MGManager.StageInfo.Field3DWork.getItem(item, false));
+        Assert.Equal(3, hero.ChangePoint);
+    }
 }

@@ -689,7 +689,7 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGEHEROESQUESTSELECT', 'UIPageHeroesQuestSelect', 'Release/400_Quest/UIPageHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_UISCREENHEROESQUESTSELECT', 'UIScreenHeroesQuestSelect', 'Release/Screens/UIScreenHeroesQuestSelect', '', '0', '', '0'),
 ('RES_ID_TIPS_WARNING_003_JSON', 'tips_warning_003', 'Release/Talk/tips_warning_003', '', '0', '', '0');
--- issue 46: the battle's turn cut-in (and the assault time's), the draw, the wanted boss and its target mark, the guardian's skill name, a unit's charge marks, the battle end's message plate, the continue with too few gems
+-- issue 46: the battle's turn cut-in (and the assault time's), the draw, the wanted boss and its target mark, the guardian's skill name, a unit's charge marks, a field item, the battle end's message plate, the continue with too few gems
 INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_UIPAGECOMMON_TURN', 'UIPageCommon_Turn', 'Release/200_MainGame/UIPageCommon_Turn', '', '0', '', '0'),
 ('RES_ID_LWF_TURN', 'LWF_TURN', 'Release/200_MainGame/lwf_Turn', '', '0', '', '0'),
@@ -702,5 +702,6 @@ INSERT INTO RES_ID_INFO_MST VALUES
 ('RES_ID_MGCUTIN_WDTARGET', 'MGCutin_WdTarget', 'Release/200_MainGame/MGCutin_WdTarget', '', '0', '', '0'),
 ('RES_ID_MGOBJECT_SKILLTEXT', 'MGObject_SkillText', 'Release/200_MainGame/MGObject_SkillText', '', '0', '', '0'),
 ('RES_ID_MGOBJECT_3DSKILLCOUNT', 'MGObject_3dSkillCount', 'Release/200_MainGame/MGObject_3dSkillCount', '', '0', '', '0'),
+('RES_ID_MGOBJECT_3DITEM', 'MGObject_3dItem', 'Release/200_MainGame/MGObject_3dItem', '', '0', '', '0'),
 ('RES_ID_MGOBJECT_UIMESSAGEPLATE', 'MGObject_UIMessagePlate', 'Release/200_MainGame/MGObject_UIMessagePlate', '', '0', '', '0'),
 ('RES_ID_UIPAGEMAINGAME_CONTINUEGEM', 'UIPageMainGame_ContinueGem', 'Release/200_MainGame/UIPageMainGame_ContinueGem', '', '0', '', '0');

@@ -134,6 +134,12 @@ public class MGPhaseManager : SACustomBehaviour
 			NowPhase = MGDef.PHASE.MOVE;
 			MoveUnit(input._playerId, false, input._playerPanelID, input._noMove);
 			MoveUnit(input._enemyId, true, input._enemyPanelID, input._noEnemyMove);
+			// 移動先のパネルのアイテムを拾う
+			MGManager.StageInfo.ReflectionFieldItem();
+			foreach (MGChrParam prm in MGManager.BattleInfo.GetBattleSpeedListCloneAliveOnly)
+			{
+				prm.ExecuteItemEffect();
+			}
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_MOVE);
 			yield return StartCoroutine(WaitAction());
 
@@ -291,6 +297,8 @@ public class MGPhaseManager : SACustomBehaviour
 			prm.CleanUpDeadStatus();
 		}
 		MGManager.BattleInfo.EntryNewCharacter();
+		// 次のターンのアイテムを抽選して置く
+		MGManager.StageInfo.LotteryFieldItem();
 		MGManager.BattleInfo.AddTurnCount();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
 		// 制限ターンを過ぎても決着していなければ負け
@@ -592,8 +600,6 @@ public class MGPhaseManager : SACustomBehaviour
 		MGManager.StageInfo.setGuardianStartEffect(prm.IsEnemy);
 		yield return StartCoroutine(MGManager.LWFManager.PlayLWFGuardian(prm.GUARDIAN_INFO.FILE_PATH, skill.Name, prm.IsEnemy));
 		yield return StartCoroutine(ExecuteEntities(skill.GetEntityList(), new List<MGChrParam>(), uniqID, true));
-		// 呼び出した陣は一からやり直し
-		MGManager.StageInfo.ClearPanelRideFlg(prm.IsEnemy ? MGDef.TEAM.ENEMY : MGDef.TEAM.PLAYER);
 	}
 
 	/// <summary>入力された捕獲: 指定パネルの敵を、選んだアイテムの捕獲率で捕まえる</summary>
