@@ -97,10 +97,10 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheHerosChargeFillsAtTurnEndsAndItsChargeSkillThenPutsTheRivalToSleep()
+    public void TheHerosChargeFillsAtTurnEndsAndItsChargeSkillThenHoldsTheRivalInPlace()
     {
         // the hero's ability on placement: charge +1 (effect 34) at each of the next 3 turn ends; its charge skill (3 charges):
-        // sleep (status error 6) on the enemies
+        // numbness (status error 5: no move of its own) on the enemies
         StartBattle();
         MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single(), rival = MGManager.BattleInfo.FieldEnemies.Single();
         Assert.Equal(3, hero.GetMaxChargeCount());
@@ -110,11 +110,14 @@ public class BattleTests
             Assert.Equal(turn, hero.ChangePoint);
             Assert.False(hero.IsAwake);
         }
-        // charged: the next turn's awakening fires the charge skill
+        // charged: the next turn's awakening fires the charge skill; the rival then waits where it is
         PlayTurn(input => input.setNoMove());
         Assert.True(hero.IsAwake);
-        Assert.Single(rival.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.SLEEP));
-        Assert.False(rival.checkStatusErrorEffect(MGDef.SKILL.STATUSERROR_EFFECT.ATTACK));
+        Assert.Single(rival.getHaveStatusError(MGDef.SKILL.STATUSERROR_CODE.NUMBNESS));
+        Assert.False(rival.checkStatusErrorEffect(MGDef.SKILL.STATUSERROR_EFFECT.MOVE));
+        int panel = rival.FieldNumber;
+        PlayTurn(input => input.setNoMove());
+        Assert.Equal(panel, rival.FieldNumber);
     }
 
     [Fact]
