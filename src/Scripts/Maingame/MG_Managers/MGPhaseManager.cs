@@ -209,8 +209,8 @@ public class MGPhaseManager : SACustomBehaviour
 	private static void SetEnemyAIInput(MGManager.InputData input)
 	{
 		MGAIManager.ChrMovePoint move = MGManager.AIManager.MoveCalculation(true);
-		// その場待機はデッキIDなしの手（動けるキャラがいないときも）
-		if (move == null || move.DeckID == 0)
+		// その場待機はデッキIDなしの手（動けるキャラがいないときも）、クロスファイアでなければ
+		if (move == null || (move.DeckID == 0 && !move.IsCrossFire))
 		{
 			input.setEnemyNoMove();
 		}
