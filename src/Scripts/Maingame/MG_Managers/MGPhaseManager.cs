@@ -69,7 +69,9 @@ public class MGPhaseManager : SACustomBehaviour
 
 		while (!MGManager.BattleInfo.IsBattleEnd())
 		{
-			// ターン開始
+			// ターン開始（カットイン: 経過ターン数、制限ターンの最後はその旨）
+			int turn = MGManager.BattleInfo.TurnCount;
+			yield return StartCoroutine(MGManager.LWFManager.PlayLWFTrun(turn, turn + 1 == MGManager.BattleData.BattleInfo.areaInfo.TURN));
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_TURN_START);
 			yield return StartCoroutine(WaitAction());
 
@@ -138,6 +140,12 @@ public class MGPhaseManager : SACustomBehaviour
 			{
 				// NPC戦: このターンの両者の手と盤面を残す
 				MGManager.BattleInfo.AddCreateNpcData();
+			}
+			// 移動先のパネルのアイテムを拾う
+			MGManager.StageInfo.ReflectionFieldItem();
+			foreach (MGChrParam prm in MGManager.BattleInfo.GetBattleSpeedListCloneAliveOnly)
+			{
+				prm.ExecuteItemEffect();
 			}
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_MOVE);
 			yield return StartCoroutine(WaitAction());
@@ -208,7 +216,8 @@ public class MGPhaseManager : SACustomBehaviour
 	private static void SetEnemyAIInput(MGManager.InputData input)
 	{
 		MGAIManager.ChrMovePoint move = MGManager.AIManager.MoveCalculation(true);
-		if (move == null)
+		// その場待機はデッキIDなしの手（動けるキャラがいないときも）、クロスファイアでなければ
+		if (move == null || (move.DeckID == 0 && !move.IsCrossFire))
 		{
 			input.setEnemyNoMove();
 		}
@@ -302,9 +311,17 @@ public class MGPhaseManager : SACustomBehaviour
 		}
 		MGManager.Page.P_TensionGauge.CalcuTurnPoint();
 		MGManager.Page.E_TensionGauge.CalcuTurnPoint();
+		// 次のターンのアイテムを抽選して置く
+		MGManager.StageInfo.LotteryFieldItem();
 		MGManager.BattleInfo.AddTurnCount();
 		MGManager.LogManager.CleanUpBattleLog();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
+		// 制限ターンを過ぎても決着していなければ負け
+		int turnLimit = MGManager.BattleData.BattleInfo.areaInfo.TURN;
+		if (turnLimit > 0 && MGManager.BattleInfo.TurnCount >= turnLimit && !MGManager.BattleInfo.IsBattleEnd())
+		{
+			MGManager.BattleInfo.SetForceResult(MGDef.RESULT_TYPE.TURN_EXCESS);
+		}
 	}
 
 	private static List<MGChrParam> AllUnits()
@@ -597,6 +614,7 @@ public class MGPhaseManager : SACustomBehaviour
 	private IEnumerator ExecuteGuardian(MGChrParam prm, Skill.ParsedSkillMasterBase skill, int uniqID)
 	{
 		MGManager.StageInfo.setGuardianStartEffect(prm.IsEnemy);
+		yield return StartCoroutine(MGManager.LWFManager.PlayLWFGuardian(prm.GUARDIAN_INFO.FILE_PATH, skill.Name, prm.IsEnemy));
 		yield return StartCoroutine(ExecuteEntities(skill.GetEntityList(), new List<MGChrParam>(), uniqID, true));
 		MGManager.StageInfo.ClearPanelRideFlg(prm.IsEnemy ? MGDef.TEAM.ENEMY : MGDef.TEAM.PLAYER);
 	}
