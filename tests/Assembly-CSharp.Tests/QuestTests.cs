@@ -78,7 +78,11 @@ public class QuestTests
     [Fact]
     public void TheBattlePagesLogOpensWithTheTurnsEntriesAndClosesAndItsAutoMarkAndInputTimeShow()
     {
-        ToBattle();
+        // a rival of 40 HP, which outlasts two hits
+        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""enemyDeckInfo"": [ { ""DECK_ORDER"": 1, ""POSITION_CODE"": 4,
+            ""NOW_HP"": 40, ""BOSS_FLG"": 0, ""CAPTURE_DIFFICULTY"": 0, ""CAPTURE_FLG"": 0, ""OWNER_GET_FLG"": 1, ""charaInfo"": { ""CHARA_ID"": 201,
+            ""ITEM_CODE"": 2001, ""ITEM_NAME"": ""Rival"", ""ITEM_DIV_CODE"": 501, ""FILE_PATH"": ""0002"", ""RARE_RANK"": 1, ""LEVEL"": 1, ""TOTAL_ATTACK"": 4,
+            ""TOTAL_SPEED"": 20, ""TOTAL_HP"": 40, ""ATTRIBUTE_CODE"": 2, ""COST"": 1, ""SKILL_INFO"": [], ""SKIN_LIST"": [] } } ]}")));
         const string page = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame";
         // the stage's CHOICE_LIMIT_SECOND (60) counts down while the battle waits for the move
         Assert.True(Engine.RunUntil(() => TextScreen.Find(page + "/InputTimer/Label") != null, 30), TextScreen.Snapshot());
@@ -94,6 +98,14 @@ public class QuestTests
         var entries = GameObject.Find(log + "/ScrollView/Grid").GetComponentsInChildren<MGObject_UIBattleLogIcon>();
         Assert.Equal(new[] { "Rivalに攻撃\n(12)ダメージ", "Heroに攻撃\n(3)ダメージ" }, entries.Select(e => e.transform.Find("logtext").GetComponent<UILabel>().text));
         Assert.Equal(new[] { "MaingameScreen_thumb_log_frame_01_01", "MaingameScreen_thumb_log_frame_02_01" }, entries.Select(e => e.transform.Find("triggerIcon/frame").GetComponent<UISprite>().spriteName));
+        GameBoot.Tap(log + "/bt_back");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(log) == null, 600), "the battle log never closed");
+        // the next turn's log holds that turn's hits only
+        PlayTurn(4, 5); // the rival has gone to its panel 3, facing panel 5
+        GameBoot.Tap(page + "/btBattleLog");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(log), 600), TextScreen.Snapshot());
+        Assert.Equal("TURN 2", TextScreen.Find(log + "/labelTurn").GetComponent<UILabel>().text);
+        Assert.Equal(new[] { "Rivalに攻撃\n(12)ダメージ", "Heroに攻撃\n(3)ダメージ" }, GameObject.Find(log + "/ScrollView/Grid").GetComponentsInChildren<MGObject_UIBattleLogIcon>().Select(e => e.transform.Find("logtext").GetComponent<UILabel>().text));
         GameBoot.Tap(log + "/bt_back");
         Assert.True(Engine.RunUntil(() => TextScreen.Find(log) == null, 600), "the battle log never closed");
 

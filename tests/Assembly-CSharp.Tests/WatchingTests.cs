@@ -27,7 +27,7 @@ public class WatchingTests
         GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
         Assert.Contains("battle_div=3&battle_id=1&", Assert.Single(GameBoot.Sent("battle/getBattleInfo")));
 
-        // the logs' two turns: the hero to panel 5, then 3; the rival to its 3, then 5, where the hero's second hit ends it
+        // the logs' start positions (4 each), then two turns: the hero to panel 5, then 3; the rival to its 3, then 5, where the hero's second hit ends it
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager != null && MGManager.PhaseManager.IsBattleFinished, 6000), TextScreen.Snapshot());
         MGChrParam hero = MGManager.BattleInfo.FieldPlayers.Single(), rival = MGManager.BattleInfo.Enemies.Single();
         Assert.Equal(new[] { 3, 5 }, new[] { hero.FieldNumber, rival.FieldNumber });
@@ -50,13 +50,13 @@ public class WatchingTests
         Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), TextScreen.Snapshot());
         GameBoot.Tap(buttons + "btApplause");
         GameBoot.Tap(buttons + "btApplause");
-        Assert.Equal(0, MGManager.BattleInfo.TurnCount);
+        Assert.Equal(1, MGManager.BattleInfo.TurnCount);
         GameBoot.Tap(buttons + "btSkip");
         // both turns played without waiting their thinking time (900 frames each)
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.IsBattleFinished, 250), "the thinking time was not skipped");
 
         // the claps of each turn (MGWatchingManager.SetListApplause), the first turn's two
         Assert.True(Engine.RunUntil(() => GameBoot.Sent("pvp/endWatch").Length > 0, 3000), TextScreen.Snapshot());
-        Assert.Contains("handclap_list={\"0\":2,\"1\":0,\"2\":0}", Assert.Single(GameBoot.Sent("pvp/endWatch")));
+        Assert.Contains("handclap_list={\"1\":2,\"2\":0}", Assert.Single(GameBoot.Sent("pvp/endWatch")));
     }
 }

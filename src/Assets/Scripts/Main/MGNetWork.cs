@@ -79,7 +79,7 @@ public class MGNetWork : SACustomBehaviour
 	/// </summary>
 	public IEnumerator ExchangeTurnInput(MGManager.InputData input)
 	{
-		int turn = MGManager.BattleInfo.TurnCount + 1;
+		int turn = MGManager.BattleInfo.TurnCount;
 		Dictionary<string, string> param = new Dictionary<string, string>()
 		{
 			{ "battle_id", MGManager.BattleData.BTID.ToString() },

@@ -69,9 +69,10 @@ public class MGPhaseManager : SACustomBehaviour
 
 		while (!MGManager.BattleInfo.IsBattleEnd())
 		{
-			// ターン開始（カットイン: 経過ターン数、制限ターンの最後はその旨）
+			// ターン開始（カットイン: このターンの数、制限ターンの最後はその旨）
+			MGManager.BattleInfo.AddTurnCount();
 			int turn = MGManager.BattleInfo.TurnCount;
-			yield return StartCoroutine(MGManager.LWFManager.PlayLWFTrun(turn, turn + 1 == MGManager.BattleData.BattleInfo.areaInfo.TURN));
+			yield return StartCoroutine(MGManager.LWFManager.PlayLWFTrun(turn, turn == MGManager.BattleData.BattleInfo.areaInfo.TURN));
 			checkTiming(MGDef.SKILL.TIMING_CODE.STEP_TURN_START);
 			yield return StartCoroutine(WaitAction());
 
@@ -131,6 +132,9 @@ public class MGPhaseManager : SACustomBehaviour
 			}
 			MGManager.AddInputList(input);
 			MGManager.AddReserveList(MGManager.BattleInfo.ReservePlayers);
+
+			// 前のターンのログを消して、このターンのログを始める
+			MGManager.LogManager.CleanUpBattleLog();
 
 			// 移動
 			NowPhase = MGDef.PHASE.MOVE;
@@ -313,8 +317,6 @@ public class MGPhaseManager : SACustomBehaviour
 		MGManager.Page.E_TensionGauge.CalcuTurnPoint();
 		// 次のターンのアイテムを抽選して置く
 		MGManager.StageInfo.LotteryFieldItem();
-		MGManager.BattleInfo.AddTurnCount();
-		MGManager.LogManager.CleanUpBattleLog();
 		MGManager.BattleInfo.UpdateSpeedOrderList();
 		// 制限ターンを過ぎても決着していなければ負け
 		int turnLimit = MGManager.BattleData.BattleInfo.areaInfo.TURN;
