@@ -79,10 +79,7 @@ public class QuestTests
     public void TheBattlePagesLogOpensWithTheTurnsEntriesAndClosesAndItsAutoMarkAndInputTimeShow()
     {
         // a rival of 40 HP, which outlasts two hits
-        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""enemyDeckInfo"": [ { ""DECK_ORDER"": 1, ""POSITION_CODE"": 4,
-            ""NOW_HP"": 40, ""BOSS_FLG"": 0, ""CAPTURE_DIFFICULTY"": 0, ""CAPTURE_FLG"": 0, ""OWNER_GET_FLG"": 1, ""charaInfo"": { ""CHARA_ID"": 201,
-            ""ITEM_CODE"": 2001, ""ITEM_NAME"": ""Rival"", ""ITEM_DIV_CODE"": 501, ""FILE_PATH"": ""0002"", ""RARE_RANK"": 1, ""LEVEL"": 1, ""TOTAL_ATTACK"": 4,
-            ""TOTAL_SPEED"": 20, ""TOTAL_HP"": 40, ""ATTRIBUTE_CODE"": 2, ""COST"": 1, ""SKILL_INFO"": [], ""SKIN_LIST"": [] } } ]}")));
+        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", "{" + Rival(40, 0) + "}")));
         const string page = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame";
         // the stage's CHOICE_LIMIT_SECOND (60) counts down while the battle waits for the move
         Assert.True(Engine.RunUntil(() => TextScreen.Find(page + "/InputTimer/Label") != null, 30), TextScreen.Snapshot());
@@ -225,10 +222,7 @@ public class QuestTests
     public void AWantedBossShowsItsTargetMarkAtTheStartAndItsBattleIsWon()
     {
         // the rival as the stage's wanted boss (no capture items: beaten, not to be caught)
-        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""captureItemInfo"": [], ""enemyDeckInfo"": [ { ""DECK_ORDER"": 1, ""POSITION_CODE"": 4,
-            ""NOW_HP"": 20, ""BOSS_FLG"": 1, ""CAPTURE_DIFFICULTY"": 0, ""CAPTURE_FLG"": 0, ""OWNER_GET_FLG"": 1, ""charaInfo"": { ""CHARA_ID"": 201,
-            ""ITEM_CODE"": 2001, ""ITEM_NAME"": ""Rival"", ""ITEM_DIV_CODE"": 501, ""FILE_PATH"": ""0002"", ""RARE_RANK"": 1, ""LEVEL"": 1, ""TOTAL_ATTACK"": 4,
-            ""TOTAL_SPEED"": 20, ""TOTAL_HP"": 20, ""ATTRIBUTE_CODE"": 2, ""COST"": 1, ""SKILL_INFO"": [], ""SKIN_LIST"": [] } } ]}")));
+        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""captureItemInfo"": [], " + Rival(20, 1) + "}")));
         Assert.True(MGManager.BattleInfo.FieldEnemies[0].IsBoss);
         Assert.NotNull(MGManager.NguiEffectRoot.Find("MGCutin_WdTarget(Clone)"));
         PlayTurn(3, 4);
@@ -238,13 +232,28 @@ public class QuestTests
         Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
     }
 
+    // The stand-in's rival (not to be captured) with other HP, or as the stage's boss: getBattleInfo's enemyDeckInfo field
+    static string Rival(int hp, int bossFlg)
+    {
+        return @"""enemyDeckInfo"": [ { ""DECK_ORDER"": 1, ""POSITION_CODE"": 4, ""NOW_HP"": " + hp + @", ""BOSS_FLG"": " + bossFlg + @", ""CAPTURE_DIFFICULTY"": 0,
+            ""CAPTURE_FLG"": 0, ""OWNER_GET_FLG"": 1, ""charaInfo"": { ""CHARA_ID"": 201, ""ITEM_CODE"": 2001, ""ITEM_NAME"": ""Rival"", ""ITEM_DIV_CODE"": 501,
+            ""FILE_PATH"": ""0002"", ""RARE_RANK"": 1, ""LEVEL"": 1, ""TOTAL_ATTACK"": 4, ""TOTAL_SPEED"": 20, ""TOTAL_HP"": " + hp + @", ""ATTRIBUTE_CODE"": 2, ""COST"": 1,
+            ""SKILL_INFO"": [], ""SKIN_LIST"": [] } } ]";
+    }
+
+    // The stand-in's battle area with another win condition and turn limit
+    static string AreaInfo(int winDiv, int turn)
+    {
+        return @"{""areaInfo"": { ""QUEST_AREA_CODE"": ""1"", ""QUEST_AREA_NAME"": ""Area 1"", ""QUEST_AREA_FILE_PATH"": """", ""QUEST_AREA_EFFECT_PATH"": """",
+            ""WIN_DIV"": " + winDiv + @", ""TURN"": " + turn + @", ""LIMIT_TIME"": 0, ""DISP_AREA_STEP"": 1, ""MAX_AREA_STEP"": 1 }}";
+    }
+
     [Fact]
     public void ABattleWonOnABossStageWithoutABossIsADrawSentAsTheQuestsEndAfterTheContinueIsRefused()
     {
         // WIN_DIV 3 (the boss beaten) and no boss: the rival beaten leaves the battle drawn; quest/endGame answers the area failed
         ToBattle(GameBoot.ServerDataWith(
-            ("battle/getBattleInfo", @"{""areaInfo"": { ""QUEST_AREA_CODE"": ""1"", ""QUEST_AREA_NAME"": ""Area 1"", ""QUEST_AREA_FILE_PATH"": """", ""QUEST_AREA_EFFECT_PATH"": """",
-                ""WIN_DIV"": 3, ""TURN"": 10, ""LIMIT_TIME"": 0, ""DISP_AREA_STEP"": 1, ""MAX_AREA_STEP"": 1 }}"),
+            ("battle/getBattleInfo", AreaInfo(3, 10)),
             ("quest/endGame", @"{""quest_status"": 24}")));
         PlayTurn(3, 4);
         PlayTurn(4, 5);
@@ -262,8 +271,7 @@ public class QuestTests
     {
         // one turn (TURN 1): both hit, neither falls; the continue's answer: too few gems (successFlg 0)
         ToBattle(GameBoot.ServerDataWith(
-            ("battle/getBattleInfo", @"{""areaInfo"": { ""QUEST_AREA_CODE"": ""1"", ""QUEST_AREA_NAME"": ""Area 1"", ""QUEST_AREA_FILE_PATH"": """", ""QUEST_AREA_EFFECT_PATH"": """",
-                ""WIN_DIV"": 1, ""TURN"": 1, ""LIMIT_TIME"": 0, ""DISP_AREA_STEP"": 1, ""MAX_AREA_STEP"": 1 }}"),
+            ("battle/getBattleInfo", AreaInfo(1, 1)),
             ("quest/continue", @"{""successFlg"": 0}")));
         PlayTurn(3, 4);
         Assert.True(MGManager.PhaseManager.IsBattleFinished);
