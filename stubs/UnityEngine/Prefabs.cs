@@ -1,6 +1,7 @@
 // Part of the engine stand-in: builds the prefabs that Resources.Load hands out, since Unity's prefab files are not to be had.
 // A blank prefab carries the game's MonoBehaviour named like the asset, and each of its null serialized fields that holds a
-// component or a GameObject gets a child object of its own (named like the field), as a designer would have wired it.
+// component or a GameObject gets a child object of its own (named like the field), as a designer would have wired it; not a
+// Camera, which the code gives or finds itself (a camera of a blank's own would look at the scene from where the blank lies).
 // A described prefab comes from <path>.json under a Resources folder:
 //   { "name": "..", "active": true, "tag": "..", "layer": 0, "position": {x,y,z}, "rotation": {x,y,z} (Euler angles), "scale": {x,y,z},
 //     "components": [ "UIButton", { "type": "UILabel", "fields": { "text": "OK", "enabled": true, "target": "Path/In/Prefab" } } ],
@@ -57,7 +58,7 @@ namespace UnityEngine
         static bool Fillable(Type t)
         {
             if (t == typeof(GameObject) || t == typeof(Transform)) return true;
-            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract
+            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Camera)
                 && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
         }
 

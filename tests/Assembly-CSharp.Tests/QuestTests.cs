@@ -290,4 +290,17 @@ public class QuestTests
         GameBoot.Tap(gem + "/btLeft");
         Assert.True(Engine.RunUntil(() => GameBoot.Sent("quest/endGame").Length > 0, 3000), "the loss was never sent\n" + TextScreen.Snapshot());
     }
+
+    [Fact]
+    public void AChargeItemDroppedAtATurnsEndIsReachedByTheNextTurnsDrag()
+    {
+        // the field's one drop, a charge item (EFFECT_TYPE 6), always drawn at a turn's end
+        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""fieldInfo"": { ""BATTLE_FIELD_CODE"": 1, ""FIELD_NAME"": ""Field 1"", ""FIELD_FILE_PATH"": """",
+            ""ATTRIBUTE_CODE"": 0, ""FIELD_TYPE"": 0, ""FIELD_TYPE_VALUE"": 0, ""CHOICE_LIMIT_SECOND"": 60, ""FIELD_ITEM_LIST"": [], ""MODEL_INDEX"": 1, ""BGM_FILE_PATH"": """",
+            ""FIELD_DROP_INFO"": [ { ""BATTLE_FIELD_CODE"": 1, ""DROP_ID"": 1, ""ITEM_CODE"": 9001, ""ITEM_NAME"": ""Charge"", ""EFFECT_TYPE"": 6, ""EFFECT_VALUE"": 1,
+            ""DROP_RATE"": 10000, ""FILE_PATH"": ""9001"" } ] }}")));
+        PlayTurn(3, 4);
+        // the item on a free panel of the hero's side: the drag takes the hero onto it
+        PlayTurn(4, Enumerable.Range(0, 9).Single(panel => MGManager.StageInfo.Field3DWork.getItem(panel, false) != null));
+    }
 }
