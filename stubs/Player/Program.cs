@@ -44,7 +44,7 @@ public static class Program
                 case "tap":
                     var target = Find(rest);
                     if (target == null) break;
-                    if (!UICamera.Tap(target)) Console.WriteLine("(" + rest + " cannot be touched)");
+                    if (!TextScreen.Tap(target)) Console.WriteLine("(" + rest + " cannot be touched)");
                     RunUntilIdle();
                     break;
                 case "type":

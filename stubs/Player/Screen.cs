@@ -1,6 +1,6 @@
 // The start: the screen in text. Lists the active UI (object paths, label texts, sprite and texture names, inputs, toggles,
 // buttons, sliders, and the colliders of 3D objects, outside the UI, that a finger can touch) and finds objects by path;
-// drags a finger from one object to another.
+// taps an object and drags a finger from one object to another.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -97,6 +97,18 @@ public static class TextScreen
         if (input == null) return false;
         input.value = text;
         input.Submit();
+        return true;
+    }
+
+    /// <summary>Taps go: over NGUI widgets (under a UIRoot) through UICamera; elsewhere as Input's mouse button 0 put down on its
+    /// screen point and lifted the frame after, as a finger taps the 3D board. False where go cannot be touched or seen.</summary>
+    public static bool Tap(GameObject go)
+    {
+        if (go.GetComponentInParent<UIRoot>() != null) return UICamera.Tap(go);
+        Vector3? point = ScreenPoint(go);
+        if (point == null) return false;
+        Input.PressMouse(point.Value);
+        Input.ReleaseMouse();
         return true;
     }
 

@@ -151,7 +151,7 @@ public static class GameBoot
     {
         Assert.True(Engine.RunUntil(() => { var go = TextScreen.Find(path); return go != null && (go.GetComponent<UIButton>() == null || go.GetComponent<UIButton>().isEnabled); }, 3000), "no " + path + "\n" + TextScreen.Snapshot());
         Engine.RunFrames(30);
-        Assert.True(UICamera.Tap(TextScreen.Find(path)), path + " cannot be touched");
+        Assert.True(TextScreen.Tap(TextScreen.Find(path)), path + " cannot be touched");
         Engine.RunFrames(30);
     }
 

@@ -292,6 +292,20 @@ public class QuestTests
     }
 
     [Fact]
+    public void AUnitTappedOnTheBoardShowsItsSkillDetailWhichATapOnAnEmptyPanelCloses()
+    {
+        ToBattle();
+        const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel", detail = Pages + "UIPageMainGame/SkillDetail/";
+        Assert.Null(TextScreen.Find(detail));
+        // the hero on its panel 3: its name, attack (its ability's +5), HP and abilities
+        GameBoot.Tap(board + 3);
+        Assert.Equal(new[] { "Hero", "11", "20", "ATK+5 on entry" }, new[] { "labelName", "labelAtk", "labelHp", "labelAbility1" }.Select(label => TextScreen.Find(detail + label).GetComponent<UILabel>().text));
+        // a tap on an empty panel
+        GameBoot.Tap(board + 0);
+        Assert.Null(TextScreen.Find(detail));
+    }
+
+    [Fact]
     public void AChargeItemDroppedAtATurnsEndIsReachedByTheNextTurnsDrag()
     {
         // the field's one drop, a charge item (EFFECT_TYPE 6), always drawn at a turn's end
