@@ -169,4 +169,47 @@ public class BattleTests
         Assert.Null(MGManager.StageInfo.Field3DWork.getItem(item, false));
         Assert.Equal(3, hero.ChangePoint);
     }
+
+    // A player unit of getBattleInfo's deckInfo, not placed (the placement puts the first three on its start panels)
+    static string Unit(int order, string name, int hp)
+    {
+        return @"{ ""DECK_ORDER"": " + order + @", ""POSITION_CODE"": -1, ""NOW_HP"": " + hp + @", ""BOSS_FLG"": 0, ""CAPTURE_DIFFICULTY"": 0, ""CAPTURE_FLG"": 0,
+            ""OWNER_GET_FLG"": 1, ""charaInfo"": { ""CHARA_ID"": " + (100 + order) + @", ""ITEM_CODE"": " + (1000 + order) + @", ""ITEM_NAME"": """ + name + @""", ""ITEM_DIV_CODE"": 501,
+            ""FILE_PATH"": ""0001"", ""RARE_RANK"": 1, ""LEVEL"": 1, ""TOTAL_ATTACK"": 12, ""TOTAL_SPEED"": " + (40 - order) + @", ""TOTAL_HP"": " + hp + @", ""ATTRIBUTE_CODE"": 1,
+            ""COST"": 1, ""SKILL_INFO"": [], ""SKIN_LIST"": [] } }";
+    }
+
+    [Fact]
+    public void AFourthUnitBenchedAtThePlacementEntersWhenAPlacedOneFallsAndItsBattleIsWon()
+    {
+        // four units: the placement benches the fourth (position_code -1); the second and third have 1 HP
+        QuestTests.ToStageProgress(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""deckInfo"": [" + Unit(1, "Hero", 20) + "," + Unit(2, "Imp", 1) + ","
+            + Unit(3, "Pixie", 1) + "," + Unit(4, "Knight", 20) + "]}")));
+        const string election = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection";
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress/StartGameButton");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(election), 3000), TextScreen.Snapshot());
+        Assert.Equal("3/3", TextScreen.Find(election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
+        GameBoot.Tap(election + "/CompleatButton");
+        Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
+        Assert.Contains("position_code4=-1", GameBoot.Sent("battle/setFormation")[0]);
+        const string bench = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame/_playerReserveGrid/_playerReserveIconPrefab(Clone)";
+        Assert.NotNull(TextScreen.Find(bench));
+        MGChrParam pixie = MGManager.BattleInfo.Players[2], knight = MGManager.BattleInfo.Players[3];
+        // the hero to panel 0: the rival fells the Pixie (panel 7), whose panel the Knight takes at the turn's end
+        QuestTests.PlayTurn(3, 0);
+        Assert.True(pixie.IsDead);
+        Assert.Contains(knight, MGManager.BattleInfo.FieldPlayers);
+        Assert.Equal(7, knight.FieldNumber);
+        Assert.Empty(MGManager.BattleInfo.ReservePlayers);
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(bench) == null, 60), "the entered unit's bench icon stayed");
+        // then the hero goes to the rival's line each turn until it falls
+        for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
+        {
+            int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
+            QuestTests.PlayTurn(hero, line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3));
+        }
+        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress"), 3000), "the won battle never went on");
+        Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
+    }
 }

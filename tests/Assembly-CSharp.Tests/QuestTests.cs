@@ -22,7 +22,7 @@ public class QuestTests
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress";
 
     // From my page by taps to the first stage's progress, before its first battle
-    static void ToStageProgress(string serverData = null)
+    internal static void ToStageProgress(string serverData = null)
     {
         GameBoot.ToMyPage(serverData);
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");

@@ -300,7 +300,7 @@ public class MGPhaseManager : SACustomBehaviour
 
 	private void TurnEnd()
 	{
-		List<MGChrParam> all = AllUnits();
+		List<MGChrParam> all = MGManager.BattleInfo.AllFieldParam;
 		foreach (MGChrParam prm in all)
 		{
 			prm.RemoveSkillEntity();
@@ -568,6 +568,7 @@ public class MGPhaseManager : SACustomBehaviour
 			yield break;
 		}
 		MGManager.BattleInfo.DeleteReserveParam(prm, team);
+		yield return StartCoroutine(MGManager.Page.SetReserveIconList(reserve, prm.IsEnemy));
 		MGManager.BattleInfo.AddFieldParam(prm, team, MGDef.UNIT_ENTRY_STATE.ENTRIED);
 		prm.SetFieldNumber(deadPrm.FieldNumber);
 		MGChrParam.CreateCharacterWork(prm, Vector3.zero, MGManager.CharacterRoot);
