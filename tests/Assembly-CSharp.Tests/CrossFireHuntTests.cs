@@ -114,6 +114,31 @@ public class CrossFireHuntTests
     }
 
     [Fact]
+    public void ACrossFireAimedAtAnEmptyPanelPlaysItsCutInAndFailureAndTheTurnsLogHoldsTheRivalsCrossFire()
+    {
+        // a gauge-up field of 4: both gauges full after the first turn
+        BattleTests.StartBattle(info => { info.fieldInfo.FIELD_TYPE = 2; info.fieldInfo.FIELD_TYPE_VALUE = 4; });
+        BattleTests.PlayTurn(input => input.setNoMove());
+        GameBoot.Tap(Buttons + "btCrossFire");
+        GameBoot.Drag(Board + "Player/Panel" + MGManager.BattleInfo.FieldPlayers[0].FieldNumber, Board + "Enemy/Panel" + (RivalPanel() + 1) % 9);
+        // two cut-ins, each with its failure: the hero's miss and the rival's full gauge's cross fire, which fells no one
+        int cutIns = 0, failures = 0;
+        bool cutIn = false, failure = false;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            if (Shown("UIPageCommon_CrossFire") && !cutIn) cutIns++;
+            if (Shown("UIPageCommon_CrossFire_Fail") && !failure) failures++;
+            cutIn = Shown("UIPageCommon_CrossFire");
+            failure = Shown("UIPageCommon_CrossFire_Fail");
+            return MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT;
+        }, 3000), "the turn never ended");
+        Assert.Equal(new[] { 2, 2 }, new[] { cutIns, failures });
+        // the rival's on the hero: 4 - 1
+        MGBattleLogManager.BattleLog log = Assert.Single(MGManager.LogManager.BattleLogList, l => l._logTypeIcon == "MaingameScreen_ico_log_05");
+        Assert.Equal(new[] { "Heroにクロスファイア\n(3)ダメージ", "MaingameScreen_thumb_log_frame_02_01" }, new[] { log._logText, log._triggerFrameName });
+    }
+
+    [Fact]
     public void AHuntAimedAtARivalThatCannotBeCapturedMarksItSpendsTheItemAndCatchesNothing()
     {
         BattleTests.StartBattle(info => info.enemyDeckInfo[0].CAPTURE_FLG = 0);

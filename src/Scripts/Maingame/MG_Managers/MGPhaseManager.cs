@@ -670,14 +670,15 @@ public class MGPhaseManager : SACustomBehaviour
 		MGChrParam target = (isEnemy ? MGManager.BattleInfo.FieldPlayers : MGManager.BattleInfo.FieldEnemies)
 			.Find(a => a.FieldNumber == panel && !a.IsDead);
 		MGObject_tensionGauge gauge = isEnemy ? MGManager.Page.E_TensionGauge : MGManager.Page.P_TensionGauge;
-		if (attackers.Count == 0 || target == null)
+		if (attackers.Count == 0)
 		{
 			gauge.ResetPoint(true);
 			yield break;
 		}
 
 		yield return StartCoroutine(MGManager.LWFManager.PlayLWFCrossFire(attackers, isEnemy));
-		foreach (MGChrParam attacker in attackers)
+		// 狙ったパネルに敵がいなければ外れ（失敗）
+		foreach (MGChrParam attacker in target != null ? attackers : new List<MGChrParam>())
 		{
 			attacker.PlayVoice(MGDef.CHARA_VOICE.CROSSFIRE);
 			int damage = target.checkStatusErrorEffect(MGDef.SKILL.STATUSERROR_EFFECT.SUFFER_CROSSFIRE)
@@ -685,9 +686,10 @@ public class MGPhaseManager : SACustomBehaviour
 			MGChrParam.ReceiveDamage(target, damage, MGChrParam.CheckCompatibility(attacker, target), true, true);
 			SetSkillRequest(MGDef.SKILL.TIMING_CODE.NOW_DEAL_CROSSFIRE_DAMAGE, attacker, target);
 			SetSkillRequest(MGDef.SKILL.TIMING_CODE.NOW_SUFFER_CROSSFIRE_DAMAGE, target, attacker);
+			MGManager.LogManager.AddBattleLog(attacker, target, target.ITEM_NAME + "にクロスファイア\n(" + damage + ")ダメージ", MGBattleLogManager.LOG_TYPE.CROSSFIRE);
 		}
 
-		bool isSuccess = target.IsDeadReservation;
+		bool isSuccess = target != null && target.IsDeadReservation;
 		gauge.ResetPoint(!isSuccess);
 		yield return StartCoroutine(MGManager.LWFManager.PlayLWF(isSuccess ? MGLWFManager.LWF_DIV.CROSSFIRE_SUC : MGLWFManager.LWF_DIV.CROSSFIRE_FAIL));
 		foreach (MGChrParam attacker in attackers)
