@@ -145,6 +145,10 @@ public class CrossFireHuntTests
         System.Func<int> marks = () => Object.FindObjectsOfType<MGObject_Target>().Count(t => t.name == "MGObject_CanNotHunt(Clone)");
         GameBoot.Tap(Buttons + "btHunt");
         Assert.Equal(1, marks());
+        // a drag to the own board while aiming moves nothing
+        int from = MGManager.BattleInfo.FieldPlayers[0].FieldNumber;
+        GameBoot.Drag(Board + "Player/Panel" + from, Board + "Player/Panel" + (from + 1) % 9);
+        Assert.False(MGManager.TurnInputData.IsPlayerInputEnd);
         AimAtTheRival();
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
         Engine.RunFrames(1);

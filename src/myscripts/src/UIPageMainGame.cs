@@ -198,9 +198,10 @@ public class UIPageMainGame : UIPageAppBase
 				ContentRoot.BackPage();
 			}
 		}
-		else if (deckId != -1 && endPanel != startPanel && MGManager.BattleInfo.isCanMove(deckId, false))
+		else if (deckId != -1 && endPanel != startPanel && MGManager.BattleInfo.isCanMove(deckId, false)
+			&& !MGManager.BattleInfo.CrossFireInputFlag && !MGManager.BattleInfo.HuntInputFlag)
 		{
-			// 自盤: 駒を別のパネルへ動かす（チュートリアルでは指示どおりの手だけ）
+			// 自盤: 駒を別のパネルへ動かす（狙いの最中は動かさない。チュートリアルでは指示どおりの手だけ）
 			if (MGManager.BattleData.BTType != Competition_Data.BattleType.Tutorial)
 			{
 				input.SetData(deckId, endPanel);
