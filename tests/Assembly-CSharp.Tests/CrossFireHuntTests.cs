@@ -80,6 +80,10 @@ public class CrossFireHuntTests
         Assert.True(Engine.RunUntil(() => Shown("UIPageCommon_CaptureSuccess"), 600), "no capture cut-in\n" + TextScreen.Snapshot());
         Assert.True(rival.isCaptured);
         Assert.Equal(0, cage.COUNT);
+        // the server hears of the caught unit and the item before the battle's end
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("quest/capture").Length > 0, 600), "no capture was sent");
+        Assert.StartsWith("battle_id=1&item_code=40300002&deck_order=1&", Assert.Single(GameBoot.Sent("quest/capture")));
+        Assert.Empty(GameBoot.Sent("quest/endGame"));
         Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress"), 3000), "the won battle never went on");
         Assert.Contains("v_div=1", Assert.Single(GameBoot.Sent("quest/endGame")));
     }

@@ -3,6 +3,7 @@
 // the answer where the battle waits for it: the battle info (resuming a saved battle), the PvP end check and the
 // report (MGBattleInfo.SetPvPComplete / SetReportComplete), the end of the game for its kind of battle
 // (v_div 1 win, 2 lose, 3 draw; UIPageTitle_Main ends a given-up quest with v_div 2) and the end of watching.
+// SendCapture tells the server of a capture (quest/capture): the unit caught and the item it was caught with.
 // In a match against a person it trades each turn's input with the opponent (turnWait, then the battle log).
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +72,17 @@ public class MGNetWork : SACustomBehaviour
 				Call<API_pvp_endWatch.result>(AppWWWManager.API.PVP_END_WATCH, param, result => EndWatchResult = result);
 				break;
 		}
+	}
+
+	/// <summary>捕獲の成功: 捕まえた敵（デッキ順）と使ったアイテムを送る</summary>
+	public void SendCapture(MGChrParam captured, API_battle_getBattleInfo.captureItemInfo item)
+	{
+		Call<API_quest_capture.result>(AppWWWManager.API.QUEST_CAPTURE, new Dictionary<string, string>()
+		{
+			{ "battle_id", MGManager.BattleData.BTID.ToString() },
+			{ "item_code", item.ITEM_CODE.ToString() },
+			{ "deck_order", captured.DeckID.ToString() },
+		}, result => { });
 	}
 
 	/// <summary>

@@ -648,6 +648,7 @@ public class MGPhaseManager : SACustomBehaviour
 		if (isSuccess)
 		{
 			target.SetIsCapture();
+			MGManager.NetworkManager.SendCapture(target, item);
 			target.SetDirectDead();
 			MGManager.BattleInfo.AddCurrentTurnList(target);
 			yield return StartCoroutine(MGManager.LWFManager.PlayLWFCaptureSuccess(target.FILE_PATH));
