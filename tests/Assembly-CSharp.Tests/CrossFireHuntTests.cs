@@ -80,6 +80,10 @@ public class CrossFireHuntTests
         Assert.True(Engine.RunUntil(() => Shown("UIPageCommon_CaptureSuccess"), 600), "no capture cut-in\n" + TextScreen.Snapshot());
         Assert.True(rival.isCaptured);
         Assert.Equal(0, cage.COUNT);
+        // the server hears of the caught unit and the item before the battle's end
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("quest/capture").Length > 0, 600), "no capture was sent");
+        Assert.StartsWith("battle_id=1&item_code=40300002&deck_order=1&", Assert.Single(GameBoot.Sent("quest/capture")));
+        Assert.Empty(GameBoot.Sent("quest/endGame"));
         Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress"), 3000), "the won battle never went on");
         Assert.Contains("v_div=1", Assert.Single(GameBoot.Sent("quest/endGame")));
     }
@@ -114,12 +118,41 @@ public class CrossFireHuntTests
     }
 
     [Fact]
+    public void ACrossFireAimedAtAnEmptyPanelPlaysItsCutInAndFailureAndTheTurnsLogHoldsTheRivalsCrossFire()
+    {
+        // a gauge-up field of 4: both gauges full after the first turn
+        BattleTests.StartBattle(info => { info.fieldInfo.FIELD_TYPE = 2; info.fieldInfo.FIELD_TYPE_VALUE = 4; });
+        BattleTests.PlayTurn(input => input.setNoMove());
+        GameBoot.Tap(Buttons + "btCrossFire");
+        GameBoot.Drag(Board + "Player/Panel" + MGManager.BattleInfo.FieldPlayers[0].FieldNumber, Board + "Enemy/Panel" + (RivalPanel() + 1) % 9);
+        // two cut-ins, each with its failure: the hero's miss and the rival's full gauge's cross fire, which fells no one
+        int cutIns = 0, failures = 0;
+        bool cutIn = false, failure = false;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            if (Shown("UIPageCommon_CrossFire") && !cutIn) cutIns++;
+            if (Shown("UIPageCommon_CrossFire_Fail") && !failure) failures++;
+            cutIn = Shown("UIPageCommon_CrossFire");
+            failure = Shown("UIPageCommon_CrossFire_Fail");
+            return MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT;
+        }, 3000), "the turn never ended");
+        Assert.Equal(new[] { 2, 2 }, new[] { cutIns, failures });
+        // the rival's on the hero: 4 - 1
+        MGBattleLogManager.BattleLog log = Assert.Single(MGManager.LogManager.BattleLogList, l => l._logTypeIcon == "MaingameScreen_ico_log_05");
+        Assert.Equal(new[] { "Heroにクロスファイア\n(3)ダメージ", "MaingameScreen_thumb_log_frame_02_01" }, new[] { log._logText, log._triggerFrameName });
+    }
+
+    [Fact]
     public void AHuntAimedAtARivalThatCannotBeCapturedMarksItSpendsTheItemAndCatchesNothing()
     {
         BattleTests.StartBattle(info => info.enemyDeckInfo[0].CAPTURE_FLG = 0);
         System.Func<int> marks = () => Object.FindObjectsOfType<MGObject_Target>().Count(t => t.name == "MGObject_CanNotHunt(Clone)");
         GameBoot.Tap(Buttons + "btHunt");
         Assert.Equal(1, marks());
+        // a drag to the own board while aiming moves nothing
+        int from = MGManager.BattleInfo.FieldPlayers[0].FieldNumber;
+        GameBoot.Drag(Board + "Player/Panel" + from, Board + "Player/Panel" + (from + 1) % 9);
+        Assert.False(MGManager.TurnInputData.IsPlayerInputEnd);
         AimAtTheRival();
         Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
         Engine.RunFrames(1);
