@@ -164,7 +164,7 @@ public class BattleTests
         int item = Assert.Single(items);
         Assert.Equal(9001, MGManager.StageInfo.Field3DWork.getItem(item, false).ITEM_CODE);
         Assert.NotEqual(hero.FieldNumber, item);
-        PlayTurn(item);
+        QuestTests.PlayTurn(hero.FieldNumber, item);
         // picked up on the move (+1), then the ability's (+1) at the turn's end
         Assert.Null(MGManager.StageInfo.Field3DWork.getItem(item, false));
         Assert.Equal(3, hero.ChangePoint);
@@ -183,14 +183,8 @@ public class BattleTests
     public void AFourthUnitBenchedAtThePlacementEntersWhenAPlacedOneFallsAndItsBattleIsWon()
     {
         // four units: the placement benches the fourth (position_code -1); the second and third have 1 HP
-        QuestTests.ToStageProgress(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""deckInfo"": [" + Unit(1, "Hero", 20) + "," + Unit(2, "Imp", 1) + ","
-            + Unit(3, "Pixie", 1) + "," + Unit(4, "Knight", 20) + "]}")));
-        const string election = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenElection/Pages/UIPageElection";
-        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress/StartGameButton");
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle(election), 3000), TextScreen.Snapshot());
-        Assert.Equal("3/3", TextScreen.Find(election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
-        GameBoot.Tap(election + "/CompleatButton");
-        Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
+        QuestTests.ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""deckInfo"": [" + Unit(1, "Hero", 20) + "," + Unit(2, "Imp", 1) + ","
+            + Unit(3, "Pixie", 1) + "," + Unit(4, "Knight", 20) + "]}")), "3/3");
         Assert.Contains("position_code4=-1", GameBoot.Sent("battle/setFormation")[0]);
         const string bench = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMainGame/Pages/UIPageMainGame/_playerReserveGrid/_playerReserveIconPrefab(Clone)";
         Assert.NotNull(TextScreen.Find(bench));
@@ -203,13 +197,6 @@ public class BattleTests
         Assert.Empty(MGManager.BattleInfo.ReservePlayers);
         Assert.True(Engine.RunUntil(() => TextScreen.Find(bench) == null, 60), "the entered unit's bench icon stayed");
         // then the hero goes to the rival's line each turn until it falls
-        for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
-        {
-            int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
-            QuestTests.PlayTurn(hero, line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3));
-        }
-        Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress"), 3000), "the won battle never went on");
-        Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
+        QuestTests.WinByTheRivalsLine();
     }
 }

@@ -22,7 +22,7 @@ public class QuestTests
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress";
 
     // From my page by taps to the first stage's progress, before its first battle
-    internal static void ToStageProgress(string serverData = null)
+    static void ToStageProgress(string serverData = null)
     {
         GameBoot.ToMyPage(serverData);
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");
@@ -43,11 +43,11 @@ public class QuestTests
     }
 
     // From my page by taps to the first stage's battle, waiting for input
-    internal static void ToBattle(string serverData = null)
+    internal static void ToBattle(string serverData = null, string elected = "1/3")
     {
         ToStageProgress(serverData);
         Tap(Progress + "/StartGameButton", Election);
-        Assert.Equal("1/3", TextScreen.Find(Election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
+        Assert.Equal(elected, TextScreen.Find(Election + "/labelElectedUnitNum").GetComponent<UILabel>().text);
         Assert.True(UICamera.Tap(TextScreen.Find(Election + "/CompleatButton")));
         Assert.True(Engine.RunUntil(() => MGManager.InitEnd && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the battle never asked for input");
     }
@@ -64,14 +64,20 @@ public class QuestTests
             Assert.Contains(value, formation);
         Assert.Equal(3, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
 
-        // played by drags on the board: each turn the hero goes to the rival's line (panel / 3), until one side is wiped out
+        WinByTheRivalsLine();
+    }
+
+    // Played by drags on the board: each turn the hero goes to the rival's line (panel / 3), until one side is wiped out;
+    // the win is sent and the stage progress comes back
+    internal static void WinByTheRivalsLine()
+    {
         for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
         {
             int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
             PlayTurn(hero, line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3));
         }
         Assert.Equal(MGDef.RESULT.WIN, MGManager.BattleInfo.GetResult());
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress"), 3000), "the won battle never went on");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Progress), 3000), "the won battle never went on");
         Assert.Contains("battle_id=1", GameBoot.Sent("quest/endGame")[0]);
     }
 
@@ -303,18 +309,5 @@ public class QuestTests
         // a tap on an empty panel
         GameBoot.Tap(board + 0);
         Assert.Null(TextScreen.Find(detail));
-    }
-
-    [Fact]
-    public void AChargeItemDroppedAtATurnsEndIsReachedByTheNextTurnsDrag()
-    {
-        // the field's one drop, a charge item (EFFECT_TYPE 6), always drawn at a turn's end
-        ToBattle(GameBoot.ServerDataWith(("battle/getBattleInfo", @"{""fieldInfo"": { ""BATTLE_FIELD_CODE"": 1, ""FIELD_NAME"": ""Field 1"", ""FIELD_FILE_PATH"": """",
-            ""ATTRIBUTE_CODE"": 0, ""FIELD_TYPE"": 0, ""FIELD_TYPE_VALUE"": 0, ""CHOICE_LIMIT_SECOND"": 60, ""FIELD_ITEM_LIST"": [], ""MODEL_INDEX"": 1, ""BGM_FILE_PATH"": """",
-            ""FIELD_DROP_INFO"": [ { ""BATTLE_FIELD_CODE"": 1, ""DROP_ID"": 1, ""ITEM_CODE"": 9001, ""ITEM_NAME"": ""Charge"", ""EFFECT_TYPE"": 6, ""EFFECT_VALUE"": 1,
-            ""DROP_RATE"": 10000, ""FILE_PATH"": ""9001"" } ] }}")));
-        PlayTurn(3, 4);
-        // the item on a free panel of the hero's side: the drag takes the hero onto it
-        PlayTurn(4, Enumerable.Range(0, 9).Single(panel => MGManager.StageInfo.Field3DWork.getItem(panel, false) != null));
     }
 }
