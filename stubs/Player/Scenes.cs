@@ -60,11 +60,12 @@ public static class Scenes
         app.SetActive(true);
     }
 
-    // maintenance: the error screen, its labels and its button.
+    // maintenance: the error screen (an NGUI screen, so under its UIRoot), its labels and its button.
     static void BuildMaintenance()
     {
         var root = new GameObject("UIScreenMaintenance");
         root.SetActive(false);
+        root.AddComponent<UIRoot>();
         var screen = root.AddComponent(GameType("UIScreenMaintenance"));
         Set(screen, "_labelTitle", Label(root, "Title"));
         Set(screen, "_labelMessage", Label(root, "Message"));

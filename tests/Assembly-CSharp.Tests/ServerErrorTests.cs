@@ -1,4 +1,4 @@
-// Server errors from the boot: a header in maintenance sends the game to the maintenance screen; an error code opens the
+// Server errors from the boot: a header in maintenance sends the game to the maintenance screen, whose button quits; an error code opens the
 // retry dialog (AppWWWManager's dialogs, the boot scene's GUIRootDialog), whose OK calls the API again.
 using UnityEngine;
 using Xunit;
@@ -15,6 +15,8 @@ public class ServerErrorTests
         Assert.Equal("メンテナンス中", TextScreen.Find("UIScreenMaintenance/Title").GetComponent<UILabel>().text);
         Assert.Equal("15時までメンテナンスです", TextScreen.Find("UIScreenMaintenance/Message").GetComponent<UILabel>().text);
         Assert.Null(GameObject.Find("WeldaNexUIRoot_UI"));
+        GameBoot.Tap("UIScreenMaintenance/btOk");
+        Assert.True(Application.isQuitting);
     }
 
     [Fact]
