@@ -589,7 +589,7 @@ public class UIPageFormation_SetUnit : UIPageAppBase
     
 		UIDataServantCellInfo[] cellList = _heroData.GetPartyServantInfo(-1);
 		for (int i = 0; i < cellList.Length; i++) {
-			if (cellList[i].Servant != _arrayServant[i].Servant) {
+			if ((cellList[i] != null ? cellList[i].Servant : null) != _arrayServant[i].Servant) {
 				return true;
 			}
 		}
@@ -609,7 +609,9 @@ public class UIPageFormation_SetUnit : UIPageAppBase
 
 		UIDataServantCellInfo[] cellList = _heroData.GetPartyServantInfo(-1);
 		for (int i = 0; i < cellList.Length; i++) {
-			cellList[i].SetServant(_arrayServant[i].Servant);
+			if (cellList[i] != null) {
+				cellList[i].SetServant(_arrayServant[i].Servant);
+			}
 		}
 		_heroData.CancelUpdate();
 
