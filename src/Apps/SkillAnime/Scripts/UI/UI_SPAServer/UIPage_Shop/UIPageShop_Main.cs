@@ -32,7 +32,7 @@ public class UIPageShop_Main : UIAnimatorPageAppBase {
 
 	private API_gacha_getList.result _gachaListResult;
     private API_chara_getSaleList.result _saleListResult;
-	private SelectGachaInfo _selectInfo;
+	private SelectGachaInfo _selectInfo = new SelectGachaInfo ();
 	private class SelectGachaInfo{
 		public int _gachaInfoIndex;
 	}
