@@ -293,9 +293,9 @@ public class UIObjectGacha_GachaMenu : SACustomBehaviour
     private String getShareWord()
     {
         var pageInfo = this._centerOnChild.centeredObject.GetComponent<UIObjectGacha_GachaInfo>().PageInfo;
-        var cnt = pageInfo.gachaList[0].pickupList.Count;
+        var cnt = 0 < pageInfo.gachaList.Count ? pageInfo.gachaList[0].pickupList.Count : 0;
         var nameList = new List<string>();
-        foreach (var chara in pageInfo.gachaList[0].pickupList)
+        foreach (var chara in pageInfo.gachaList.Take(1).SelectMany((gacha) => gacha.pickupList))
         {
             var charaName = chara.ITEM_NAME;
             var nameStarterPos = charaName.IndexOf('】');
