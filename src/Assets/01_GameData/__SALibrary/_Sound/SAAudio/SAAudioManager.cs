@@ -124,6 +124,11 @@ namespace WeldaNex
 		/// </summary>
 		private Dictionary<string, float> _audioPlayRequestTimeTable = new Dictionary<string, float>();
 
+		/// <summary>
+		/// 再生リクエスト中（再生開始前）のSAAudioPlayer
+		/// </summary>
+		private HashSet<SAAudioPlayer> _playRequestPlayers = new HashSet<SAAudioPlayer>();
+
 		#endregion Private Instance Fields
 
 		#region Private Instance Constructors
@@ -380,7 +385,7 @@ namespace WeldaNex
 			{
 				foreach (AudioData d in kvp.Value)
 				{
-					if (d._audioPlayer.States != AUDIO_STATAS.STOP)
+					if (d._audioPlayer.States != AUDIO_STATAS.STOP || Instance._playRequestPlayers.Contains(d._audioPlayer))
 					{
 						continue;
 					}
@@ -402,6 +407,7 @@ namespace WeldaNex
 
 		private System.Collections.IEnumerator PlayRoutine(SAAudioPlayer audioPlayer, bool useFade, float fadeTime)
 		{
+			_playRequestPlayers.Add(audioPlayer);
 			Update();
 
 			switch (audioPlayer.Type)
@@ -409,6 +415,7 @@ namespace WeldaNex
 				case AUDIO_TYPE.BGM:
 					if(audioPlayer.ResID == GetCurrentBGMResID())
 					{
+						_playRequestPlayers.Remove(audioPlayer);
 						yield break;
 					}
 
@@ -451,6 +458,7 @@ namespace WeldaNex
 					}
 					break;
 			}
+			_playRequestPlayers.Remove(audioPlayer);
 		}
 
 		private System.Collections.IEnumerator StopRoutine(SAAudioPlayer audioPlayer, bool useFade, float fadeTime)
