@@ -73,6 +73,7 @@ public class UIPageStageMaker_PlayDialog : UIAnimatorPageAppBase {
 
 	Sender						_sender;
 	API_maker_getStageInfo.stageInfo	_stageInfo;
+	bool						_isLoadFailed;
 	private static Color COLOR_GRAY				= new Color(0.5f, 0.5f, 0.5f);
 	private static Vector2 OTHERS_SHARE_BUTTON_POS = new Vector2(204f, 360f);
 
@@ -91,6 +92,7 @@ public class UIPageStageMaker_PlayDialog : UIAnimatorPageAppBase {
 		{
 			if(result.errorCode != 0){
 				AppDebug.LogError("Error: ErrorCode" + result.errorCode);
+				_isLoadFailed = true;
 				return;
 			}
 
@@ -108,7 +110,19 @@ public class UIPageStageMaker_PlayDialog : UIAnimatorPageAppBase {
 			SetStageEffectObject(_stageInfo.LIMIT_TURN, (_stageInfo.FIELD_EFFECT_DIV == (int)EFFECT_DIV.CROSSFIRE_TWICE), (_stageInfo.FIELD_EFFECT_DIV == (int)EFFECT_DIV.ATTRIBUTE_TWICE));
 		});
 
-		yield return new WaitWhile(() => _stageInfo == null);
+		yield return new WaitWhile(() => _stageInfo == null && !_isLoadFailed);
+
+		if(_isLoadFailed){
+			SAUtility.waitConditionsComplete(
+				() => {
+					return ContentRoot.IsStateIdle && ContentRoot.IsCurrent(this);
+				},
+				() => {
+					ContentRoot.BackPage();
+				}
+			);
+			yield break;
+		}
 
 		//ボタンの設定
 		SetButtonObject();
