@@ -129,10 +129,19 @@ public class UIPageCommon_TicketList : UIAnimatorPageAppBase
 			ContentRoot.BackPage();
 			break;
 		case "ShopButton":
-			(ContentRoot as SAUIOverFrameManager).PageOpenOverFrame("RES_ID_UIPAGEGEM", new UIPageGem.Sender
+			SAUIOverFrameManager overFrameManager = ContentRoot as SAUIOverFrameManager;
+			UIPageGem.Sender gemSender = new UIPageGem.Sender
 			{
 				CurrentTabDiv = UIPageGem.TAB_LIST.GOLD
-			});
+			};
+			if (overFrameManager != null)
+			{
+				overFrameManager.PageOpenOverFrame("RES_ID_UIPAGEGEM", gemSender);
+			}
+			else
+			{
+				ContentRoot.PageOpen("RES_ID_UIPAGEGEM", gemSender);
+			}
 			break;
 		}
 	}
