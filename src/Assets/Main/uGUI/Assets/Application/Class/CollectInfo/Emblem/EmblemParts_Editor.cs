@@ -94,7 +94,7 @@ public class EmblemParts_Editor : EmblemParts
     {
         get
         {
-            var colorInfo = PartsColorList.Find(col => col.COLOR == PartsSelectedColorType);
+            var colorInfo = (null != PartsColorList) ? PartsColorList.Find(col => col.COLOR == PartsSelectedColorType) : null;
             if (null != colorInfo)
             {
                 return colorInfo.ITEM_CODE;
@@ -110,7 +110,7 @@ public class EmblemParts_Editor : EmblemParts
     {
         get
         {
-            var colorInfo = PartsColorList.Find(col => col.COLOR == PartsSelectedColorType);
+            var colorInfo = (null != PartsColorList) ? PartsColorList.Find(col => col.COLOR == PartsSelectedColorType) : null;
             if (null != colorInfo)
             {
                 return "RES_ID_I" + colorInfo.FILE_PATH;
