@@ -32,7 +32,7 @@ namespace SkillCode0043
         {
             get
             {
-                return _infinity ? true : _reflectCount == 0;
+                return _infinity ? false : _reflectCount == 0;
             }
         }
 
