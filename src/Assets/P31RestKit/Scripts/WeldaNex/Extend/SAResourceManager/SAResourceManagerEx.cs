@@ -132,7 +132,7 @@ namespace WeldaNex
 
             public bool SetSprite(UISprite sprite)
             {
-                if (sprite.atlas != null && _spriteName == sprite.spriteName)
+                if (sprite.atlas == Atlas && _spriteName == sprite.spriteName)
                 {
                     return false;
                 }
