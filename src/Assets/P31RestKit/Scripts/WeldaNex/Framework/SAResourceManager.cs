@@ -376,7 +376,7 @@ namespace WeldaNex
                             if (isAsync)
                             {
                                 var resourceLoadRequest = Resources.LoadAsync<T>(resInfo._resourcePath);
-                                return SAUtility.waitConditionsCompleteObservable(() => !resourceLoadRequest.isDone)
+                                return SAUtility.waitConditionsCompleteObservable(() => resourceLoadRequest.isDone)
                                     .Subscribe(__ => callResult(observer, resourceLoadRequest.asset as T));
                             }
                             else
@@ -394,7 +394,7 @@ namespace WeldaNex
                                 {
                                     var resourceLoadRequest = bundle.LoadAssetAsync<T>(resInfo._resourceName);
 
-                                    SAUtility.waitConditionsCompleteObservable(() => !resourceLoadRequest.isDone)
+                                    SAUtility.waitConditionsCompleteObservable(() => resourceLoadRequest.isDone)
                                         .Subscribe(__ =>
                                         {
                                             callResult(observer, resourceLoadRequest.asset as T);
@@ -438,7 +438,7 @@ namespace WeldaNex
             {
                 var resultType = result.GetType();
 
-                if (type == resultType)
+                if (type.IsAssignableFrom(resultType))
                 {
                     callback(resInfo._resId, result, resInfo);
                 }
@@ -1127,6 +1127,7 @@ namespace WeldaNex
                     {
                         SAAssetBundleLoader.Instance.countDownRequest(bundleInfo._bundleName);
                         observer.OnNext(bundleInfo);
+                        observer.OnCompleted();
                     },
                     ex =>
                     {
