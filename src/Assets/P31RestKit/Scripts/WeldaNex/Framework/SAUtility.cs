@@ -228,7 +228,7 @@ namespace WeldaNex
 		/// </summary>
 		public static IObservable<Texture2D> CaptureScreenshot()
 		{
-			return Observable.NextFrame().Select(_ =>
+			return Observable.NextFrame(FrameCountType.EndOfFrame).Select(_ =>
 			{
 				var texture = new Texture2D(Screen.width, Screen.height);
 				texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
@@ -245,6 +245,11 @@ namespace WeldaNex
 			var renderTexture = new RenderTexture(background.width, background.height, 24);
 			var previous = RenderTexture.active;
 			RenderTexture.active = renderTexture;
+			Graphics.Blit(background, renderTexture);
+			GL.PushMatrix();
+			GL.LoadPixelMatrix(0, background.width, background.height, 0);
+			Graphics.DrawTexture(new Rect(0, 0, background.width, background.height), foreground);
+			GL.PopMatrix();
 			var result = new Texture2D(background.width, background.height);
 			result.ReadPixels(new Rect(0, 0, background.width, background.height), 0, 0);
 			result.Apply();
