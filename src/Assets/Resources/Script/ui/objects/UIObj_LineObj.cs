@@ -51,7 +51,7 @@ public class UIObj_LineObj : SACustomBehaviour
     public void setLinePosition(Vector3 from, Vector3 to)
     {
         length.Value = (to - from).magnitude;
-        angle.Value = Vector3.Angle(to - from, Vector3.left);
+        angle.Value = Vector3.Angle(to - from, Vector3.left) * (to.y > from.y ? -1f : 1f);
 
         CacheTransform.localPosition = (from + to)*0.5f;
     }
