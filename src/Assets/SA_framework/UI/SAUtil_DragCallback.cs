@@ -20,6 +20,7 @@ public class SAUtil_DragCallback : MonoBehaviour {
         if( flag )
         {
             _deltaSum = Vector2.zero;
+            _lastDelta = Vector2.zero;
         }
         else
         {
