@@ -58,10 +58,11 @@ public class SAUtil_HoldPressBtn: MonoBehaviour
         this.pressed = pressed;//callされてることを記録
 
         _nextTime = Time.realtimeSinceStartup + _intervalAction;
-        if( pressed && _actionFirstPress != null )
+        if( pressed )
         {
-            _actionFirstPress();
-            _posPress = new Vector3( transform.position.x, transform.position.y );
+            if( _actionFirstPress != null )
+                _actionFirstPress();
+            _posPress = transform.position;
         }
 
         if( !pressed )
