@@ -174,14 +174,6 @@ public class UIPageTitle_Main : UIPageCommon_LWFViewer
 			        }
 			    });
 			});
-			if (string.IsNullOrEmpty(AccountManager.UserID))
-			{
-			    SAManagerBase<AppTutorialManager>.Instance.StartTutorial(base.ContentRoot);
-			}
-			else
-			{
-			    CheckRegistAPI();
-			}
 			break;
 		case "btContact":
 			UIPageCommon_WebViewDialog.openDialog(base.ContentRoot, URL_LIST.GetURL(URL_DEF.INQUIRY));
