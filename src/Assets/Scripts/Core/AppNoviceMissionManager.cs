@@ -156,7 +156,7 @@ public class AppNoviceMissionManager : WeldaNex.SAManagerBase<AppNoviceMissionMa
                             }
                             else if (areaCode.ToString().Contains(AppNoviceMissionManager.QUEST_CODE_NOVICE_MISSION_TUTORIAL_SECOND.ToString()))
                             {
-                                compData.MapCode = AppNoviceMissionManager.QUEST_CODE_NOVICE_MISSION_TUTORIAL;
+                                compData.MapCode = AppNoviceMissionManager.QUEST_CODE_NOVICE_MISSION_TUTORIAL_SECOND;
                                 compData.SetBattleType(Competition_Data.BattleType.Novice);
                             }
                             else
