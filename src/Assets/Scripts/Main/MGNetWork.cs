@@ -5,6 +5,7 @@
 // (v_div 1 win, 2 lose, 3 draw; UIPageTitle_Main ends a given-up quest with v_div 2) and the end of watching.
 // SendCapture tells the server of a capture (quest/capture): the unit caught and the item it was caught with.
 // In a match against a person it trades each turn's input with the opponent (turnWait, then the battle log).
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;
@@ -107,10 +108,15 @@ public class MGNetWork : SACustomBehaviour
 		while (true)
 		{
 			API_pvp_turnWait.result wait = null;
-			Call<API_pvp_turnWait.result>(AppWWWManager.API.PVP_TURN_WAIT, param, result => wait = result);
-			while (wait == null)
+			bool failed = false;
+			Call<API_pvp_turnWait.result>(AppWWWManager.API.PVP_TURN_WAIT, param, result => wait = result, () => failed = true);
+			while (wait == null && !failed)
 			{
 				yield return null;
+			}
+			if (failed)
+			{
+				continue;
 			}
 			if (wait.give_up > 0)
 			{
@@ -125,11 +131,15 @@ public class MGNetWork : SACustomBehaviour
 		}
 
 		API_pvp_getBattleLog.result log = null;
-		Call<API_pvp_getBattleLog.result>(AppWWWManager.API.PVP_GET_BATTLE_LOG,
-			new Dictionary<string, string>() { { "battle_id", MGManager.BattleData.BTID.ToString() } }, result => log = result);
 		while (log == null)
 		{
-			yield return null;
+			bool failed = false;
+			Call<API_pvp_getBattleLog.result>(AppWWWManager.API.PVP_GET_BATTLE_LOG,
+				new Dictionary<string, string>() { { "battle_id", MGManager.BattleData.BTID.ToString() } }, result => log = result, () => failed = true);
+			while (log == null && !failed)
+			{
+				yield return null;
+			}
 		}
 		API_common.battleLog enemyLog = log.enemyBattleLog.Find(l => l.TURN == turn);
 		if (enemyLog == null)
@@ -174,5 +184,12 @@ public class MGNetWork : SACustomBehaviour
 		AppWWWManager.Instance.callWebAPIAsObservable<T>(api, param)
 			.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
 			.Subscribe(onResult);
+	}
+
+	private void Call<T>(AppWWWManager.API api, Dictionary<string, string> param, System.Action<T> onResult, System.Action onError)
+	{
+		AppWWWManager.Instance.callWebAPIAsObservable<T>(api, param)
+			.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
+			.Subscribe(onResult, ex => onError());
 	}
 }
