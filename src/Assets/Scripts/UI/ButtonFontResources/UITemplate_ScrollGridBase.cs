@@ -107,6 +107,7 @@ public class UITemplate_ScrollGridBase : WeldaNex.SACustomBehaviour {
         _gridPanel_grid.cellHeight = _gridSize.y;
         _gridPanel_grid.maxPerLine = _gridColmnLimit;
         _gridPanel_grid.pivot = _gridPivot;
+        _gridPanel_grid.arrangement = _gridArrangeMent;
 
 		// 中央寄せ
 		if (_isCenterOn) {
