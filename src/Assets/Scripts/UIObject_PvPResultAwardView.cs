@@ -319,6 +319,7 @@ public class UIObject_PvPResultAwordView : AppCustomBehaviour
         this._vmViewWidet.alpha = 1f;
         this._awardItemViewWidget.alpha = 1f;
         this._gaugeEffectRootObject.SetActive (false);
+        SAAudioManager.Stop (RES_ID_SE_UI_VALUEADD_LOOP, false, 2f);
 
         this._gradeLabel.text = this._awordInfo.afterGradeInfo.gradeName;
         VmValueChange(this._awordInfo.afterGradeInfo, this._awordInfo.afterVm);
