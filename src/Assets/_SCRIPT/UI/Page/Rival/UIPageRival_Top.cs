@@ -491,6 +491,10 @@ public class UIPageRival_Top : UIPageAppBase
 
 	private List<API_common.userInfo> SortFollowList(List<API_common.userInfo> list)
 	{
+		if (list == null)
+		{
+			return list;
+		}
 		switch (_currentType)
 		{
 		case SORT_TYPE.RATE_HIGH:
