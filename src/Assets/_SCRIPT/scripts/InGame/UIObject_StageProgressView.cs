@@ -57,6 +57,7 @@ public class UIObject_StageProgressView : AppCustomBehaviour
 
     private System.Collections.Generic.List<UIObject_WavePointer> _wavePointerList = new System.Collections.Generic.List<UIObject_WavePointer>();
     private System.Collections.Generic.List<UIObj_LineObj> _lineList = new System.Collections.Generic.List<UIObj_LineObj>();
+    private GameObject _cursorObj;
 
     private void Start()
     {
@@ -70,6 +71,10 @@ public class UIObject_StageProgressView : AppCustomBehaviour
                 // 表示中のポインタとラインを削除.
                 _wavePointerList.ForEach(waveInfoPointer => GameObject.Destroy(waveInfoPointer.gameObject));
                 _lineList.ForEach(line => GameObject.Destroy(line.gameObject));
+                if (_cursorObj != null)
+                {
+                    GameObject.Destroy(_cursorObj);
+                }
                 _wavePointerList.Clear();
                 _lineList.Clear();
 
@@ -122,6 +127,7 @@ public class UIObject_StageProgressView : AppCustomBehaviour
                         if (currentPointer != null)
                         {
                             GameObject cursorObj = CreateWork(zipedValue.CursorPrefab, _pointerRoot);
+                            _cursorObj = cursorObj;
                             UIObject_ProgressCursor cursor = cursorObj.GetComponent<UIObject_ProgressCursor>();
                             if (cursor == null)
                             {
