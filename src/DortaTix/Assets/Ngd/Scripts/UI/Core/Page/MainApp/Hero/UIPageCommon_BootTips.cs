@@ -87,7 +87,7 @@ public class UIPageCommon_BootTips : UIAnimatorPageAppBase
             _slider.value = _sender.Downloader.Progress;
         }
 
-        if (_sender.Downloader.IsComplete && _nextButton.gameObject.activeSelf == false)
+        if (_sender != null && _sender.Downloader != null && _sender.Downloader.IsComplete && _nextButton.gameObject.activeSelf == false)
         {
             _nextButton.gameObject.SetActive(true);
             gaugeRoot.SetActive(false);
