@@ -14,6 +14,7 @@ public class UIObject_PartsSettingView : SACustomBehaviour
     public List<UIObject_PartsListView> PartsListViewList { get { return _partsListViewList; } }
 
 	public SAResourceLoadHelper _loader;
+	bool _isForwardingSubscribed;
 
     Subject<EmblemParts_Editor> _onClickPartsCellSubject = new Subject<EmblemParts_Editor>();
     public IObservable<EmblemParts_Editor> OnClickPartsCellButton { get { return _onClickPartsCellSubject; } }
@@ -47,6 +48,7 @@ public class UIObject_PartsSettingView : SACustomBehaviour
                 partsListView._loader = _loader;
                 partsListView.PartsList = zipedValue.partsList;
                 partsListView.CellPrefab = zipedValue.cellPrefab;
+                if (_isForwardingSubscribed) return;
                 partsListView.OnClickPartsCellButton.Subscribe(parts =>
                 {
                     _onClickPartsCellSubject.OnNext(parts);
@@ -56,6 +58,7 @@ public class UIObject_PartsSettingView : SACustomBehaviour
                     _onChangeColorSelector.OnNext(parts);
 				});
             });
+            _isForwardingSubscribed = true;
         })
         .AddTo(this);
     }
