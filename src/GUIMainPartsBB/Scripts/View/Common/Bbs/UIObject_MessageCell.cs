@@ -173,6 +173,7 @@ public class UIObject_MessageCell : AppCustomBehaviour, IScrollableCell<object>
 				this._favoriteNumLabel.text = favoriteNum.ToString();
 				this._favoritedNumLabel.text = favoriteNum.ToString();
 			})
+					.AddTo(this._disposable)
 					.AddTo(this);
 
 			messageInfo.OnChangeIsFavoritedObservable
@@ -181,6 +182,7 @@ public class UIObject_MessageCell : AppCustomBehaviour, IScrollableCell<object>
 				this._unFavoritedView.SetActive(!isFavorited);
 				this._favoritedView.SetActive(isFavorited);
 			})
+					.AddTo(this._disposable)
 					.AddTo(this);
 		});
 
