@@ -12,7 +12,7 @@ public class MGDataAcquisitionManager  {
 		get { return instance; }
 	}
 
-	public void CreateInstance() {
+	public static void CreateInstance() {
 		instance = new MGDataAcquisitionManager();
 	}
 
