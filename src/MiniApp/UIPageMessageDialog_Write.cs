@@ -254,6 +254,7 @@ public class UIPageMessageDialog_Write : UIAnimatorPageAppBase {
 
 		_tweetTexture = _sender.TwitterPostTexture;
 		_setting.gameObject.SetActive(_sender.BettleID > 0);
+		_openSelectDialogButton.isEnabled = _sender.IsPermissionTargetChange;
 
 		//Twitter画像撮影方法の変更
 		if (_sender.TwitterPostTexture != null)
@@ -355,13 +356,14 @@ public class UIPageMessageDialog_Write : UIAnimatorPageAppBase {
 
 					var postAction = new LoadSequenceHandler(ContentRoot, ()=> {
 						System.Action okAcion = () => {
+							if (!isSuccess) return;
 							SAUtility.waitConditionsComplete(()=>ContentRoot.IsStateIdle && ContentRoot.IsCurrent(this), () => {
 								ContentRoot.BackPage();
 								_sender.OnPostMessage.Invoke();
 							});
 						};
 
-						UIPageCommon_OkDialog.openDialog(ContentRoot, isSuccess ? "投稿完了" : errorInfo.errorTitle,  isSuccess ? "コメント投稿完了しました" : errorInfo.errorMessage, false, okAcion);
+						UIPageCommon_OkDialog.openDialog(ContentRoot, isSuccess ? "投稿完了" : (errorInfo != null ? errorInfo.errorTitle : "投稿失敗"),  isSuccess ? "コメント投稿完了しました" : (errorInfo != null ? errorInfo.errorMessage : ""), false, okAcion);
 					}, postActionList.ToArray());
 					postAction.StartSequence();
 				}
