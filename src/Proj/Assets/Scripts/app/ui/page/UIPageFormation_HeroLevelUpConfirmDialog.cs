@@ -143,8 +143,10 @@ public class UIPageFormation_HeroLevelUpConfirmDialog : UIAnimatorPageAppBase
 
 	protected override void UIOnDelete()
 	{
-		if (sender != null && sender._deleteCallBack != null) {
-			sender._deleteCallBack();
+		if (sender != null) {
+			if (sender._deleteCallBack != null) {
+				sender._deleteCallBack();
+			}
 			if (sender._callback != null) {
 				sender._callback(_selected);
 			}
