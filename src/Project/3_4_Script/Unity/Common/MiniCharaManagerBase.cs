@@ -115,9 +115,11 @@ public class MiniCharaManagerBase : SACustomBehaviour {
 	/// ミニキャラ生成
 	/// </summary>
 	private IEnumerator LoadCoroutine() {
-        if (motionName == string.Empty)
+        if (motionName == "RES_ID_")
 		{
 			AppDebug.Log("ミニキャラのモーションファイル名指定がないので表示しません");
+			isLoading = false;
+			yield break;
 		}
         
 		if(motionName != oldMotionName)
