@@ -245,6 +245,7 @@ namespace SkillCode0010
 					
 					// 指定ターゲットへ規定回数分だけループ
 					int count = 0;
+					_atkEndCount = 0;
 					bool isProtect = false;
 					
 					if(targetFilterClone.RangeDIV == MGDef.TARGET_RANGE.SAME_COLUMN && IsCode0010Attack)
