@@ -80,14 +80,15 @@ namespace SkillCode0074
 
                 int changeCnt = 0;
                 int moveNum = target.FieldNumber;
+                FORCE_MOVE_TYPE moveType = _forceMoveId;
                 
                 if(_forceMoveId == FORCE_MOVE_TYPE.RANDOM){
                 int num = MGManager.NetworkRandom.GetRangeNumber((int)FORCE_MOVE_TYPE.PUSH, (int)FORCE_MOVE_TYPE.LEFT + 1);
-                _forceMoveId = (FORCE_MOVE_TYPE)Enum.Parse(typeof(FORCE_MOVE_TYPE), num.ToString());
+                moveType = (FORCE_MOVE_TYPE)Enum.Parse(typeof(FORCE_MOVE_TYPE), num.ToString());
 				}
-                target.CreateText(DetailText.getForceMoveTypeStrWard(_forceMoveId));
+                target.CreateText(DetailText.getForceMoveTypeStrWard(moveType));
 				
-					switch (_forceMoveId) {
+					switch (moveType) {
 					case FORCE_MOVE_TYPE.PUSH:
 						while(moveNum < 6){
 							if(!checkForcedMove(moveNum + 3, target.IsEnemy)) break;
