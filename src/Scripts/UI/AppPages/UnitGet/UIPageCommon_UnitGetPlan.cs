@@ -579,6 +579,41 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 										this._dispFilterState.Remove(filterthumb.ThumbInfo.ChrInfo.ITEM_CODE);
 									});
 
+									// 　新たにロックしたユニットのフィルターボタンを追加
+									result.lockList.Where(info => !this._dispFilterState.ContainsKey(info.charaInfo.ITEM_CODE)).ToList().ForEach(info =>
+									{
+										// 管理リストに追加
+										this._dispFilterState.Add(info.charaInfo.ITEM_CODE, new FilterState(this._filterCellList.Count + 1, true));
+
+										// フィルター表示用のアイコン生成
+										UICommonObject_PlaneThumbnail planeThumb = SACustomBehaviour.CreateWork(objIconPrefab, this._gridFilterRoot.transform).GetComponent<UICommonObject_PlaneThumbnail>();
+										planeThumb.transform.localScale = FILTER_THUMB_BASE_SCALE;
+										planeThumb.ThumbnailPrefab = objThumbnailPrefab;
+										planeThumb.ThumbInfo = new ParsedData_ServantUniq(info.charaInfo, null);
+
+										// イベントをバインド
+										planeThumb.OnClickThumbnailObservable.Subscribe(
+											thumbInfo =>
+											{
+												int itemCode = thumbInfo.ChrInfo.ITEM_CODE;
+												bool isEnable = this._dispFilterState.Count > 1;
+												isEnable &= this._dispFilterState.ContainsKey(itemCode);
+
+												if(isEnable)
+												{
+													if (this._currentCoroutine != null) StopCoroutine(this._currentCoroutine);
+													this.onFilterButton(itemCode);
+													this._currentCoroutine = StartCoroutine(this.setupLockList(this._planResult));
+												}
+											});
+
+										// 管理用に保持しておく
+										this._filterCellList.Add(planeThumb);
+
+										// 　追加した場合は状態をリセットする
+										isReset = true;
+									});
+
 									// 　リセットが必要な場合
 									if(isReset)
 									{
@@ -661,7 +696,7 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 	{
 		this._btShowAll.isEnabled = isEnabled;
 		this._btShowAll.SetState(isEnabled ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled, false);
-		this._btShowAll.GetComponentInChildren<UILabel>().color = isEnabled ? this._btShowAll.defaultColor : this._btShowAll.disabledColor;
+		this._btShowAll.GetComponentInChildren<UILabel>(true).color = isEnabled ? this._btShowAll.defaultColor : this._btShowAll.disabledColor;
 	}
 
 	/// <summary>
