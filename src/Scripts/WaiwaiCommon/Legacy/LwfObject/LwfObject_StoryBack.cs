@@ -84,6 +84,7 @@ public class LwfObject_StoryBack : SALWFObjectBase
 
 	public void PlayNextFrame()
 	{
+		_isInputWait = false;
 		GotoAndPlayMovie(ROOT_INSTANCE_NAME, RootNowFrame + 1);
 	}
 
