@@ -54,7 +54,7 @@ public class LwfObject_Tutorial : SALWFObjectBase
 
 	private void Awake()
 	{
-		OnTouchEndAsObservable().Subscribe(delegate
+		OnTouchEndAsObservable().Where(_ => _isPlayComplete).Subscribe(delegate
 		{
 			if (lwf[ROOT_INSTANCE_NAME].currentFrame < lwf[ROOT_INSTANCE_NAME].totalFrames - 1)
 			{
