@@ -534,10 +534,15 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 			});
 		});
 		API_battle_addUnitExp.heroResultInfo heroResultInfo = result.heroResultInfo;
-		API_common.charaInfo charaInfo = heroResultInfo.charaInfo;
+		API_common.charaInfo charaInfo = heroResultInfo?.charaInfo;
 		_objHeroMasteryView.SetActive(false);
 		SAUtility.waitConditionsComplete(() => _currentAnimState == ANIM_STATE.MASTERY_UPDATE, delegate
 		{
+			if (heroResultInfo == null)
+			{
+				_currentAnimState = ANIM_STATE.SHOW_BONUS_VIEW;
+				return;
+			}
 			UIWidget masteryWidget = _objHeroMasteryView.GetComponent<UIWidget>();
 			int before = charaInfo.INTERVAL_GET_EXP - heroResultInfo.GET_EXP;
 			int current = charaInfo.INTERVAL_GET_EXP;
