@@ -194,13 +194,13 @@ public class MGObject_Char3dView : SACustomBehaviour
 	private void STATUS_ERROR_OFF(STATUS_ERROR_FLAG statusFlag)
 	{
 		statusErrorList.Remove(statusFlag);
-		motionLayerWeight[(int)statusFlag] = 0f;
+		motionLayerWeight[(int)(statusFlag == STATUS_ERROR_FLAG.POISON_ENABLE ? MOTION_LAYER.AFFECT_POISON : MOTION_LAYER.AFFECT_YAKEDO)] = 0f;
 		if (statusErrorList.Count <= statusErrorCurrentEffectIndex) { statusErrorCurrentEffectIndex = 0; }
 	}
 	private void STATUS_ERROR_ON(STATUS_ERROR_FLAG statusFlag)
 	{
 		if (STATUS_ERROR_CHECK(statusFlag)) { return; }
-		motionLayerWeight[(int)statusFlag] = 0f;
+		motionLayerWeight[(int)(statusFlag == STATUS_ERROR_FLAG.POISON_ENABLE ? MOTION_LAYER.AFFECT_POISON : MOTION_LAYER.AFFECT_YAKEDO)] = 0f;
 		statusErrorList.Add(statusFlag);
 	}
 
@@ -875,9 +875,9 @@ public class MGObject_Char3dView : SACustomBehaviour
 				setMotion(MGDef.CHARA3D_MOTION.PETRIFIED_IN);
 			}
 		}else{
+			if (FLAG_CHECK( ref chrFlag, (int)CHAR_FLAG.STONE_ENABLE )) { FLAG_OFF( ref chrFlag, (int)CHAR_FLAG.STONE_ENABLE ); }
 			if (currentMotionIndex == MGDef.CHARA3D_MOTION.PETRIFIED_IN || currentMotionIndex == MGDef.CHARA3D_MOTION.PETRIFIED)
 			{
-				FLAG_OFF( ref chrFlag, (int)CHAR_FLAG.STONE_ENABLE );
 				setMotion(MGDef.CHARA3D_MOTION.PETRIFIED_OUT);
 			}
 		}
