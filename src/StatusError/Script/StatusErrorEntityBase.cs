@@ -25,6 +25,8 @@ namespace StatusError
                 : 
                 base(entity, affectOwner)
 		{
+			this._dbmaster = entity._dbmaster;
+			this._statusErrorDiv = entity._statusErrorDiv;
 		}
 		
 		public bool IsAttackEnable
