@@ -136,7 +136,7 @@ public class UIView_DataUpdate : MonoBehaviour
     /// <param name="isDown"></param>
     private void OnPress(bool isDown)
     {
-        onClickSubject.OnNext(0L);
+        if (isDown) onClickSubject.OnNext(0L);
     }
 
     #endregion
