@@ -106,8 +106,15 @@ namespace SkillCode0021
 
 			if (_hpParam <= 0 && _atkParam <= 0 && _spParam <= 0) yield break;
 
+			int baseHpParam = _hpParam;
+			int baseAtkParam = _atkParam;
+			int baseSpParam = _spParam;
+
             foreach (MGChrParam chr in targets)
             {
+                _hpParam = baseHpParam;
+                _atkParam = baseAtkParam;
+                _spParam = baseSpParam;
                 List<Skill.EntityBase> registList = chr.GetSelectEntity(MGDef.SKILL.SKILL_EFFECT_DIV.CODE0066_REGIST_DEBUFF);
                 if (registList.Count > 0)
                 {
