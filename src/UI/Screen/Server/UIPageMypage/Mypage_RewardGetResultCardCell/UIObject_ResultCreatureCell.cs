@@ -28,6 +28,7 @@ public class UIObject_ResultCreatureCell : SACustomBehaviour, IScrollableCell<ob
 	private UISprite _sprGetSkin = null;
 
 	private UICommonObject_CharacterThumbnail _thumbnail = null;
+	private UICommonObject_CharacterThumbnail _skinThumbnail = null;
 
 	private ReactiveProperty<GameObject> _cell = new ReactiveProperty<GameObject>();
 	private ReactiveProperty<API_common.getUnitResult> _servantProperty = new ReactiveProperty<API_common.getUnitResult>();
@@ -136,7 +137,11 @@ public class UIObject_ResultCreatureCell : SACustomBehaviour, IScrollableCell<ob
 				{
 					GameObject prefab = this._loader.Get<GameObject>(RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL);
 					UIWidget widget = this._objSkinThumbRoot.GetComponent<UIWidget>();
-					UICommonObject_CharacterThumbnail thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(prefab, widget, buttonEnabled: false);
+					if (this._skinThumbnail == null)
+					{
+						this._skinThumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(prefab, widget, buttonEnabled: false);
+					}
+					UICommonObject_CharacterThumbnail thumbnail = this._skinThumbnail;
 
 					thumbnail.CharacterInfo = CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(skinInfo);
 					thumbnail.CharacterInfo.OverrideFrameSpritePair = this._loader.Get<SAResourceManager.SpritePair>(RES_ID_COMMONUI_THUMB_FRAME_SKIN);
