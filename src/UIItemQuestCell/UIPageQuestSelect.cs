@@ -396,14 +396,14 @@ public class UIPageQuestSelect : UIPageAppBase
 			.ToArray()
 			.ForEachAsync( _ => 	// 処理全部入ったらメニューセルを閉じる
 				{
-					if( _sender != null )
+					if( _sender != null && _sender.MenuView != null )
 					{
 						_sender.MenuView.CloseOpenningCell();
 					}
 				})
 			.SelectMany( _ =>		// メニューセル戻るまで待つ
 				{
-					return (_sender!=null) ? _sender.MenuView.OnCloseCellObservable.Take(1) : Observable.Return( Unit.Default );
+					return (_sender!=null && _sender.MenuView!=null) ? _sender.MenuView.OnCloseCellObservable.Take(1) : Observable.Return( Unit.Default );
 				})
 			.Subscribe( _ => isFinishAnimation = true);		// 完了
 			
