@@ -146,6 +146,7 @@ public class UIObject_MypageBottleCell : AppCustomBehaviour{
 		SpriteResID = string.Empty;
 		var info = new API_user_mainPage.createInfo ();
 		info.SLOT_ID = _cellInfo.SLOT_ID;
+		info.STATUS = (int)CRYSTAL_CREATE_STATUS.UNGENERATED;
 		_cellInfo = info;
 	}    
 }
