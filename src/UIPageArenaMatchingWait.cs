@@ -335,7 +335,7 @@ public class UIPageArenaMatchingWait : UIPageCommon_LWFViewer {
                 this._playerHeroFilePath = result.joinHeroFilePath;
                 this._enemyHeroFilePath = result.heroFilePath;
 
-                this.StartGame(result.rndSeed, result.joinUserInfo, result.userInfo, result.deckName, result.joinDeckName);
+                this.StartGame(result.rndSeed, result.joinUserInfo, result.userInfo, result.joinDeckName, result.deckName);
             })
             .DoOnErrorRetryDialog(this.ContentRoot, "通信エラーが発生しました。リトライしますか？");
     }
