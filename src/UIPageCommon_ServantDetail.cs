@@ -678,6 +678,10 @@ public class UIPageCommon_ServantDetail : UIPageAppBase
 								settingResult.dustPoint = _haveCrystal;
 								ContentRoot.Stack.set(settingResult);
 							}
+							else
+							{
+								_isEnableButton = true;
+							}
 						},
 						ContentRoot)
 					}
