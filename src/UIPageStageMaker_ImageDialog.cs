@@ -149,6 +149,9 @@ public class UIPageStageMaker_ImageDialog : UIAnimatorPageAppBase
 		if (sender != null && sender._callback != null) {
 			sender._callback ();
 		}
+		if (sender != null && sender._deleteCallBack != null) {
+			sender._deleteCallBack ();
+		}
 	}
 	
 	protected override void GNaviSetting ()
