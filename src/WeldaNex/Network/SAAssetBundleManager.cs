@@ -28,7 +28,15 @@ namespace WeldaNex
 					{
 						return bundle as T;
 					}
-					return bundle == null ? null : bundle.LoadAsset(name) as T;
+					if (bundle == null)
+					{
+						www.Dispose();
+						return null;
+					}
+					var asset = bundle.LoadAsset(name) as T;
+					bundle.Unload(false);
+					www.Dispose();
+					return asset;
 				});
 		}
 	}
