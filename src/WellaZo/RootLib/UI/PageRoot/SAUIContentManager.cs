@@ -511,7 +511,7 @@ namespace WeldaNex
 
             var inst = CreatePage(_newPageInstancePrefab);
 
-            if (inst == null) yield break;
+            if (inst == null) { _newPageInstanceInfo = null; _newPageInstancePrefab = null; yield break; }
 
             _currentPage = inst.GetComponent<SAUIContentBase>();
             if (_currentPage != null)
