@@ -91,7 +91,7 @@ namespace WeldaNex
                 yield return 0;
             }
             _overFrameObject.ShowRequest();
-            while(!_overFrameObject.IsBusy)
+            while(_overFrameObject.IsBusy)
             {
                 yield return 0;
             }
