@@ -676,7 +676,10 @@ public class LwfObject_CharaMix : WeldaNex.SALWFObjectBase
     public void setGachaSelectResult(API_chara_selectOverlapProcessing.result result, int resultDiv)
     {
         API_common.getUnitResult unitResult = _getCreatureInfo.GetCurrentUnitData();
-        unitResult = result.LevelUpInfo.Clone();
+        if (result.LevelUpInfo != null)
+        {
+            unitResult = result.LevelUpInfo.Clone();
+        }
         SAStackManager.set("STACK_GET_CREATURE_RESULT", resultDiv);
 
         switch (resultDiv)
