@@ -518,7 +518,7 @@ public class MGChrParam {
 	// Chara.フィールド配置の確定処理
 	public void CleanUpEntryStatus()
 	{
-		if ( this._entryStatus != MGDef.UNIT_ENTRY_STATE.ENTRIED || this._entryStatus != MGDef.UNIT_ENTRY_STATE.NONE ) {
+		if ( this._entryStatus != MGDef.UNIT_ENTRY_STATE.NONE ) {
 			this._entryStatus = MGDef.UNIT_ENTRY_STATE.ENTRIED;
 			this.CleanUpDeadStatus();
 		}
