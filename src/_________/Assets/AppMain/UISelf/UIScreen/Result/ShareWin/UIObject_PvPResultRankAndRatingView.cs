@@ -285,6 +285,7 @@ public class UIObject_PvPResultRankAndRatingView : AppCustomBehaviour
         _rankViewWidget.alpha = 1f;
         _textViewWidget.alpha = 1f;
         _gaugeEffectRootObject.SetActive(false);
+        SAAudioManager.Stop(RES_ID_SE_UI_VALUEADD_LOOP, false, 2f);
         RatingValueChange(_rankInfo.afterRankInfo, _awordInfo.afterRating);
         _beforeRankSymbolSprite.alpha = 0f;
         _afterRankSymbolSprite.alpha = 1f;
