@@ -644,7 +644,7 @@ public class MGAIManager
 		if (resultList.Count > 1) {
 			resultList.Sort (
 				delegate(ChrMovePoint a, ChrMovePoint b) {
-					return (int)b.Point - (int)a.Point;
+					return b.Point.CompareTo(a.Point);
 				}
 			);
 		}
