@@ -32,6 +32,8 @@ public static class SkinShopInfoMapper
     /// </summary>
     public static SkinShopInfo ToSkinShopInfo(this API_common.skinInfo source, CharacterThumbnailInfo thumbnailInfo, ParsedData_ServantUniq parentServantData, SAResourceLoadHelper loader = null)
     {
+        loader = loader ?? new SAResourceLoadHelper();
+
         { // フレーム上書き
             string frameResID = "RES_ID_COMMONUI_THUMB_FRAME_SKIN";
             loader.Request<SAResourceManager.SpritePair>(frameResID);
