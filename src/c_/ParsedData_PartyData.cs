@@ -101,6 +101,9 @@ public class ParsedData_PartyData
         int index = 0;
 	    foreach (UIDataServantCellInfo cell in cellList) {
             if (cell == null || cell.Servant == null) {
+                if (cell == null) {
+                    _arrayParty[_selectPartyIndex][index] = new UIDataServantCellInfo ();
+                }
                 _arrayParty[_selectPartyIndex][index].SetServant(servant);
                 _updateFlag = true;
 	            break;
@@ -123,7 +126,7 @@ public class ParsedData_PartyData
 
         int index = 0;
         foreach (UIDataServantCellInfo cell in cellList) {
-            if (cell.Servant != null && cell._uniqID == servant._uniqID) {
+            if (cell != null && cell.Servant != null && cell._uniqID == servant._uniqID) {
                 _arrayParty[_selectPartyIndex][index].SetServant(null);
                 break;
             }
@@ -135,6 +138,9 @@ public class ParsedData_PartyData
     public void ClearServantData(){
         UIDataServantCellInfo[] cellList = _arrayParty[_selectPartyIndex];
         for(int ii = 0; ii < cellList.Length; ++ii){
+            if (cellList[ii] == null) {
+                continue;
+            }
             _arrayParty[_selectPartyIndex][ii].SetServant(null);
         }
         _updateFlag = true;
