@@ -43,7 +43,7 @@ public class UIDataServantCellInfo
 	}
 
 	public void SetHeroID(ParsedData_ServantUniq hero){
-		this._heroID = hero.Code;
+		this._heroID = (hero == null) ? -1 : hero.Code;
 		if (hero != null && _servant != null) {
 			_affinityCost = _servant.GetAffinityCost (hero);
 		}
