@@ -44,7 +44,7 @@ public class MGRandom{
             allRate +=rate;
         }
         
-        allRate = GetRangeNumber( 0 , allRate + 1);
+        allRate = GetRangeNumber( 1 , allRate + 1);
         
         int nowRatio = 0;
         for(int i = 0; i < ratioList.Count; i++){
