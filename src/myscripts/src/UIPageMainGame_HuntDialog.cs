@@ -124,6 +124,7 @@ public class UIPageMainGame_HuntDialog : UIAnimatorPageAppBase
 			{
 				_currentItem = itemObjList[0];
 			}
+			_itemIndex = itemObjList.IndexOf( _currentItem );
 
 			// 対象のアイテムを中央に来るようにして
 			_center.CenterOn( _currentItem.gameObject.transform );
@@ -158,6 +159,7 @@ public class UIPageMainGame_HuntDialog : UIAnimatorPageAppBase
 
 		MGObject_HuntItem item = gm.GetComponent<MGObject_HuntItem>();
 		_currentItem = item;
+		_itemIndex = Mathf.Max( 0, itemObjList.IndexOf( _currentItem ) );
 
 		// 対象のアイテムを設定する
 		MGManager.TurnInputData.SetHuntItemID( _currentItem.ItemData.ITEM_CODE );
@@ -247,6 +249,8 @@ public class UIPageMainGame_HuntDialog : UIAnimatorPageAppBase
 			itemObjList.Remove( removeItem );
 			GameObject.Destroy( removeItem.gameObject );
 		}
+
+		_itemIndex = Mathf.Min( _itemIndex, Mathf.Max( 0, itemObjList.Count - 1 ) );
 
 		// リスト再設定
 		_grid.repositionNow = true;
