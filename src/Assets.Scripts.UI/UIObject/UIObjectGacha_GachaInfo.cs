@@ -117,8 +117,8 @@ public class UIObjectGacha_GachaInfo : SACustomBehaviour
         _ticketInfo1 = ticketInfo1;
         _ticketInfo6 = ticketInfo6;
 
-        var startDate = _pageInfo.gachaList[0].START_DATE;
-        var endDate = _pageInfo.gachaList[0].END_DATE;
+        var startDate = 0 < _pageInfo.gachaList.Count ? _pageInfo.gachaList[0].START_DATE : null;
+        var endDate = 0 < _pageInfo.gachaList.Count ? _pageInfo.gachaList[0].END_DATE : null;
 
         _id = id;
 
@@ -158,7 +158,7 @@ public class UIObjectGacha_GachaInfo : SACustomBehaviour
         }
 
         // ピックアップサーバントがいない場合はPickupのルートを非表示にして下の官位を無理やり上に埋める
-        if (_pageInfo.gachaList[0].pickupList.Count == 0)
+        if (_pageInfo.gachaList.Count == 0 || _pageInfo.gachaList[0].pickupList.Count == 0)
         {
             _pickupeRoot.gameObject.SetActive(false);
         }
@@ -168,7 +168,7 @@ public class UIObjectGacha_GachaInfo : SACustomBehaviour
             return this._loader.IsLoadEnd && contentMng.IsLoadEnd;
         }, () =>
         {
-            for (int i = 0; i < _pageInfo.gachaList[0].pickupList.Count; ++i)
+            for (int i = 0; 0 < _pageInfo.gachaList.Count && i < _pageInfo.gachaList[0].pickupList.Count; ++i)
             {
                 var pickup = CreateWork(_pickup.gameObject, _pickupCreatureRoot.gameObject.transform).GetComponent<UIObjectGacha_PickupServant>();
 
