@@ -239,7 +239,7 @@ public class UIPageStageMaker_CreateField : UIPageStageMaker_CreateBase
 			.Select(array => array.OrderBy(info => info.startNum).Select(info => info.result))
 				.Select(resultList => new API_unit_getList.result(){
 					total = resultList.Sum(result => result.total),
-					aryCharaInfo = resultList.Select(result => result.aryCharaInfo).Aggregate((l1, l2) => l1.Concat(l2).ToList())
+					aryCharaInfo = resultList.SelectMany(result => result.aryCharaInfo).ToList()
 			});
 	}
 }
