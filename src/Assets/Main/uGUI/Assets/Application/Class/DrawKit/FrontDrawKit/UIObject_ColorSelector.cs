@@ -52,7 +52,7 @@ public class UIObject_ColorSelector : SACustomBehaviour
         {
             var colorCell = _objColorCellList[i];
             var colorType = i + 1;
-            var colorInfo = emblemParts.PartsColorList.Find(info => info.COLOR == colorType);
+            var colorInfo = (null != emblemParts.PartsColorList) ? emblemParts.PartsColorList.Find(info => info.COLOR == colorType) : null;
 
             colorCell.IsButtonEnable = (null != colorInfo);
             colorCell.IsSelected = (selected == colorType);
