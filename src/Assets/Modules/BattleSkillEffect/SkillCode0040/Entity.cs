@@ -32,7 +32,7 @@ namespace SkillCode0040
         {
             get
             {
-                return _infinity ? true : _defenceCount == 0;
+                return _infinity ? false : _defenceCount == 0;
             }
         }
 
