@@ -42,6 +42,16 @@ public class FormationTests
     }
 
     [Fact]
+    public void AUserWithNoUnitsStillGetsTheFormationPage()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("unit/getListSetting", "{\"total\": 0}")));
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+        Assert.Equal("Hero", Label(Cell + "/Info/labelHeroName"));
+        Assert.Empty(GameBoot.Sent("unit/getList"));
+    }
+
+    [Fact]
     public void AnEmptyDeckNameIsRefusedAndATypedOneIsSent()
     {
         ToParty();
