@@ -39,6 +39,15 @@ public class StageMakerTests
             Assert.Contains(value, sent);
     }
     [Fact]
+    public void AStageWhoseInfoIsRefusedLeavesItsDialogForTheList()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("maker/getStageInfo", "{\"errorCode\": 1}")));
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/StageMakerCell");
+        GameBoot.Tap(Pages + "UIPageStageMaker_Top/MyStageButton");
+        GameBoot.Tap(Pages + "UIPageStageMaker_MyStageTop/ScrollRoot/ScrollView/UIObject_StageMakeCell(Clone)");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageStageMaker_MyStageTop") && TextScreen.Find(Pages + "UIPageStageMaker_PlayDialog") == null, 1200), TextScreen.Snapshot());
+    }
+    [Fact]
     public void AStagePublishedFromMyStagesShowsItsDialog()
     {
         GameBoot.ToMyPage();
