@@ -34,6 +34,15 @@ public class ShopTests
         Assert.Equal("12", TextScreen.Find(Pages + "UIPageCommon_ServantDetail/Front/_labelHp").GetComponent<UILabel>().text);
     }
 
+    [Fact]
+    public void ABoxWithNoGachaStillOpensItsShareDialog()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("gacha/getList", "{\"gachaPageList\": [{\"GACHA_NAME\": \"Closed\", \"PAGE_DIV\": 1, \"OBJECT_FILE_PATH\": \"90300001\", \"gachaList\": []}]}")));
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ShopCell");
+        GameBoot.Tap(Gacha + "btnShare");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageCommon_ShareDialog"), 600), TextScreen.Snapshot());
+    }
+
     const string GemPages = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/";
     const string GemCell = GemPages + "UIPageGem/List/ScrollView/UIObjectGemCell(Clone)/";
 
