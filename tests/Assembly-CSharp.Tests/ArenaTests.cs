@@ -15,8 +15,10 @@ public class ArenaTests
         return TextScreen.Find(path).GetComponent<UILabel>().text;
     }
 
-    [Fact]
-    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleIsPlayedAgainstTheOtherPlayersTurnsToItsEndAndTheResultShowsTheRating()
+    const string Board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
+
+    // my page to the PvP battle's first input: the arena, the character select, the matching and versus, the placement
+    static void ToBattle()
     {
         GameBoot.ToMyPage();
         GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/PvPCell");
@@ -40,14 +42,18 @@ public class ArenaTests
         // both sides as pvp/formationWait placed them
         Assert.Equal(3, MGManager.BattleInfo.FieldPlayers[0].FieldNumber);
         Assert.Equal(4, MGManager.BattleInfo.FieldEnemies[0].FieldNumber);
+    }
 
+    [Fact]
+    public void AnArenaChosenFromMyPageIsMatchedAndItsBattleIsPlayedAgainstTheOtherPlayersTurnsToItsEndAndTheResultShowsTheRating()
+    {
+        ToBattle();
 
         // each turn the hero goes to the rival's line; the rival's moves come from the server (pvp/turnWait, pvp/getBattleLog)
         for (int turn = 0; turn < 8 && !MGManager.PhaseManager.IsBattleFinished; turn++)
         {
             int hero = MGManager.BattleInfo.FieldPlayers[0].FieldNumber, line = MGManager.BattleInfo.FieldEnemies[0].FieldNumber / 3;
-            const string board = "3D_Root/MGObject_FloorRoot(Clone)/Player/Panel";
-            GameBoot.Drag(board + hero, board + (line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3)));
+            GameBoot.Drag(Board + hero, Board + (line * 3 + (hero / 3 != line ? hero % 3 : (hero + 1) % 3)));
             Assert.True(Engine.RunUntil(() => MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT || MGManager.PhaseManager.IsBattleFinished, 3000), "the turn never ended");
             if (turn == 0) Assert.NotEqual(4, MGManager.BattleInfo.FieldEnemies[0].FieldNumber);
         }
@@ -62,6 +68,18 @@ public class ArenaTests
         Assert.True(Engine.RunUntil(() => TextScreen.Find(result + "Rank/labelTotalRating") != null && Label(result + "Rank/labelTotalRating") == "1512.5", 3000), TextScreen.Snapshot());
         Assert.Equal("+12.0", Label(result + "Booty/labelRating"));
         Assert.Equal("Bまであと87.5", Label(result + "Rank/labelNextRank"));
+    }
+
+    [Fact]
+    public void ATurnWhoseExchangeFailsWhileTheServerErrsGoesOnWhenItAnswersAgain()
+    {
+        ToBattle();
+        GameBoot.ServerHeader("{\"authFlg\":1,\"errorCode\":3006}");
+        GameBoot.Drag(Board + 3, Board + 4);
+        // pvp/turnWait fails through its retries and is asked again
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("pvp/turnWait").Length > 3, 3000), "pvp/turnWait was not asked again");
+        GameBoot.ServerHeader(null);
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("pvp/getBattleLog").Length > 0 && MGManager.PhaseManager.NowPhase == MGDef.PHASE.INPUT, 3000), "the turn never ended");
     }
 
     [Fact]
