@@ -12,9 +12,9 @@ public class MessageTests
     const string Write = Pages + "UIPageMessageDialog_Write";
 
     // my page's ButtonBBS (the world board), then its write button
-    static void ToWrite()
+    static void ToWrite(string serverData = null)
     {
-        GameBoot.ToMyPage();
+        GameBoot.ToMyPage(serverData);
         GameBoot.Tap(GameBoot.MyPage + "/ButtonBBS");
         Assert.True(Engine.RunUntil(() => TextScreen.Find(View + "/ScrollRoot/ScrollView/UIObject_MessageCell(Clone)") != null, 600), TextScreen.Snapshot());
         Assert.Equal(new[] { "Rival", "Player", "Mentor" }, GameObject.Find(View).GetComponentsInChildren<UIObject_MessageCell>().Select(c => c.MessageInfo.OwnerName));
@@ -41,6 +41,19 @@ public class MessageTests
         Assert.Contains("bbs_type=0&target_cd=2001&body=Good game!", Assert.Single(GameBoot.Sent("bbs/sendMessage")));
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageCommon_OkDialog"), 600), TextScreen.Snapshot());
         Assert.Equal("コメント投稿完了しました", TextScreen.Find(Pages + "UIPageCommon_OkDialog/labelMessage").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void APostThatTheServerRefusesKeepsTheWritePage()
+    {
+        ToWrite(GameBoot.ServerDataWith(("bbs/sendMessage", "{\"SuccessFlg\": 0}")));
+        GameBoot.Type(Write + "/inputMessage", "Good game!");
+        GameBoot.Tap(Write + "/PostButton");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageCommon_OkDialog"), 600), TextScreen.Snapshot());
+        Assert.Equal("投稿失敗", TextScreen.Find(Pages + "UIPageCommon_OkDialog/labelTitle").GetComponent<UILabel>().text);
+        GameBoot.Tap(Pages + "UIPageCommon_OkDialog/btOk");
+        Engine.RunFrames(300);
+        Assert.True(GameBoot.Idle(Write), TextScreen.Snapshot());
     }
 
     [Fact]
