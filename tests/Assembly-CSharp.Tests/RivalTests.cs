@@ -54,4 +54,14 @@ public class RivalTests
         Assert.Contains("bbs_type=0&target_cd=2&", Assert.Single(GameBoot.Sent("bbs/getMessageList")));
         Assert.Equal(3, GameObject.Find(Board).GetComponentsInChildren<UIObject_MessageCell>().Length);
     }
+
+    [Fact]
+    public void ATabWhoseUserListIsNullShowsNoUsers()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("follow/search", "{\"userList\": null}")));
+        GameBoot.Tap(GameBoot.MyPage + "/ButtonMissionView");
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIPageCommon_StrategistNote/btDeckNote");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Top) && TextScreen.Find(Top + "/labelRivalCount") != null && !string.IsNullOrEmpty(Label(Top + "/labelRivalCount")), 3000), TextScreen.Snapshot());
+        Assert.Equal("ライバル数 0/30", Label(Top + "/labelRivalCount"));
+    }
 }
