@@ -204,6 +204,25 @@ public class QuestTests
     }
 
     [Fact]
+    public void TheExperienceOfAResultWithoutTheHerosMasteryStillEndsBackAtTheQuestSelect()
+    {
+        // battle/addUnitExp with no heroResultInfo (the hero's mastery view hidden): its bonuses still run to the close
+        ToStageProgress(GameBoot.ServerDataWith(("battle/addUnitExp", "{\"heroResultInfo\": null}")));
+        const string dialog = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageGiveUpDialog";
+        Tap(Progress + "/EscapeButton", dialog);
+        GameBoot.Tap(dialog + "/DecisionButton");
+        for (int i = 0; i < 2; i++)
+        {
+            GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_CharaMix/LWF/lwf_CharaMix/UI/btNext");
+            GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_ServantDetail/btCancelFront");
+        }
+        const string exp = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenResult/Pages/UIPageCommon_GetExp/";
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(exp + "btClose") != null, 3000), TextScreen.Snapshot());
+        GameBoot.Tap(exp + "btClose");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle("WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/UIPageStageSelect"), 6000), TextScreen.Snapshot());
+    }
+
+    [Fact]
     public void MyPagesHeroesCellListsItsMapsRefusesTheLockedOneWithItsTipAndOpensAStageOfTheOther()
     {
         GameBoot.ToMyPage();
