@@ -21,8 +21,17 @@ public class QuestTests
 
     const string Progress = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenStageProgress/Pages/UIPageStageProgress";
 
+    const string Select = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenCharacterSelect/Pages/UIPageCharacterSelect";
+
     // From my page by taps to the first stage's progress, before its first battle
     static void ToStageProgress(string serverData = null)
+    {
+        ToCharacterSelect(serverData);
+        Tap(Select + "/btOk", Progress);
+    }
+
+    // From my page by taps to the first stage's character select
+    static void ToCharacterSelect(string serverData = null)
     {
         GameBoot.ToMyPage(serverData);
         Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/ExpeditionCell", MyPage + "UIPageQuestSelect");
@@ -36,10 +45,18 @@ public class QuestTests
         const string talk = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenTalkStory/Pages/UIPageTalk_StoryLWFBack";
         Tap(MyPage + "UIPageStageCostCheck/OKButton", talk);
         for (int i = 0; i < 3; i++) GameBoot.Tap(talk + "/btNext");
-        const string select = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenCharacterSelect/Pages/UIPageCharacterSelect";
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle(select), 3000), TextScreen.Snapshot());
-        Assert.False(TextScreen.Find(select + "/Characters/character2").GetComponent<UIButton>().isEnabled); // not for this stage
-        Tap(select + "/btOk", Progress);
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Select), 3000), TextScreen.Snapshot());
+        Assert.False(TextScreen.Find(Select + "/Characters/character2").GetComponent<UIButton>().isEnabled); // not for this stage
+    }
+
+    [Fact]
+    public void TheQuestSelectThatTheCharacterSelectGoesBackToClosesForTheGNavisBack()
+    {
+        // the quest select opened without my page's menu (its sender has no MenuView) closes
+        ToCharacterSelect();
+        const string quests = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/";
+        Tap(Select + "/btBack", quests + "UIPageQuestSelect");
+        Tap(quests + "UIOverPageGNavi_Main/Footer/Buttons/btBack", GameBoot.MyPage);
     }
 
     // From my page by taps to the first stage's battle, waiting for input
