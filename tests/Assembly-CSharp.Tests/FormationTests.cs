@@ -106,6 +106,23 @@ public class FormationTests
     }
 
     [Fact]
+    public void AUnitsLevelUpThatTheServerRefusesLeavesItsDetailToBeClosed()
+    {
+        GameBoot.ToMyPage(GameBoot.ServerDataWith(("unit/levelUp", @"{""successFlg"": 0}")));
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+        GameBoot.Tap(Cell + "/Info/Deck/Units/Slot1/UICommonObject_CharacterThumbnail(Clone)");
+        const string Detail = Pages + "UIPageCommon_ServantDetail";
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail), 1200), TextScreen.Snapshot());
+        GameBoot.Tap(Detail + "/Front/btFrontToBack");
+        GameBoot.Tap(Detail + "/Back/btUseCrystal");
+        GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
+        Assert.True(Engine.RunUntil(() => GameBoot.Sent("unit/levelUp").Length > 0 && GameBoot.Idle(Detail), 600), TextScreen.Snapshot());
+        GameBoot.Tap(Detail + "/Back/btCancelBack");
+        Assert.True(Engine.RunUntil(() => TextScreen.Find(Detail) == null && GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+    }
+
+    [Fact]
     public void ThePartysShareDialogSavesItsScreenshotAndGoesBackToTheParty()
     {
         ToParty();
