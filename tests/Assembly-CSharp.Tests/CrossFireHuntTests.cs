@@ -143,6 +143,21 @@ public class CrossFireHuntTests
     }
 
     [Fact]
+    public void AReopenedHuntStartsOnTheCageChosenBeforeAndItsLeftArrowGoesBackToTheNet()
+    {
+        BattleTests.StartBattle();
+        const string dialog = "UIPageMainGame_HuntDialog/";
+        GameBoot.Tap(Buttons + "btHunt");
+        GameBoot.Tap(Pages + dialog + "Frame/btAllowRight");
+        GameBoot.Tap(Pages + dialog + "btCancel");
+        Assert.True(Engine.RunUntil(() => !Shown("UIPageMainGame_HuntDialog"), 300), "the cancelled dialog stayed");
+        GameBoot.Tap(Buttons + "btHunt");
+        Assert.Equal(MGManager.BattleData.BattleInfo.captureItemInfo[1].ITEM_CODE, MGManager.TurnInputData._huntItemID); // the cage
+        GameBoot.Tap(Pages + dialog + "Frame/btAllowLeft");
+        Assert.Equal(MGManager.BattleData.BattleInfo.captureItemInfo[0].ITEM_CODE, MGManager.TurnInputData._huntItemID); // the net
+    }
+
+    [Fact]
     public void AHuntAimedAtARivalThatCannotBeCapturedMarksItSpendsTheItemAndCatchesNothing()
     {
         BattleTests.StartBattle(info => info.enemyDeckInfo[0].CAPTURE_FLG = 0);
