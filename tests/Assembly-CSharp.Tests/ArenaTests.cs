@@ -30,6 +30,7 @@ public class ArenaTests
         const string versus = Pages + "UIPageCommon_Matching_Vs/lwf_Matching_Vs/";
         Assert.True(Engine.RunUntil(() => TextScreen.Find(versus + "Enemy/labelName") != null && Label(versus + "Enemy/labelName") == "Rival", 3000), TextScreen.Snapshot());
         Assert.Equal("15005", Label(versus + "Player/labelRating"));
+        Assert.Equal("My deck", Label(versus + "Player/labelDeck"));
         Assert.Contains("a_cd=1", GameBoot.Sent("pvp/getOpponentList")[0]);
         Assert.StartsWith("b_id=301&", GameBoot.Sent("pvp/joinGame")[0]);
 
