@@ -59,14 +59,14 @@ public class UIObjectGacha_PickupServant : SACustomBehaviour
 
     void Start()
     {
-        this._charaInfo.WhereNotNull().Subscribe((zipedValue) =>
+        this._charaInfo.WhereNotNull().Subscribe((charaInfo) =>
         {
-            this._cell.WhereNotNull().Subscribe((zipedValue2) =>
+            this._cell.WhereNotNull().Subscribe((cellPrefab) =>
             {
                 if (this.Thumbnail == null)
                 {
                     UIWidget parent = this._objThumbnail.GetComponent<UIWidget>();
-                    this._thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(zipedValue2, parent, false, false, true, false, false, true);
+                    this._thumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(cellPrefab, parent, false, false, true, false, false, true);
                     this.Thumbnail.CharacterInfo = CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(this._charaInfo.Value, null);
 
                     this._objThumbnail.AddComponent<UIDragScrollView>();
