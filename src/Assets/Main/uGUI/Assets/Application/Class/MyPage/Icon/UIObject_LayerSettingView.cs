@@ -92,8 +92,7 @@ public class UIObject_LayerSettingView : SACustomBehaviour
 					.Where(dropCell => dropCell != null)
 					.Subscribe(dropCell => {
 						var tmp = dropCell.PartsInfo;
-						var tmp2 = layerCell.PartsInfo;
-						dropCell.PartsInfo = tmp2;
+						dropCell.PartsInfo = layerCell.PartsInfo;
 						layerCell.PartsInfo = tmp;
 
 						_editLayerInfoListProperty.Value = 
