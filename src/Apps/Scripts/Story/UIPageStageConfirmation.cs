@@ -251,7 +251,6 @@ public class UIPageStageConfirmation : UIAnimatorPageAppBase
 			UIPageGem_Premium.OpenDialog(base.ContentRoot, 0, false);
 			break;
 		}
-		return;
 	}
 
 	private void QuestStart(SelectStageInfo stageInfo)
@@ -330,7 +329,7 @@ public class UIPageStageConfirmation : UIAnimatorPageAppBase
 	public static LoadSequenceHandler QuestStartSequence(int mapCode, SelectStageInfo stageInfo, SAUIContentManager ContentRoot)
 	{
 		Competition_Data data = new Competition_Data();
-		LoadSequenceHandler handler = new LoadSequenceHandler(ContentRoot, delegate
+		return new LoadSequenceHandler(ContentRoot, delegate
 		{
 			data.StageInfo = stageInfo;
 			data.SetBattleType(Competition_Data.BattleType.Quest);
@@ -357,7 +356,6 @@ public class UIPageStageConfirmation : UIAnimatorPageAppBase
 				data.AreaID = result.stage_id;
 			}, ContentRoot)
 		});
-		return handler;
 	}
 	public static void StartCharaSelect(int mapCode, SelectStageInfo stageInfo, SAUIContentManager ContentRoot)
 	{
