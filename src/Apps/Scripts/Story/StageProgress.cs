@@ -165,7 +165,6 @@ public class UIPageStageProgress : UIPageAppBase
 			UIPageMessageDialog_MessageView_BBS.OpenDialog(base.ContentRoot, new MessageTargetInfo(MessageTargetCodeDiv.Quest, this._battleData.StageInfo.StageID, this._battleData.StageInfo.Title));
 			break;
 		}
-		return;
 	}
 
 	protected override bool OnStateIdle_OtherPageOpenCheck()
