@@ -182,14 +182,12 @@ public class UIPageStageConfirmation : UIAnimatorPageAppBase
             }
 		}
 		yield return 0;
-		yield break;
 	}
 
 	protected override IEnumerator ResumeUI()
 	{
 		yield return UpdateIsPremium();
 		yield return base.ResumeUI();
-		yield break;
 	}
 
 	private IEnumerator UpdateIsPremium()
