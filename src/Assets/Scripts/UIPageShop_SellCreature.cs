@@ -97,13 +97,13 @@ public class UIPageShop_SellCreature : UIPageAppBase
 		string text = string.Empty;
 		if (saleCharaInfo.saleLimitCount > 0)
 		{
-			bool flag = saleCharaInfo.remainSaleCount > 0;
-			string text2 = (!flag) ? "FF0000" : "FFFFFF";
+			bool hasRemainingSales = saleCharaInfo.remainSaleCount > 0;
+			string color = (!hasRemainingSales) ? "FF0000" : "FFFFFF";
 			text = string.Concat(new object[]
 			{
 				text,
 				"[",
-				text2,
+				color,
 				"]残り回数 : ",
 				saleCharaInfo.remainSaleCount,
 				" / ",
@@ -113,13 +113,13 @@ public class UIPageShop_SellCreature : UIPageAppBase
 		}
 		text = text + "[EEA902FF]" + this.getLimitDateTExt(saleCharaInfo.endDate).Replace(" ", "\n") + "[-]";
 		serventIcon.setLimitDateText(text);
-		bool flag2 = saleCharaInfo.charaInfo.CHARA_ID != 0;
-		if (!flag2)
+		bool isOwned = saleCharaInfo.charaInfo.CHARA_ID != 0;
+		if (!isOwned)
 		{
 			serventIcon.SetOtherLabelText = "未所持";
 		}
-		serventIcon.ShowOtherLabel = !flag2;
-		serventIcon.setButtonActive(flag2);
+		serventIcon.ShowOtherLabel = !isOwned;
+		serventIcon.setButtonActive(isOwned);
 	}
 
 	protected override void GNaviSetting()
@@ -221,11 +221,11 @@ public class UIPageShop_SellCreature : UIPageAppBase
 				this._totalDustPoint = sellResult.afterDustPoint;
 				this._labelCurrentCrystalNum.text = this._totalDustPoint.ToString();
 				servantIcon.SetUpServant(new ParsedData_ServantUniq(sellResult.charaInfo, null), true, true);
-				API_chara_getSaleList.SaleCharaInfo saleCharaInfo3 = this._saleInfo.saleCharaList.Find((API_chara_getSaleList.SaleCharaInfo saleInfo) => saleInfo.charaInfo.ITEM_CODE == servantIcon.ServantUniq.ChrInfo.ITEM_CODE);
-				saleCharaInfo3.charaInfo = sellResult.charaInfo;
-				saleCharaInfo3.sellingPrice = 0;
-				saleCharaInfo3.enableSaleFlg = 0;
-				saleCharaInfo3.remainSaleCount = limitCountResult;
+				API_chara_getSaleList.SaleCharaInfo soldCharaInfo = this._saleInfo.saleCharaList.Find((API_chara_getSaleList.SaleCharaInfo saleInfo) => saleInfo.charaInfo.ITEM_CODE == servantIcon.ServantUniq.ChrInfo.ITEM_CODE);
+				soldCharaInfo.charaInfo = sellResult.charaInfo;
+				soldCharaInfo.sellingPrice = 0;
+				soldCharaInfo.enableSaleFlg = 0;
+				soldCharaInfo.remainSaleCount = limitCountResult;
 				this.cellIsInScreen(servantIcon, null);
 				UIPageCommon_OkDialog.openDialog(base.ContentRoot, "スポイル結果", "解放値をスポイルし、\n魂結晶に還元しました。", false, null, string.Empty);
 				break;
@@ -233,10 +233,7 @@ public class UIPageShop_SellCreature : UIPageAppBase
 			case 3005:
 			{
 				AppDebug.Log("-------------");
-				AppWWWManager instance = SAManagerBase<AppWWWManager>.Instance;
-				AppWWWManager.API value = AppWWWManager.API.CHARA_SELLCHARA;
-				Dictionary<string, string> parameters = new Dictionary<string, string>();
-				instance.callWebAPIAsObservable<API_chara_getSaleList.result>(value, parameters).Subscribe(delegate(API_chara_getSaleList.result result)
+				SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_chara_getSaleList.result>(AppWWWManager.API.CHARA_SELLCHARA, new Dictionary<string, string>()).Subscribe(delegate(API_chara_getSaleList.result result)
 				{
 					AppDebug.Log("result = " + result);
 					this._saleInfo = result;
