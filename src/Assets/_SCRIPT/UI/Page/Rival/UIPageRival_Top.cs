@@ -169,12 +169,12 @@ public class UIPageRival_Top : UIPageAppBase
 		}
 		_tabListObject.InitTabList(_tabList);
 		_currentTab = _tabList[0];
-		foreach (KeyValuePair<RIVAL_TAB_LIST, int> item2 in _followerDivList)
+		foreach (KeyValuePair<RIVAL_TAB_LIST, int> followerDiv in _followerDivList)
 		{
 			_loadSequenceHandlerList.Add(new LoadSequenceHandler(ContentRoot, new WebAPICallHandler<API_follow_search.result>(new Dictionary<string, string> { 
 			{
 				"status",
-				item2.Value.ToString()
+				followerDiv.Value.ToString()
 			} }, delegate(API_follow_search.result result)
 			{
 				remainFollowCount = result.remainFollowCount;
@@ -284,12 +284,12 @@ public class UIPageRival_Top : UIPageAppBase
 		}
 		case "btDeck":
 		{
-			GameObject gameObject2 = btn.transform.parent.gameObject;
-			UIObjectRivalCell component2 = gameObject2.GetComponent<UIObjectRivalCell>();
+			GameObject gameObject = btn.transform.parent.gameObject;
+			UIObjectRivalCell cell = gameObject.GetComponent<UIObjectRivalCell>();
 			ContentRoot.PageOpen("RES_ID_UIPageRival_OtherUserDeckViewer", new UIPageRival_OtherUserDeckViewer.Sender
 			{
-				UserName = component2.UserInfo.UserName,
-				TargetUserID = component2.UserInfo.UserID,
+				UserName = cell.UserInfo.UserName,
+				TargetUserID = cell.UserInfo.UserID,
 				IsMascot = false
 			});
 			break;
@@ -404,10 +404,10 @@ public class UIPageRival_Top : UIPageAppBase
 	{
 		_userList = userList;
 		_currentMaxCount = maxCount;
-		int item = 0;
+		int userCount = 0;
 		if (userList != null && userList.Count > 0)
 		{
-			item = userList.Count;
+			userCount = userList.Count;
 			_listView.ScrollRoot.SetUp(ContentRoot.GetResource<GameObject>("RES_ID_UIOBJECT_RIVALCELL"), userList.Select((API_common.userInfo info) => RivalInfoMapper.ToRivalInfo(info, false, base.Loader)).Cast<object>().ToList(), ContentRoot.GetResource<SAResourceManager.SpritePair>("RES_ID_COMMONUI_DECO_SCROLL_01"));
 			_listView.ScrollRoot.ScrollCellGenerator.CellList.Select((IScrollableCell<object> cell) => cell as UIObjectRivalCell).ForEach(delegate(UIObjectRivalCell cell)
 			{
@@ -428,14 +428,14 @@ public class UIPageRival_Top : UIPageAppBase
 		switch (_currentTabDiv)
 		{
 		case 1:
-			_rivalCountLabel.text = string.Format("{0}数 {1}/{2}", _tabLabelList[RIVAL_TAB_LIST.TAB_FOLLOW], item, maxCount);
+			_rivalCountLabel.text = string.Format("{0}数 {1}/{2}", _tabLabelList[RIVAL_TAB_LIST.TAB_FOLLOW], userCount, maxCount);
 			break;
 		case 2:
-			_rivalCountLabel.text = string.Format("{0}数 {1}/{2}", _tabLabelList[RIVAL_TAB_LIST.TAB_FOLLOWER], item, maxCount);
+			_rivalCountLabel.text = string.Format("{0}数 {1}/{2}", _tabLabelList[RIVAL_TAB_LIST.TAB_FOLLOWER], userCount, maxCount);
 			SetupFollowerLabel(0);
 			break;
 		case 0:
-			_rivalCountLabel.text = string.Format("{0}数 {1}/{2}", _tabLabelList[RIVAL_TAB_LIST.TAB_RIVAL], item, maxCount);
+			_rivalCountLabel.text = string.Format("{0}数 {1}/{2}", _tabLabelList[RIVAL_TAB_LIST.TAB_RIVAL], userCount, maxCount);
 			SetupNewRivalLabel(0);
 			break;
 		default:
