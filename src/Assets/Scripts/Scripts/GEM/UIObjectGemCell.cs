@@ -111,9 +111,9 @@ public class UIObjectGemCell : SACustomBehaviour, IScrollableCell<object>
 				.AddTo(this);
 			_labelLimit.cachedGameObject.SetActive(cellInfo.MAX_TOTAL_BUY_COUNT != 0);
 			_labelLimit.text = $"[ffb400]購入可能回数[-] {cellInfo.MAX_TOTAL_BUY_COUNT - cellInfo.TOTAL_BUY_COUNT}/{cellInfo.MAX_TOTAL_BUY_COUNT}";
-			bool flag2 = cellInfo.MAX_TOTAL_BUY_COUNT != 0 && cellInfo.MAX_TOTAL_BUY_COUNT <= cellInfo.TOTAL_BUY_COUNT;
-			_soldOutMark.SetActive(flag2);
-			_notEnoughMark.SetActive(!flag2 && cellInfo.TICKET_AMOUNT > cellInfo.OWNER_TICKET_AMOUNT);
+			bool isSoldOut = cellInfo.MAX_TOTAL_BUY_COUNT != 0 && cellInfo.MAX_TOTAL_BUY_COUNT <= cellInfo.TOTAL_BUY_COUNT;
+			_soldOutMark.SetActive(isSoldOut);
+			_notEnoughMark.SetActive(!isSoldOut && cellInfo.TICKET_AMOUNT > cellInfo.OWNER_TICKET_AMOUNT);
 			string unitFrameResName = UIPageGem_PurchaseYesNoDialog.getUnitFrameResName(cellInfo.ITEM_DIV_CODE, cellInfo.RARE_RANK);
 			_spriteFrame.gameObject.SetActive(!string.IsNullOrEmpty(unitFrameResName));
 			_spriteFrame.spriteName = unitFrameResName;
