@@ -79,13 +79,13 @@ public class UIMaskObject_WidgetPickupFrame : MonoBehaviour
 	{
 		if (!_isInputed)
 		{
-			UIButton component = _targetWidget.GetComponent<UIButton>();
-			if (component.tweenTarget != null)
+			UIButton button = _targetWidget.GetComponent<UIButton>();
+			if (button.tweenTarget != null)
 			{
-				UISprite component2 = component.tweenTarget.GetComponent<UISprite>();
-				if (component2 != null)
+				UISprite sprite = button.tweenTarget.GetComponent<UISprite>();
+				if (sprite != null)
 				{
-					string spriteName = component2.spriteName;
+					string spriteName = sprite.spriteName;
 					if (spriteName != null)
 					{
 						if (spriteName == "CommonUI_btn_05" || spriteName == "MaingameScreen_btn_09")
