@@ -83,7 +83,7 @@ public class UIPageCharacterSelect : UIPageAppBase
         var panel = GetComponent<UIPanel>();
         if (panel != null) panel.alpha = 0;
 
-        var tmp = SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_unit_getHeroList.result>(AppWWWManager.API.UNIT_GETHEROLIST, new Dictionary<string, string>
+        var heroListRequest = SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_unit_getHeroList.result>(AppWWWManager.API.UNIT_GETHEROLIST, new Dictionary<string, string>
         {
             {
                 "battle_div",
@@ -102,7 +102,7 @@ public class UIPageCharacterSelect : UIPageAppBase
                 "0"
             }
         });
-        tmp.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
+        heroListRequest.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
         .DoOnErrorRetryDialog<API_unit_getHeroList.result, SAWWWManagerBase<AppWWWManager>.CallAPIException>(ContentRoot, "エラーが発生しました。リトライしますか？")
         .Subscribe((API_unit_getHeroList.result result) =>
         {
@@ -128,8 +128,8 @@ public class UIPageCharacterSelect : UIPageAppBase
                 break;
         }
 
-        var tmp2 = SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_battle_getStageInfo.result>(AppWWWManager.API.BATTLE_GETSTAGEINFO, hDic);
-        tmp2.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
+        var stageInfoRequest = SAManagerBase<AppWWWManager>.Instance.callWebAPIAsObservable<API_battle_getStageInfo.result>(AppWWWManager.API.BATTLE_GETSTAGEINFO, hDic);
+        stageInfoRequest.OnErrorRetry((System.Exception ex) => { }, 3, System.TimeSpan.FromSeconds(1))
         .DoOnErrorRetryDialog<API_battle_getStageInfo.result, SAWWWManagerBase<AppWWWManager>.CallAPIException>(ContentRoot, "エラーが発生しました。リトライしますか？")
         .Subscribe((API_battle_getStageInfo.result result) => 
         {
@@ -269,14 +269,14 @@ public class UIPageCharacterSelect : UIPageAppBase
                     var selectCount = UnityEngine.Random.Range(0, selectCellList.Count);
                     _currentCell = selectCellList[selectCount];
                 }
-                var tmp = new LoadSequenceHandler(ContentRoot, new WebAPICallHandler<API_chara_setMainDeck.result>(new Dictionary<string, string> {
+                var setMainDeckSequence = new LoadSequenceHandler(ContentRoot, new WebAPICallHandler<API_chara_setMainDeck.result>(new Dictionary<string, string> {
                             { "item_group_code", _currentCell.CharaData.ITEM_CODE.ToString() },
                             { "deck_code", (isSelectNothing ? _currentCell.FirstSelectDeck : _currentCell.CharaData.MAIN_DECK_CODE).ToString() },
                             { "check_cost_flg", "1" },
                             { "change_type", "1" },
                         },
                         result => {
-                            if(result.errorCode == 3111)
+                            if(result.errorCode == DCVS_API_ErrorCodeCheck.ERROR_CODE_COST_OVER)
                             {
                                 DCVS_API_ErrorCodeCheck.DoOnCostOverOpenDialog(ContentRoot,result.errorCode);
                                 return;
@@ -285,7 +285,7 @@ public class UIPageCharacterSelect : UIPageAppBase
                             switch (_battleData.BTType)
                             {
                                 case Competition_Data.BattleType.Quest:
-                                    var tmp2 = new LoadSequenceHandler(ContentRoot, new System.Action(() => {
+                                    var startStageSequence = new LoadSequenceHandler(ContentRoot, new System.Action(() => {
                                         ObservableExtensions.Subscribe(SAUtility.waitConditionsCompleteObservable(() => ContentRoot.IsStateIdle), _ => 
                                         {
                                             SAUISystemManager.setScreenChange("RES_ID_UISCREENSTAGEPROGRESS");
@@ -299,7 +299,7 @@ public class UIPageCharacterSelect : UIPageAppBase
                                         }, (API_quest_startStage.result sResult) => {
                                             _battleData.AreaID = sResult.stage_id;
                                         }, ContentRoot));
-                                    tmp2.StartSequence();
+                                    startStageSequence.StartSequence();
                                     break;
                                 case Competition_Data.BattleType.PvP:
                                     // ネアバト(2016年夏)の場合
@@ -332,7 +332,7 @@ public class UIPageCharacterSelect : UIPageAppBase
                                     }
                                     break;
                                 case Competition_Data.BattleType.StageMaker:
-                                    var tmp3 = new LoadSequenceHandler(ContentRoot, new WebAPICallHandler<API_maker_startGame.result>(new Dictionary<string, string>
+                                    var startGameSequence = new LoadSequenceHandler(ContentRoot, new WebAPICallHandler<API_maker_startGame.result>(new Dictionary<string, string>
                                     {
                                         {
                                             "stage_code",
@@ -351,11 +351,11 @@ public class UIPageCharacterSelect : UIPageAppBase
                                         
                                         }
                                     }, ContentRoot));
-                                    tmp3.StartSequence();
+                                    startGameSequence.StartSequence();
                                     break;
                             }
                         }, ContentRoot));
-                tmp.StartSequence();
+                setMainDeckSequence.StartSequence();
 
                 break;
             case "btBack":
