@@ -229,16 +229,13 @@ public class UIPageRival_Top : UIPageAppBase
 			}
 			Dictionary<string, string> postData = new Dictionary<string, string>();
 			postData.Add("status", status.ToString());
-			Dictionary<string, string> dictionary = postData;
-			string key = "target_user_id";
-			int userID = cell.UserInfo.UserID;
-			dictionary.Add(key, userID.ToString());
+			postData.Add("target_user_id", cell.UserInfo.UserID.ToString());
 			if (cell.UserInfo.MascotID > 0)
 			{
 				postData.Add("mascot_id", cell.UserInfo.MascotID.ToString());
 			}
 			string errorText = string.Empty;
-			LoadSequenceHandler obj = new LoadSequenceHandler(ContentRoot, delegate
+			LoadSequenceHandler followSequence = new LoadSequenceHandler(ContentRoot, delegate
 			{
 				if (string.IsNullOrEmpty(errorText))
 				{
@@ -279,7 +276,7 @@ public class UIPageRival_Top : UIPageAppBase
 					}
 				}
 			}, ContentRoot));
-			obj.StartSequence();
+			followSequence.StartSequence();
 			break;
 		}
 		case "btDeck":
