@@ -261,13 +261,13 @@ public class UIPageRival_Top : UIPageAppBase
 				{
 					switch (result.errorCode)
 					{
-					case 3104:
+					case ERROR_CODE_A_FOLLOW_OWNER_LIMIT:
 						errorText = "\u30d5\u30a9\u30ed\u30fc\u4e0a\u9650\u6570\u306b\u9054\u3057\u3066\u3044\u307e\u3059";
 						break;
-					case 3105:
+					case ERROR_CODE_A_FOLLOW_OPPONENT_LIMIT:
 						errorText = "\u30d5\u30a9\u30ed\u30ef\u30fc\u4e0a\u9650\u6570\u306b\u9054\u3057\u3066\u3044\u307e\u3059";
 						break;
-					case 3106:
+					case ERROR_CODE_A_FOLLOW_UPDATED:
 						errorText = "\u30d5\u30a9\u30ed\u30fc\u6e08\u307f\u3067\u3059";
 						break;
 					default:
