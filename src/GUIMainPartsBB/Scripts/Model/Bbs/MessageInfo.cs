@@ -273,13 +273,13 @@ public class MessageInfo
 					// フォローに失敗した場合
 					if (result.errorCode != 0) {
 						switch (result.errorCode) {
-							case 3104:
+							case UIPageRival_Top.ERROR_CODE_A_FOLLOW_OWNER_LIMIT:
 								errorText = "フォロー上限数に達しています";
 								break;
-							case 3105:
+							case UIPageRival_Top.ERROR_CODE_A_FOLLOW_OPPONENT_LIMIT:
 								errorText = "フォロワー上限数に達しています";
 								break;
-							case 3106:
+							case UIPageRival_Top.ERROR_CODE_A_FOLLOW_UPDATED:
 								errorText = "フォロー済みです";
 								break;
 							default:
