@@ -25,7 +25,7 @@ public static class CharacterThumbnailInfoMapper
 		int awakeLevel = GetAwakeLevel( deckInfo.charaInfo.SKILL_INFO );
 
 		List< CharacterThumbnailInfo.LevelupInfo > listLevelup = null;
-		if( deckInfo.charaInfo.ITEM_DIV_CODE != 501 && deckInfo.charaInfo.LEVEL > 0 )
+		if( deckInfo.charaInfo.ITEM_DIV_CODE != (int)API_item_div.HERO && deckInfo.charaInfo.LEVEL > 0 )
 		{
 			listLevelup = deckInfo.charaInfo.LEVEL_UP_INFO.GetRange(0, deckInfo.charaInfo.LEVEL - 1).Select( info => info.ToLevelupInfo() ).ToList();
 		}
@@ -35,8 +35,8 @@ public static class CharacterThumbnailInfoMapper
 			deckInfo.charaInfo.CHARA_ID,
 			deckInfo.charaInfo.ITEM_CODE,
 			deckInfo.charaInfo.ITEM_NAME,
-			deckInfo.charaInfo.ITEM_DIV_CODE == 501 ? 0 : ( deckInfo.charaInfo.RARE_RANK / 10 ),	// Hero(MenuChara501): 0, Servant(MenuChara800): 1-5.
-			deckInfo.charaInfo.ITEM_DIV_CODE == 501 ? deckInfo.charaInfo.LEVEL : 0,
+			deckInfo.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO ? 0 : ( deckInfo.charaInfo.RARE_RANK / 10 ),	// Hero(MenuChara501): 0, Servant(MenuChara800): 1-5.
+			deckInfo.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO ? deckInfo.charaInfo.LEVEL : 0,
 			deckInfo.NOW_HP,
 			deckInfo.charaInfo.TOTAL_ATTACK,
 			deckInfo.DECK_ORDER,
@@ -44,7 +44,7 @@ public static class CharacterThumbnailInfoMapper
 			string.Format( CHARACTER_THUMBNAIL_RESID_FORMAT, deckInfo.charaInfo.FILE_PATH ),
 			awakeLevel,		// Charge Skill Point
 
-			deckInfo.charaInfo.ITEM_DIV_CODE == 501,	// IsLeader, false if fetching servant data.
+			deckInfo.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO,	// IsLeader, false if fetching servant data.
 			listLevelup,
 
 			loader
@@ -79,7 +79,7 @@ public static class CharacterThumbnailInfoMapper
 		else
 		{
 			List< CharacterThumbnailInfo.LevelupInfo > listLevelup = null;
-			if( charaInfo.ITEM_DIV_CODE != 501 && charaInfo.LEVEL > 0 )
+			if( charaInfo.ITEM_DIV_CODE != (int)API_item_div.HERO && charaInfo.LEVEL > 0 )
 			{
 				listLevelup = charaInfo.LEVEL_UP_INFO.GetRange(0, charaInfo.LEVEL - 1).Select( info => info.ToLevelupInfo() ).ToList();
 			}
@@ -90,7 +90,7 @@ public static class CharacterThumbnailInfoMapper
 				charaInfo.ITEM_CODE,
 				charaInfo.ITEM_NAME,
 				source.LEADER_FLG == 1 ? 0 : ( charaInfo.RARE_RANK / 10 ),	// Hero: 0, Servant: 1-5.
-				charaInfo.ITEM_DIV_CODE == 501 ? charaInfo.LEVEL : 0,
+				charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO ? charaInfo.LEVEL : 0,
 				charaInfo.TOTAL_HP,
 				charaInfo.TOTAL_ATTACK,
 				source.POSITION_CODE,
@@ -118,8 +118,8 @@ public static class CharacterThumbnailInfoMapper
 			source.charaInfo.CHARA_ID,
 			source.charaInfo.ITEM_CODE,
 			source.charaInfo.ITEM_NAME,
-			source.charaInfo.ITEM_DIV_CODE == 501 ? 0 : ( source.charaInfo.RARE_RANK / 10 ),	// Hero(MenuChara501): 0, Servant(MenuChara800): 1-5.
-			source.charaInfo.ITEM_DIV_CODE == 501 ? source.charaInfo.LEVEL : 0,
+			source.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO ? 0 : ( source.charaInfo.RARE_RANK / 10 ),	// Hero(MenuChara501): 0, Servant(MenuChara800): 1-5.
+			source.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO ? source.charaInfo.LEVEL : 0,
 			source.NOW_HP,
 			source.charaInfo.TOTAL_ATTACK,
 			source.DECK_ORDER,
@@ -127,8 +127,8 @@ public static class CharacterThumbnailInfoMapper
 			string.Format( CHARACTER_THUMBNAIL_RESID_FORMAT, source.charaInfo.FILE_PATH ),
 			awakeLevel,		// ChargeSkillPoint.
 
-			source.charaInfo.ITEM_DIV_CODE == 501,	// false if fetching servant data.
-			source.charaInfo.ITEM_DIV_CODE == 501 ? null : source.charaInfo.LEVEL_UP_INFO.GetRange(0, source.charaInfo.LEVEL - 1).Select( info => info.ToLevelupInfo() ).ToList(),
+			source.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO,	// false if fetching servant data.
+			source.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO ? null : source.charaInfo.LEVEL_UP_INFO.GetRange(0, source.charaInfo.LEVEL - 1).Select( info => info.ToLevelupInfo() ).ToList(),
 			loader
 		);
 	}
@@ -248,17 +248,17 @@ public static class CharacterThumbnailInfoMapper
 			source.CHARA_ID,
 			source.ITEM_CODE,
 			source.ITEM_NAME,
-			source.ITEM_DIV_CODE == 501 ? 0 : ( source.RARE_RANK / 10 ),	// Hero(MenuChara501): 0, Servant(MenuChara800): 1-5.
-			source.ITEM_DIV_CODE == 501 ? source.LEVEL : 0,
+			source.ITEM_DIV_CODE == (int)API_item_div.HERO ? 0 : ( source.RARE_RANK / 10 ),	// Hero(MenuChara501): 0, Servant(MenuChara800): 1-5.
+			source.ITEM_DIV_CODE == (int)API_item_div.HERO ? source.LEVEL : 0,
 			source.TOTAL_HP,
 			source.TOTAL_ATTACK,
 			1,				// CharaInfo does not have DeckOrder, so just specify 1.
 			( CharacterThumbnailInfo.ATTRIBUTE ) source.ATTRIBUTE_CODE,
 			string.Format( CHARACTER_THUMBNAIL_RESID_FORMAT, source.FILE_PATH ),
 			chargeSkillPoint,
-			source.ITEM_DIV_CODE == 501,	// false if fetching servant data.
+			source.ITEM_DIV_CODE == (int)API_item_div.HERO,	// false if fetching servant data.
 
-			source.ITEM_DIV_CODE == 501 ? null : isUseLevelInfo && source.LEVEL_UP_INFO != null && source.LEVEL_UP_INFO.Count >= source.LEVEL - 1 && source.LEVEL_UP_INFO.Count > 0
+			source.ITEM_DIV_CODE == (int)API_item_div.HERO ? null : isUseLevelInfo && source.LEVEL_UP_INFO != null && source.LEVEL_UP_INFO.Count >= source.LEVEL - 1 && source.LEVEL_UP_INFO.Count > 0
 											? source.LEVEL_UP_INFO.GetRange(0, source.LEVEL - 1).Select( info => info.ToLevelupInfo() ).ToList() : null,
 			loader
 		);
