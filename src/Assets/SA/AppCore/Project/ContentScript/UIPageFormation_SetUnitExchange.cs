@@ -124,10 +124,10 @@ public class UIPageFormation_SetUnitExchange : UIPageAppBase
         // 事前ロードリクエスト
         Loader.Request("RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL");
         Loader.Request<SAResourceManager.SpritePair>("RES_ID_COMMONUI_DECO_SCROLL_01");
-        var aff1 = this._sender._partyInfo._heroParam.FINE_AFFINITY_COST_1;
-        var aff2 = this._sender._partyInfo._heroParam.AFFINITY_COST_1;
-        this._labelGreatAffinity.text = "◎-{0}".Replace( "{0}",aff1.ToString());
-        this._labelGoodAffinity.text = "○-{0}".Replace("{0}", aff2.ToString());
+        var greatAffinityCost = this._sender._partyInfo._heroParam.FINE_AFFINITY_COST_1;
+        var goodAffinityCost = this._sender._partyInfo._heroParam.AFFINITY_COST_1;
+        this._labelGreatAffinity.text = "◎-{0}".Replace( "{0}",greatAffinityCost.ToString());
+        this._labelGoodAffinity.text = "○-{0}".Replace("{0}", goodAffinityCost.ToString());
 
         // ロード待機
         while (Loader.IsLoadEnd == false)
