@@ -138,12 +138,12 @@ public class UIPageShop_SellCreature : UIPageAppBase
 		case "objThumbnail":
 		{
 			GameObject gameObject = btn.transform.parent.gameObject;
-			UIObjectCommon_ServantIcon component = gameObject.GetComponent<UIObjectCommon_ServantIcon>();
-			API_chara_getSaleList.SaleCharaInfo saleCharaInfo = this._saleInfo.saleCharaList.Find((API_chara_getSaleList.SaleCharaInfo saleInfo) => saleInfo.charaInfo.ITEM_CODE == component.ServantUniq.ChrInfo.ITEM_CODE);
+			UIObjectCommon_ServantIcon servantIcon = gameObject.GetComponent<UIObjectCommon_ServantIcon>();
+			API_chara_getSaleList.SaleCharaInfo saleCharaInfo = this._saleInfo.saleCharaList.Find((API_chara_getSaleList.SaleCharaInfo saleInfo) => saleInfo.charaInfo.ITEM_CODE == servantIcon.ServantUniq.ChrInfo.ITEM_CODE);
 			if (saleCharaInfo.charaInfo.CHARA_ID != 0)
 			{
 				SAAudioManager.Play("RES_ID_SE_UI_TextCursor", false, 2f);
-				this.openServantDetail(component, saleCharaInfo, this.getLimitDateTExt(saleCharaInfo.endDate));
+				this.openServantDetail(servantIcon, saleCharaInfo, this.getLimitDateTExt(saleCharaInfo.endDate));
 			}
 			break;
 		}
