@@ -207,10 +207,10 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 
 	protected override IEnumerator UIInit()
 	{
-		UIPanel component = GetComponent<UIPanel>();
-		if (component != null)
+		UIPanel panel = GetComponent<UIPanel>();
+		if (panel != null)
 		{
-			component.alpha = 0f;
+			panel.alpha = 0f;
 		}
 		_sender = GetSenderObject<Sender>();
 		ContentRoot.LoadRequest<GameObject>("RES_ID_UIOBJECTCOMMON_GETEXPCELL");
@@ -247,11 +247,11 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 				{
 					setupHeroView(result.heroResultInfo);
 					AppDebug.Log("result.resultDiv = " + result.resultDiv);
-					bool flag = result.resultDiv != 2 && result.resultDiv != 3;
-					_objBonusView.SetActive(flag);
-					_objNoBonusView.SetActive(!flag);
+					bool hasBonus = result.resultDiv != 2 && result.resultDiv != 3;
+					_objBonusView.SetActive(hasBonus);
+					_objNoBonusView.SetActive(!hasBonus);
 					setupDeckUnitView(result.unitResultList);
-					if (flag)
+					if (hasBonus)
 					{
 						setupBonusView(result.baseGetExp, result.winBonusInfo, result.affinityBonusInfo, result.premiumBonusInfo, result.unitResultList);
 						setupAnimation(result);
@@ -328,9 +328,9 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 	private void setupHeroView(API_battle_addUnitExp.heroResultInfo heroMasteryInfo)
 	{
 		AppDebug.Log("setupHeroView(" + heroMasteryInfo + ")");
-		bool flag = heroMasteryInfo != null;
-		_objHeroMasteryView.SetActive(flag);
-		if (!flag)
+		bool hasHeroMastery = heroMasteryInfo != null;
+		_objHeroMasteryView.SetActive(hasHeroMastery);
+		if (!hasHeroMastery)
 		{
 			return;
 		}
@@ -339,16 +339,16 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 		uICommonObject_CharacterThumbnail.CharacterInfo = CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(heroMasteryInfo.charaInfo, null);
 		uICommonObject_CharacterThumbnail.IsShowData = false;
 		API_common.charaInfo charaInfo = heroMasteryInfo.charaInfo;
-		bool flag2 = charaInfo.LEVEL >= charaInfo.MAX_LEVEL;
-		_objObjectiveView.SetActive(!flag2);
-		_objMaxLevelView.SetActive(flag2);
-		if (!flag2)
+		bool isMaxLevel = charaInfo.LEVEL >= charaInfo.MAX_LEVEL;
+		_objObjectiveView.SetActive(!isMaxLevel);
+		_objMaxLevelView.SetActive(isMaxLevel);
+		if (!isMaxLevel)
 		{
 			API_common.heroLevelUpInfo heroLevelUpInfo = heroMasteryInfo.heroLevelUpInfo;
 			int intervalGetExp = charaInfo.INTERVAL_GET_EXP;
-			int num = intervalGetExp + charaInfo.NEXT_LEVEL_EXP;
-			_labelObjective.text = $"{heroLevelUpInfo.DETAIL_TEXT}:{num}{heroLevelUpInfo.UNIT_NAME}";
-			setupMasteryGauge(intervalGetExp, num);
+			int objectiveExp = intervalGetExp + charaInfo.NEXT_LEVEL_EXP;
+			_labelObjective.text = $"{heroLevelUpInfo.DETAIL_TEXT}:{objectiveExp}{heroLevelUpInfo.UNIT_NAME}";
+			setupMasteryGauge(intervalGetExp, objectiveExp);
 		}
 	}
 
@@ -405,9 +405,9 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 		{
 			GameObject gameObject = _objAffinityBonusRate[i];
 			gameObject.transform.localPosition = new Vector3((float)width * (float)info.VALUE / 100f, gameObject.transform.localPosition.y, 0f);
-			bool flag2 = (float)info.VALUE <= rate;
-			gameObject.GetComponentInChildren<UISprite>().alpha = ((!flag2) ? 0.4f : 1f);
-			if (flag2)
+			bool isReached = (float)info.VALUE <= rate;
+			gameObject.GetComponentInChildren<UISprite>().alpha = ((!isReached) ? 0.4f : 1f);
+			if (isReached)
 			{
 				point = info.GET_EXP;
 			}
@@ -733,8 +733,7 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 		SAUtility.waitConditionsComplete(() => _currentAnimState == ANIM_STATE.TOTAL_BONUS, delegate
 		{
 			updateTotalBonusLabel(totalBonus.ToString());
-			float num3 = 1.2f;
-			ObservableTweener.FloatTweener(1f, num3, 0.5f, SATweenCalculator.EaseType.easeOutQuad).Subscribe(delegate(float val)
+			ObservableTweener.FloatTweener(1f, 1.2f, 0.5f, SATweenCalculator.EaseType.easeOutQuad).Subscribe(delegate(float val)
 			{
 				AppDebug.Log("** val : " + val);
 				_labelTotalBonus.transform.localScale = Vector2.one * val;
