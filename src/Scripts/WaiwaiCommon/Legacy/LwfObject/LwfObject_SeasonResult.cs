@@ -233,9 +233,9 @@ public class LwfObject_SeasonResult : SALWFObjectBase
 		_lastSeasonInfo = lastSeasonInfo;
 		_currentSeasonInfo = currentSeasonInfo;
 		_loader = loader;
-		bool flag = _lastSeasonInfo != null;
-		_objLastSeasonInfo.SetActive(flag);
-		if (flag)
+		bool hasLastSeason = _lastSeasonInfo != null;
+		_objLastSeasonInfo.SetActive(hasLastSeason);
+		if (hasLastSeason)
 		{
 			_labelEndSeasonTitle.text = "第{0}シーズン終了!!".Replace("{0}", _lastSeasonInfo.SEASON_YEAR.ToString());
 			_labelEndSeasonLimitDate.text = "終了日時 : {0}".Replace("{0}", _lastSeasonInfo.END_DATE);
@@ -245,14 +245,14 @@ public class LwfObject_SeasonResult : SALWFObjectBase
 				_loader.Get<SAResourceManager.SpritePair>("RES_ID_" + _lastSeasonInfo.RANK_FILE_PATH).SetSprite(_sprLastRank);
 			}
 			_labelEndSeasonRewardLimitDate.text = "受け取り期限 : {0}".Replace("{0}", _lastSeasonInfo.REWARD_END_DATE);
-			bool flag2 = _lastSeasonInfo.seasonRewardInfo.Count > 0;
-			_objItemInfo.SetActive(flag2);
-			_objNothing.SetActive(!flag2);
+			bool hasReward = _lastSeasonInfo.seasonRewardInfo.Count > 0;
+			_objItemInfo.SetActive(hasReward);
+			_objNothing.SetActive(!hasReward);
 			_lastSeasonInfo.seasonRewardInfo.ForEach(delegate(API_user_mainPage.rewardInfo info)
 			{
-				GameObject original = _loader.Get<GameObject>("RES_ID_UIOBJECTMYPAGE_PRESENTCELL");
-				GameObject gameObject = SACustomBehaviour.CreateWork(original, _gridRoot.transform);
-				UIObject_MypagePresentCell component = gameObject.GetComponent<UIObject_MypagePresentCell>();
+				GameObject cellPrefab = _loader.Get<GameObject>("RES_ID_UIOBJECTMYPAGE_PRESENTCELL");
+				GameObject cellObject = SACustomBehaviour.CreateWork(cellPrefab, _gridRoot.transform);
+				UIObject_MypagePresentCell cell = cellObject.GetComponent<UIObject_MypagePresentCell>();
 				API_user_mainPage.presentItemInfo presentItemInfo = new API_user_mainPage.presentItemInfo();
 				presentItemInfo.ITEM_CODE = info.ITEM_CODE;
 				presentItemInfo.ITEM_NAME = info.ITEM_NAME;
@@ -263,8 +263,8 @@ public class LwfObject_SeasonResult : SALWFObjectBase
 				presentItemInfo.ITEM_DIV_CODE = 0;
 				presentItemInfo.REG_ID = 0;
 				presentItemInfo.SEND_DATE = string.Empty;
-				component.CellInfo = presentItemInfo;
-				_cellList.Add(component);
+				cell.CellInfo = presentItemInfo;
+				_cellList.Add(cell);
 			});
 			_gridRoot.repositionNow = true;
 			_scrollRoot.ResetPosition();
