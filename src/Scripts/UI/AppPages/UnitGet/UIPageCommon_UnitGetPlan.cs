@@ -659,15 +659,15 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 		FilterState state = this._dispFilterState[targetItemCode];
 
 		// 選択中のボタン以外がすべてtrueか
-		bool flag1 = !this._dispFilterState.Where((state2) => state2.Key != targetItemCode).Select(state2 => state2.Value.IsEnabled).Contains(false);
+		bool othersAllEnabled = !this._dispFilterState.Where((entry) => entry.Key != targetItemCode).Select(entry => entry.Value.IsEnabled).Contains(false);
 
 		// ターゲット選択中
-		bool isTargetting = !state.IsEnabled || flag1;
+		bool isTargetting = !state.IsEnabled || othersAllEnabled;
 
 		if(isTargetting)
 		{
 			// すべてのキャラを非表示にする
-			this._dispFilterState.ForEach(state2 => state2.Value.IsEnabled = false);
+			this._dispFilterState.ForEach(entry => entry.Value.IsEnabled = false);
 
 			// 対象だけ表示する
 			state.IsEnabled = true;
@@ -677,9 +677,9 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 		else
 		{
 			// すべてのキャラを表示する
-			this._dispFilterState.ForEach((state2) =>
+			this._dispFilterState.ForEach((entry) =>
 			{
-				state2.Value.IsEnabled = true;
+				entry.Value.IsEnabled = true;
 			});
 
 			this.setupShowAllButton(false);
