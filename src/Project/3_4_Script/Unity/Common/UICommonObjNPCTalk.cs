@@ -79,8 +79,8 @@ public class UICommonObjNPCTalk : MonoBehaviour {
                 try
                 {
                     var pre = obj as GameObject;
-                    var obj2 = GameObject.Instantiate(pre);
-                    var footer = obj2.GetComponent<UICommonObjNPCTalk>();
+                    var clone = GameObject.Instantiate(pre);
+                    var footer = clone.GetComponent<UICommonObjNPCTalk>();
                     if (footer != null)
                     {
                         footer.transform.parent = parent;
