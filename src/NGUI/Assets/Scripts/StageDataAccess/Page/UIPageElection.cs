@@ -94,9 +94,9 @@ public class UIPageElection : UIPageAppBase
 		};
 		for (int i = 0; i < ELECTION_NUM * ELECTION_NUM; i++)
 		{
-			GameObject gameObject = SACustomBehaviour.CreateWork(_panelObjectPrefab, _panelObjectRoot, new Vector3((float)((i % 3 - 1) * 140), (float)((i / 3 - 1) * -140), 0f));
-			_electedUnitCellRootWidgetList.Add(gameObject.GetComponent<UIWidget>());
-			_electFloorHideObjectList.Add(gameObject.GetComponentInChildren<UISprite>().gameObject);
+			GameObject panelObject = SACustomBehaviour.CreateWork(_panelObjectPrefab, _panelObjectRoot, new Vector3((float)((i % 3 - 1) * 140), (float)((i / 3 - 1) * -140), 0f));
+			_electedUnitCellRootWidgetList.Add(panelObject.GetComponent<UIWidget>());
+			_electFloorHideObjectList.Add(panelObject.GetComponentInChildren<UISprite>().gameObject);
 		}
 		_electFloorHideObjectList.ForEach(delegate(GameObject obj)
 		{
@@ -215,12 +215,12 @@ public class UIPageElection : UIPageAppBase
 		_substituteUnitCellList.WrapedZip(_substituteBackgroundList).Where((IEnumerableExtensions.WrapedZipItem<UICommonObject_CharacterThumbnail, UISprite> zipedValue) => zipedValue.First.CharacterInfo == null).ForEach(delegate(IEnumerableExtensions.WrapedZipItem<UICommonObject_CharacterThumbnail, UISprite> zipedValue)
 		{
 			zipedValue.Second.color = new Color(0.5f, 0.5f, 0.5f);
-			GameObject gameObject = new GameObject("impossible");
-			gameObject.transform.parent = zipedValue.Second.transform;
-			UISprite imposibleSprite = gameObject.AddComponent<UISprite>();
-			gameObject.transform.localPosition = new Vector3(-9f, 9f, 0f);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.layer = zipedValue.Second.cachedGameObject.layer;
+			GameObject impossibleObject = new GameObject("impossible");
+			impossibleObject.transform.parent = zipedValue.Second.transform;
+			UISprite imposibleSprite = impossibleObject.AddComponent<UISprite>();
+			impossibleObject.transform.localPosition = new Vector3(-9f, 9f, 0f);
+			impossibleObject.transform.localScale = Vector3.one;
+			impossibleObject.layer = zipedValue.Second.cachedGameObject.layer;
 			imposibleSprite.width = 106;
 			imposibleSprite.height = 106;
 			imposibleSprite.depth = zipedValue.Second.depth + 1;
@@ -504,7 +504,7 @@ public class UIPageElection : UIPageAppBase
 	public IEnumerator TutorialInputSequence()
 	{
 		setButtonActive("CompleatButton", flag: false);
-		GameObject go = ((Component)CacheTransform.FindChild("UITouchProtectionPanel")).gameObject;
+		GameObject go = CacheTransform.FindChild("UITouchProtectionPanel").gameObject;
 		Collider collider = go.GetComponentInChildren<Collider>();
 		collider.enabled = false;
 		while (!_isTutorialCompleteFlag)
