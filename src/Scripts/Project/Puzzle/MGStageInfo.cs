@@ -218,10 +218,10 @@ public class MGStageInfo
 		//乗っている回数ポイント考慮
 		if(MGManager.BattleData.BTType == Competition_Data.BattleType.PvP)
 		{
-			int num = field3dWork.getPlayerRideCount(ridePlayerFieldIndexList);
-			if (num > 0)
+			int rideCount = field3dWork.getPlayerRideCount(ridePlayerFieldIndexList);
+			if (rideCount > 0)
 			{
-				MGManager.MasteryManager.AddMasteryPoint(MGDef.MASTERY_DIV.FILLED_PAINT, Competition_Data.BattleType.PvP, num);
+				MGManager.MasteryManager.AddMasteryPoint(MGDef.MASTERY_DIV.FILLED_PAINT, Competition_Data.BattleType.PvP, rideCount);
 			}
 		}
 		//乗っているかどうか
