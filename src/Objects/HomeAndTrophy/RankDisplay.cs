@@ -71,7 +71,7 @@ public class UIObject_WatchingUserInfoView : AppCustomBehaviour
 
 			// 成績-レーティング表示
 			{
-				int ratingCount = (int)playerInfo.Ratio;
+				int ratingCount = playerInfo.Ratio;
 
 				_ratingLabel.text = (ratingCount / 10) + "." + (ratingCount % 10);
 			}
