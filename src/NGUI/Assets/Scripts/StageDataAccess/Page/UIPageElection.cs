@@ -187,7 +187,7 @@ public class UIPageElection : UIPageAppBase
 				_electedUnitCellList[zipedValue.First].CharacterInfo = zipedValue.Second;
 			});
 			_substituteUnitCellList.Take(SUBSTITUTE_NUM).WrapedZip(from charaInfo in _playerCharacterInfoList
-				where _electedUnitCellList.Select((UICommonObject_CharacterThumbnail electedCell) => electedCell.CharacterInfo).FirstOrDefault((CharacterThumbnailInfo electedCharaInfo) => (object)electedCharaInfo == (object)charaInfo) == null
+				where _electedUnitCellList.Select((UICommonObject_CharacterThumbnail electedCell) => electedCell.CharacterInfo).FirstOrDefault((CharacterThumbnailInfo electedCharaInfo) => electedCharaInfo == charaInfo) == null
 				orderby (charaInfo.HP > 0) ? 0 : 1, charaInfo.DeckOrder
 				select charaInfo).ForEach(delegate(IEnumerableExtensions.WrapedZipItem<UICommonObject_CharacterThumbnail, CharacterThumbnailInfo> zipedValue)
 			{
