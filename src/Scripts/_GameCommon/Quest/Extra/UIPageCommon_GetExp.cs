@@ -334,10 +334,10 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 		{
 			return;
 		}
-		GameObject resource = ContentRoot.GetResource<GameObject>("RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL");
-		UICommonObject_CharacterThumbnail uICommonObject_CharacterThumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(resource, _objThumbRoot, false, false, true, false, false, true);
-		uICommonObject_CharacterThumbnail.CharacterInfo = CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(heroMasteryInfo.charaInfo, null);
-		uICommonObject_CharacterThumbnail.IsShowData = false;
+		GameObject thumbnailPrefab = ContentRoot.GetResource<GameObject>("RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL");
+		UICommonObject_CharacterThumbnail heroThumbnail = UICommonObject_CharacterThumbnail.CreateThumbnail(thumbnailPrefab, _objThumbRoot, false, false, true, false, false, true);
+		heroThumbnail.CharacterInfo = CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(heroMasteryInfo.charaInfo, null);
+		heroThumbnail.IsShowData = false;
 		API_common.charaInfo charaInfo = heroMasteryInfo.charaInfo;
 		bool isMaxLevel = charaInfo.LEVEL >= charaInfo.MAX_LEVEL;
 		_objObjectiveView.SetActive(!isMaxLevel);
@@ -464,9 +464,9 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 	{
 		if (deckUnitInfoList != null)
 		{
-			GameObject resource = ContentRoot.GetResource<GameObject>("RES_ID_UIOBJECTCOMMON_GETEXPCELL");
+			GameObject cellPrefab = ContentRoot.GetResource<GameObject>("RES_ID_UIOBJECTCOMMON_GETEXPCELL");
 			GameObject objThumbnailPrefab = ContentRoot.GetResource<GameObject>("RES_ID_UICOMMONOBJECT_CHARACTERTHUMBNAIL");
-			_scrollViewGenerator.SetUp(resource, deckUnitInfoList.Cast<object>().ToList(), ContentRoot.GetResource<SpritePair>("RES_ID_COMMONUI_DECO_SCROLL_01"));
+			_scrollViewGenerator.SetUp(cellPrefab, deckUnitInfoList.Cast<object>().ToList(), ContentRoot.GetResource<SpritePair>("RES_ID_COMMONUI_DECO_SCROLL_01"));
 			_scrollViewGenerator.ScrollCellGenerator.CellList.Select((IScrollableCell<object> cell) => cell as UIObjectCommon_GetExpCell).ForEach(delegate(UIObjectCommon_GetExpCell cell)
 			{
 				cell.ThumbnailPrefab = objThumbnailPrefab;
@@ -482,8 +482,7 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 		{
 		case DISP_MODE.QUEST:
 		{
-			int openQuestMapDivGroup = _sender.OpenQuestMapDivGroup;
-			if (openQuestMapDivGroup == 2)
+			if (_sender.OpenQuestMapDivGroup == 2)
 			{
 				SAUISystemManager.setScreenChange("RES_ID_UISCREENHEROESQUESTSELECT", new UIPageQuestSelect.Sender
 				{
@@ -690,9 +689,9 @@ public class UIPageCommon_GetExp : UIAnimatorPageAppBase
 					{
 						val = finalRatio;
 					}
-					int num = setupAffinityGauge(result.affinityBonusInfo, val);
-					_labelAffinityBonus.text = getBonusText(result.affinityBonusInfo, num);
-					updateTotalBonusLabel(calculateBonus(totalBonus, result.affinityBonusInfo, num).ToString());
+					int affinityExp = setupAffinityGauge(result.affinityBonusInfo, val);
+					_labelAffinityBonus.text = getBonusText(result.affinityBonusInfo, affinityExp);
+					updateTotalBonusLabel(calculateBonus(totalBonus, result.affinityBonusInfo, affinityExp).ToString());
 				}, delegate
 				{
 					totalBonus = calculateBonus(totalBonus, result.affinityBonusInfo);
