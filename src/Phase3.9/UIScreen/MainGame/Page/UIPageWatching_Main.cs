@@ -209,7 +209,7 @@ public class UIPageWatching_Main : UIPageAppBase
 
                 Dictionary<string, string> dictionary = new Dictionary<string, string>()
                 {
-                    { "battle_div", 3.ToString() },
+                    { "battle_div", ((int)Competition_Data.BattlePattern.Watching).ToString() },
                     { "battle_id", info.BattleID.ToString() },
                     { "unviewed_flg", info.IsWatched ? 0.ToString() : 1.ToString() },
                 };
