@@ -373,16 +373,16 @@ public class MGStageInfo
 	public Vector3 getFieldPosNgui(int panelId,bool isEnemy)
 	{
 		Vector3 screenPos = field3dWork.getFieldPosScreen(panelId,isEnemy);
-		UIRoot uIRoot = MGManager.WeldaNexUIRootObject.GetComponent<UIRoot>();
+		UIRoot uiRoot = MGManager.WeldaNexUIRootObject.GetComponent<UIRoot>();
 		int width;
 		int height;
-		if(uIRoot.manualHeight == 1136){
-			height = uIRoot.manualHeight;
+		if(uiRoot.manualHeight == 1136){
+			height = uiRoot.manualHeight;
 			width = height*Screen.width/Screen.height;
 		}
 		else{
-			width = uIRoot.manualWidth;
-			height = uIRoot.manualHeight;
+			width = uiRoot.manualWidth;
+			height = uiRoot.manualHeight;
 		}
 
 		Vector3 orgPos = new Vector3(screenPos.x/Screen.width,screenPos.y/Screen.height,0);
