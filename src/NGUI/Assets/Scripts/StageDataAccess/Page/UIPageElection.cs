@@ -398,7 +398,7 @@ public class UIPageElection : UIPageAppBase
 				param.Add("chara_id" + count, _playerCharacterInfoList.FirstOrDefault((CharacterThumbnailInfo info) => info.DeckOrder == kv.Key).CharaID.ToString());
 			});
 			param.Add("chara_count", electionData.Count.ToString());
-			param.Add("battle_div", ((_battleData.BTType != Competition_Data.BattleType.PvP) ? 1 : 2).ToString());
+			param.Add("battle_div", ((_battleData.BTType != Competition_Data.BattleType.PvP) ? (int)Competition_Data.BattleType.Quest : (int)Competition_Data.BattleType.PvP).ToString());
 			param.Add("battle_id", _battleData.BTID.ToString());
 			if (_battleData.BTType == Competition_Data.BattleType.Quest)
 			{
