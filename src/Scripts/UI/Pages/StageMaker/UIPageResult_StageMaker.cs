@@ -370,13 +370,13 @@ public class UIPageResult_StageMaker : UIPageAppBase
 							{
 								switch (result.errorCode)
 								{
-									case 3104:	// フォロー上限数に達しています
+									case UIPageRival_Top.ERROR_CODE_A_FOLLOW_OWNER_LIMIT:	// フォロー上限数に達しています
 										errorText = "フォロー上限数に達しています";
 										break;
-									case 3105:	// フォロワー上限数に達しています
+									case UIPageRival_Top.ERROR_CODE_A_FOLLOW_OPPONENT_LIMIT:	// フォロワー上限数に達しています
 										errorText = "フォロワー上限数に達しています";
 										break;
-									case 3106:	// フォロー済みです
+									case UIPageRival_Top.ERROR_CODE_A_FOLLOW_UPDATED:	// フォロー済みです
 										errorText = "フォロー済みです";
 										break;
 									default:
