@@ -80,17 +80,17 @@ public class UICommonObjNPCTalk : MonoBehaviour {
                 {
                     var pre = obj as GameObject;
                     var clone = GameObject.Instantiate(pre);
-                    var footer = clone.GetComponent<UICommonObjNPCTalk>();
-                    if (footer != null)
+                    var npcTalk = clone.GetComponent<UICommonObjNPCTalk>();
+                    if (npcTalk != null)
                     {
-                        footer.transform.parent = parent;
-                        footer.gameObject.SetActive(false);
-                        footer.talkLabel.text = comment;
-                        observer.OnNext(footer);
+                        npcTalk.transform.parent = parent;
+                        npcTalk.gameObject.SetActive(false);
+                        npcTalk.talkLabel.text = comment;
+                        observer.OnNext(npcTalk);
                         observer.OnCompleted();
 
                         SAResourceManager.SetSprite(spriteResId, 
-                            (spriteId, sprite) => { footer.gameObject.SetActive(true);}, footer.talkCharacter, false);
+                            (spriteId, sprite) => { npcTalk.gameObject.SetActive(true);}, npcTalk.talkCharacter, false);
                     }
                 }
                 catch (Exception ex)
