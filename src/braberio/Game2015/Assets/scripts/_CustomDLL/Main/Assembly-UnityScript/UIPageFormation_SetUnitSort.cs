@@ -97,20 +97,17 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 		{
 			_btSortAscend.SetOn();
 			_btSortDescend.SetOff();
-			UIObjectFormation_ButtonOnOff[] array = _arraySort;
-			foreach (UIObjectFormation_ButtonOnOff btnOnOff in array)
+			foreach (UIObjectFormation_ButtonOnOff sortButton in _arraySort)
 			{
-				btnOnOff.SetOff();
+				sortButton.SetOff();
 			}
-			UIObjectFormation_ButtonOnOff[] array2 = _arrayAttribute;
-			foreach (UIObjectFormation_ButtonOnOff btnOnOff2 in array2)
+			foreach (UIObjectFormation_ButtonOnOff attributeButton in _arrayAttribute)
 			{
-				btnOnOff2.SetOn();
+				attributeButton.SetOn();
 			}
-			UIObjectFormation_ButtonOnOff[] array3 = _arrayCost;
-			foreach (UIObjectFormation_ButtonOnOff btnOnOff3 in array3)
+			foreach (UIObjectFormation_ButtonOnOff costButton in _arrayCost)
 			{
-				btnOnOff3.SetOn();
+				costButton.SetOn();
 			}
 		}
 		else
@@ -240,20 +237,17 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 		}
 		case "btSortCancel":
 		{
-			UIObjectFormation_ButtonOnOff[] array = _arraySort;
-			foreach (UIObjectFormation_ButtonOnOff btnOnOff in array)
+			foreach (UIObjectFormation_ButtonOnOff sortButton in _arraySort)
 			{
-				btnOnOff.SetOff();
+				sortButton.SetOff();
 			}
-			UIObjectFormation_ButtonOnOff[] array2 = _arrayAttribute;
-			foreach (UIObjectFormation_ButtonOnOff btnOnOff2 in array2)
+			foreach (UIObjectFormation_ButtonOnOff attributeButton in _arrayAttribute)
 			{
-				btnOnOff2.SetOn();
+				attributeButton.SetOn();
 			}
-			UIObjectFormation_ButtonOnOff[] array3 = _arrayCost;
-			foreach (UIObjectFormation_ButtonOnOff btnOnOff3 in array3)
+			foreach (UIObjectFormation_ButtonOnOff costButton in _arrayCost)
 			{
-				btnOnOff3.SetOn();
+				costButton.SetOn();
 			}
 			break;
 		}
@@ -279,34 +273,33 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 	public List<ParsedData_ServantUniq> GetSortCreatureList()
 	{
 		List<ParsedData_ServantUniq> result = new List<ParsedData_ServantUniq>();
-		List<ParsedData_ServantUniq> list = _sender.list;
-		List<ParsedData_ServantUniq> list2;
+		List<ParsedData_ServantUniq> targetList;
 		FormationInfo formationInfo = base.ContentRoot.Stack.get<FormationInfo>();
 		if (_sender.isAlreadyUse)
 		{
-			list2 = _sender.list;
+			targetList = _sender.list;
 		}
 		else
 		{
-			list2 = new List<ParsedData_ServantUniq>();
+			targetList = new List<ParsedData_ServantUniq>();
 			if (_sender.hero != null)
 			{
-				foreach (ParsedData_ServantUniq item in list)
+				foreach (ParsedData_ServantUniq item in _sender.list)
 				{
 					if (!formationInfo.isAtMainParty(_sender.hero.Code, item._uniqID))
 					{
-						list2.Add(item);
+						targetList.Add(item);
 					}
 				}
 			}
 		}
-		foreach (ParsedData_ServantUniq item2 in list2)
+		foreach (ParsedData_ServantUniq unit in targetList)
 		{
 			for (int i = 0; i < _arrayAttribute.Length; i++)
 			{
-				if (_arrayAttribute[i].isOn && item2.ATTRIBUTE == i + 1)
+				if (_arrayAttribute[i].isOn && unit.ATTRIBUTE == i + 1)
 				{
-					result.Add(item2);
+					result.Add(unit);
 				}
 			}
 		}
@@ -316,49 +309,49 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 			{
 				continue;
 			}
-			foreach (ParsedData_ServantUniq item3 in list2)
+			foreach (ParsedData_ServantUniq unit in targetList)
 			{
-				int value = 0;
+				int cost = 0;
 				if (_sender.hero != null)
 				{
-					value = item3.GetAffinityCost(_sender.hero);
+					cost = unit.GetAffinityCost(_sender.hero);
 				}
 				switch (c)
 				{
-				case 0:
-					if (value <= COST_3)
+				case (int)BTN_COST.under3:
+					if (cost <= COST_3)
 					{
-						CheckRemoveListToServant(result, item3);
+						CheckRemoveListToServant(result, unit);
 					}
 					break;
-				case 1:
-					if (value >= COST_4 && value <= COST_5)
+				case (int)BTN_COST._4to5:
+					if (cost >= COST_4 && cost <= COST_5)
 					{
-						CheckRemoveListToServant(result, item3);
+						CheckRemoveListToServant(result, unit);
 					}
 					break;
-				case 2:
-					if (value >= COST_6 && value <= COST_7)
+				case (int)BTN_COST._6to7:
+					if (cost >= COST_6 && cost <= COST_7)
 					{
-						CheckRemoveListToServant(result, item3);
+						CheckRemoveListToServant(result, unit);
 					}
 					break;
-				case 3:
-					if (value >= COST_8 && value <= COST_9)
+				case (int)BTN_COST._8to9:
+					if (cost >= COST_8 && cost <= COST_9)
 					{
-						CheckRemoveListToServant(result, item3);
+						CheckRemoveListToServant(result, unit);
 					}
 					break;
-				case 4:
-					if (value >= COST_10 && value <= COST_11)
+				case (int)BTN_COST._10to11:
+					if (cost >= COST_10 && cost <= COST_11)
 					{
-						CheckRemoveListToServant(result, item3);
+						CheckRemoveListToServant(result, unit);
 					}
 					break;
-				case 5:
-					if (value >= COST_12)
+				case (int)BTN_COST.over12:
+					if (cost >= COST_12)
 					{
-						CheckRemoveListToServant(result, item3);
+						CheckRemoveListToServant(result, unit);
 					}
 					break;
 				}
@@ -366,61 +359,60 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 		}
 		if (0 < _labelKeyword.text.Length)
 		{
-			foreach (ParsedData_ServantUniq item4 in list2)
+			foreach (ParsedData_ServantUniq unit in targetList)
 			{
-				bool flag = true;
-				API_common.charaInfo chrInfo = item4.ChrInfo;
-				List<API_common.skillInfo> selectSkillInfo = item4.GetSelectSkillInfo(MGDef.SKILL.SKILL_DIV.ABILITY);
-				List<API_common.skillInfo> selectSkillInfo2 = item4.GetSelectSkillInfo(MGDef.SKILL.SKILL_DIV.CHARGE);
+				bool isUnmatched = true;
+				API_common.charaInfo chrInfo = unit.ChrInfo;
+				List<API_common.skillInfo> abilitySkillInfo = unit.GetSelectSkillInfo(MGDef.SKILL.SKILL_DIV.ABILITY);
+				List<API_common.skillInfo> chargeSkillInfo = unit.GetSelectSkillInfo(MGDef.SKILL.SKILL_DIV.CHARGE);
 				if (chrInfo.ITEM_NAME.IndexOf(_labelKeyword.text) != -1 || chrInfo.ITEM_DETAIL.IndexOf(_labelKeyword.text) != -1)
 				{
-					flag = false;
+					isUnmatched = false;
 				}
 				if (chrInfo.UNIT_TYPE_NAME_1.IndexOf(_labelKeyword.text) != -1 || chrInfo.UNIT_TYPE_NAME_2.IndexOf(_labelKeyword.text) != -1 || chrInfo.UNIT_TYPE_NAME_3.IndexOf(_labelKeyword.text) != -1)
 				{
-					flag = false;
+					isUnmatched = false;
 				}
-				if (0 < selectSkillInfo.Count)
+				if (0 < abilitySkillInfo.Count)
 				{
-					foreach (API_common.skillInfo item5 in selectSkillInfo)
+					foreach (API_common.skillInfo abilitySkill in abilitySkillInfo)
 					{
-						if (item5 != null && item5.SKILL_DETAIL.IndexOf(_labelKeyword.text) != -1)
+						if (abilitySkill != null && abilitySkill.SKILL_DETAIL.IndexOf(_labelKeyword.text) != -1)
 						{
-							flag = false;
+							isUnmatched = false;
 							break;
 						}
 					}
 				}
-				if (0 < selectSkillInfo2.Count)
+				if (0 < chargeSkillInfo.Count)
 				{
-					foreach (API_common.skillInfo item6 in selectSkillInfo2)
+					foreach (API_common.skillInfo chargeSkill in chargeSkillInfo)
 					{
-						if (item6 != null && item6.SKILL_DETAIL.IndexOf(_labelKeyword.text) != -1)
+						if (chargeSkill != null && chargeSkill.SKILL_DETAIL.IndexOf(_labelKeyword.text) != -1)
 						{
-							flag = false;
+							isUnmatched = false;
 							break;
 						}
 					}
 				}
-				if (flag)
+				if (isUnmatched)
 				{
-					CheckRemoveListToServant(result, item4);
+					CheckRemoveListToServant(result, unit);
 				}
 			}
 		}
-		int num = 6;
+		int sortIndex = (int)BTN_SORT.NONE;
 		for (int j = 0; j < _arraySort.Length; j++)
 		{
-			UIObjectFormation_ButtonOnOff uIObjectFormation_ButtonOnOff = _arraySort[j];
-			if (uIObjectFormation_ButtonOnOff.isOn)
+			if (_arraySort[j].isOn)
 			{
-				num = j;
+				sortIndex = j;
 				break;
 			}
 		}
-		switch (num)
+		switch (sortIndex)
 		{
-		case 0:
+		case (int)BTN_SORT.COST:
 			if (_btSortAscend.isOn)
 			{
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => a.GetAffinityCost(_sender.hero) - b.GetAffinityCost(_sender.hero));
@@ -430,7 +422,7 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => b.GetAffinityCost(_sender.hero) - a.GetAffinityCost(_sender.hero));
 			}
 			break;
-		case 1:
+		case (int)BTN_SORT.RARE:
 			if (_btSortAscend.isOn)
 			{
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => a.RARE - b.RARE);
@@ -440,7 +432,7 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => b.RARE - a.RARE);
 			}
 			break;
-		case 2:
+		case (int)BTN_SORT.NEW:
 			if (_btSortAscend.isOn)
 			{
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => b.GET_TIME - a.GET_TIME);
@@ -450,7 +442,7 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => a.GET_TIME - b.GET_TIME);
 			}
 			break;
-		case 3:
+		case (int)BTN_SORT.ATK:
 			if (_btSortAscend.isOn)
 			{
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => a.ATK - b.ATK);
@@ -460,7 +452,7 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => b.ATK - a.ATK);
 			}
 			break;
-		case 4:
+		case (int)BTN_SORT.HP:
 			if (_btSortAscend.isOn)
 			{
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => a.HP - b.HP);
@@ -470,7 +462,7 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => b.HP - a.HP);
 			}
 			break;
-		case 5:
+		case (int)BTN_SORT.SPD:
 			if (_btSortAscend.isOn)
 			{
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => a.SPD - b.SPD);
@@ -480,27 +472,27 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 				result.Sort((ParsedData_ServantUniq a, ParsedData_ServantUniq b) => b.SPD - a.SPD);
 			}
 			break;
-		case 6:
+		case (int)BTN_SORT.NONE:
 		{
-			List<ParsedData_ServantUniq> list3 = new List<ParsedData_ServantUniq>();
-			List<ParsedData_ServantUniq> list4 = new List<ParsedData_ServantUniq>(result);
+			List<ParsedData_ServantUniq> mainPartyUnits = new List<ParsedData_ServantUniq>();
+			List<ParsedData_ServantUniq> otherUnits = new List<ParsedData_ServantUniq>(result);
 			for (int k = 0; k < result.Count; k++)
 			{
-				ParsedData_ServantUniq parsedData_ServantUniq = result[k];
-				if (_sender.hero != null && formationInfo.isAtMainParty(_sender.hero.Code, parsedData_ServantUniq._uniqID))
+				ParsedData_ServantUniq unit = result[k];
+				if (_sender.hero != null && formationInfo.isAtMainParty(_sender.hero.Code, unit._uniqID))
 				{
-					list3.Add(parsedData_ServantUniq);
-					for (int l = 0; l < list4.Count; l++)
+					mainPartyUnits.Add(unit);
+					for (int l = 0; l < otherUnits.Count; l++)
 					{
-						if (parsedData_ServantUniq._uniqID == list4[l]._uniqID)
+						if (unit._uniqID == otherUnits[l]._uniqID)
 						{
-							list4.RemoveAt(l);
+							otherUnits.RemoveAt(l);
 						}
 					}
 				}
 			}
-			list3.AddRange(list4);
-			result = list3;
+			mainPartyUnits.AddRange(otherUnits);
+			result = mainPartyUnits;
 			break;
 		}
 		}
@@ -509,19 +501,18 @@ public class UIPageFormation_SetUnitSort : UIAnimatorPageAppBase
 
 	private List<ParsedData_ServantUniq> CheckRemoveListToServant(List<ParsedData_ServantUniq> list, ParsedData_ServantUniq chkServant)
 	{
-		int num = -1;
+		int index = -1;
 		for (int i = 0; i < list.Count; i++)
 		{
-			ParsedData_ServantUniq parsedData_ServantUniq = list[i];
-			if (parsedData_ServantUniq.Code == chkServant.Code)
+			if (list[i].Code == chkServant.Code)
 			{
-				num = i;
+				index = i;
 				break;
 			}
 		}
-		if (num != -1)
+		if (index != -1)
 		{
-			list.RemoveAt(num);
+			list.RemoveAt(index);
 		}
 		return list;
 	}
