@@ -32,30 +32,30 @@ public class MGObject_Shield : MonoBehaviour {
 			shieldNum = 99;
 		}
 
-		Sprite num;
+		Sprite shieldTexture;
 		if (shieldNum < 10){
 			//1桁
-			num = MGManager.PrefabManager.get<Sprite>("RES_ID_UNITY_SPRITE_MAINGAMESCREEN_NUM_05_" + string.Format("{0:D2}", shieldNum));
-			if(num){
-				sprShield1.sprite = num;
+			shieldTexture = MGManager.PrefabManager.get<Sprite>("RES_ID_UNITY_SPRITE_MAINGAMESCREEN_NUM_05_" + string.Format("{0:D2}", shieldNum));
+			if(shieldTexture){
+				sprShield1.sprite = shieldTexture;
 				sprShield1.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 			}
 			sprShield2.gameObject.SetActive(false);
 
 		}else{
 			//2桁
-			int num1 = shieldNum%10;
-			num = MGManager.PrefabManager.get<Sprite>("RES_ID_UNITY_SPRITE_MAINGAMESCREEN_NUM_05_" + string.Format("{0:D2}", num1));
-			if(num){
-				sprShield1.sprite = num;
+			int shieldNum1 = shieldNum%10;
+			shieldTexture = MGManager.PrefabManager.get<Sprite>("RES_ID_UNITY_SPRITE_MAINGAMESCREEN_NUM_05_" + string.Format("{0:D2}", shieldNum1));
+			if(shieldTexture){
+				sprShield1.sprite = shieldTexture;
 				sprShield1.transform.localPosition = new Vector3(0.19f, 0.0f, 0.0f);
 				sprShield1.gameObject.SetActive(true);
 			}
 
-			int num2 = shieldNum/10;
-			Sprite num22 = MGManager.PrefabManager.get<Sprite>("RES_ID_UNITY_SPRITE_MAINGAMESCREEN_NUM_05_" + string.Format("{0:D2}", num2));
-			if(num22){
-				sprShield2.sprite = num22;
+			int shieldNum2 = shieldNum/10;
+			Sprite shieldTexture2 = MGManager.PrefabManager.get<Sprite>("RES_ID_UNITY_SPRITE_MAINGAMESCREEN_NUM_05_" + string.Format("{0:D2}", shieldNum2));
+			if(shieldTexture2){
+				sprShield2.sprite = shieldTexture2;
 				sprShield2.transform.localPosition = new Vector3(-0.19f, 0.0f, 0.0f);
 				sprShield2.gameObject.SetActive(true);
 			}
