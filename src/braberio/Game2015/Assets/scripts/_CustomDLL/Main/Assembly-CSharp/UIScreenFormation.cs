@@ -11,8 +11,8 @@ public class UIScreenFormation : SAUIScreenBase
 		object objLastSelectHero = SAStackManager.get("STACK_LAST_SELECT_HERO");
 		if (objLastSelectHero != null)
 		{
-			int num = (int)objLastSelectHero;
-			if (num != -1)
+			int heroCode = (int)objLastSelectHero;
+			if (heroCode != -1)
 			{
 				yield return new LoadSequenceHandler(base.ContentRoot, new ILoadSequenceHandler[]
 				{
@@ -20,7 +20,7 @@ public class UIScreenFormation : SAUIScreenBase
 					{
 						{
 							"item_group_code",
-							num.ToString()
+							heroCode.ToString()
 						},
 						{
 							"change_type",
@@ -28,7 +28,7 @@ public class UIScreenFormation : SAUIScreenBase
 						}
 					}, delegate
 					{
-						AppDebug.Log("メインヒーロー = [" + num + "]");
+						AppDebug.Log("メインヒーロー = [" + heroCode + "]");
 					}, base.ContentRoot)
 				}).AsObservable().ToAwaitableEnumerator();
 			}
