@@ -247,7 +247,7 @@ public class ParsedData_ServantStatic
         }
 
         // ガーディアン
-        if (_chrInfo.ITEM_DIV_CODE == 501 || hero.ELEMENT == 504) {
+        if (_chrInfo.ITEM_DIV_CODE == (int)API_item_div.HERO || hero.ELEMENT == 504) {
             return result;
         }
 
@@ -277,7 +277,7 @@ public class ParsedData_ServantStatic
         AppDefine.FORMATION result = AppDefine.FORMATION.NO_AFFINITY;
 
         // ガーディアン
-        if (_chrInfo.ITEM_DIV_CODE == 501 || hero.ELEMENT == 504) {
+        if (_chrInfo.ITEM_DIV_CODE == (int)API_item_div.HERO || hero.ELEMENT == 504) {
             return result;
         }
 
