@@ -964,7 +964,7 @@ public class UIPageCommon_ServantDetail : UIPageAppBase
 	private string getShareWord(string s = "")
 	{
 		string Name = _sender._servantInfo.Name;
-		string Type = (_sender._servantInfo.ChrInfo.ITEM_DIV_CODE == 501) ? "ヒーロー" : _sender._servantInfo.ChrInfo.UNIT_TYPE_NAME_1;
+		string Type = (_sender._servantInfo.ChrInfo.ITEM_DIV_CODE == (int)API_item_div.HERO) ? "ヒーロー" : _sender._servantInfo.ChrInfo.UNIT_TYPE_NAME_1;
 		string Flavor = _sender._servantInfo.ITEM_DETAIL;
 		Flavor = (Flavor.Length>30) ? Flavor.Substring(0,30)+"…" : Flavor;
 		string Secret = s;
