@@ -863,7 +863,7 @@ public class LwfObject_CharaMix : WeldaNex.SALWFObjectBase
         string flavor = info.charaInfo.ITEM_DETAIL;    //　フレーバー
         flavor = flavor.Length > 30 ? flavor.Substring(0, 30) + "…" : flavor;
 
-		if(info.charaInfo.ITEM_DIV_CODE == 501)
+		if(info.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO)
 		{
 			type = "ヒーロー";
 		}
