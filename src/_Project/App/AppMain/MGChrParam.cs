@@ -217,7 +217,7 @@ public class MGChrParam {
 	public int Type { get{return _unitData.ATTRIBUTE_CODE;} }
 
 	// 主人公か
-	public bool IsHero{ get{ return (_unitData.ITEM_DIV_CODE == 501) ? true : false; } }
+	public bool IsHero{ get{ return (_unitData.ITEM_DIV_CODE == (int)API_item_div.HERO) ? true : false; } }
 	// 敵か
 	private bool _isEnemy = false;
 	public bool IsEnemy{ get{ return _isEnemy; } }
