@@ -41,7 +41,7 @@ public class MGChrParam {
 		this._isNotHave = (data.OWNER_GET_FLG == 0);
 		foreach(API_common.skinInfo dat in data.charaInfo.SKIN_LIST)
 		{
-			if ( data.charaInfo.SKIN_ITEM_CODE == dat.ITEM_CODE && dat.ICON_DIV != 3) 
+			if ( data.charaInfo.SKIN_ITEM_CODE == dat.ITEM_CODE && dat.ICON_DIV != (int)SkinDiv.Original) 
 			{
 				this._isSPColor = true;
 			}
