@@ -44,8 +44,7 @@ namespace SKillCode0100
 					prm.CreateText(MGDef.SKILL.DetailText.getSkillDetailStrWard(this.SkillEffectDiv), MGObject_TextBase.TEXT_COLOR.WHITE);
 					prm.playEffect("RES_ID_EF2013", null);
 					MGManager.PlaySound("SE_BATTLE_BUFF_HEAL");
-					int value = prm.HpMax;
-					prm.RecoveryHp(value);
+					prm.RecoveryHp(prm.HpMax);
 				}
 			}
 			finally
