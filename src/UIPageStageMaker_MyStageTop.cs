@@ -63,8 +63,7 @@ public class UIPageStageMaker_MyStageTop : UIPageStageMaker_PlayBase
 	{
 		Boolean isUpdate = (Boolean)ContentRoot.Stack.get ("isUpdate");
 		if (isUpdate == true) {
-			Boolean temp = isUpdate;
-			OpenListPage (_currentListType, String.Empty, String.Empty, String.Empty, temp);
+			OpenListPage (_currentListType, String.Empty, String.Empty, String.Empty, isUpdate);
 			ContentRoot.Stack.set ("isUpdate", false);
 		}
 		
