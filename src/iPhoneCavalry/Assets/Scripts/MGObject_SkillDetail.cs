@@ -48,8 +48,8 @@ public class MGObject_SkillDetail : MonoBehaviour {
 		_atkLabel.text = prm.ATK.ToString();
 		SetLabelColor(_atkLabel, prm.ATK, prm.TOTAL_ATTACK);
 
-		string a = (prm.SPD / 10).ToString() + "." + ((prm.SPD % 10) == 0 ? "0" : (prm.SPD % 10).ToString());
-		_spdLabel.text = a;
+		string spdText = (prm.SPD / 10).ToString() + "." + ((prm.SPD % 10) == 0 ? "0" : (prm.SPD % 10).ToString());
+		_spdLabel.text = spdText;
 		SetLabelColor(_spdLabel, prm.SPD, prm.TOTAL_SPEED);
 
 		_hpLabel.text = prm.HpMax.ToString();
