@@ -165,8 +165,8 @@ public class MG3dStageWork : MonoBehaviour
 			MGCamera_3d_Filter cam = World3dCamera.gameObject.GetComponent< MGCamera_3d_Filter >();
 			cam.enabled = false;
 			Destroy( World3dCamera.gameObject.GetComponent< MGCamera_3d_Filter >() );
-			MGCamera_3d cam2 = World3dCamera.gameObject.AddComponent< MGCamera_3d >();
-			cam2.matRenderBG = cam.matRenderBG;
+			MGCamera_3d camera3d = World3dCamera.gameObject.AddComponent< MGCamera_3d >();
+			camera3d.matRenderBG = cam.matRenderBG;
 		}
 	}
 
