@@ -31,7 +31,7 @@ public class UIObject_FreeBattlePlayerCell : SACustomBehaviour, IScrollableCell<
 
     object IScrollableCell<object>.GetValue()
     {
-        return (object)this._freeBattleUserInfoProperty.Value;
+        return this._freeBattleUserInfoProperty.Value;
     }
 
     void IScrollableCell<object>.SetValue(object value)
@@ -55,22 +55,22 @@ public class UIObject_FreeBattlePlayerCell : SACustomBehaviour, IScrollableCell<
     {
         get
         {
-            return (IObservable<FreeBattleUserInfo>)this._onClickChallengeButtonSubject;
+            return this._onClickChallengeButtonSubject;
         }
     }
 
     private void Start()
     {
-        DisposableExtensions.AddTo<IDisposable>(_freeBattleUserInfoProperty.WhereNotNull<FreeBattleUserInfo>().Subscribe<FreeBattleUserInfo>((Action<FreeBattleUserInfo>)(freeBattleUserInfo =>
+        DisposableExtensions.AddTo<IDisposable>(_freeBattleUserInfoProperty.WhereNotNull<FreeBattleUserInfo>().Subscribe<FreeBattleUserInfo>(freeBattleUserInfo =>
         {
             this._nameLabel.text = freeBattleUserInfo.UserName;
-            this._ratingLabel.text = freeBattleUserInfo.Rating / 10 + "." + (object)(freeBattleUserInfo.Rating % 10);
-            this._periodLabel.text = string.Format("第{0:D3}期", (object)freeBattleUserInfo.Period);
-            this._resultRecordLabel.text = string.Format("{0:D3}勝 {1:D3}敗", (object)freeBattleUserInfo.WinNum, (object)freeBattleUserInfo.LoseNum);
+            this._ratingLabel.text = freeBattleUserInfo.Rating / 10 + "." + (freeBattleUserInfo.Rating % 10);
+            this._periodLabel.text = string.Format("第{0:D3}期", freeBattleUserInfo.Period);
+            this._resultRecordLabel.text = string.Format("{0:D3}勝 {1:D3}敗", freeBattleUserInfo.WinNum, freeBattleUserInfo.LoseNum);
             this._emblem.EmblemPartsList = freeBattleUserInfo.EmblemPartsList;
             this._rivalView.SetActive(freeBattleUserInfo.IsRival);
             this._normalView.SetActive(!freeBattleUserInfo.IsRival);
-        })), (Component)this);
-        this._challengeButton.onClick.Add(new EventDelegate((EventDelegate.Callback)(() => this._onClickChallengeButtonSubject.OnNext(this._freeBattleUserInfoProperty.Value))));
+        }), this);
+        this._challengeButton.onClick.Add(new EventDelegate(() => this._onClickChallengeButtonSubject.OnNext(this._freeBattleUserInfoProperty.Value)));
     }
 }
