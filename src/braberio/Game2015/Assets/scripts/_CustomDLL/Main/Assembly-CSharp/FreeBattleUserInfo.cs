@@ -36,7 +36,7 @@ public class FreeBattleUserInfo
         this.UserID = userID;
         this.UserName = userName;
         this.Rating = rating;
-        this.EmblemPartsList = EmblemInfo.GetEmblemInfoListFromEmblemID(emblemID).Select<EmblemInfo, EmblemParts>((Func<EmblemInfo, EmblemParts>)(info => EmblemPartsMapper.ToEmblemParts(info, (SAResourceLoadHelper)null))).ToList<EmblemParts>();
+        this.EmblemPartsList = EmblemInfo.GetEmblemInfoListFromEmblemID(emblemID).Select<EmblemInfo, EmblemParts>(info => EmblemPartsMapper.ToEmblemParts(info, null)).ToList<EmblemParts>();
         this.Period = period;
         this.WinNum = winNum;
         this.LoseNum = loseNum;
