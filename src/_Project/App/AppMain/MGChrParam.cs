@@ -709,7 +709,7 @@ public class MGChrParam {
 	}
 
 	public Vector3 getNguiScreenPosition() {
-		Vector3 temp = scrChara3dView.ScreenPos;
+		Vector3 screenPos = scrChara3dView.ScreenPos;
 
 		UIRoot uiRoot = GameObject.Find("WeldaNexUIRoot_UI").GetComponent<UIRoot>();
 		int width = 0;
@@ -722,7 +722,7 @@ public class MGChrParam {
 			height = uiRoot.manualHeight;
 		}
 		
-		Vector3 pos = new Vector3 (temp.x/Screen.width, temp.y/Screen.height,0);
+		Vector3 pos = new Vector3 (screenPos.x/Screen.width, screenPos.y/Screen.height,0);
 		Vector3 resultPos = new Vector3 (
 			(pos.x - 0.5f) * width,
 			(pos.y - 0.5f) * height, 0
