@@ -10,8 +10,7 @@ namespace UniRx
 
         public static void Add(UnityEngine.Object target, Action onDestroyed)
         {
-            var dispatcher = MainThreadDispatcher.Instance;
-            if ((UnityEngine.Object)dispatcher == target) return;
+            if (MainThreadDispatcher.Instance == target) return;
             watched.Add(new KeyValuePair<UnityEngine.Object, Action>(target, onDestroyed));
         }
 
