@@ -56,7 +56,7 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Null || e.ValueKind == JsonValueKind.Undefined)
                 return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
-            if (t == typeof(object)) return e.ValueKind == JsonValueKind.String ? (object)e.GetString() : e.GetRawText();
+            if (t == typeof(object)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (t.IsEnum)
                 return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString(), true) : Enum.ToObject(t, e.GetInt64());
             if (t == typeof(bool)) return e.ValueKind == JsonValueKind.String ? bool.Parse(e.GetString()) : e.GetBoolean();
