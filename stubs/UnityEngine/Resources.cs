@@ -58,9 +58,8 @@ namespace UnityEngine
             {
                 using (var doc = JsonValues.Parse(File.ReadAllText(json)))
                 {
-                    JsonElement v;
                     if (doc.RootElement.ValueKind == JsonValueKind.Object
-                        && (doc.RootElement.TryGetProperty("components", out v) || doc.RootElement.TryGetProperty("children", out v)))
+                        && (doc.RootElement.TryGetProperty("components", out _) || doc.RootElement.TryGetProperty("children", out _)))
                         return typeof(GameObject);
                 }
                 return Types.Find(FileName(path), typeof(ScriptableObject)) ?? typeof(TextAsset);
