@@ -125,7 +125,7 @@ public class StageProgressInfo
 				source.capturedCharaList.Count, selectedStageInfo
 			),
 			new PartyInfo(
-				source.deckInfo.First(charaInfo => charaInfo.charaInfo.ITEM_DIV_CODE == 501).charaInfo.ITEM_NAME,
+				source.deckInfo.First(charaInfo => charaInfo.charaInfo.ITEM_DIV_CODE == (int)API_item_div.HERO).charaInfo.ITEM_NAME,
 				source.deckInfo.Select(charaInfo => CharacterThumbnailInfoMapper.ToCharacterThumbnailInfo(charaInfo, loader)).ToList()
 			),
 			new CaptureInfo(
