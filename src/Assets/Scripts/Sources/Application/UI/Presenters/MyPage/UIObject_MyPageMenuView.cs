@@ -295,7 +295,6 @@ public class UIObject_MyPageMenuView : SACustomBehaviour
         {
             _centerOnChild.CenterOn(willPickUp.CacheTransform);
             
-            // fixed #89 「操作のために想定されている速度でフリックを行う」とセルが意図しない位置まで移動して停止する
             // センターに合わせてから、モーメンタムを動かさないようにする
             _scrollRoot.enabled = false;
         }
@@ -388,7 +387,6 @@ public class UIObject_MyPageMenuView : SACustomBehaviour
 
                 _onCloseCellSubject.OnNext(Unit.Default);
 
-                // fixed #88 v0.1.0-rc8 開いたセルを閉じたとき、スロット回転のopacityが0.5から変化しない
                 // 閉じた時に中央に来ているオブジェクトとアニメーションを同期しておく
                 CellList.ForEach(cell => cell.Animator.Play(cell.CacheGameObject == _centerOnChild.centeredObject ? "an_PvPCell_InLight" : "an_PvPCell_Wait"));
             });
