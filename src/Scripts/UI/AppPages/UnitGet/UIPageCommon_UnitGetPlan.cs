@@ -483,6 +483,47 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 									});
 								});
 
+								// フィルターボタンを1つ生成して管理リストに追加する
+								Action<API_chara_getLockList.lockInfo, int> addFilterButton = (info, index) =>
+								{
+									// 管理リストに追加
+									this._dispFilterState.Add(info.charaInfo.ITEM_CODE, new FilterState(index, true));
+
+									// フィルター表示用のアイコン生成
+									UICommonObject_PlaneThumbnail planeThumb = SACustomBehaviour.CreateWork(objIconPrefab, this._gridFilterRoot.transform).GetComponent<UICommonObject_PlaneThumbnail>();
+									planeThumb.transform.localScale = FILTER_THUMB_BASE_SCALE;                                                                  // サイズは規定サイズ
+									planeThumb.ThumbnailPrefab = objThumbnailPrefab;
+									planeThumb.ThumbInfo = new ParsedData_ServantUniq(info.charaInfo, null);
+
+									// イベントをバインド
+									planeThumb.OnClickThumbnailObservable.Subscribe(
+										thumbInfo =>
+										{
+											// 選択されたキャラのアイテムコード
+											int itemCode = thumbInfo.ChrInfo.ITEM_CODE;
+
+											// ロックオン数が1以下なら処理を行わない
+											bool isEnable = this._dispFilterState.Count > 1;
+
+											// ロックオンしているキャラのみを対象とする
+											isEnable &= this._dispFilterState.ContainsKey(itemCode);
+
+											if(isEnable)
+											{
+												if (this._currentCoroutine != null) StopCoroutine(this._currentCoroutine);
+
+												// ステータスを更新して、
+												this.onFilterButton(itemCode);
+
+												// リロード
+												this._currentCoroutine = StartCoroutine(this.setupLockList(this._planResult));
+											}
+										});
+
+									// 管理用に保持しておく
+									this._filterCellList.Add(planeThumb);
+								};
+
 								// フィルターをはじめて生成する場合
 								if(this._dispFilterState == null)
 								{
@@ -496,42 +537,7 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 									int cnt = 1;
 									result.lockList.ForEach(info =>
 									{
-										// 管理リストに追加
-										this._dispFilterState.Add(info.charaInfo.ITEM_CODE, new FilterState(cnt, true));
-
-										// フィルター表示用のアイコン生成
-										UICommonObject_PlaneThumbnail planeThumb = SACustomBehaviour.CreateWork(objIconPrefab, this._gridFilterRoot.transform).GetComponent<UICommonObject_PlaneThumbnail>();
-										planeThumb.transform.localScale = FILTER_THUMB_BASE_SCALE;                                                                  // サイズは規定サイズ
-										planeThumb.ThumbnailPrefab = objThumbnailPrefab;
-										planeThumb.ThumbInfo = new ParsedData_ServantUniq(info.charaInfo, null);
-
-										// イベントをバインド
-										planeThumb.OnClickThumbnailObservable.Subscribe(
-											thumbInfo =>
-											{
-												// 選択されたキャラのアイテムコード
-												int itemCode = thumbInfo.ChrInfo.ITEM_CODE;
-
-                                                // ロックオン数が1以下なら処理を行わない
-                                                bool isEnable = this._dispFilterState.Count > 1;
-
-                                                // ロックオンしているキャラのみを対象とする
-                                                isEnable &= this._dispFilterState.ContainsKey(itemCode);
-
-												if(isEnable)
-												{
-													if (this._currentCoroutine != null) StopCoroutine(this._currentCoroutine);
-
-													// ステータスを更新して、
-													this.onFilterButton(itemCode);
-
-													// リロード
-													this._currentCoroutine = StartCoroutine(this.setupLockList(this._planResult));
-												}
-											});
-
-										// 管理用に保持しておく
-										this._filterCellList.Add(planeThumb);
+										addFilterButton(info, cnt);
 
 										cnt++;
 									});
@@ -582,33 +588,7 @@ public partial class UIPageCommon_UnitGetPlan : UIAnimatorPageAppBase
 									// 　新たにロックしたユニットのフィルターボタンを追加
 									result.lockList.Where(info => !this._dispFilterState.ContainsKey(info.charaInfo.ITEM_CODE)).ToList().ForEach(info =>
 									{
-										// 管理リストに追加
-										this._dispFilterState.Add(info.charaInfo.ITEM_CODE, new FilterState(this._filterCellList.Count + 1, true));
-
-										// フィルター表示用のアイコン生成
-										UICommonObject_PlaneThumbnail planeThumb = SACustomBehaviour.CreateWork(objIconPrefab, this._gridFilterRoot.transform).GetComponent<UICommonObject_PlaneThumbnail>();
-										planeThumb.transform.localScale = FILTER_THUMB_BASE_SCALE;
-										planeThumb.ThumbnailPrefab = objThumbnailPrefab;
-										planeThumb.ThumbInfo = new ParsedData_ServantUniq(info.charaInfo, null);
-
-										// イベントをバインド
-										planeThumb.OnClickThumbnailObservable.Subscribe(
-											thumbInfo =>
-											{
-												int itemCode = thumbInfo.ChrInfo.ITEM_CODE;
-												bool isEnable = this._dispFilterState.Count > 1;
-												isEnable &= this._dispFilterState.ContainsKey(itemCode);
-
-												if(isEnable)
-												{
-													if (this._currentCoroutine != null) StopCoroutine(this._currentCoroutine);
-													this.onFilterButton(itemCode);
-													this._currentCoroutine = StartCoroutine(this.setupLockList(this._planResult));
-												}
-											});
-
-										// 管理用に保持しておく
-										this._filterCellList.Add(planeThumb);
+										addFilterButton(info, this._filterCellList.Count + 1);
 
 										// 　追加した場合は状態をリセットする
 										isReset = true;
