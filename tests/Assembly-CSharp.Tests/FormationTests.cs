@@ -25,6 +25,18 @@ public class FormationTests
         Assert.True(Engine.RunUntil(() => GameBoot.Idle(Party), 1200), TextScreen.Snapshot());
     }
 
+    const string Detail = Pages + "UIPageCommon_ServantDetail";
+
+    // my page, the formation screen and the detail of the deck's first unit, the Slime
+    static void ToSlimesDetail(string serverData = null)
+    {
+        GameBoot.ToMyPage(serverData);
+        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
+        GameBoot.Tap(Cell + "/Info/Deck/Units/Slot1/UICommonObject_CharacterThumbnail(Clone)");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail), 1200), TextScreen.Snapshot());
+    }
+
     [Fact]
     public void AnotherUnitPutIntoTheMainDeckIsSentWithTheDeckThatTheUserMade()
     {
@@ -90,13 +102,8 @@ public class FormationTests
     [Fact]
     public void ASkinChosenInAUnitsDetailIsSent()
     {
-        GameBoot.ToMyPage();
-        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
         // the deck's Slime, its skin list, and the skin that it does not wear
-        GameBoot.Tap(Cell + "/Info/Deck/Units/Slot1/UICommonObject_CharacterThumbnail(Clone)");
-        const string Detail = Pages + "UIPageCommon_ServantDetail";
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail), 1200), TextScreen.Snapshot());
+        ToSlimesDetail();
         GameBoot.Tap(Detail + "/Front/btShowSkinList");
         GameBoot.Tap(Detail + "/Front/SkinView/Scroll/Grid/UIObjectCommon_SkinCell(Clone)/btEquip");
         Assert.True(Engine.RunUntil(() => GameBoot.Sent("chara/setSkin").Length > 0 && GameBoot.Idle(Detail), 600), TextScreen.Snapshot());
@@ -108,12 +115,7 @@ public class FormationTests
     [Fact]
     public void AUnitsLevelUpThatTheServerRefusesLeavesItsDetailToBeClosed()
     {
-        GameBoot.ToMyPage(GameBoot.ServerDataWith(("unit/levelUp", @"{""successFlg"": 0}")));
-        GameBoot.Tap("WeldaNexUIRoot_UI/GUIRootMain/UIScreenMypage/Pages/UIOverPageGNavi_Main/Footer/Center/btFormation");
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageFormation_Main"), 1200), TextScreen.Snapshot());
-        GameBoot.Tap(Cell + "/Info/Deck/Units/Slot1/UICommonObject_CharacterThumbnail(Clone)");
-        const string Detail = Pages + "UIPageCommon_ServantDetail";
-        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Detail), 1200), TextScreen.Snapshot());
+        ToSlimesDetail(GameBoot.ServerDataWith(("unit/levelUp", @"{""successFlg"": 0}")));
         GameBoot.Tap(Detail + "/Front/btFrontToBack");
         GameBoot.Tap(Detail + "/Back/btUseCrystal");
         GameBoot.Tap(Pages + "UIPageCommon_YesNoDialog/btYes");
