@@ -50,12 +50,15 @@ public class QuestTests
     }
 
     [Fact]
-    public void TheQuestSelectThatTheCharacterSelectGoesBackToClosesForTheGNavisBack()
+    public void TheCharacterSelectGoesBackToTheChosenMapsStagesWhoseQuestSelectClosesForTheGNavisBack()
     {
+        // the map code goes with the stage through its talk: the quest select reopens that map's stages;
         // the quest select opened without my page's menu (its sender has no MenuView) closes
         ToCharacterSelect();
         const string quests = "WeldaNexUIRoot_UI/GUIRootMain/UIScreenQuestSelect/Pages/";
-        Tap(Select + "/btBack", quests + "UIPageQuestSelect");
+        Tap(Select + "/btBack", quests + "UIPageStageSelect");
+        Assert.StartsWith("map_code=1&", GameBoot.Sent("quest/getStageList")[1]);
+        Tap(quests + "UIOverPageGNavi_Main/Footer/Buttons/btBack", quests + "UIPageQuestSelect");
         Tap(quests + "UIOverPageGNavi_Main/Footer/Buttons/btBack", GameBoot.MyPage);
     }
 

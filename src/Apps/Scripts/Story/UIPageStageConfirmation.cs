@@ -308,7 +308,7 @@ public class UIPageStageConfirmation : UIAnimatorPageAppBase
 	{
 		if (!string.IsNullOrEmpty(stageInfo.ScenarioID) && SAResourceManager.HasResourceID("RES_ID_STORY" + stageInfo.ScenarioID + "_OP_JSON"))
 		{
-			UIPageTalk_AppTalk.Sender talkSender = new UIPageTalk_AppTalk.Sender("RES_ID_STORY" + stageInfo.ScenarioID + "_OP_JSON", "RES_ID_UISCREENSTAGEPROGRESS", stageInfo);
+			UIPageTalk_AppTalk.Sender talkSender = new UIPageTalk_AppTalk.Sender("RES_ID_STORY" + stageInfo.ScenarioID + "_OP_JSON", "RES_ID_UISCREENSTAGEPROGRESS", stageInfo, this._sender.MapCode);
 			SAUISystemManager.setScreenChange("RES_ID_UIScreenTalkStory", talkSender);
 		}
 		else

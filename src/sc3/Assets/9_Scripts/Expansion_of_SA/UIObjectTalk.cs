@@ -207,10 +207,11 @@ public class UIPageTalk_AppTalk : SATalkPageBase {
 			_jsonName = jsonName;
 			_nextSceneName = nextSceneID;
 		}
-		public Sender(string jsonName, string nextSceneID, SelectStageInfo stageInfo) {
+		public Sender(string jsonName, string nextSceneID, SelectStageInfo stageInfo, int mapCode = 0) {
 			_jsonName = jsonName;
 			_nextSceneName = nextSceneID;
 			_stageInfo = stageInfo;
+			_mapCode = mapCode;
 		}
 		public Sender(string jsonName, string nextSceneID, UIScreenResult.Sender resultInfo) {
 			_jsonName = jsonName;
