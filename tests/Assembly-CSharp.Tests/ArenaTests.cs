@@ -84,6 +84,16 @@ public class ArenaTests
     }
 
     [Fact]
+    public void TheArenaListsGradeViewShowsTheSuppliesOfPvpGetArenaList()
+    {
+        GameBoot.ToMyPage();
+        GameBoot.Tap(GameBoot.MyPage + "/MenuView/Scroll/Cells/PvPCell");
+        GameBoot.Tap(Pages + "UIPageArenaList/BottomView/btGradeView");
+        Assert.True(Engine.RunUntil(() => GameBoot.Idle(Pages + "UIPageMypageDialog_SuppliedProductInfo"), 3000), TextScreen.Snapshot());
+        Assert.Equal("Arena Bronze", Label(Pages + "UIPageMypageDialog_SuppliedProductInfo/labelCurrentGrade"));
+    }
+
+    [Fact]
     public void ALockedArenaIsRefusedWithItsReason()
     {
         GameBoot.ToMyPage(GameBoot.ServerDataWith(("pvp/getArenaList", "{\"arenaList\": [{\"ARENA_CODE\": 2, \"ARENA_NAME\": \"Gold Arena\", \"ARENA_FILE_PATH\": \"9002\", \"LOCK_FLG\": 1, "

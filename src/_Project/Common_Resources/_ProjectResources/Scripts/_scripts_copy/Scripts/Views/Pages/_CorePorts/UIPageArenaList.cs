@@ -38,6 +38,7 @@ public class UIPageArenaList : UIPageAppBase
             {
                 _arenaInfoList = result.arenaList.Select(arenaInfo => ArenaInfoMapper.ToArenaInfo(arenaInfo, Loader)).ToList();
                 _tipsTalkList = result.talkList;
+                _deliveryInfo = result.deliveryInfo;
                 DCVS_API_ErrorCodeCheck.DoOnCostOverOpenDialog(ContentRoot, result.errorCd, () => WeldaNex.SAUtility.waitConditionsComplete(() => ContentRoot.IsStateIdle, () =>
                 {
                     if (SAManagerBase<SAUISystemManager>.Instance.CurrentSceneName != "RES_ID_UISCREENMYPAGE")
