@@ -131,11 +131,9 @@ public class UIObject_StageCell : SACustomBehaviour, IScrollableCell<SelectStage
 
             _hasNotSkinMark.SetActive(hasSkinRewardInfo != null && hasSkinRewardInfo.IsClear == 0);
 
-            _thumbnail.CacheGameObject.SetActive(stageInfo.CaptureTargetThumbnailInfo != null);
-            _skinThumbnail.CacheGameObject.SetActive(hasSkinRewardInfo != null);
-
             SAUtility.waitConditionsCompleteObservable(() => _thumbnail != null).Subscribe(_ =>
             {
+                _thumbnail.CacheGameObject.SetActive(stageInfo.CaptureTargetThumbnailInfo != null);
                 _thumbnail.CharacterInfo = stageInfo.CaptureTargetThumbnailInfo;
                 _thumbnail.OnClick = info => _onClickThumbnailSubject.OnNext(info);
             })
@@ -143,6 +141,7 @@ public class UIObject_StageCell : SACustomBehaviour, IScrollableCell<SelectStage
 
             SAUtility.waitConditionsCompleteObservable(() => _skinThumbnail != null).Subscribe(_ =>
             {
+                _skinThumbnail.CacheGameObject.SetActive(hasSkinRewardInfo != null);
                 if (hasSkinRewardInfo == null)
                 {
                     return;
