@@ -67,12 +67,12 @@ public sealed class ParsedInfo_TestSkillMaster : SAParsedDataBase
 
     public override void Update(string targetColumn)
     {
-        SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.UpdateColumn(targetColumn, Revert());
+        DataParser_TestSkillMaster.Instance.UpdateColumn(targetColumn, Revert());
     }
 
     public override void Insert(bool replace)
     {
-        SAConnector conn = SADBManager.Instance.GetDBInfo(SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.DBName).DB;
-        conn.Insert(SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.TableName, Revert(), replace);
+        SAConnector conn = SADBManager.Instance.GetDBInfo(DataParser_TestSkillMaster.Instance.DBName).DB;
+        conn.Insert(DataParser_TestSkillMaster.Instance.TableName, Revert(), replace);
     }
 }

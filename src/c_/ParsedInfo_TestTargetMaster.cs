@@ -58,11 +58,11 @@ public sealed class ParsedInfo_TestTargetMaster : SAParsedDataBase
     }
     public override void Update(string targetColumn)
     {
-        SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.UpdateColumn(targetColumn, Revert());
+        DataParser_TestTargetMaster.Instance.UpdateColumn(targetColumn, Revert());
     }
     public override void Insert(bool replace)
     {
-        SAConnector conn = SADBManager.Instance.GetDBInfo(SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.DBName).DB;
-        conn.Insert(SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.TableName, Revert(), replace);
+        SAConnector conn = SADBManager.Instance.GetDBInfo(DataParser_TestTargetMaster.Instance.DBName).DB;
+        conn.Insert(DataParser_TestTargetMaster.Instance.TableName, Revert(), replace);
     }
 }

@@ -33,11 +33,11 @@ public sealed class ParsedInfo_TestTypeGroupMaster : SAParsedDataBase
 
     public override void Update(string targetColumn)
     {
-        SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.UpdateColumn(targetColumn, Revert());
+        DataParser_TestTypeGroupMaster.Instance.UpdateColumn(targetColumn, Revert());
     }
     public override void Insert(bool replace)
     {
-        SAConnector conn = SADBManager.Instance.GetDBInfo(SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.DBName).DB;
-        conn.Insert(SADBParserBase<SADataParser_BundleInfo, SAParsedInfo_BundleInfo>.Instance.TableName, Revert(), replace);
+        SAConnector conn = SADBManager.Instance.GetDBInfo(DataParser_TestTypeGroupMaster.Instance.DBName).DB;
+        conn.Insert(DataParser_TestTypeGroupMaster.Instance.TableName, Revert(), replace);
     }
 }
