@@ -102,7 +102,7 @@ namespace WeldaNex
 		/// </summary>
 		public static void saveByteArrayData(string key, byte[] data)
 		{
-			var value = System.Text.Encoding.UTF8.GetString(data);
+			var value = System.Convert.ToBase64String(data);
 			saveStringData(key, value);
 		}
 
@@ -184,7 +184,7 @@ namespace WeldaNex
 		public static byte[] loadByteArrayData(string key)
 		{
 			try {
-				return System.Text.Encoding.UTF8.GetBytes(loadStringData(key));
+				return System.Convert.FromBase64String(loadStringData(key));
 			}catch{
 				SADebug.Log("変換失敗 : " + key);
 				return new byte[0];
