@@ -302,7 +302,8 @@ namespace WeldaNex
             return Observable.Create<AssetBundle>(observer =>
             {
                 return manifestInfo.Manifest.GetAllParentDependenciesAsObservable(bundleInfo._bundleName)
-                                            .SelectMany(dependenceBundleName => this.LoadBundleObservable(this.GetBundleInfo(dependenceBundleName), manifestInfo))
+                                            .Select(dependenceBundleName => this.LoadBundleObservable(this.GetBundleInfo(dependenceBundleName), manifestInfo))
+                                            .Concat()
                                             .DefaultIfEmpty()
                                             .LastOrDefault()
                                             .Subscribe(observer.OnNext, error => observer.OnError(new AssetLoadException("バンドルの取得に失敗しました", error, AssetLoadException.ERROR_CODE.GET_BUNDLE)), observer.OnCompleted);
