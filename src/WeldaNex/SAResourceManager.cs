@@ -283,6 +283,7 @@ namespace WeldaNex
 
             return SAAssetBundleLoader.Instance.loadBundle(new StringBuilder().Append(manifestInfo.BaseURL)
                                                                    .Append(this.TargetPlatform)
+                                                                   .Append(manifestInfo.ManifestName)
                                                                    .Append("/")
                                                                    .Append(bundleInfo._bundleName)
                                                                    .ToString(), bundleInfo._bundleName, bundleInfo._loadMode, manifestInfo.Manifest.GetAssetBundleHash(bundleInfo._bundleName));
