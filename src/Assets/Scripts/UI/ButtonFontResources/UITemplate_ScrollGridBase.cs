@@ -120,11 +120,13 @@ public class UITemplate_ScrollGridBase : WeldaNex.SACustomBehaviour {
 		// 前景画像
 		GameObject _barThumb = CreateWork("Thumb", _scrollBar_GameObject.transform);
 		UISprite _sprtThumb = _barThumb.AddComponent<UISprite>();
+		if (!string.IsNullOrEmpty(_scrollBarThumbResID)) WeldaNex.SAResourceManager.SetSprite(_scrollBarThumbResID, _sprtThumb);
 		_sprtThumb.type = UIBasicSprite.Type.Simple;
 		_sprtThumb.MakePixelPerfect();
 		// 背景画像
 		GameObject _barBack = CreateWork("Back", _scrollBar_GameObject.transform);
 		UISprite _sprtBack = _barBack.AddComponent<UISprite>();
+		if (!string.IsNullOrEmpty(_scrollBarBackgroundResID)) WeldaNex.SAResourceManager.SetSprite(_scrollBarBackgroundResID, _sprtBack);
 		_sprtBack.MakePixelPerfect();
 		_sprtBack.type = UIBasicSprite.Type.Sliced;
 		_sprtBack.height = _rootWidget.height;
