@@ -452,9 +452,9 @@ public abstract class SALWFObjectBase : LWFObject
 	{
 		GameObject child =  GameObject.Instantiate(PrefabName) as GameObject;
 
+		child.transform.parent = parent;
 		// pointの位置に配置
 		child.transform.localPosition = pos;
-		child.transform.parent = parent;
 	}
 
 	/// <summary>
