@@ -4,7 +4,7 @@ using UnityEngine;
 using UniRx;
 using WeldaNex;
 
-public class UIObject_PvPResultAwordView : AppCustomBehaviour
+public class UIObject_PvPResultAwardView : AppCustomBehaviour
 {
     private const string RES_ID_SE_UI_VALUEADD_LOOP = "RES_ID_SE_UI_VALUEADD_LOOP";
     #region シリアライズフィールド
